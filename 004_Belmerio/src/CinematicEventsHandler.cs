@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void CinematicEventsHandler(object sender, CinematicEventArgs eventArgs);
+}

@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void DisplayBoxEventHandler(object sender, DisplayBoxEventArgs eventArgs);
+}

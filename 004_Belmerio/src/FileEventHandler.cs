@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void FileEventHandler(object sender, FileEventArgs eventArgs);
+}

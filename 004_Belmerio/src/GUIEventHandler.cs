@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void GUIEventHandler(object sender, GUIEventArgs hudEventArgs);
+}

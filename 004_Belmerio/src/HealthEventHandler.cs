@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void HealthEventHandler(object sender, HealthEventArgs healthEventArgs);
+}

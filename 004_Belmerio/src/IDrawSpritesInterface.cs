@@ -1,0 +1,10 @@
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Belmerio
+{
+    public interface IDrawSpritesInterface
+    {
+        void DrawSprites(SpriteBatch spriteBatch);
+        void DrawGUI(IGUI_LightManagerInterface guiLightManager);
+    }
+}

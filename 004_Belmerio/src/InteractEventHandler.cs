@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void InteractEventHandler(object sender, InteractEventArgs interactEventArgs);
+}

@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void KineticEnergyEventHandler(object sender, KineticEnergyEventArgs eventArgs);
+}

@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void MenuEventHandler(object sender, MenuEventArgs hudEventArgs);
+}

@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void SubModeEventsHandler(object sender, SubModeEventArgs subModeEventArgs);
+}

@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void TractorBeamEventHandler(object sender, TractorBeamEventArgs eventArgs);
+}

@@ -1,0 +1,4 @@
+namespace Belmerio
+{
+    public delegate void WeaponEventHandler(object sender, WeaponEventArgs eventArgs);
+}

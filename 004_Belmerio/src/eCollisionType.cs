@@ -1,0 +1,15 @@
+namespace Belmerio
+{
+    public enum eCollisionType
+    {
+        None,
+        Box,
+        Cylinder,
+        Sphere,
+        HalfSphere,
+        ThinTree,
+        ThickTree,
+        Shuttle,
+        Hull
+    }
+}

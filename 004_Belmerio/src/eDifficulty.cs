@@ -1,0 +1,10 @@
+namespace Belmerio
+{
+    public enum eDifficulty
+    {
+        Easy,
+        Normal,
+        Hardcore,
+        Commissar
+    }
+}

@@ -1,0 +1,10 @@
+namespace Belmerio
+{
+    public enum eDisplayBoxEventType
+    {
+        Continue,
+        MenuBoxNavigate,
+        MenuBoxSelectChoice,
+        MenuBoxClose
+    }
+}

@@ -1,0 +1,12 @@
+namespace Belmerio
+{
+    public enum eECType
+    {
+        Dialogue,
+        Searchable,
+        Openable,
+        Officer,
+        Health,
+        Hostile
+    }
+}

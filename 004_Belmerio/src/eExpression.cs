@@ -1,0 +1,12 @@
+namespace Belmerio
+{
+    public enum eExpression
+    {
+        Anger,
+        Disgust,
+        Fear,
+        Joy,
+        Sadness,
+        Surprise
+    }
+}

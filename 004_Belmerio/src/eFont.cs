@@ -1,0 +1,12 @@
+namespace Belmerio
+{
+    public enum eFont
+    {
+        Debug,
+        Intermission,
+        Labels,
+        Metallic,
+        NumbersOnly,
+        Small
+    }
+}

@@ -1,0 +1,12 @@
+namespace Belmerio
+{
+    public enum eGUIEventType
+    {
+        SwitchOfficer,
+        SelectOfficer,
+        IdleDeveloperDisplaySwitch,
+        MissionStatisticImpact,
+        MinorStatisticImpact,
+        StatisticValueImpact
+    }
+}

@@ -1,0 +1,12 @@
+namespace Belmerio
+{
+    public enum eInteractEventType
+    {
+        PickupAmmo,
+        PickupWeapon,
+        SpawnPickup,
+        SearchStarted,
+        SearchCompleted,
+        TalkWith
+    }
+}

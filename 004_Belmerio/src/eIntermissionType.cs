@@ -1,0 +1,8 @@
+namespace Belmerio
+{
+    public enum eIntermissionType
+    {
+        StartOfMission,
+        NameOfLocation
+    }
+}

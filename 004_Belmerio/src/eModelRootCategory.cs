@@ -1,0 +1,11 @@
+namespace Belmerio
+{
+    public enum eModelRootCategory
+    {
+        Constructed,
+        Ecology,
+        Entities,
+        Themes,
+        Engine
+    }
+}

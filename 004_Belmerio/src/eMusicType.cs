@@ -1,0 +1,14 @@
+namespace Belmerio
+{
+    public enum eMusicType
+    {
+        None,
+        Ambient,
+        CombatMusic,
+        Conversation,
+        Heroic,
+        Idle,
+        TitleScreen,
+        MissionComplete
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belmerio
+{
+    public enum eSlideBoxType
+    {
+        CommissarReport,
+        SquadInventory
+    }
+}

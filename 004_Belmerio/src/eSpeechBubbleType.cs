@@ -1,0 +1,9 @@
+namespace Belmerio
+{
+    public enum eSpeechBubbleType
+    {
+        Conversation,
+        Deserter,
+        PrimaryMission
+    }
+}

@@ -1,0 +1,69 @@
+using Belmerio.Core;
+using Belmerio.Settings;
+
+namespace Belmerio.RenderTree
+{
+    /// <summary>
+    /// Turns weapon fire events into temporary muzzle flash lights using each weapon's flash
+    /// settings.
+    /// </summary>
+    public class WeaponVisualEffects
+    {
+        private readonly VisualEffectsManager _visualEffectsManager;
+
+        public WeaponVisualEffects(VisualEffectsManager visualEffectsManager)
+        {
+            this._visualEffectsManager = visualEffectsManager;
+        }
+
+        public void OnEvents(object sender, WeaponEventArgs weaponEventArgs)
+        {
+            OnMuzzleFlashEvents(weaponEventArgs);
+        }
+        private void OnMuzzleFlashEvents(WeaponEventArgs weaponEventArgs)
+        {
+            FlashSettings flashSettings;
+
+            // Several plasma pistol modes share one flash setting; the event type decides which
+            // weapon's settings apply.
+            switch (weaponEventArgs.Type)
+            {
+                case eWeaponEventType.FireLongRangeWeapon:
+                    flashSettings = SettingsSingleton.Instance.Weapon.assaultRifle.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireLongRangeWeaponSecondary:
+                    flashSettings = SettingsSingleton.Instance.Weapon.grenadeLauncher.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireRangedWeapon:
+                    flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireRangedWeaponPeel:
+                    flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireRangedWeaponSecondary:
+                    flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireShortRangeWeapon:
+                    flashSettings = SettingsSingleton.Instance.Weapon.plasmaRifle.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireShortRangeWeaponSecondary:
+                    flashSettings = SettingsSingleton.Instance.Weapon.shotgun.muzzleFlash;
+                    break;
+                case eWeaponEventType.FireMediumRangeWeaponSecondary:
+                    flashSettings = SettingsSingleton.Instance.Weapon.sniperRifle.muzzleFlash;
+                    break;
+
+                // Events with no matching fire type spawn no light, so the flash settings are
+                // always set before use below.
+                default:                    
+                    return;
+
+            }
+
+            // One light is created per fire event at the event position, for the duration and look
+            // given by the settings.
+            _visualEffectsManager.InstantiateTemporaryLight(weaponEventArgs.Position, flashSettings);
+            
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Belmerio.Core;
+using Belmerio.Engine.Graphics;
+using Microsoft.Xna.Framework;
+
+namespace Belmerio.Editor
+{
+    /// <summary>
+    /// Clears the models and lights, then loads a hectometer into those same lists.
+    /// </summary>
+    public class LoadHectometerCommand : CommandBase
+    {
+        private readonly string _pathAndFilename;
+        private readonly List<WorldModel> _worldModels;
+        private readonly List<LightInstance> _lights;
+        private EditorContext _editorContext;
+
+        public LoadHectometerCommand(string pathAndFilename, List<WorldModel> worldModels, List<LightInstance> lights, EditorContext editorContext)
+        {
+            _pathAndFilename = pathAndFilename;
+            _worldModels = worldModels;
+            _lights = lights;
+            _editorContext = editorContext;
+        }
+
+        public override void Execute()
+        {
+            // Clearing the lists keeps every reference to them valid, so other holders see the
+            // loaded content.
+            _worldModels.Clear();
+            _lights.Clear();
+			// The loader has an empty body, so Execute leaves both lists empty.
+			LoadWorldUsingIntermediateSerializer();
+        }
+
+		private void LoadWorldUsingIntermediateSerializer()
+		{
+		}
+    }
+}

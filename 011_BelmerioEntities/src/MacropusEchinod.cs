@@ -1,0 +1,16 @@
+namespace Belmerio.Entities
+{
+    using BEPUphysics.CollisionRuleManagement;
+    using BEPUphysics.CollisionTests;
+    using BEPUphysics.Constraints.TwoEntity.JointLimits;
+    using BEPUutilities;
+    using Microsoft.Xna.Framework;
+
+    /// <summary>
+    /// Enemy variant derived from BaseMacropus, adding one private string field of its own.
+    /// </summary>
+    public class MacropusEchinod : BaseMacropus
+    {
+        private string idingJumpSpeed;
+    }
+}
