@@ -275,7 +275,7 @@ namespace Belmerio
         {
             switch (eventArgs.EventType)
             {
-                case eDisplayBoxEventType.OnDisplayNext:
+                case eDisplayBoxEventType.Continue:
                 {
                     // GoToNext returning false means there is no next box, and leaving the
                     // cutscene returns to the start load.
@@ -283,10 +283,10 @@ namespace Belmerio
 
                     if (isLast)
                     {
-                        _cinematicEventArgs.Setup(eCinematicEventType.PreExitCutScene);
+                        _cinematicEventArgs.Setup(eCinematicEventType.StopCutscene);
                         CinematicEvents.Post(this, _cinematicEventArgs);
 
-                        GameplayContext.SwitchToSubmode(eSubmode.CleanUpAndLoadStart);
+                        GameplayContext.SwitchToSubmode(eSubmode.RunAndGun);
                     }
                     else
                     {
@@ -298,9 +298,9 @@ namespace Belmerio
                     break;
                 }
 
-                case eDisplayBoxEventType.OnExitBox:
+                case eDisplayBoxEventType.MenuBoxClose:
                 {
-                    GameplayContext.SwitchToSubmode(eSubmode.CleanUpAndLoadStart);
+                    GameplayContext.SwitchToSubmode(eSubmode.RunAndGun);
                     break;
                 }
             }
@@ -321,7 +321,7 @@ namespace Belmerio
                 _slideBoxes.Add(name, (SlideBox)currentBox);
 
                 // this is not an actual display box event!
-                OnEvents(this, new DisplayBoxEventArgs(eDisplayBoxEventType.OnDisplayNext));
+                OnEvents(this, new DisplayBoxEventArgs(eDisplayBoxEventType.Continue));
             }
         }
 

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework.Content;
-using Belmerio.Engine.Ploaders;
 using System.Collections.Generic;
 
 namespace Belmerio

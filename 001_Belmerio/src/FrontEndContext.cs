@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using Belmerio.Core;
@@ -16,10 +15,8 @@ using Belmerio.Core.Debugging;
 using Belmerio.Engine;
 
 using Belmerio.Engine.Audio;
-using Belmerio.Engine.Input;
 using Belmerio.Engine.Graphics;
 using Belmerio.Gameplay;
-using Belmerio.Gameplay.Audio;
 
 using Belmerio.GUI;
 using Belmerio.GUI.MenuLibrary;
@@ -70,14 +67,14 @@ namespace Belmerio {
 			// front-end camera for this context.
 			data.Yaw = FrontEndCamera.STARTING_YAW;
 
-			_cinematicEventArgs.Setup( eCinematicEventType.FrontEndMusic );
+			_cinematicEventArgs.Setup( eCinematicEventType.StartFrontEnd );
 			CinematicEvents.Post( this, _cinematicEventArgs );
 
 			// With frame-rate profiling on, the menu is skipped and input is flushed first so no
 			// menu press carries into gameplay.
 			if( SettingsSingleton.Instance.Dev.ProfileFrameRate ) {
 				GlobalAccess.TheInputManager.FlushAll();
-				Context.Current = eContext.GameplayContext;
+				Context.Current = eContext.GAMEPLAY;
 			}
 			// A forced collection on entering the menu clears garbage before gameplay allocations
 			// begin.
@@ -90,7 +87,7 @@ namespace Belmerio {
 			CameraData data = GlobalAccess.TheCamera.GetData();
 			data.Yaw = SettingsSingleton.Instance.RunAndGunCamera.initialYaw;
 
-			_cinematicEventArgs.Setup( eCinematicEventType.IngameMusic );
+			_cinematicEventArgs.Setup( eCinematicEventType.StopFrontEnd );
 			CinematicEvents.Post( this, _cinematicEventArgs );
 
 			// Flushing after the switch keeps the button that left the menu from also acting in
@@ -175,7 +172,7 @@ namespace Belmerio {
 
 		public static void ThrowPlayerBackToPressStartScreen()
 		{
-			Context.Current = eContext.FrontEndContext;
+			Context.Current = eContext.FRONT_END;
 			// Resetting the shared storage state makes the front end show the press-start and
 			// storage pages again.
 			_controllerStorage.Reset();

@@ -143,11 +143,11 @@ namespace Belmerio
             {
                 GlobalAccess.TheGameSaveData = gameSaveData;
                 GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = Enum<eDifficulty>.Parse(GlobalAccess.TheGameSaveData.Difficulty);
-                SettingsSingleton.Instance.Gameplay.ProductStatus = eProductStatus.TrialUpgraded;
+                SettingsSingleton.Instance.Gameplay.ProductStatus = eProductStatus.FullWithSavedGame;
             }
             else
             {
-                SettingsSingleton.Instance.Gameplay.ProductStatus = eProductStatus.TrialNew;
+                SettingsSingleton.Instance.Gameplay.ProductStatus = eProductStatus.FullWithoutSavedGame;
             }
         }
 

@@ -32,11 +32,11 @@ namespace Belmerio.Engine.Audio
             var locationOut = new RecurringSound(soundBank, 2f, 4f, eAmbientSound.IMC_BaseAmbienceHighFrequency.ToString());
             // LocationOut has no medium layer, so it always plays the high-frequency base
             // ambience.
-            _locations.Add((int)eLocation.LocationOut, new SoundLocation(null, locationOut));
+            _locations.Add((int)eLocation.IMC_Base, new SoundLocation(null, locationOut));
             // Medium layer waits 8 to 13 seconds between plays; the high layer waits 2 to 6.
             var desertMedium = new RecurringSound(soundBank, 8f, 5f, eAmbientSound.DesertAmbienceMediumFrequency.ToString());
             var desertHigh = new RecurringSound(soundBank, 2f, 4f, eAmbientSound.DesertAmbienceHighFrequency.ToString());
-            _locations.Add((int)eLocation.World, new SoundLocation(desertMedium, desertHigh));
+            _locations.Add((int)eLocation.Desert, new SoundLocation(desertMedium, desertHigh));
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Belmerio.Engine.Audio
             {
                 // During DesertDay the medium layer replaces the high one; otherwise the high
                 // layer plays.
-                if (GlobalAccess.TheCamera.GetData().EnvironmentalState.Current == eEnvironmentalStateType.DesertDay)
+                if (GlobalAccess.TheCamera.GetData().EnvironmentalState.Current == eEnvironmentalStateType.OutdoorsSunshine)
                 {
                     soundLocation.MediumFrequency.Update(timeElapsed);
                     return;
@@ -69,7 +69,7 @@ namespace Belmerio.Engine.Audio
             {
                 return _locations[(int)location];
             }
-            return _locations[(int)eLocation.World];
+            return _locations[(int)eLocation.Desert];
         }
     }
 }

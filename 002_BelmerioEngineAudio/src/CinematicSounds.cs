@@ -9,7 +9,7 @@ namespace Belmerio.Engine.Audio
     /// </summary>
     public class CinematicSounds
     {
-        private readonly Dictionary<int, CuePlayer> _cuePlayers = new Dictionary<int, Core.CuePlayer>();
+        private readonly Dictionary<int, CuePlayer> _cuePlayers = new Dictionary<int, CuePlayer>();
 
         public void Initialize(Microsoft.Xna.Framework.Audio.SoundBank guiSoundBank,
             Microsoft.Xna.Framework.Audio.SoundBank weaponSoundBank)
@@ -33,7 +33,7 @@ namespace Belmerio.Engine.Audio
             Microsoft.Xna.Framework.Audio.SoundBank weaponSoundBank)
         {
             // The bank passed to each AddSound must be the one that holds that cue name.
-            GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.IntroRise, eGUISound.IntroRiseOutOfWater01);
+            GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.IntroRiseOutOfWater01, eGUISound.IntroRiseOutOfWater01);
             GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.JudgmentDeath, eGUISound.JudgmentDeath);
             GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.JudgmentLiberty, eGUISound.JudgmentLiberty);
             GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.JudgmentPrison, eGUISound.JudgmentPrison);
@@ -44,7 +44,7 @@ namespace Belmerio.Engine.Audio
             GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.ObjectiveFailed, eGUISound.ObjectiveFailed);
             GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.Reconnaissance, eGUISound.Reconnaissance);
             // Uses the same GUI cue that the tractor beam paste event plays.
-            GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.TractorBeamPaste, eGUISound.TractorBeamPaste);
+            GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.PlaceSaveBeacon, eGUISound.TractorBeamPaste);
             GC_AudioManager.AddSound(guiSoundBank, _cuePlayers, eCinematicEventType.RespawnAtSaveBeacon, eGUISound.RespawnAtSaveBeacon);
 
         }

@@ -34,10 +34,10 @@ namespace Belmerio.Engine.Audio
         /// </summary>
         void Populate(SoundBank soundBank)
         {
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.ConfirmChoice, eGUISound.ConfirmClick);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.ScrollThroughChoices, eGUISound.ScrollThroughChoices);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.SelectChoice, eGUISound.SelectChoice);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.Exit, eGUISound.ExitDialogBox);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.Continue, eGUISound.ConfirmClick);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.MenuBoxNavigate, eGUISound.ScrollThroughChoices);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.MenuBoxSelectChoice, eGUISound.SelectChoice);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eDisplayBoxEventType.MenuBoxClose, eGUISound.ExitDialogBox);
         }
 
         #endregion

@@ -97,7 +97,7 @@ namespace Belmerio.Engine.Audio
         {
             GarbageTracer.Begin(Garbage.GC_AudioManager);
 
-            var timeElapsed = gameTime.GetTimeElapsed();
+            var timeElapsed = GUIHelper.GetTimeElapsed(gameTime);
 
             UpdateMusic(timeElapsed);
             UpdateSounds(timeElapsed);

@@ -34,20 +34,20 @@ namespace Belmerio.Engine.Audio
             Microsoft.Xna.Framework.Audio.SoundBank creaturesSoundBank)
         {
             // The bank passed to each AddSound must be the one that holds that cue name.
-            GC_AudioManager.AddSound(interactionSoundBank, _cuePlayers, eHealthEventType.PlayerHumanMalePain, eHealthSound.HumanMalePain);
-            GC_AudioManager.AddSound(interactionSoundBank, _cuePlayers, eHealthEventType.PlayerHumanMaleDeath, eHealthSound.HumanMaleDeath);
+            GC_AudioManager.AddSound(interactionSoundBank, _cuePlayers, eHealthEventType.HumanMalePain, eHealthSound.HumanMalePain);
+            GC_AudioManager.AddSound(interactionSoundBank, _cuePlayers, eHealthEventType.HumanMaleDeath, eHealthSound.HumanMaleDeath);
 
             GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusUrchinAggro, eHealthSound.MacropusUrchinAggro);
-            // Each neutral pain event maps to the single pain cue for its creature. Both death
+            // Each pain event maps to the single pain cue for its creature. Both death
             // variants share one death cue.
-            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusUrchinPainNeutral, eHealthSound.MacropusUrchinPain);
+            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusUrchinPain, eHealthSound.MacropusUrchinPain);
             GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusUrchinDeath, eHealthSound.MacropusUrchinDeath);
-            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusUrchinDeathNeutral, eHealthSound.MacropusUrchinDeath);
+            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusAlphaUrchinDeath, eHealthSound.MacropusUrchinDeath);
 
             GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusEchinodAggro, eHealthSound.MacropusEchinodAggro);
-            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusEchinodPainNeutral, eHealthSound.MacropusEchinodPain);
+            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusEchinodPain, eHealthSound.MacropusEchinodPain);
             GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusEchinodDeath, eHealthSound.MacropusEchinodDeath);
-            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusEchinodDeathNeutral, eHealthSound.MacropusEchinodDeath);
+            GC_AudioManager.AddSound(creaturesSoundBank, _cuePlayers, eHealthEventType.MacropusAlphaEchinodDeath, eHealthSound.MacropusEchinodDeath);
         }
     }
 }

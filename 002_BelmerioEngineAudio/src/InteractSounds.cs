@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Belmerio.Engine.Objects;
 using Microsoft.Xna.Framework.Audio;
 
 internal enum eInteractSound
@@ -46,8 +45,8 @@ namespace Belmerio.Engine.Audio
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.PickupAmmo, eInteractSound.PickupAmmo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.PickupWeapon, eInteractSound.PickupWeapon);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.SpawnPickup, eInteractSound.SpawnPickup);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.SearchContainer, eInteractSound.SearchContainer);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.TalkWithMaleNPC, eInteractSound.TalkWithMaleNPC);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.SearchStarted, eInteractSound.SearchContainer);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eInteractEventType.TalkWith, eInteractSound.TalkWithMaleNPC);
         }
         #endregion
     }

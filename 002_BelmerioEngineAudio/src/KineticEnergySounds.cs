@@ -23,25 +23,25 @@ namespace Belmerio.Engine.Audio
             switch (kineticEnergyEventArgs.Type)
             {
                 // The damage type passed in only decides whether a ricochet plays. The enemy and
-                // narcotic cases also ricochet; only the solid case uses plasmaToBomb, which does
+                // narcotic cases also ricochet; only the solid case uses a plasma bolt, which does
                 // not.
                 case eKineticEnergyEventType.ImpactSubstanceHitPlayer:
-                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.kinetic)
+                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.IMC_AssaultRifleBullet)
                         .Play();
                     break;
 
                 case eKineticEnergyEventType.ImpactSubstanceHitEnemy:
-                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.plasmaToBattery)
+                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.IMC_SniperRifleBullet)
                         .Play();
                     break;
 
                 case eKineticEnergyEventType.ImpactSubstanceHitNarcoticSubstance:
-                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.plasmaToNarcotic)
+                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.IMC_ShotgunShrapnel)
                         .Play();
                     break;
 
                 case eKineticEnergyEventType.ImpactSubstanceHitSolid:
-                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.plasmaToBomb)
+                    GetCuePlayer(kineticEnergyEventArgs.Substance, eDamageType.IMC_PlasmaRifleBolt)
                         .Play();
                     break;
 
@@ -65,31 +65,34 @@ namespace Belmerio.Engine.Audio
             SoundBank kineticSoundBank,
             SoundBank weaponSoundBank)
         {
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaPistolPowerlessExplosion, eWeaponSound.PlasmaPistolBoltExplosionAlphaPower);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaPistolElementaryExplosion, eWeaponSound.PlasmaPistolBoltExplosionBetaPower);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaPistolUltimateExplosion, eWeaponSound.PlasmaPistolBoltExplosionOmegaPower);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaRifleExplosion, eWeaponSound.PlasmaRifleBoltExplosion);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.GrenadeLauncherExplosion, eWeaponSound.GrenadeLauncherRoundExplosion);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.GrenadeExplosion, eWeaponSound.GrenadeExplosion);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.ProximityMineStickyJump, eWeaponSound.HeldLandMinePlacement);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.HeldProximityMineExplosion, eWeaponSound.HeldLandMineExplosion);
-            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.RocketLauncherExplosion, eWeaponSound.RocketLauncherRoundExplosion);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaPistolBoltExplosionAlphaPower, eWeaponSound.PlasmaPistolBoltExplosionAlphaPower);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaPistolBoltExplosionBetaPower, eWeaponSound.PlasmaPistolBoltExplosionBetaPower);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaPistolBoltExplosionOmegaPower, eWeaponSound.PlasmaPistolBoltExplosionOmegaPower);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.PlasmaRifleBoltHit, eWeaponSound.PlasmaRifleBoltExplosion);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.GrenadeLauncherRoundExplosion, eWeaponSound.GrenadeLauncherRoundExplosion);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.HandGrenadeExplosion, eWeaponSound.GrenadeExplosion);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.LandMineBounce, eWeaponSound.HeldLandMinePlacement);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.LandMineExplosion, eWeaponSound.HeldLandMineExplosion);
+            GC_AudioManager.AddSound(weaponSoundBank, _cuePlayers, eKineticEnergyEventType.RocketLauncherRoundExplosion, eWeaponSound.RocketLauncherRoundExplosion);
 
-            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.UrchinDamageMelee, eKineticSound.ImpactFromUrchinMelee);
-            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.EchinodDamageMelee, eKineticSound.ImpactFromEchinodMelee);
-            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.MeleeKickThrownHitSolid, eKineticSound.ImpactFromKickThrown);
-            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.MeleeKickHitsPlayerCharacter, eKineticSound.ImpactFromKickHit);
+            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.ImpactFromUrchinMelee, eKineticSound.ImpactFromUrchinMelee);
+            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.ImpactFromEchinodMelee, eKineticSound.ImpactFromEchinodMelee);
+            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.ImpactFromKickThrown, eKineticSound.ImpactFromKickThrown);
+            GC_AudioManager.AddSound(kineticSoundBank, _cuePlayers, eKineticEnergyEventType.ImpactFromKickHit, eKineticSound.ImpactFromKickHit);
 
             // Keys here are eSubstance values in a separate dictionary, so they cannot clash with
             // event-type keys that share the same integers.
             GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Concrete, eKineticSound.ImpactConcrete);
-            // Earth reuses the concrete cue, and Glass uses the liquid cue.
-            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Earth, eKineticSound.ImpactConcrete);
+            // Plaster and Metal reuse the concrete cue, Foliage the gravel cue, and blood uses the
+            // liquid cue.
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Plaster, eKineticSound.ImpactConcrete);
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Metal, eKineticSound.ImpactConcrete);
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Foliage, eKineticSound.ImpactGravel);
             GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Gravel, eKineticSound.ImpactGravel);
-            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Hydrogen, eKineticSound.ImpactLiquid);
-            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Oil, eKineticSound.ImpactLiquid);
-            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Beer, eKineticSound.ImpactLiquid);
-            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Glass, eKineticSound.ImpactLiquid);
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.Liquid, eKineticSound.ImpactLiquid);
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.BloodHumanoid, eKineticSound.ImpactLiquid);
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.BloodMacropusUrchin, eKineticSound.ImpactLiquid);
+            GC_AudioManager.AddSound(kineticSoundBank, _substanceCuePlayers, eSubstance.BloodMacropusEchinod, eKineticSound.ImpactLiquid);
 
             _ricochetCuePlayer = new CuePlayer(kineticSoundBank, eKineticSound.ImpactBulletRicochet.ToString());
         }
@@ -99,21 +102,23 @@ namespace Belmerio.Engine.Audio
             switch (substance)
             {
                 case eSubstance.Concrete:
-                case eSubstance.Earth:
+                case eSubstance.Plaster:
+                case eSubstance.Metal:
                 case eSubstance.Gravel:
+                case eSubstance.Foliage:
                     return Ricochets(damageType)
                         ? _ricochetCuePlayer
                         : _substanceCuePlayers[(int)substance];
 
-                case eSubstance.Hydrogen:
-                case eSubstance.Oil:
-                case eSubstance.Beer:
-                case eSubstance.Glass:
+                case eSubstance.Liquid:
+                case eSubstance.BloodHumanoid:
+                case eSubstance.BloodMacropusUrchin:
+                case eSubstance.BloodMacropusEchinod:
                     return _substanceCuePlayers[(int)substance];
 
                 case eSubstance.None:
-                    // None falls back to the Glass entry, which is the liquid impact cue.
-                    return _substanceCuePlayers[(int)eSubstance.Glass];
+                    // None falls back to the Liquid entry, which is the liquid impact cue.
+                    return _substanceCuePlayers[(int)eSubstance.Liquid];
 
                 default:
                     // Any new eSubstance must be added both to this switch and to Populate.
@@ -126,9 +131,9 @@ namespace Belmerio.Engine.Audio
         {
             switch (damageType)
             {
-                case eDamageType.kinetic:
-                case eDamageType.plasmaToNarcotic:
-                case eDamageType.plasmaToBattery:
+                case eDamageType.IMC_AssaultRifleBullet:
+                case eDamageType.IMC_ShotgunShrapnel:
+                case eDamageType.IMC_SniperRifleBullet:
                     return true;
 
                 default:

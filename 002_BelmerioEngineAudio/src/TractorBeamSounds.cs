@@ -33,21 +33,21 @@ namespace Belmerio.Engine.Audio
             // Cues are shared: pitch, yaw, rotate and cliff-face rotate all play the rotate cue.
             // Move and Cut share one cue, and Drop and Paste share another, so changing one cue
             // changes every event mapped to it.
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Cut, eGUISound.TractorBeamCut);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Paste, eGUISound.TractorBeamPaste);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.MovePitch, eGUISound.TractorBeamRotate);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.MoveYaw, eGUISound.TractorBeamRotate);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.CutModel, eGUISound.TractorBeamCut);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.PasteModel, eGUISound.TractorBeamPaste);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.IncreaseLightDiameter, eGUISound.TractorBeamRotate);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.DecreaseLightDiameter, eGUISound.TractorBeamRotate);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Move, eGUISound.TractorBeamCut);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Drop, eGUISound.TractorBeamPaste);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Wiggle, eGUISound.TractorBeamWiggle);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Rotate, eGUISound.TractorBeamRotate);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.CliffFaceRotate, eGUISound.TractorBeamRotate);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.CliffFaceLower, eGUISound.TractorBeamLower);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.CliffFaceRaise, eGUISound.TractorBeamRaise);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Switch, eGUISound.TractorBeamSwitchModel);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.SwitchItem, eGUISound.TractorBeamSwitchCategory);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.PasteLight, eGUISound.TractorBeamPaste);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.WiggleModel, eGUISound.TractorBeamWiggle);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.RotateClockwise, eGUISound.TractorBeamRotate);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.RotateAnticlockwise, eGUISound.TractorBeamRotate);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Lower, eGUISound.TractorBeamLower);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Raise, eGUISound.TractorBeamRaise);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.ChangeModel, eGUISound.TractorBeamSwitchModel);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.ChangeCategory, eGUISound.TractorBeamSwitchCategory);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.MenuNavigate, eGUISound.TractorBeamMenuNavigate);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.PlacementMove, eGUISound.TractorBeamMove);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.CutLight, eGUISound.TractorBeamMove);
             // Errors play the general GUI error cue, which is not specific to the tool.
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eTractorBeamEventType.Error, eGUISound.Error01);
         }

@@ -44,18 +44,18 @@ namespace Belmerio.Engine.Audio
         {
             switch (subModeEventArgs.Type)
             {
-                case eSubModeEventType.PanelInteractBegin:
+                case eSubModeEventType.SwitchToIdle:
                     StopCurrentMusicIfPlaying();
                     PlayMusic(eMusicType.Idle, IDLE_SUBMODE_VOLUME);
                     break;
 
-                case eSubModeEventType.PhoneBegin:
+                case eSubModeEventType.SwitchToConversation:
                     break;
 
-                case eSubModeEventType.PowerCutBegin:
+                case eSubModeEventType.SwitchToMissionComplete:
                     break;
 
-                case eSubModeEventType.PowerCutEnd:
+                case eSubModeEventType.SwitchToDeath:
                     break;
 
                 default:
@@ -70,7 +70,7 @@ namespace Belmerio.Engine.Audio
         {
             switch (menuEventArgs.Type)
             {
-                case eMenuEventType.PauseEnd:
+                case eMenuEventType.CloseRootMenu:
                     SetCombatMusicToZeroVolume();
                     break;
             }
@@ -82,24 +82,24 @@ namespace Belmerio.Engine.Audio
         {
             switch (healthEventArgs.Type)
             {
-                case eHealthEventType.DeathSingleStart:
-                case eHealthEventType.DeathGroupStart:
-                case eHealthEventType.DamageDroneStart:
-                case eHealthEventType.DeactivationOfGenerators:
-                case eHealthEventType.NearDyingStart:
-                case eHealthEventType.DamagePlayerStart:
-                case eHealthEventType.PlayerStunned:
+                case eHealthEventType.MacropusUrchinDeath:
+                case eHealthEventType.MacropusEchinodDeath:
+                case eHealthEventType.MacropusUrchinPain:
+                case eHealthEventType.MacropusEchinodPain:
+                case eHealthEventType.MacropusAlphaUrchinDeath:
+                case eHealthEventType.HumanMalePain:
+                case eHealthEventType.MacropusAlphaEchinodDeath:
                     // Every damage or death event restarts the fade-in and resets the delay to its
                     // full length. Steady fire therefore holds the combat music up.
                     SetCombatMusicToRiseToFullThenToFadeOutSlowly();
                     break;
 
-                case eHealthEventType.ActivationSingleStart:
+                case eHealthEventType.HumanMaleDeath:
                     SetCombatMusicToFadeOutFast();
                     StopCurrentMusicIfPlaying();
                     break;
 
-                case eHealthEventType.ActivationGroupStart:
+                case eHealthEventType.MacropusUrchinAggro:
                     break;
             }
         }
@@ -110,33 +110,33 @@ namespace Belmerio.Engine.Audio
         {
             switch (cinematicEventArgs.EventType)
             {
-                case eCinematicEventType.EnterBelmerioStart:
+                case eCinematicEventType.StartFrontEnd:
                     StopCurrentMusicIfPlaying();
-                    PlayMusic(eMusicType.FrontEnd, CONVERSATION_SUBMODE_VOLUME);
+                    PlayMusic(eMusicType.TitleScreen, CONVERSATION_SUBMODE_VOLUME);
                     break;
 
-                case eCinematicEventType.CutsceneConversationStart:
+                case eCinematicEventType.LoadingCloud:
                     StopCurrentMusicIfPlaying();
-                    PlayMusic(eMusicType.FrontEnd, TITLE_VOLUME);
+                    PlayMusic(eMusicType.TitleScreen, TITLE_VOLUME);
                     break;
 
-                case eCinematicEventType.CutsceneStart:
+                case eCinematicEventType.StartCutscene:
                     StopCurrentMusicIfPlaying();
                     PlayMusic(cinematicEventArgs.MusicType, CONVERSATION_SUBMODE_VOLUME);
                     break;
 
-                case eCinematicEventType.MissionComplete:
+                case eCinematicEventType.StartMissionComplete:
                     StopCurrentMusicIfPlaying();
                     PlayMusic(eMusicType.MissionComplete, MISSION_COMPLETE_VOLUME);
                     break;
 
-                case eCinematicEventType.BelmerioExitStart:
-                case eCinematicEventType.MatrixWorldStart:
-                case eCinematicEventType.CutsceneAutoStart:
+                case eCinematicEventType.StopFrontEnd:
+                case eCinematicEventType.StopCutscene:
+                case eCinematicEventType.StopMissionComplete:
                     StopCurrentMusicIfPlaying();
                     break;
 
-                case eCinematicEventType.BossDefeated:
+                case eCinematicEventType.ObjectiveComplete:
                     // The delay is cleared so the next update does not hold the music back. The
                     // fade is not replaced if it is already fading out, so a fast fade keeps its
                     // speed.
@@ -145,22 +145,8 @@ namespace Belmerio.Engine.Audio
                         SetCombatMusicToFadeOutSlowly();
                     break;
 
-                case eCinematicEventType.WeaponsSystemOffline:
-                case eCinematicEventType.WeaponsSystemOnline:
+                case eCinematicEventType.RespawnAtSaveBeacon:
                     SetCombatMusicToFadeOutFast();
-                    break;
-
-                case eCinematicEventType.InfoMessageFadeOutBegin:
-                case eCinematicEventType.InfoMessageBegin:
-                case eCinematicEventType.ActionMessageFadeOutBegin:
-                case eCinematicEventType.ActionMessageBegin:
-                case eCinematicEventType.WeaponControllerFadeOutBegin:
-                case eCinematicEventType.WeaponControllerBegin:
-                case eCinematicEventType.WeaponControllerChargingBegin:
-                case eCinematicEventType.WeaponControllerActiveFadeOutBegin:
-                case eCinematicEventType.WeaponControllerActiveBegin:
-                case eCinematicEventType.WeaponControllerActive:
-                case eCinematicEventType.WeaponControllerActiveFade:
                     break;
             }
         }
@@ -222,7 +208,7 @@ namespace Belmerio.Engine.Audio
             // Ambient music is only used in the FrontEnd context. The timer is frozen, not reset,
             // while other music plays, so the 2 s delay can be partly spent already.
             var ambientMusicShouldBeStopped =
-                Context.Current != eContext.FrontEnd ||
+                Context.Current != eContext.FRONT_END ||
                  (_currentMusic != null && _currentMusic.IsPlaying);
 
             if (ambientMusicShouldBeStopped)
@@ -285,14 +271,14 @@ namespace Belmerio.Engine.Audio
                     _currentMusic = _musicSoundBank.GetCue("Ambient");
                     break;
 
-                    case eMusicType.Combat:
+                    case eMusicType.CombatMusic:
                     return;
 
-                    case eMusicType.CutsceneCorporation:
+                    case eMusicType.Conversation:
                     _currentMusic = _musicSoundBank.GetCue("Conversation");
                     break;
 
-                    case eMusicType.CutsceneHeroic:
+                    case eMusicType.Heroic:
                     _currentMusic = _musicSoundBank.GetCue("Heroic");
                     break;
 
@@ -301,7 +287,7 @@ namespace Belmerio.Engine.Audio
                     SetCombatMusicToFadeOutFast();
                     break;
 
-                    case eMusicType.FrontEnd:
+                    case eMusicType.TitleScreen:
                     _currentMusic = _musicSoundBank.GetCue("FrontEnd");
                     break;
 

@@ -103,26 +103,26 @@ namespace Belmerio.Engine.Audio
 
         private void Populate(SoundBank soundBank)
         {
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunSwitchTo, eWeaponSound.ShotgunSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunSwapTo, eWeaponSound.ShotgunSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunAim, eWeaponSound.ShotgunAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunLower, eWeaponSound.ShotgunLower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunPump, eWeaponSound.ShotgunPump);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunFire, eWeaponSound.ShotgunFire);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.ShotgunReload, eWeaponSound.ShotgunReload);
 
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleSwitchTo, eWeaponSound.SniperRifleSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleSwapTo, eWeaponSound.SniperRifleSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleAim, eWeaponSound.SniperRifleAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleLower, eWeaponSound.SniperRifleLower);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleShot, eWeaponSound.SniperRifleShot);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleFire, eWeaponSound.SniperRifleShot);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.SniperRifleReload, eWeaponSound.SniperRifleReload);
             
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.AssaultRifleSwitchTo, eWeaponSound.AssaultRifleSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.AssaultRifleSwapTo, eWeaponSound.AssaultRifleSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.AssaultRifleAim, eWeaponSound.AssaultRifleAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.AssaultRifleLower, eWeaponSound.AssaultRifleLower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.AssaultRifleFire, eWeaponSound.AssaultRifleFire);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.AssaultRifleReload, eWeaponSound.AssaultRifleReload);
             
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolSwitchTo, eWeaponSound.PlasmaPistolSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolSwapTo, eWeaponSound.PlasmaPistolSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolAim, eWeaponSound.PlasmaPistolAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolLower, eWeaponSound.PlasmaPistolLower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolFireAlphaPower, eWeaponSound.PlasmaPistolFireAlphaPower);
@@ -132,27 +132,27 @@ namespace Belmerio.Engine.Audio
             // the other entries.
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolCharge, _plasmaPistolChargingCue.ToString());
             
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleSwitchTo, eWeaponSound.PlasmaRifleSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleSwapTo, eWeaponSound.PlasmaRifleSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleAim, eWeaponSound.PlasmaRifleAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleLower, eWeaponSound.PlasmaRifleLower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleFire, eWeaponSound.PlasmaRifleFire);
             
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.RocketLauncherSwitchTo, eWeaponSound.RocketLauncherSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.RocketLauncherSwapTo, eWeaponSound.RocketLauncherSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.RocketLauncherAim, eWeaponSound.RocketLauncherAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.RocketLauncherLower, eWeaponSound.RocketLauncherLower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.RocketLauncherFire, eWeaponSound.RocketLauncherFire);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.RocketLauncherReload, eWeaponSound.RocketLauncherReload);
 
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldLandMineSwitchTo, eWeaponSound.HeldLandMineSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.LandMineSwapTo, eWeaponSound.HeldLandMineSwitchTo);
             // Several held grenade and land mine events share cues, so the sound for each is set
             // by these lines and not by the event's name.
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldGrenadeSwitchTo, eWeaponSound.GrenadeThrow);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HandGrenadeSwapTo, eWeaponSound.GrenadeThrow);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldGrenadeSwitchFrom, eWeaponSound.HeldLandMineSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldGrenadeAim, eWeaponSound.HeldLandMineAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldGrenadeLower, eWeaponSound.HeldLandMineLower);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldGrenadeFire, eWeaponSound.HeldLandMinePlacement);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HandGrenadeThrow, eWeaponSound.HeldLandMinePlacement);
 
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.GrenadeLauncherSwitchTo, eWeaponSound.GrenadeLauncherSwitchTo);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.GrenadeLauncherSwapTo, eWeaponSound.GrenadeLauncherSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.GrenadeLauncherAim, eWeaponSound.GrenadeLauncherAim);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.GrenadeLauncherLower, eWeaponSound.GrenadeLauncherLower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.GrenadeLauncherFire, eWeaponSound.GrenadeLauncherFire);
@@ -160,8 +160,8 @@ namespace Belmerio.Engine.Audio
 
             // The land mine switch-from event reuses the switch-to cue.
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldLandMineSwitchFrom, eWeaponSound.HeldLandMineSwitchTo);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldLandMineAim, eWeaponSound.HeldLandMineAim);
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.HeldLandMineLower, eWeaponSound.HeldLandMineLower);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.LandMineAim, eWeaponSound.HeldLandMineAim);
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.LandMineLower, eWeaponSound.HeldLandMineLower);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.0f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.2f, 0.12f));
             clip.Add(new ForceFeedbackAnimationFrame(0.45f, 0.0f, 0.0f));
-            _animationClips.Add((int)GUIEventType.SelectOfficer, clip);
+            _animationClips.Add((int)eGUIEventType.SelectOfficer, clip);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.40f, 0.40f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.10f, 0.10f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.0f));
-            _animationClips.Add((int)GUIEventType.MissionStatImpact, clip);
+            _animationClips.Add((int)eGUIEventType.MissionStatisticImpact, clip);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.50f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.0f, 0.10f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.0f));
-            _animationClips.Add((int)GUIEventType.MinorStatImpact, clip);
+            _animationClips.Add((int)eGUIEventType.MinorStatisticImpact, clip);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.33f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.0f));
-            _animationClips.Add((int)InteractEventType.PickupAmmo, clip);
+            _animationClips.Add((int)eInteractEventType.PickupAmmo, clip);
         }
 
         private void AddPickupWeaponClip()
@@ -33,7 +33,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.34f));
             // The motors swap during the clip: the right fades out while the left rises to 0.20.
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.20f, 0.0f));
-            _animationClips.Add((int)InteractEventType.PickupWeapon, clip);
+            _animationClips.Add((int)eInteractEventType.PickupWeapon, clip);
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.1f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.25f));
             clip.Add(new ForceFeedbackAnimationFrame(0.40f, 0.1f, 0.0f));
-            _animationClips.Add((int)InteractEventType.Search, clip);
+            _animationClips.Add((int)eInteractEventType.SearchStarted, clip);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 1.0f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.10f, 1.0f, 0.0f)); 
-            _animationClips.Add((int)KineticEnergyEventType.GrenadeLauncherRoundExplosion, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.GrenadeLauncherRoundExplosion, clip);
         }
 
         private void AddHandGrenadeExplosion()
@@ -50,7 +50,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 1.0f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.10f, 1.0f, 0.0f)); 
-            _animationClips.Add((int)KineticEnergyEventType.HandGrenadeExplosion, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.HandGrenadeExplosion, clip);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 1.0f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.12f, 1.0f, 0.2f)); 
-            _animationClips.Add((int)KineticEnergyEventType.LandMineExplosion, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.LandMineExplosion, clip);
         }
 
         private void AddRocketLauncherRoundExplosion()
@@ -70,7 +70,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 1.0f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.12f, 1.0f, 0.2f)); 
-            _animationClips.Add((int)KineticEnergyEventType.RocketLauncherRoundExplosion, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.RocketLauncherRoundExplosion, clip);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.6f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.3f, 0.2f));
-            _animationClips.Add((int)KineticEnergyEventType.ImpactFromUrchinMelee, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.ImpactFromUrchinMelee, clip);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 1.0f, 0.5f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.5f, 0.25f));
-            _animationClips.Add((int)KineticEnergyEventType.ImpactFromEchinodMelee, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.ImpactFromEchinodMelee, clip);
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 1.0f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.5f, 0.0f));
-            _animationClips.Add((int)KineticEnergyEventType.ImpactFromKickHit, clip);
+            _animationClips.Add((int)eKineticEnergyEventType.ImpactFromKickHit, clip);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Belmerio.Engine.ForceFeedback
             // Both motors fall to zero by 0.18 seconds, so navigation ends fully silent.
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.15f, 0.25f));
             clip.Add(new ForceFeedbackAnimationFrame(0.18f, 0.0f, 0.0f));
-            _animationClips.Add((int)MenuEventType.Navigate, clip);
+            _animationClips.Add((int)eMenuEventType.Navigate, clip);
         }
 
         private void AddPressClip()
@@ -40,7 +40,7 @@ namespace Belmerio.Engine.ForceFeedback
             // same 0.14 seconds.
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.14f, 0.0f, 0.0f));
-            _animationClips.Add((int)MenuEventType.Press, clip);
+            _animationClips.Add((int)eMenuEventType.Press, clip);
         }
 
         private void AddCancelClip()
@@ -48,7 +48,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.35f));
             clip.Add(new ForceFeedbackAnimationFrame(0.14f, 0.0f, 0.0f));
-            _animationClips.Add((int)MenuEventType.Cancel, clip);
+            _animationClips.Add((int)eMenuEventType.Cancel, clip);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.15f, 0.35f));
             clip.Add(new ForceFeedbackAnimationFrame(0.18f, 0.15f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.Cut, clip);
+            _animationClips.Add((int)eTractorBeamEventType.CutModel, clip);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.25f, 0.2f));
             clip.Add(new ForceFeedbackAnimationFrame(0.18f, 0.2f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.Paste, clip);
+            _animationClips.Add((int)eTractorBeamEventType.PasteModel, clip);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.25f));
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.0f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.RotateModel_Clockwise, clip);
+            _animationClips.Add((int)eTractorBeamEventType.RotateClockwise, clip);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.25f));
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.0f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.RotateModel_Anticlockwise, clip);
+            _animationClips.Add((int)eTractorBeamEventType.RotateAnticlockwise, clip);
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.35f));
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.0f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.ChangeCategory, clip);
+            _animationClips.Add((int)eTractorBeamEventType.ChangeCategory, clip);
         }
 
         private void AddChangeModelClip()
@@ -96,7 +96,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.35f));
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.0f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.ChangeModel, clip);
+            _animationClips.Add((int)eTractorBeamEventType.ChangeModel, clip);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.15f));
             clip.Add(new ForceFeedbackAnimationFrame(0.10f, 0.0f, 0.0f));
-            _animationClips.Add((int)TractorBeamEventType.MenuNavigate, clip);
+            _animationClips.Add((int)eTractorBeamEventType.MenuNavigate, clip);
         }
     }
 }

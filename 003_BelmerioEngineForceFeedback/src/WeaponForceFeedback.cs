@@ -46,7 +46,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.1f, 0.35f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.25f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.ShotgunFiring, clip);
+            _animationClips.Add((int)eWeaponEventType.ShotgunFire, clip);
         }
 
         private void AddShotgunReloadShell()
@@ -54,7 +54,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.12f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.ShotgunReloadShell, clip);
+            _animationClips.Add((int)eWeaponEventType.ShotgunReload, clip);
         }
 
         private void AddSniperFiring()
@@ -64,7 +64,7 @@ namespace Belmerio.Engine.ForceFeedback
             // strength.
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.5f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.6f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.SniperFiring, clip);
+            _animationClips.Add((int)eWeaponEventType.SniperRifleFire, clip);
         }
 
         private void AddAssaultRifleFire()
@@ -73,7 +73,7 @@ namespace Belmerio.Engine.ForceFeedback
             // It lasts only 0.09 seconds, so repeated fire events retrigger it before it finishes.
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.5f, 0.9f));
             clip.Add(new ForceFeedbackAnimationFrame(0.09f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.AssaultRifleFiring, clip);
+            _animationClips.Add((int)eWeaponEventType.AssaultRifleFire, clip);
         }
 
         private void AddAssaultRifleReloadClip()
@@ -83,7 +83,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.3f, 0.3f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.2f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.40f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.AssaultRifleReloadClip, clip);
+            _animationClips.Add((int)eWeaponEventType.AssaultRifleReload, clip);
         }
 
         private void AddPlasmaPistolFireAlphaPower()
@@ -91,7 +91,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.12f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.PlasmaPistolFireAlphaPower, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaPistolFireAlphaPower, clip);
         }
 
         private void AddPlasmaPistolFireBetaPower()
@@ -99,7 +99,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.18f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.PlasmaPistolFireBetaPower, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaPistolFireBetaPower, clip);
         }
 
         private void AddPlasmaPistolFireOmegaPower()
@@ -110,7 +110,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.08f, 0.3f, 0.5f));
             clip.Add(new ForceFeedbackAnimationFrame(0.12f, 0.2f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.20f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.PlasmaPistolFireOmegaPower, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaPistolFireOmegaPower, clip);
         }
 
         private void AddPlasmaPistolCharging()
@@ -120,7 +120,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.08f, 0.3f, 0.5f));
             clip.Add(new ForceFeedbackAnimationFrame(0.12f, 0.2f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.20f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.PlasmaPistolCharging, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaPistolCharge, clip);
         }
 
         private void AddPlasmaRifleFireBolt()
@@ -128,7 +128,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.8f, 1.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.18f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.PlasmaRifleFireBolt, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaRifleFire, clip);
         }
 
         private void AddRocketLauncherFiring()
@@ -138,7 +138,7 @@ namespace Belmerio.Engine.ForceFeedback
             clip.Add(new ForceFeedbackAnimationFrame(0.1f, 0.35f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.15f, 0.25f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.RocketLauncherFiring, clip);
+            _animationClips.Add((int)eWeaponEventType.RocketLauncherFire, clip);
         }
 
         private void AddRocketLauncherReload()
@@ -146,7 +146,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.12f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.RocketLauncherReload, clip);
+            _animationClips.Add((int)eWeaponEventType.RocketLauncherReload, clip);
         }
 
         private void AddGrenadeLauncherFiring()
@@ -155,7 +155,7 @@ namespace Belmerio.Engine.ForceFeedback
             // Only the left motor is used, fading from 0.4 over 0.30 seconds.
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.4f, 0.0f));
             clip.Add(new ForceFeedbackAnimationFrame(0.30f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.GrenadeLauncherFiring, clip);        
+            _animationClips.Add((int)eWeaponEventType.GrenadeLauncherFire, clip);        
         }
 
         private void AddHandGrenadeThrow()
@@ -163,7 +163,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.9f));
             clip.Add(new ForceFeedbackAnimationFrame(0.11f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.HandGrenadeThrow, clip);
+            _animationClips.Add((int)eWeaponEventType.HandGrenadeThrow, clip);
         }
 
         private void AddLandMineDrop()
@@ -171,7 +171,7 @@ namespace Belmerio.Engine.ForceFeedback
             var clip = new NodeAnimationClip<ForceFeedbackAnimationFrame>();
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.3f, 0.9f));
             clip.Add(new ForceFeedbackAnimationFrame(0.11f, 0.0f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.LandMineDrop, clip);
+            _animationClips.Add((int)eWeaponEventType.LandMineDrop, clip);
         }
 
         private void AddWeaponSwapping()
@@ -181,15 +181,15 @@ namespace Belmerio.Engine.ForceFeedback
             // nine.
             clip.Add(new ForceFeedbackAnimationFrame(0.0f, 0.0f, 0.4f));
             clip.Add(new ForceFeedbackAnimationFrame(0.25f, 0.12f, 0.0f));
-            _animationClips.Add((int)WeaponEventType.AssaultRifleSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.GrenadeLauncherSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.HandGrenadeSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.LandMineSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.PlasmaPistolSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.PlasmaRifleSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.RocketLauncherSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.ShotgunSwapping, clip);
-            _animationClips.Add((int)WeaponEventType.SniperSwapping, clip);
+            _animationClips.Add((int)eWeaponEventType.AssaultRifleSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.GrenadeLauncherSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.HandGrenadeSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.LandMineSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaPistolSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.PlasmaRifleSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.RocketLauncherSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.ShotgunSwapTo, clip);
+            _animationClips.Add((int)eWeaponEventType.SniperRifleSwapTo, clip);
         }
     }
 }

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Engine.World;
 
 namespace Belmerio
 {

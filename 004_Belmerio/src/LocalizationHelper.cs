@@ -99,34 +99,34 @@ namespace Belmerio
                 // it. Some Roles entries hold several lines joined by "\n". If an entry is
                 // renamed, keep both halves of the pair in step.
                 case eTextTag.RolesBratavan: return _rolesBratavan;
-                case eTextTag.RolesSelranexSolrazo: return _rolesSelranexSolrazo;
-                case eTextTag.RolesZenlebexWarren: return _rolesZenlebexWarren;
-                case eTextTag.RolesValvovikValrevia: return _rolesValvovikValrevia;
-                case eTextTag.RolesZenlebexSolvinia: return _rolesZenlebexSolvinia;
+                case eTextTag.RolesLorriRo: return _rolesSelranexSolrazo;
+                case eTextTag.RolesCalleDor: return _rolesZenlebexWarren;
+                case eTextTag.RolesWelteNex: return _rolesValvovikValrevia;
+                case eTextTag.RolesCyvoBex: return _rolesZenlebexSolvinia;
                 case eTextTag.RolesTJIxdalio: return _rolesTJIxdalio;
                 case eTextTag.RolesBEPUPhysics: return _rolesBEPUPhysics;
                 case eTextTag.RolesArteria3d: return _rolesArteria3d;
-                case eTextTag.RolesKevinMacLeod: return _rolesKevinMacLeod;
+                case eTextTag.RolesKevinObmeVan: return _rolesKevinMacLeod;
                 case eTextTag.RolesSoundsFreeSound: return _rolesSoundsFreeSound;
                 case eTextTag.RolesSoundsSoundSnap: return _rolesSoundsSoundSnap;
                 case eTextTag.RolesSpecialThanks: return _rolesSpecialThanks;
                 case eTextTag.NamesBratavanSylelix: return _namesBratavanSylelix;
-                case eTextTag.NamesSelranexSolrazo: return _namesSelranexSolrazo;
-                case eTextTag.NamesZenlebexWarren: return _namesZenlebexWarren;
-                case eTextTag.NamesValvovikValrevia: return _namesValvovikValrevia;
-                case eTextTag.NamesZenlebexSolvinia: return _namesZenlebexSolvinia;
+                case eTextTag.NamesLorriRo: return _namesSelranexSolrazo;
+                case eTextTag.NamesCalleDor: return _namesZenlebexWarren;
+                case eTextTag.NamesWelteNex: return _namesValvovikValrevia;
+                case eTextTag.NamesCyvoBex: return _namesZenlebexSolvinia;
                 case eTextTag.NamesTJIxdalio: return _namesTJIxdalio;
                 case eTextTag.NamesBEPUPhysics: return _namesBEPUPhysics;
                 case eTextTag.NamesArteria3d: return _namesArteria3d;
-                case eTextTag.NamesKevinMacleod: return _namesKevinMacleod;
+                case eTextTag.NamesKevinObmevan: return _namesKevinMacleod;
                 case eTextTag.NamesSoundsFreeSound: return _namesSoundsFreeSound;
                 case eTextTag.NamesSoundsSoundSnap: return _namesSoundsSoundSnap;
-                case eTextTag.NamesBryanPhelps: return _namesBryanPhelps;
-                case eTextTag.NamesWilliamBarr: return _namesWilliamBarr;
-                case eTextTag.NamesAlejandroSimon: return _namesAlejandroSimon;
-                case eTextTag.NamesLiamJones: return _namesLiamJones;
-                case eTextTag.NamesTaraBellafiore: return _namesTaraBellafiore;
-                case eTextTag.NamesGaryRuddock: return _namesGaryRuddock;
+                case eTextTag.NamesBrineTix: return _namesBryanPhelps;
+                case eTextTag.NamesMelteRen: return _namesWilliamBarr;
+                case eTextTag.NamesWeldaRa: return _namesAlejandroSimon;
+                case eTextTag.NamesDalreTor: return _namesLiamJones;
+                case eTextTag.NamesTaraEvtedex: return _namesTaraBellafiore;
+                case eTextTag.NamesGaryDrabenix: return _namesGaryRuddock;
                 // PickedUp tags return fixed ammo-count messages. The numbers are part of the
                 // literal text, not computed. If the amount a pickup actually grants changes
                 // elsewhere, this text has to be edited by hand to match.

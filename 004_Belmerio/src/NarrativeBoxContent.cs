@@ -1,7 +1,3 @@
-using Belmerio.Content;
-using Belmerio.Core.Gurps;
-using Belmerio.Core.Gurps.Parameters;
-using Belmerio.SharedEnums.Core;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Xml.Serialization;

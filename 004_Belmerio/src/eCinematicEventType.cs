@@ -29,6 +29,10 @@ namespace Belmerio
         ObjectiveFailed,
         Reconnaissance,
         PlaceSaveBeacon,
-        RespawnAtSaveBeacon
+        RespawnAtSaveBeacon,
+
+        AlphaUrchinPreDeath,
+        OnIncapacitation,
+        ShotgunFire
     }
 }

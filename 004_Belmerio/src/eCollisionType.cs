@@ -10,6 +10,8 @@ namespace Belmerio
         ThinTree,
         ThickTree,
         Shuttle,
-        Hull
+        Hull,
+        IsometricLamp,
+        FlatBox
     }
 }

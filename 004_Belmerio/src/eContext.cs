@@ -7,5 +7,7 @@ public enum eContext
     EDITOR,
     FRONT_END,
     TRIAL_ENDED,
+    Server,
+    QuestScreen,
     TOTAL
 }

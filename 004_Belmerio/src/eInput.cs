@@ -86,6 +86,8 @@ namespace Belmerio
         UnitSelectionNextOfficer,
         UnitSelectionConfirmSelection,
 
+        MouseClick0,
+
         /// <summary>
         /// Total is a count sentinel; new inputs go above it so it keeps equal to the number of
         /// inputs.

@@ -7,6 +7,7 @@ namespace Belmerio
         SpawnPickup,
         SearchStarted,
         SearchCompleted,
-        TalkWith
+        TalkWith,
+        InteractResume
     }
 }

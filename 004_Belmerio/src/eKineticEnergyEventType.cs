@@ -24,6 +24,17 @@ namespace Belmerio
         ImpactFromEchinodMelee,
         ImpactFromKickThrown,
         ImpactFromKickHit,
-        EchinodDeathExplosion
+        EchinodDeathExplosion,
+
+        Footstep,
+        OmegaEnergyRegenerate,
+        OmegaEnergyLoss,
+        Pickup,
+        ReturnToSender,
+        ImpactSubstanceHitPlayer,
+        ImpactSubstanceHitEnemy,
+        ImpactSubstanceHitNarcoticSubstance,
+        ImpactSubstanceHitSolid,
+        ImpactSubstanceHitSolidEnd
     }
 }

@@ -44,6 +44,9 @@ namespace Belmerio
         Editor_GenerateHeatmap,
         Editor_ApplyAutomaticAltitude,
         Editor_TogglePerformanceGrid,
-        Editor_SwitchToGameplayContext
+        Editor_SwitchToGameplayContext,
+
+        ENABLE,
+        DISABLE
     }
 }

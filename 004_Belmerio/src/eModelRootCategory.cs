@@ -6,6 +6,7 @@ namespace Belmerio
         Ecology,
         Entities,
         Themes,
-        Engine
+        Engine,
+        TOTAL
     }
 }

@@ -17,6 +17,7 @@ namespace Belmerio
         Fonts01,
         HUD_01,
         GUI_Vignette,
+        Lines,
         TOTAL,
     }
 }

@@ -54,6 +54,8 @@ namespace Belmerio
         TractorBeamPasteLight01,
         TractorBeamCutLight01,
 
+        Pickup,
+
         /// <summary>
         /// Add new effects above TOTAL, or the count it gives will be wrong.
         /// </summary>

@@ -101,5 +101,10 @@ namespace Belmerio
         /// The chainsaw vambrace does melee only, and no eTextTag weapon key names it.
         /// </summary>
         ChainsawVambraceMelee,
+
+        HeldGrenadeSwitchFrom,
+        HeldGrenadeAim,
+        HeldGrenadeLower,
+        HeldLandMineSwitchFrom,
     }
 }

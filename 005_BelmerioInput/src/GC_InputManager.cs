@@ -26,13 +26,13 @@ namespace Belmerio.Input
 
         private readonly InputState _inputState = new InputState();
         /// <summary>
-        /// All four arrays are indexed by eInput and sized by eInput.Length. Every enum value
+        /// All four arrays are indexed by eInput and sized by eInput.Total. Every enum value
         /// before Length must therefore be a valid index.
         /// </summary>
-        private readonly bool[] _isPressedDown = new bool[(int)eInput.Length];
-        private readonly bool[] _wasReleasedThenPressedDown = new bool[(int)eInput.Length];
-        private readonly bool[] _wasPressedDownThenReleased = new bool[(int)eInput.Length];
-        private readonly bool[] _lastPressedDownState = new bool[(int)eInput.Length];
+        private readonly bool[] _isPressedDown = new bool[(int)eInput.Total];
+        private readonly bool[] _wasReleasedThenPressedDown = new bool[(int)eInput.Total];
+        private readonly bool[] _wasPressedDownThenReleased = new bool[(int)eInput.Total];
+        private readonly bool[] _lastPressedDownState = new bool[(int)eInput.Total];
 
         public GC_InputManager(Game game)
             : base(game)
@@ -43,7 +43,7 @@ namespace Belmerio.Input
         //-------------------------------------------------------------------//
         public override void Initialize()
         {
-            for (int i = 0; i < (int)eInput.Length; ++i)
+            for (int i = 0; i < (int)eInput.Total; ++i)
             {
                 _isPressedDown[i] = false;
                 _wasReleasedThenPressedDown[i] = false;
@@ -176,7 +176,7 @@ namespace Belmerio.Input
         //-------------------------------------------------------------------//
         private void FlushReleasedAndPressedStates()
         {
-            for (int i = 0; i < (int)eInput.Length; ++i)
+            for (int i = 0; i < (int)eInput.Total; ++i)
             {
                 _wasReleasedThenPressedDown[i] = false;
                 _wasPressedDownThenReleased[i] = false;
@@ -190,7 +190,7 @@ namespace Belmerio.Input
 
             UpdatePushedStatesKeysAndButtons();
 
-            for (int i = 0; i < (int)eInput.Length; ++i)
+            for (int i = 0; i < (int)eInput.Total; ++i)
             {
                 UpdatePressedAndReleased((eInput)i);
             }
@@ -204,8 +204,8 @@ namespace Belmerio.Input
         {
             KeyboardState keyState = Keyboard.GetState();
 
-            // Several actions share the same button, for example EnterMenu, ForceTacticsUse and
-            // RecallMenu all come from A. Callers are expected to poll only the actions that fit
+            // Several actions share the same button, for example GUI_Select, TractorBeamPaste and
+            // RunAndGunJump all come from A. Callers are expected to poll only the actions that fit
             // the current context.
             UpdateGuiInput();
 
@@ -240,99 +240,96 @@ namespace Belmerio.Input
         //-------------------------------------------------------------------//
         private void UpdateGuiInput()
         {
-            _isPressedDown[(int)eInput.Guiup] = (_inputState.IsPushingUp) ||
+            _isPressedDown[(int)eInput.GUI_ScrollUp] = (_inputState.IsPushingUp) ||
                 (_inputState.GuiThumbStick.Y > VERTICAL_SCROLL_THRESHOLD);
-            _isPressedDown[(int)eInput.Guidown] = (_inputState.IsPushingDown) ||
+            _isPressedDown[(int)eInput.GUI_ScrollDown] = (_inputState.IsPushingDown) ||
                 (_inputState.GuiThumbStick.Y < -(VERTICAL_SCROLL_THRESHOLD));
-            _isPressedDown[(int)eInput.Guileft] = (_inputState.IsPushingLeft) ||
+            _isPressedDown[(int)eInput.GUI_ScrollLeft] = (_inputState.IsPushingLeft) ||
                 (_inputState.GuiThumbStick.X < -(HORIZONTAL_SCROLL_THRESHOLD));
-            _isPressedDown[(int)eInput.Guiright] = (_inputState.IsPushingRight) ||
+            _isPressedDown[(int)eInput.GUI_ScrollRight] = (_inputState.IsPushingRight) ||
                 (_inputState.GuiThumbStick.X > HORIZONTAL_SCROLL_THRESHOLD);
 
             // Vertical GUI input wins over horizontal, so a diagonal stick or D-pad press moves on
             // one axis only.
-            if (_isPressedDown[(int)eInput.Guiup] || _isPressedDown[(int)eInput.Guidown])
+            if (_isPressedDown[(int)eInput.GUI_ScrollUp] || _isPressedDown[(int)eInput.GUI_ScrollDown])
             {
-                _isPressedDown[(int)eInput.Guileft] = false;
-                _isPressedDown[(int)eInput.Guiright] = false;
+                _isPressedDown[(int)eInput.GUI_ScrollLeft] = false;
+                _isPressedDown[(int)eInput.GUI_ScrollRight] = false;
             }
 
-            // During a horizontal press, Menuup and Menudown are not updated and keep their
-            // previous value. They are not cleared.
+            // During a horizontal press, GUI_DPadUp and GUI_DPadDown are not updated and keep
+            // their previous value. They are not cleared.
             if (!_inputState.HorizontalInput)
             {
-                _isPressedDown[(int)eInput.Menuup] = _inputState.IsPushingUp;
-                _isPressedDown[(int)eInput.Menudown] = _inputState.IsPushingDown;
+                _isPressedDown[(int)eInput.GUI_DPadUp] = _inputState.IsPushingUp;
+                _isPressedDown[(int)eInput.GUI_DPadDown] = _inputState.IsPushingDown;
             }
-            _isPressedDown[(int)eInput.Menuleft] = _inputState.IsPushingLeft;
-            _isPressedDown[(int)eInput.Menuright] = _inputState.IsPushingRight;
-            _isPressedDown[(int)eInput.EnterMenu] = _inputState.IsPushingA;
-            _isPressedDown[(int)eInput.ExitMenu] = _inputState.IsPushingB;
-            _isPressedDown[(int)eInput.TacticsAction] = _inputState.IsPushingX;
+            _isPressedDown[(int)eInput.GUI_DPadLeft] = _inputState.IsPushingLeft;
+            _isPressedDown[(int)eInput.GUI_DPadRight] = _inputState.IsPushingRight;
+            _isPressedDown[(int)eInput.GUI_Select] = _inputState.IsPushingA;
+            _isPressedDown[(int)eInput.GUI_Cancel] = _inputState.IsPushingB;
+            _isPressedDown[(int)eInput.GUI_BuyGame] = _inputState.IsPushingY;
         }
 
         private void UpdateTractorBeamInput()
         {
-            _isPressedDown[(int)eInput.TractorBeamCancel] = _inputState.IsPushingB;
-            _isPressedDown[(int)eInput.ForceTacticsUse] = _inputState.IsPushingA;
-            _isPressedDown[(int)eInput.OrderConfirmation] = _inputState.IsPushingA;
-            _isPressedDown[(int)eInput.OrderPositionSet] = _inputState.IsPushingRight;
-            _isPressedDown[(int)eInput.OrderTargetSelect] = _inputState.IsPushingLeft;
-            _isPressedDown[(int)eInput.NextTarget] = _inputState.IsPushingLeftBumper;
-            _isPressedDown[(int)eInput.PreviousTarget] = _inputState.IsPushingRightBumper;
-            _isPressedDown[(int)eInput.UnitMenu] = _inputState.IsPushingX;
-            _isPressedDown[(int)eInput.VehicleMenu] = _inputState.IsPushingY;
-            _isPressedDown[(int)eInput.UnitOrder] = _inputState.IsPushingLeftBumper;
-            _isPressedDown[(int)eInput.VehicleOrder] = _inputState.IsPushingRightBumper;
-            _isPressedDown[(int)eInput.AttackOrder] = _inputState.IsFiring;
-            _isPressedDown[(int)eInput.BlobConstructionOrder] = _inputState.IsPushingAimingThumbstickIn;
-            _isPressedDown[(int)eInput.RecallMenu] = _inputState.IsPushingA;
-            _isPressedDown[(int)eInput.CancelMount] = _inputState.IsPushingB;
-            _isPressedDown[(int)eInput.MinimapRotation] = _inputState.IsPushingMovementThumbstickIn;
+            // The modifier is held, so the aim trigger keeps the beam selecting while it is down.
+            _isPressedDown[(int)eInput.TractorBeamCutModeModifier] = _inputState.IsAiming;
+            _isPressedDown[(int)eInput.TractorBeamAccelerate] = _inputState.IsFiring;
+            _isPressedDown[(int)eInput.TractorBeamPaste] = _inputState.IsPushingA;
+            _isPressedDown[(int)eInput.TractorBeamCut] = _inputState.IsPushingB;
+            _isPressedDown[(int)eInput.TractorBeamWiggleModel] = _inputState.IsPushingX;
+            _isPressedDown[(int)eInput.TractorBeamCycleThroughStates] = _inputState.IsPushingY;
+            _isPressedDown[(int)eInput.TractorBeamRotateAnticlockwise] = _inputState.IsPushingLeftBumper;
+            _isPressedDown[(int)eInput.TractorBeamRotateClockwise] = _inputState.IsPushingRightBumper;
+            _isPressedDown[(int)eInput.TractorBeamDecreaseDiameter] = _inputState.IsPushingLeftBumper;
+            _isPressedDown[(int)eInput.TractorBeamIncreaseDiameter] = _inputState.IsPushingRightBumper;
+            _isPressedDown[(int)eInput.TractorBeamLower] = _inputState.IsPushingMovementThumbstickIn;
+            _isPressedDown[(int)eInput.TractorBeamRaise] = _inputState.IsPushingAimingThumbstickIn;
         }
 
         private void UpdateEditorInput()
         {
-            _isPressedDown[(int)eInput.PreviousCategory] = _inputState.IsPushingLeftBumper;
-            _isPressedDown[(int)eInput.NextCategory] = _inputState.IsPushingRightBumper;
+            _isPressedDown[(int)eInput.PerformanceGridPreviousModel] = _inputState.IsPushingLeftBumper;
+            _isPressedDown[(int)eInput.PerformanceGridNextModel] = _inputState.IsPushingRightBumper;
             if (!_inputState.HorizontalInput)
             {
-                _isPressedDown[(int)eInput.EditorUp] = _inputState.IsPushingUp;
-                _isPressedDown[(int)eInput.EditorDown] = _inputState.IsPushingDown;
+                _isPressedDown[(int)eInput.EditorMenuUp] = _inputState.IsPushingUp;
+                _isPressedDown[(int)eInput.EditorMenuDown] = _inputState.IsPushingDown;
             }
-            _isPressedDown[(int)eInput.PreviousSlot] = _inputState.IsPushingLeft;
-            _isPressedDown[(int)eInput.NextSlot] = _inputState.IsPushingRight;
+            _isPressedDown[(int)eInput.EditorMenuLeft] = _inputState.IsPushingLeft;
+            _isPressedDown[(int)eInput.EditorMenuRight] = _inputState.IsPushingRight;
         }
 
         private void UpdateMiscellaneous(ref KeyboardState keyboardState)
         {
-            _isPressedDown[(int)eInput.Pause] = keyboardState.IsKeyDown(Keys.P) ||
+            _isPressedDown[(int)eInput.TogglePauseMenu] = keyboardState.IsKeyDown(Keys.P) ||
                 _inputState.IsPushingStart;
-            _isPressedDown[(int)eInput.SkipCutscene] = _inputState.IsPushingA ||
+            _isPressedDown[(int)eInput.StartGame] = _inputState.IsPushingA ||
                 _inputState.IsPushingStart;
         }
 
         private void UpdateDisplayBoxInput()
         {
-            _isPressedDown[(int)eInput.EnterDisplayBox] = _inputState.IsPushingA;
-            _isPressedDown[(int)eInput.ExitDisplayBox] = _inputState.IsPushingB;
+            _isPressedDown[(int)eInput.GoToNextDisplayBox] = _inputState.IsPushingB;
+            _isPressedDown[(int)eInput.EndConversation] = _inputState.IsPushingB;
         }
 
         private void UpdateCutsceneInput()
         {
-            _isPressedDown[(int)eInput.NextVideoLocation] = _inputState.IsPushingLeftBumper;
-            _isPressedDown[(int)eInput.PreviousVideoLocation] = _inputState.IsPushingRightBumper;
+            _isPressedDown[(int)eInput.GoToNextCutScene] = _inputState.IsPushingLeftBumper;
+            _isPressedDown[(int)eInput.GoToPreviousCutScene] = _inputState.IsPushingRightBumper;
         }
 
         private void UpdateDebugInput()
         {
-            _isPressedDown[(int)eInput.ExitToFrontEnd] = _inputState.IsPushingBack;
+            _isPressedDown[(int)eInput.ToggleDevMenu] = _inputState.IsPushingBack;
         }
 
         private void UpdateDeathInput()
         {
-            _isPressedDown[(int)eInput.Retry] = _inputState.IsPushingA;
-            _isPressedDown[(int)eInput.Exit] = _inputState.IsPushingY;
+            _isPressedDown[(int)eInput.DeathRespawnPlayer] = _inputState.IsPushingA;
+            _isPressedDown[(int)eInput.DeathRestartChapter] = _inputState.IsPushingY;
         }
 
         private void UpdateRunAndGunSubmodeInput()
@@ -344,79 +341,78 @@ namespace Belmerio.Input
 
                 if (isInWater)
                 {
-                    // In deep water all run-and-gun actions are forced off except DPadRunAndGun,
-                    // which keeps its last value. SilentRunning, RunAndGunSubmode and the debug
-                    // actions below still work.
-                    _isPressedDown[(int)eInput.Stow] = false;
-                    _isPressedDown[(int)eInput.DebugCycleUnits] = false;
-                    _isPressedDown[(int)eInput.Submode] = false;
-                    _isPressedDown[(int)eInput.MapRotation] = false;
-                    _isPressedDown[(int)eInput.NextTargetRunAndGun] = false;
-                    _isPressedDown[(int)eInput.PreviousTargetRunAndGun] = false;
-                    _isPressedDown[(int)eInput.AttackOrderRunAndGun_Empty] = false;
-                    _isPressedDown[(int)eInput.AttackOrderRunAndGun_Armed] = false;
-                    _isPressedDown[(int)eInput.BlobConstructionOrderRunAndGun] = false;
-                    _isPressedDown[(int)eInput.RecallOrderRunAndGun] = false;
-                    _isPressedDown[(int)eInput.CancelMountRunAndGun] = false;
+                    // In deep water all run-and-gun actions are forced off except
+                    // RunAndGunPlaceSaveBeacon, which keeps its last value. Weapon swaps and
+                    // weapon collection below still work.
+                    _isPressedDown[(int)eInput.RunAndGunReload] = false;
+                    _isPressedDown[(int)eInput.RunAndGunJump] = false;
+                    _isPressedDown[(int)eInput.RunAndGunInteract] = false;
+                    _isPressedDown[(int)eInput.RunAndGunSearch] = false;
+                    _isPressedDown[(int)eInput.RunAndGunAim] = false;
+                    _isPressedDown[(int)eInput.RunAndGunSprint] = false;
+                    _isPressedDown[(int)eInput.RunAndGunUseSecondaryWeapon] = false;
+                    _isPressedDown[(int)eInput.RunAndGunUseSecondaryWeaponBlind] = false;
+                    _isPressedDown[(int)eInput.RunAndGunFireBlind] = false;
+                    _isPressedDown[(int)eInput.RunAndGunFire] = false;
+                    _isPressedDown[(int)eInput.RunAndGunZoom] = false;
+                    _isPressedDown[(int)eInput.RunAndGunKick] = false;
                 }
                 else
                 {
-                    _isPressedDown[(int)eInput.Stow] = _inputState.IsPushingX;
-                    _isPressedDown[(int)eInput.Submode] = _inputState.IsAiming;
+                    _isPressedDown[(int)eInput.RunAndGunReload] = _inputState.IsPushingX;
+                    _isPressedDown[(int)eInput.RunAndGunAim] = _inputState.IsAiming;
 
-                    _isPressedDown[(int)eInput.MapRotation] = (!_inputState.IsAiming && _inputState.IsPushingMovementThumbstickIn);
+                    _isPressedDown[(int)eInput.RunAndGunSprint] = (!_inputState.IsAiming && _inputState.IsPushingMovementThumbstickIn);
 
                     // The right bumper and the fire trigger map to different actions depending on
                     // aiming, and the other pair is cleared. This way a release edge fires for
                     // whichever action was last held.
                     if (_inputState.IsAiming)
                     {
-                        _isPressedDown[(int)eInput.AttackOrderRunAndGun_Armed] = _inputState.IsFiring;
-                        _isPressedDown[(int)eInput.NextTargetRunAndGun] = _inputState.IsPushingRightBumper;
+                        _isPressedDown[(int)eInput.RunAndGunFire] = _inputState.IsFiring;
+                        _isPressedDown[(int)eInput.RunAndGunUseSecondaryWeapon] = _inputState.IsPushingRightBumper;
 
-                        _isPressedDown[(int)eInput.AttackOrderRunAndGun_Empty] = false;
-                        _isPressedDown[(int)eInput.PreviousTargetRunAndGun] = false;
+                        _isPressedDown[(int)eInput.RunAndGunFireBlind] = false;
+                        _isPressedDown[(int)eInput.RunAndGunUseSecondaryWeaponBlind] = false;
                     }
                     else
                     {
-                        _isPressedDown[(int)eInput.AttackOrderRunAndGun_Empty] = _inputState.IsFiring;
-                        _isPressedDown[(int)eInput.PreviousTargetRunAndGun] = _inputState.IsPushingRightBumper;
+                        _isPressedDown[(int)eInput.RunAndGunFireBlind] = _inputState.IsFiring;
+                        _isPressedDown[(int)eInput.RunAndGunUseSecondaryWeaponBlind] = _inputState.IsPushingRightBumper;
 
-                        _isPressedDown[(int)eInput.AttackOrderRunAndGun_Armed] = false;
-                        _isPressedDown[(int)eInput.NextTargetRunAndGun] = false;
+                        _isPressedDown[(int)eInput.RunAndGunFire] = false;
+                        _isPressedDown[(int)eInput.RunAndGunUseSecondaryWeapon] = false;
                     }
-                    // X does not count for blob construction while firing, even though Stow and
-                    // the debug actions still receive it.
-                    _isPressedDown[(int)eInput.BlobConstructionOrderRunAndGun] = _inputState.IsPushingX && (!_inputState.IsFiring);
-                    _isPressedDown[(int)eInput.RecallOrderRunAndGun] = (_inputState.IsAiming && _inputState.IsPushingAimingThumbstickIn);
-                    _isPressedDown[(int)eInput.CancelMountRunAndGun] = _inputState.IsPushingB;
-                    _isPressedDown[(int)eInput.DebugCycleUnits] = _inputState.IsPushingA;
-                    _isPressedDown[(int)eInput.DPadRunAndGun] = _inputState.IsPushingUp || _inputState.IsPushingDown || _inputState.IsPushingLeft || _inputState.IsPushingRight;
+                    _isPressedDown[(int)eInput.RunAndGunZoom] = _inputState.IsPushingAimingThumbstickIn;
+                    _isPressedDown[(int)eInput.RunAndGunKick] = _inputState.IsPushingB;
+                    _isPressedDown[(int)eInput.RunAndGunJump] = _inputState.IsPushingA;
+                    _isPressedDown[(int)eInput.RunAndGunInteract] = _inputState.IsPushingA;
+                    _isPressedDown[(int)eInput.RunAndGunSearch] = _inputState.IsPushingA;
+                    _isPressedDown[(int)eInput.RunAndGunPlaceSaveBeacon] = _inputState.IsPushingUp || _inputState.IsPushingDown || _inputState.IsPushingLeft || _inputState.IsPushingRight;
                 }
 
-                _isPressedDown[(int)eInput.SilentRunning] = _inputState.IsPushingY;
-                _isPressedDown[(int)eInput.RunAndGunSubmode] = _inputState.IsPushingLeftBumper;
-                _isPressedDown[(int)eInput.DebugTarget] = _inputState.IsPushingX;
-                _isPressedDown[(int)eInput.DebugForceBlobMerge] = _inputState.IsPushingX;
+                _isPressedDown[(int)eInput.RunAndGunSwapWeapons] = _inputState.IsPushingY;
+                _isPressedDown[(int)eInput.RunAndGunCollectWeapon] = _inputState.IsPushingY;
+                _isPressedDown[(int)eInput.RunAndGunSwapToSideArm] = _inputState.IsPushingLeftBumper;
             }
         }
 
         private void UpdateConversationInput()
         {
-            _isPressedDown[(int)eInput.ConversationSkip] = _inputState.IsPushingB;
+            _isPressedDown[(int)eInput.ConversationExit] = _inputState.IsPushingB;
         }
 
         private void UpdateUnitSelectionInput()
         {
-            _isPressedDown[(int)eInput.SelectionMenuLeft] = _inputState.IsPushingLeft;
-            _isPressedDown[(int)eInput.SelectionMenuRight] = _inputState.IsPushingRight;
-            _isPressedDown[(int)eInput.Default] = _inputState.IsPushingA;
+            _isPressedDown[(int)eInput.UnitSelectionPreviousOfficer] = _inputState.IsPushingLeft;
+            _isPressedDown[(int)eInput.UnitSelectionNextOfficer] = _inputState.IsPushingRight;
+            _isPressedDown[(int)eInput.UnitSelectionConfirmSelection] = _inputState.IsPushingA;
         }
 
         private void UpdateVisualEffectsInput()
         {
-            _isPressedDown[(int)eInput.VisualEffectsIn] = _inputState.IsPushingLeftBumper;
-            _isPressedDown[(int)eInput.VisualEffectsOut] = _inputState.IsPushingRightBumper;
+            _isPressedDown[(int)eInput.EditorPreviousVisualEffect] = _inputState.IsPushingLeftBumper;
+            _isPressedDown[(int)eInput.EditorNextVisualEffect] = _inputState.IsPushingRightBumper;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Belmerio.Core;
 using Belmerio.Settings;
 using Belmerio;
-using Helpers;
 
 namespace Belmerio.Input
 {
@@ -127,7 +126,7 @@ namespace Belmerio.Input
 
             // The alternate layout swaps the bumpers before the keyboard combos are added. Ctrl+L
             // and Ctrl+R therefore stay fixed to left and right whichever layout is chosen.
-            if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Alternate)
+            if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Southpaw)
             {
                 Swap(ref leftBumper, ref rightBumper);
             }
@@ -145,7 +144,7 @@ namespace Belmerio.Input
             // navigation ignores the layout swap.
             GuiThumbStick = gamePadStateIndependent.ThumbSticks.Left;
 
-            if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Normal)
+            if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Default)
             {
                 MovementThumbStick = gamePadStateCircular.ThumbSticks.Left;
                 AimingThumbStick = gamePadStateIndependent.ThumbSticks.Right;
@@ -162,9 +161,9 @@ namespace Belmerio.Input
 
             // In the editor, movement uses the independent axes reading instead of the circular
             // one. This overrides the choice made just above, so it must come after it.
-            if (Context.Current == eContext.Editor)
+            if (Context.Current == eContext.EDITOR)
             {
-                if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Normal)
+                if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Default)
                 {
                     MovementThumbStick = gamePadStateIndependent.ThumbSticks.Left;
                 }
@@ -181,7 +180,7 @@ namespace Belmerio.Input
         private void UpdateTriggers(ref GamePadState gamePadState)
         {
             // The layout swaps which trigger aims and which fires.
-            if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Normal)
+            if (SettingsSingleton.Instance.Gameplay.ControllerLayout == eControllerLayout.Default)
             {
                 IsAiming = gamePadState.Triggers.Left > LEFT_TRIGGER_THRESHHOLD;
                 IsFiring = gamePadState.Triggers.Right > RIGHT_TRIGGER_THRESHHOLD;

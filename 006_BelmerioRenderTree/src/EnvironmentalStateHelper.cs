@@ -31,7 +31,7 @@ namespace Belmerio.RenderTree
 			EnvironmentalState state = cameraData.EnvironmentalState;
 			// Indoors hides water whatever the tiles report, but UnitWaterVolume below is still
 			// computed.
-			if(state.IndoorOutdoorState == eIndoorOutdoorState.INDOORS)
+			if(state.IndoorOutdoorState == eIndoorOutdoorState.Indoors)
 			{
 				state.WaterIsVisible = false;
 			}

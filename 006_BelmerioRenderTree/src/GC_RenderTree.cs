@@ -33,7 +33,7 @@ namespace Belmerio.RenderTree
         {
             // Outside gameplay model instances are removed every frame, though the scene itself
             // keeps updating.
-            if (Context.Current != eContext.Playing)
+            if (Context.Current != eContext.GAMEPLAY)
             {
                 _scene.ClearModelInstances();
             }

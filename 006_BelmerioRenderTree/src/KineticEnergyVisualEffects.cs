@@ -48,74 +48,79 @@ namespace Belmerio.RenderTree
 
             switch (kineticEnergyEventArgs.Type)
             {
-                case eKineticEnergyEventType.ShotgunImpact:
+                case eKineticEnergyEventType.ShotgunShrapnelHit:
                     // May be NoEffect when the hit entity is still inside its cooldown; the flash
                     // light is still created.
                     visualEffectType = GetVisualEffect(kineticEnergyEventArgs);
                     flashSettings = SettingsSingleton.Instance.Weapon.shotgun.impactFlash;
                     break;
-                case eKineticEnergyEventType.SniperRifleImpact:
+                case eKineticEnergyEventType.SniperRifleBulletHit:
                     visualEffectType = GetVisualEffect(kineticEnergyEventArgs);
                     flashSettings = SettingsSingleton.Instance.Weapon.sniperRifle.impactFlash;
                     break;
-                case eKineticEnergyEventType.AssaultRifleImpact:
+                case eKineticEnergyEventType.AssaultRifleBulletHit:
                     visualEffectType = GetVisualEffect(kineticEnergyEventArgs);
                     flashSettings = SettingsSingleton.Instance.Weapon.assaultRifle.impactFlash;
                     break;
-                case eKineticEnergyEventType.PlasmaPistolAlphaImpact:
+                case eKineticEnergyEventType.PlasmaPistolBoltExplosionAlphaPower:
                     // Only blood hits get a second, substance effect on top of the plasma impact;
                     // for other substances only the plasma effect and flash are queued.
                     if (SubstanceIsMacropaiBlood(kineticEnergyEventArgs))
                         _visualEffectsManager.QueueEffect(GetVisualEffect(kineticEnergyEventArgs), kineticEnergyEventArgs);
-                    visualEffectType = eVisualEffect.PlasmaPistolAlphaImpact;
+                    visualEffectType = eVisualEffect.ExplosionIMC_PlasmaPistolBoltAlpha01;
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.explosionAlphaFlash;
                     break;
-                case eKineticEnergyEventType.PlasmaPistolBetaImpact:
+                case eKineticEnergyEventType.PlasmaPistolBoltExplosionBetaPower:
                     if (SubstanceIsMacropaiBlood(kineticEnergyEventArgs))
                         _visualEffectsManager.QueueEffect(GetVisualEffect(kineticEnergyEventArgs), kineticEnergyEventArgs);
-                    visualEffectType = eVisualEffect.PlasmaPistolBetaImpact;
+                    visualEffectType = eVisualEffect.ExplosionIMC_PlasmaPistolBoltBeta01;
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.explosionBetaFlash;
                     break;
-                case eKineticEnergyEventType.PlasmaPistolOmegaImpact:
+                case eKineticEnergyEventType.PlasmaPistolBoltExplosionOmegaPower:
                     if (SubstanceIsMacropaiBlood(kineticEnergyEventArgs))
                         _visualEffectsManager.QueueEffect(GetVisualEffect(kineticEnergyEventArgs), kineticEnergyEventArgs);
-                    visualEffectType = eVisualEffect.PlasmaPistolOmegaImpact;
+                    visualEffectType = eVisualEffect.ExplosionIMC_PlasmaPistolBoltOmega01;
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.explosionOmegaFlash;
                     break;
-                case eKineticEnergyEventType.PlasmaRifleImpact:
+                case eKineticEnergyEventType.PlasmaRifleBoltHit:
                     if (SubstanceIsMacropaiBlood(kineticEnergyEventArgs))
                         _visualEffectsManager.QueueEffect(GetVisualEffect(kineticEnergyEventArgs), kineticEnergyEventArgs);
-                    visualEffectType = eVisualEffect.PlasmaRifleImpact;
+                    visualEffectType = eVisualEffect.ExplosionIMC_PlasmaRifleBolt01;
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaRifle.explosionFlash;
                     break;
-                case eKineticEnergyEventType.GrenadeLauncherProjectileExplosion:
-                    visualEffectType = eVisualEffect.GrenadeLauncherExplosion;
+                case eKineticEnergyEventType.GrenadeLauncherRoundExplosion:
+                    visualEffectType = eVisualEffect.ExplosionIMC_GrenadeLauncherRound01;
                     flashSettings = SettingsSingleton.Instance.Weapon.grenadeLauncher.explosionFlash;
                     // Raises the flash light above the explosion point by 0.6 units; the effect
                     // keeps the event's own position.
                     visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
-                case eKineticEnergyEventType.RocketLauncherProjectileExplosion:
-                    visualEffectType = eVisualEffect.RocketLauncherExplosion;
+                case eKineticEnergyEventType.RocketLauncherRoundExplosion:
+                    visualEffectType = eVisualEffect.ExplosionIMC_RocketLauncherRound01;
                     flashSettings = SettingsSingleton.Instance.Weapon.rocketLauncher.explosionFlash;
                     visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
                 // Handled elsewhere or needs no visual, so neither effect nor flash.
-                case eKineticEnergyEventType.I_GrenadeLauncherGroundedExplosion:
+                case eKineticEnergyEventType.HandGrenadeBounce:
                     return;
-                case eKineticEnergyEventType.GrenadeLauncherHeldExplosion:
+                case eKineticEnergyEventType.HandGrenadeExplosion:
                     // Cleared before queuing so the effect is not attached to an entity that will
                     // no longer exist; this also means GetVisualEffect's cooldown is not involved.
                     kineticEnergyEventArgs.BaseEntityAttachedTo = null;       // The grenade entity is about to get destroyed
-                    visualEffectType = eVisualEffect.HeldGrenadeExplosion;
+                    visualEffectType = eVisualEffect.ExplosionIMC_HandGrenade01;
                     flashSettings = SettingsSingleton.Instance.Weapon.heldGrenade.explosionFlash;
                     visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
-                case eKineticEnergyEventType.I_LandMineGroundedExplosion:
+                case eKineticEnergyEventType.LandMineBounce:
                 case eKineticEnergyEventType.ReturnToSender:
+                case eKineticEnergyEventType.ImpactSubstanceHitPlayer:
+                case eKineticEnergyEventType.ImpactSubstanceHitEnemy:
+                case eKineticEnergyEventType.ImpactSubstanceHitNarcoticSubstance:
+                case eKineticEnergyEventType.ImpactSubstanceHitSolid:
+                case eKineticEnergyEventType.ImpactSubstanceHitSolidEnd:
                     return;
-                case eKineticEnergyEventType.LandMineHeldExplosion:
-                    visualEffectType = eVisualEffect.HeldLandMineExplosion;
+                case eKineticEnergyEventType.LandMineExplosion:
+                    visualEffectType = eVisualEffect.ExplosionIMC_LandMine01;
                     flashSettings = SettingsSingleton.Instance.Weapon.heldLandMine.explosionFlash;
                     visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
@@ -127,8 +132,17 @@ namespace Belmerio.RenderTree
                     return;
                 case eKineticEnergyEventType.OmegaEnergyRegenerate:
                 case eKineticEnergyEventType.OmegaEnergyLoss:
+                case eKineticEnergyEventType.ImpactFromUrchinMelee:
+                case eKineticEnergyEventType.ImpactFromKickThrown:
+                case eKineticEnergyEventType.ImpactFromKickHit:
                     visualEffectType = GetVisualEffect(kineticEnergyEventArgs);
                     _visualEffectsManager.QueueEffect(visualEffectType, kineticEnergyEventArgs);
+                    return;
+                case eKineticEnergyEventType.ImpactFromEchinodMelee:
+                    _visualEffectsManager.QueueEffect(eVisualEffect.ImpactMacropusEchinodAcid01, kineticEnergyEventArgs);
+                    return;
+                case eKineticEnergyEventType.EchinodDeathExplosion:
+                    _visualEffectsManager.QueueEffect(eVisualEffect.ExplosionMacropusEchinodDeath01, kineticEnergyEventArgs);
                     return;
                 case eKineticEnergyEventType.Pickup:
                     _visualEffectsManager.QueueEffect(eVisualEffect.Pickup, kineticEnergyEventArgs);
@@ -153,7 +167,7 @@ namespace Belmerio.RenderTree
         /// </summary>
         private static bool SubstanceIsMacropaiBlood(KineticEnergyEventArgs kineticEnergyEventArgs)
         {
-            return kineticEnergyEventArgs.Substance == eSubstance.Blood || kineticEnergyEventArgs.Substance == eSubstance.BloodPaper;
+            return kineticEnergyEventArgs.Substance == eSubstance.BloodMacropusUrchin || kineticEnergyEventArgs.Substance == eSubstance.BloodMacropusEchinod;
         }
 
 
@@ -174,27 +188,29 @@ namespace Belmerio.RenderTree
                 }
                 else
                 {
-                    return eVisualEffect.NoEffect;
+                    return eVisualEffect.None;
                 }
             }
 
             switch (kineticEnergyEventArgs.Substance)
             {
-                case eSubstance.Air:
-                    return eVisualEffect.AirImpact;
-                case eSubstance.Blood:
-                    return eVisualEffect.BloodImpact;
-                case eSubstance.BloodPaper:
-                    return eVisualEffect.BloodPaperImpact;
+                case eSubstance.BloodHumanoid:
+                    return eVisualEffect.BloodHuman01;
+                case eSubstance.BloodMacropusUrchin:
+                    return eVisualEffect.BloodMacropusUrchin01;
+                case eSubstance.BloodMacropusEchinod:
+                    return eVisualEffect.BloodMacropusEchinod01;
                 case eSubstance.Concrete:
-                    return eVisualEffect.BrickImpact;
-                case eSubstance.Dust:
-                    return eVisualEffect.DustImpact;
-                case eSubstance.Dirt:
-                    return eVisualEffect.DirtImpact;
+                    return eVisualEffect.ImpactConcrete01;
+                case eSubstance.Metal:
+                    return eVisualEffect.ImpactMetal01;
+                case eSubstance.Gravel:
+                    return eVisualEffect.ImpactGravel01;
+                case eSubstance.Liquid:
+                    return eVisualEffect.ImpactWater01;
                 // Unlisted substances fall back to the same effect as concrete.
                 default:
-                    return eVisualEffect.BrickImpact;
+                    return eVisualEffect.ImpactConcrete01;
             }
         }
     }

@@ -141,7 +141,7 @@ namespace Belmerio.RenderTree
 
         public void Update(float timeElapsed)
         {
-            if (Context.Current == eContext.GameplayScreen)
+            if (Context.Current == eContext.GAMEPLAY)
             {
                 // While paused the entity lists are not rebuilt and entities are not updated, but
                 // water, visible hectometers, the save beacon and searchables still update below.
@@ -393,7 +393,7 @@ namespace Belmerio.RenderTree
 
         public void DrawSingleSidedUberModels()
         {
-            GarbageTracer.Begin(Garbage.Draw);
+            GarbageTracer.Begin(Garbage.SceneDraw);
 
             if (Context.Current != eContext.QuestScreen)
             {
@@ -414,7 +414,7 @@ namespace Belmerio.RenderTree
         public void QueueModelInstances()
         {
             PIXHelper.BeginEvent("Scene.QueueModelInstances()");
-            GarbageTracer.Begin(Garbage.Draw);
+            GarbageTracer.Begin(Garbage.SceneDraw);
 
             for (var i = 0; i < _visibleHectometers.Length; i++)
             {
@@ -460,7 +460,7 @@ namespace Belmerio.RenderTree
         public void QueueAdditiveLighting()
         {
             PIXHelper.BeginEvent("Scene.QueueAdditiveLighting()");
-            GarbageTracer.Begin(Garbage.Draw);
+            GarbageTracer.Begin(Garbage.SceneDraw);
 
             for (var i = 0; i < _visibleHectometers.Length; i++)
             {
@@ -483,7 +483,7 @@ namespace Belmerio.RenderTree
 
         public void DrawParticles()
         {
-            GarbageTracer.Begin(Garbage.Draw);
+            GarbageTracer.Begin(Garbage.SceneDraw);
 
             CurrentFrame.ParticleEffects = GlobalAccess.TheVisualEffectsManager.DrawParticles(_game.GraphicsDevice);
 
@@ -509,7 +509,7 @@ namespace Belmerio.RenderTree
 
         public void DrawWorldIcons(IGUI_LightManagerInterface guiLightManager)
         {
-            GarbageTracer.Begin(Garbage.Draw);
+            GarbageTracer.Begin(Garbage.SceneDraw);
 
             // Returning here skips the GarbageTracer.End matching the Begin above.
             if (SettingsSingleton.Instance.Gameplay.IsInMenu) return;
@@ -554,7 +554,7 @@ namespace Belmerio.RenderTree
 
             switch (currentContext)
             {
-                case eContext.GameplayScreen:
+                case eContext.GAMEPLAY:
                     DrawGameplayDebugInformation();
                     break;
             }
@@ -591,7 +591,7 @@ namespace Belmerio.RenderTree
 
             while (true)
             {
-                GarbageTracer.Begin(Garbage.WorldLoop);
+                GarbageTracer.Begin(Garbage.SceneUpdate);
                 _updateThreadIsReady.Set();
 
                 _updateThreadGo.WaitOne();

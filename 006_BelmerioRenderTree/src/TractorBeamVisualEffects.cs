@@ -32,15 +32,15 @@ namespace Belmerio.RenderTree
 
 			switch(tractorBeamEventArgs.Type)
 			{
-				case eTractorBeamEventType.FLARED_OUT:
-				case eTractorBeamEventType.FORCED_FLARE_OUT:
+				case eTractorBeamEventType.PasteModel:
+				case eTractorBeamEventType.WiggleModel:
 					// Every tractor beam case reuses the held grenade explosion flash settings.
 					settings = SettingsSingleton.Instance.Weapon.heldGrenade.explosionFlash;
-					effect = eVisualEffect.FLARE_OUT_EXPLOSION;
+					effect = eVisualEffect.TractorBeamPasteModel01;
 					break;
-				case eTractorBeamEventType.REACHED_CRITICAL_AGITATION:
+				case eTractorBeamEventType.CutModel:
 					settings = SettingsSingleton.Instance.Weapon.heldGrenade.explosionFlash;
-					effect = eVisualEffect.FLARE_CRITICAL_EXPLOSION;
+					effect = eVisualEffect.TractorBeamCutModel01;
 					break;
 				default:
 					//no effect/flash associated with this event
@@ -58,13 +58,13 @@ namespace Belmerio.RenderTree
 
 			switch(tractorBeamEventArgs.Type)
 			{
-				case eTractorBeamEventType.REACHED_PEAK_AGITATION_ATTENTUATION:
+				case eTractorBeamEventType.PasteLight:
 					settings = SettingsSingleton.Instance.Weapon.heldGrenade.explosionFlash;
-					effect = eVisualEffect.TRACTOR_BEAM_PEAK_AGITATION;
+					effect = eVisualEffect.TractorBeamPasteLight01;
 					break;
-				case eTractorBeamEventType.AGITATION_STARTED:
+				case eTractorBeamEventType.CutLight:
 					settings = SettingsSingleton.Instance.Weapon.heldGrenade.explosionFlash;
-					effect = eVisualEffect.TRACTOR_BEAM_AGITATION_STARTED;
+					effect = eVisualEffect.TractorBeamCutLight01;
 					break;
 				default:
 					//no flash associated with this event

@@ -55,10 +55,10 @@ namespace Belmerio.RenderTree
 		private readonly Dictionary<int,ParticleEffectMaster> _masterParticleEffects = new Dictionary<int,ParticleEffectMaster>();
 
 		//single environment particle effect
-		private eVisualEffect _environmentEffect = eVisualEffect.GIB_FLESH;
+		private eVisualEffect _environmentEffect = eVisualEffect.EnvironmentDesertDust01;
 
 		//transient particle effects
-		private eVisualEffect _TEMP_currentEffect = eVisualEffect.EXPLOSION;
+		private eVisualEffect _TEMP_currentEffect = eVisualEffect.ExplosionIMC_GrenadeLauncherRound01;
 		/// <summary>
 		/// Fixed world position of the single test effect that Update_TEMPORARY_TESTING_Effect
 		/// checks against the camera.
@@ -126,7 +126,7 @@ namespace Belmerio.RenderTree
 				{
 					ParticleEffectMaster effect = new ParticleEffectMaster();
 					string particleEffectMasterFilePath = "Metadata\\VisualEffects\\" + pair.Value;
-					effect.Load(game, particleEffectMasterFilePath);
+					effect.Load(game, particleEffectMasterFilePath, Vector3.Zero);
 
 					//set the effect in the dictionary at the specified key
 					_masterParticleEffects.Add((int)pair.Key, effect);
@@ -143,7 +143,7 @@ namespace Belmerio.RenderTree
 
 		public void Update(float timeElapsed)
 		{
-			GarbageTracer.Begin(Garbage.VisualEffectsDraw);
+			GarbageTracer.Begin(Garbage.VisualEffectsManager);
 
 			// The light buffer advances first, then queued effects become instances, and only
 			// after that are instances updated, so an effect queued last frame gets its first
@@ -169,7 +169,7 @@ namespace Belmerio.RenderTree
 			int totalParticleDraws = -1;
 
 			PIXHelper.BeginEvent("VisualEffectsManager.DrawParticles()");
-			GarbageTracer.Begin(Garbage.VisualEffectsDraw);
+			GarbageTracer.Begin(Garbage.VisualEffectsManager);
 
 			//draw effects
 			DrawEnvironmentEffects(graphicsDevice);
@@ -192,7 +192,7 @@ namespace Belmerio.RenderTree
 			int totalLights = 0;
 
 			PIXHelper.BeginEvent("VisualEffectsManager.QueueLights()");
-			GarbageTracer.Begin(Garbage.VisualEffectsDraw);
+			GarbageTracer.Begin(Garbage.VisualEffectsManager);
 
 			// The ring buffer's lights are counted after it queues them, so the total reflects
 			// what was submitted this call.
@@ -245,7 +245,7 @@ namespace Belmerio.RenderTree
 		{
 			// NONE is filtered here because CreateQueuedEffectsAndFlushQueue looks up every queued
 			// type in the master dictionary.
-			if(visualEffect != eVisualEffect.NONE)
+			if(visualEffect != eVisualEffect.None)
 			{
 				//clear any instance handle since this is an uncontrollable effect
 				_instanceHandles[_nextParticleEffectIndex] = -1;
@@ -376,46 +376,42 @@ namespace Belmerio.RenderTree
 		/// </summary>
 		private void SetAppropriateMasterEffectsAsTransient()
 		{
-			//grenade effects
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_GRENADE_BOUNCE_SMOKE].SetAsTransient();
+			//explosion effects
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_GrenadeLauncherRound01].SetAsTransient();
 			// Each key here must have been loaded from the metadata; a missing one throws during
 			// LoadContent.
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_GRENADE_THROW_SMOKE].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_GRENADE_PIN_PULLED_SMOKE].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_RocketLauncherRound01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_HandGrenade01].SetAsTransient();
 
-			//weapon effects
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_MUZZLE_FLASH_SMOKE].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_LandMine01].SetAsTransient();
 
-			//etheral effects
-			_masterParticleEffects[(int)eVisualEffect.MANIPULATION_SCANNING_AURA].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.INTERACTIVE_OBJECT_LEVITATION_AURA].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_NOOSPHERIC_CONDUIT].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_MANIPULATOR_CAST].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_ENSNARE_CAST].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.WEAPON_SHOCK_PROJECTOR_CAST].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.KINETIC_ENERGY_CAST].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_PlasmaPistolBoltAlpha01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_PlasmaPistolBoltBeta01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_PlasmaPistolBoltOmega01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionIMC_PlasmaRifleBolt01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ExplosionMacropusEchinodDeath01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ImpactMacropusEchinodAcid01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ImpactWater01].SetAsTransient();
 
-			//gibbing effects
-			_masterParticleEffects[(int)eVisualEffect.GIB_GORE].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
-			// Gib and smoke trail masters use the frame-rate optimized transient mode, while the
-			// rest use SetAsTransient.
-			_masterParticleEffects[(int)eVisualEffect.GIB_STELLUM].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
+			//blood and impact effects
+			_masterParticleEffects[(int)eVisualEffect.BloodMacropusUrchin01].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
+			// The blood, concrete and gravel masters use the frame-rate optimized transient mode,
+			// while the rest use SetAsTransient.
+			_masterParticleEffects[(int)eVisualEffect.BloodMacropusEchinod01].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
 
-			//gibbing effect smoke trails
-			_masterParticleEffects[(int)eVisualEffect.SMOKE_TRAIL_BONE].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
-			_masterParticleEffects[(int)eVisualEffect.SMOKE_TRAIL_GORE].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
-			_masterParticleEffects[(int)eVisualEffect.SMOKE_TRAIL_STELLUM].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
+			_masterParticleEffects[(int)eVisualEffect.BloodHuman01].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
+			_masterParticleEffects[(int)eVisualEffect.ImpactConcrete01].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
+			_masterParticleEffects[(int)eVisualEffect.ImpactGravel01].SET_AS_FRAME_RATE_OPTIMIZED_TRANSIENT();
 
-			//kinetic energy emitter effects
-			_masterParticleEffects[(int)eVisualEffect.ENERGY_EMITTER_COLLECT_AND_FIRE].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.ImpactMetal01].SetAsTransient();
 
 			//tractor beam effects
-			_masterParticleEffects[(int)eVisualEffect.FLARE_OUT_EXPLOSION].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.TractorBeamPasteModel01].SetAsTransient();
 			// These four match the effects TractorBeamVisualEffects queues, so they must stay
 			// transient alongside its switch cases.
-			_masterParticleEffects[(int)eVisualEffect.FLARE_CRITICAL_EXPLOSION].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.TRACTOR_BEAM_PEAK_AGITATION].SetAsTransient();
-			_masterParticleEffects[(int)eVisualEffect.TRACTOR_BEAM_AGITATION_STARTED].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.TractorBeamCutModel01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.TractorBeamPasteLight01].SetAsTransient();
+			_masterParticleEffects[(int)eVisualEffect.TractorBeamCutLight01].SetAsTransient();
 		}
 
 		/// <summary>
@@ -455,8 +451,8 @@ namespace Belmerio.RenderTree
 			//specialized effect position based upon the high-level environmental effect
 			switch(_environmentEffect)
 			{
-				case eVisualEffect.RAIN:
-				case eVisualEffect.RAINY_NIGHT:
+				case eVisualEffect.EnvironmentRain01:
+				case eVisualEffect.EnvironmentRain02:
 					//make rain longer so it falls a bit in front of the camera
 					environmentEffectPosition.Y = data.AltitudeDamper.TargetValue + RAIN_ALTITUDE_OFFSET;
 					break;
@@ -469,7 +465,7 @@ namespace Belmerio.RenderTree
 			_environmentEffect = environment.MostSignificantVisualEffect;
 
 			//see if any environment effect is available
-			bool hasEnvironmentEffect = _environmentEffect != eVisualEffect.NONE;
+			bool hasEnvironmentEffect = _environmentEffect != eVisualEffect.None;
 
 			//process the environment effect if one is available
 			if(hasEnvironmentEffect)
@@ -507,7 +503,7 @@ namespace Belmerio.RenderTree
 		private void DrawEnvironmentEffects(GraphicsDevice graphicsDevice)
 		{
 			//see if any environment effect is available and process if one is
-			bool hasEnvironmentEffect = _environmentEffect != eVisualEffect.NONE;
+			bool hasEnvironmentEffect = _environmentEffect != eVisualEffect.None;
 			// Uses the effect chosen in the last Update, so drawing never selects a different
 			// environment effect than was updated.
 			if(hasEnvironmentEffect)
@@ -522,13 +518,13 @@ namespace Belmerio.RenderTree
 		/// </summary>
 		private bool TEMP_CurrentEffectIsValid()
 		{
-			// Excludes the rain and gib effects from the test effect.
+			// Excludes the environment effects from the test effect.
 			switch(_TEMP_currentEffect)
 			{
-				case eVisualEffect.RAIN:
-				case eVisualEffect.RAINY_NIGHT:
-				case eVisualEffect.GIB_BONE:
-				case eVisualEffect.GIB_FLESH:
+				case eVisualEffect.EnvironmentRain01:
+				case eVisualEffect.EnvironmentRain02:
+				case eVisualEffect.EnvironmentFetidSpores01:
+				case eVisualEffect.EnvironmentDesertDust01:
 					return false;
 				default:
 					return true;

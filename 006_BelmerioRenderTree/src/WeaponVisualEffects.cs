@@ -28,28 +28,28 @@ namespace Belmerio.RenderTree
             // weapon's settings apply.
             switch (weaponEventArgs.Type)
             {
-                case eWeaponEventType.FireLongRangeWeapon:
+                case eWeaponEventType.AssaultRifleFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.assaultRifle.muzzleFlash;
                     break;
-                case eWeaponEventType.FireLongRangeWeaponSecondary:
+                case eWeaponEventType.GrenadeLauncherFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.grenadeLauncher.muzzleFlash;
                     break;
-                case eWeaponEventType.FireRangedWeapon:
+                case eWeaponEventType.PlasmaPistolFireAlphaPower:
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.muzzleFlash;
                     break;
-                case eWeaponEventType.FireRangedWeaponPeel:
+                case eWeaponEventType.PlasmaPistolFireBetaPower:
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.muzzleFlash;
                     break;
-                case eWeaponEventType.FireRangedWeaponSecondary:
+                case eWeaponEventType.PlasmaPistolFireOmegaPower:
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaPistol.muzzleFlash;
                     break;
-                case eWeaponEventType.FireShortRangeWeapon:
+                case eWeaponEventType.PlasmaRifleFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaRifle.muzzleFlash;
                     break;
-                case eWeaponEventType.FireShortRangeWeaponSecondary:
+                case eWeaponEventType.ShotgunFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.shotgun.muzzleFlash;
                     break;
-                case eWeaponEventType.FireMediumRangeWeaponSecondary:
+                case eWeaponEventType.SniperRifleFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.sniperRifle.muzzleFlash;
                     break;
 

@@ -126,11 +126,11 @@ namespace Belmerio.GUI
         {
             switch (font)
             {
-                case eFont.CountdownText:
+                case eFont.NumbersOnly:
                     return Color.White;
-                case eFont.IntertightRegular24:
+                case eFont.Labels:
                     return Color.White;
-                case eFont.IntertightRegular20:
+                case eFont.Small:
                     return Color.White;
                 default:
                     return Color.White;

@@ -192,39 +192,39 @@ namespace Belmerio.GUI
             // Create the first page
             _pages.Add(new CloudPage());
 
-            // Page one pairs each text from GameMetaData with its position and font size; the
+            // Page one pairs each eTextTag with its position and font size; the
             // order of Add calls sets the order the page holds them in, not where they appear.
-            _pages[0].Add(GameMetaData.LC_SHOTGUN, SHOTGUN_TEXT_POSITION, eFont.Large);
-            _pages[0].Add(GameMetaData.LC_PLASMA_RIFLE, PLASMA_RIFLE_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_THE_HYDROPONICS, THE_HYDROPONICS_TEXT_POSITION, eFont.Medium);
-            _pages[0].Add(GameMetaData.LC_A_NOBLE_SACRIFICE, A_NOBLE_SACRIFICE_TEXT_POSITION, eFont.Large);
-            _pages[0].Add(GameMetaData.LC_EXTERMINATION, EXTERMINATION_TEXT_POSITION, eFont.Medium);
-            _pages[0].Add(GameMetaData.LC_RAVENOUS_TIDE, RAVENOUS_TIDE_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_EXPLORATION, EXPLORATION_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_PROCESSING_DEPOT, PROCESSING_DEPOT_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_JUDGMENT, JUDGMENT_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_BETRAYAL, BETRAYAL_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_MACROPI, MACROPUS_TEXT_POSITION, eFont.Large);
-            _pages[0].Add(GameMetaData.LC_FIRE_TEAM, FIRE_TEAM_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_THEYRE_ALL_DEAD, THEYRE_ALL_DEAD_TEXT_POSITION, eFont.Medium);
-            _pages[0].Add(GameMetaData.LC_ROCKET_LAUNCHER, ROCKET_LAUNCHER_TEXT_POSITION, eFont.Large);
-            _pages[0].Add(GameMetaData.LC_CROSS_PATHS, CROSS_PATHS_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_GRENADE_LAUNCHER, GRENADE_LAUNCHER_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_QUICK_DEATH, QUICK_DEATH_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_ASSAULT_RIFLE, ASSAULT_RIFLE_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_MAGLEV_BRIDGE, MAGLEV_BRIDGE_TEXT_POSITION, eFont.Medium);
-            _pages[0].Add(GameMetaData.LC_DESTROY_THE_NESTS, DESTROY_NESTS_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_ECHINOD, ECHINOD_TEXT_POSITION, eFont.Medium);
-            _pages[0].Add(GameMetaData.LC_PURGE_THE_HOSTILE, PURGE_HOSTILE_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_PLASMA_PISTOL, PLASMA_PISTOL_TEXT_POSITION, eFont.Large);
-            _pages[0].Add(GameMetaData.LC_GRENADE, GRENADE_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_FIGHT_OFF_THE_DROPPODS, FIGHT_OFF_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_URCHIN, URCHIN_TEXT_POSITION, eFont.Large);
-            _pages[0].Add(GameMetaData.LC_ALERT_COMMAND, ALERT_COMMAND_TEXT_POSITION, eFont.Extreme);
-            _pages[0].Add(GameMetaData.LC_THE_REFINERY, THE_REFINERY_TEXT_POSITION, eFont.Small);
-            _pages[0].Add(GameMetaData.LC_THANK_YOU_COMMISSAR, THANK_YOU_COMMISSAR_TEXT_POSITION, eFont.Extreme);
+            _pages[0].Add(eTextTag.LoadingCloudShotgun, SHOTGUN_TEXT_POSITION, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudPlasmaRifle, PLASMA_RIFLE_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudTheHydroponicsRelay, THE_HYDROPONICS_TEXT_POSITION, eFont.Labels);
+            _pages[0].Add(eTextTag.LoadingCloudANobleSacrifice, A_NOBLE_SACRIFICE_TEXT_POSITION, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudExtermination, EXTERMINATION_TEXT_POSITION, eFont.Labels);
+            _pages[0].Add(eTextTag.LoadingCloudRavenousTideOfFoes, RAVENOUS_TIDE_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudExploration, EXPLORATION_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudTheProcessingDepot, PROCESSING_DEPOT_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudJudgment, JUDGMENT_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudBetrayal, BETRAYAL_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudMacropus, MACROPUS_TEXT_POSITION, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudTheFireTeam, FIRE_TEAM_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudTheyreAllDead, THEYRE_ALL_DEAD_TEXT_POSITION, eFont.Labels);
+            _pages[0].Add(eTextTag.LoadingCloudRocketLauncher, ROCKET_LAUNCHER_TEXT_POSITION, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudPrayWeDoNotCrossPathsAgain, CROSS_PATHS_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudGrenadeLauncher, GRENADE_LAUNCHER_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudHeresAQuickDeath, QUICK_DEATH_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudAssaultRifle, ASSAULT_RIFLE_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudMaglevBridge, MAGLEV_BRIDGE_TEXT_POSITION, eFont.Labels);
+            _pages[0].Add(eTextTag.LoadingCloudDestroyTheNests, DESTROY_NESTS_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudEchinod, ECHINOD_TEXT_POSITION, eFont.Labels);
+            _pages[0].Add(eTextTag.LoadingCloudPurgeTheHostileAliens, PURGE_HOSTILE_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudPlasmaPistol, PLASMA_PISTOL_TEXT_POSITION, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudGrenade, GRENADE_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudWeCanFightThemOffTogether, FIGHT_OFF_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudUrchin, URCHIN_TEXT_POSITION, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudAlertCommand, ALERT_COMMAND_TEXT_POSITION, eFont.Intermission);
+            _pages[0].Add(eTextTag.LoadingCloudTheRefinery, THE_REFINERY_TEXT_POSITION, eFont.Small);
+            _pages[0].Add(eTextTag.LoadingCloudThankYouCommissarGoodLuck, THANK_YOU_COMMISSAR_TEXT_POSITION, eFont.Intermission);
             // SAVE_BEACON is the position constant for the beacon text despite its shorter name.
-            _pages[0].Add(GameMetaData.LC_SAVE_BEACON, SAVE_BEACON, eFont.Large);
+            _pages[0].Add(eTextTag.LoadingCloudSaveBeacon, SAVE_BEACON, eFont.Metallic);
            
             // Start the page
             _pages[0].Setup(20f);
@@ -234,34 +234,34 @@ namespace Belmerio.GUI
 
             // Page two is built only after page one is set up, so _pages[1] is valid here because
             // exactly one page was added before.
-            _pages[1].Add(GameMetaData.LC_CRATES, CRATES_POSITION, eFont.Extreme);
-            _pages[1].Add(GameMetaData.LC_DETAINMENT_CELLS, THE_DETAINMENT_CELLS_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_THE_GENERATORS, GENERATORS_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_ROSTOV, ROSTOV_POSITION, eFont.Medium);
-            _pages[1].Add(GameMetaData.LC_SHUTTLE, SHUTTLE_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_ROCKY_ESCARPMENT, ROCKY_ESCARPMENTS_POSITION, eFont.Medium);
-            _pages[1].Add(GameMetaData.LC_RESILIENCE, RESILIENCE_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_EXPLOSIONS, EXPLOSIONS_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_COMBAT, COMBAT_POSITION, eFont.Extreme);
-            _pages[1].Add(GameMetaData.LC_SQUARE_METERS, SQUARE_METERS_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_FUEL_CELLS, FUEL_CELLS_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_SNIPER_RIFLE, SNIPER_RIFLE_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_DAM, THE_DAM_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_GESTATION_NESTS, GESTATION_NESTS_POSITION, eFont.Medium);
-            _pages[1].Add(GameMetaData.LC_MANUFACTURING_WORKS, MANUFACTURING_WORKS_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_FOREMAN, FOREMAN_ROMANOV_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_MARSHLANDS, THE_MARSHLAND_POSITION, eFont.Extreme);
-            _pages[1].Add(GameMetaData.LC_BROKEN_BRIDGES, THE_BROKEN_BRIDGES_POSITION, eFont.Extreme);
-            _pages[1].Add(GameMetaData.LC_ECOLOGY, ECOLOGY_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_BARRACKS, THE_BARRACKS_MASSACRE_POSITION, eFont.Medium);
-            _pages[1].Add(GameMetaData.LC_WEAPON_OF_CHOICE, WEAPON_OF_CHOICE_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_TISSUE_REGENERATION, TISSUE_REGENERATION_POSITION, eFont.Large);
-            _pages[1].Add(GameMetaData.LC_ACCELERATOR_VALVE, SUBTERRANEAN_ACCELERATOR_VALVE_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_INTO_THE_DEEP_BLUE_YONDER, INTO_THE_DEEP_BLUE_YONDER_POSITION, eFont.Medium);
-            _pages[1].Add(GameMetaData.LC_A_FAILURE_TO_COMMUNICATE, A_FAILURE_TO_COMMUNICATE_POSITION, eFont.Small);
-            _pages[1].Add(GameMetaData.LC_DEAD_WORKMEN, DEAD_WORKMEN_POSITION, eFont.Extreme);
-            _pages[1].Add(GameMetaData.LC_HOW_MANY_MACROPAI_PUT_DOWN, HOW_MANY_MACROPAI_PUT_DOWN_POSITION, eFont.Extreme);
-            _pages[1].Add(GameMetaData.LC_ABOUT_TIME_MILITARY_SHOWED_UP, ABOUT_TIME_MILITARY_SHOWED_UP_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudCrates, CRATES_POSITION, eFont.Intermission);
+            _pages[1].Add(eTextTag.LoadingCloudTheDetainmentCells, THE_DETAINMENT_CELLS_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudGenerators, GENERATORS_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudRostov, ROSTOV_POSITION, eFont.Labels);
+            _pages[1].Add(eTextTag.LoadingCloudShuttle, SHUTTLE_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudRockyEscarpments, ROCKY_ESCARPMENTS_POSITION, eFont.Labels);
+            _pages[1].Add(eTextTag.LoadingCloudResilience, RESILIENCE_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudExplosions, EXPLOSIONS_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudCombat, COMBAT_POSITION, eFont.Intermission);
+            _pages[1].Add(eTextTag.LoadingCloudSquareMeters, SQUARE_METERS_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudFuelCells, FUEL_CELLS_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudSniperRifle, SNIPER_RIFLE_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudTheDam, THE_DAM_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudGestationNests, GESTATION_NESTS_POSITION, eFont.Labels);
+            _pages[1].Add(eTextTag.LoadingCloudManufacturingWorks, MANUFACTURING_WORKS_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudForemanRomanov, FOREMAN_ROMANOV_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudTheMarshland, THE_MARSHLAND_POSITION, eFont.Intermission);
+            _pages[1].Add(eTextTag.LoadingCloudTheBrokenBridges, THE_BROKEN_BRIDGES_POSITION, eFont.Intermission);
+            _pages[1].Add(eTextTag.LoadingCloudEcology, ECOLOGY_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudTheBarracksMassacre, THE_BARRACKS_MASSACRE_POSITION, eFont.Labels);
+            _pages[1].Add(eTextTag.LoadingCloudWeaponOfChoice, WEAPON_OF_CHOICE_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudTissueRegeneration, TISSUE_REGENERATION_POSITION, eFont.Metallic);
+            _pages[1].Add(eTextTag.LoadingCloudSubterraneanAcceleratorValve, SUBTERRANEAN_ACCELERATOR_VALVE_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudIntoTheDeepBlueYonder, INTO_THE_DEEP_BLUE_YONDER_POSITION, eFont.Labels);
+            _pages[1].Add(eTextTag.LoadingCloudAFailureToCommunicate, A_FAILURE_TO_COMMUNICATE_POSITION, eFont.Small);
+            _pages[1].Add(eTextTag.LoadingCloudDeadWorkmen, DEAD_WORKMEN_POSITION, eFont.Intermission);
+            _pages[1].Add(eTextTag.LoadingCloudHowManyMacropaiPutDown, HOW_MANY_MACROPAI_PUT_DOWN_POSITION, eFont.Intermission);
+            _pages[1].Add(eTextTag.LoadingCloudAboutTimeMilitaryShowedUp, ABOUT_TIME_MILITARY_SHOWED_UP_POSITION, eFont.Small);
 
             // Start the page
             _pages[1].Setup(20f);
@@ -269,30 +269,27 @@ namespace Belmerio.GUI
             // Thrid Page
             _pages.Add(new CloudPage());
 
-            _pages[2].Add(GameMetaData.LC_FEAR, FEAR_POSITION, eFont.Small);
-            // LC_ARTIFICIAL_CLIMATE is placed at the spot named ATMOSPHERIC_DISTURBANCE_POSITION;
-            // the text key and the position name differ, but this pairing is what decides where it
-            // is drawn.
-            _pages[2].Add(GameMetaData.LC_ARTIFICIAL_CLIMATE, ATMOSPHERIC_DISTURBANCE_POSITION, eFont.Extreme);
-            _pages[2].Add(GameMetaData.LC_UNSANCTIONED_MURDER, UNSANCTIONED_MURDER_POSITION, eFont.Medium);
-            _pages[2].Add(GameMetaData.LC_ARCHIPELAGO, ARCHIPELAGO_POSITION, eFont.Large);
-            _pages[2].Add(GameMetaData.LC_CANYONS, CANYONS_POSITION, eFont.Medium);
-            _pages[2].Add(GameMetaData.LC_MURATOV, SERGEANT_MURATOV_POSITION, eFont.Small);
-            _pages[2].Add(GameMetaData.LC_FETID_SPORE, FETID_SPORES_POSITION, eFont.Large);
-            _pages[2].Add(GameMetaData.LC_ESTUARY, THE_ESTUARY_POSITION, eFont.Extreme);
-            _pages[2].Add(GameMetaData.LC_COMM_ARRAY, THE_COMMUNICATIONS_ARRAY_POSITION, eFont.Small);
-            _pages[2].Add(GameMetaData.LC_SELF_PUBLISHING, SELF_PUBLISHING_POSITION, eFont.Large);
-            _pages[2].Add(GameMetaData.LC_INDY_DEVELOPERS, INDEPENDENT_DEVELOPERS_POSITION, eFont.Extreme);
-            _pages[2].Add(GameMetaData.LC_OVERHANGING_GANTRIES, OVERHANGING_GANTRIES_POSITION, eFont.Small);
-            _pages[2].Add(GameMetaData.LC_ALLUVIUM_REEFS, ALLUVIUM_REEFS_POSITION, eFont.Large);
-            _pages[2].Add(GameMetaData.LC_SHUTTLE_DOCKS, SHUTTLE_DOCKS_POSITION, eFont.Medium);
-            _pages[2].Add(GameMetaData.LC_KICK_US_FASTER, KICK_FASTER_THAN_RELOADING_POSITION, eFont.Extreme);
-            _pages[2].Add(GameMetaData.LC_WADED_OUT_INTO_THE_SWAMP, WADED_OUT_INTO_SWAMP_POSITION, eFont.Small);
-            _pages[2].Add(GameMetaData.LC_TAKEN_WEAPONS_FROM_THE_ARMORY, TAKEN_WEAPONS_FROM_ARMORY_POSITION, eFont.Extreme);
-            _pages[2].Add(GameMetaData.LC_BASE_OVERRUN, BASE_OVERRUN_POSITION, eFont.Medium);
-            _pages[2].Add(GameMetaData.LC_FINISH_THEM_QUICKLY, FINISH_THEM_QUICKLY_POSITION, eFont.Extreme);
-            _pages[2].Add(GameMetaData.LC_TORRENTIAL_VAPOURS, TORRENTIAL_VAPOUR_POSITION, eFont.Large);
-            _pages[2].Add(GameMetaData.LC_SAND_STORMS, SAND_STORMS_POSITION, eFont.Small);
+            _pages[2].Add(eTextTag.LoadingCloudFear, FEAR_POSITION, eFont.Small);
+            _pages[2].Add(eTextTag.LoadingCloudAtmosphericDisturbance, ATMOSPHERIC_DISTURBANCE_POSITION, eFont.Intermission);
+            _pages[2].Add(eTextTag.LoadingCloudUnsanctionedMurder, UNSANCTIONED_MURDER_POSITION, eFont.Labels);
+            _pages[2].Add(eTextTag.LoadingCloudArchipelago, ARCHIPELAGO_POSITION, eFont.Metallic);
+            _pages[2].Add(eTextTag.LoadingCloudCanyons, CANYONS_POSITION, eFont.Labels);
+            _pages[2].Add(eTextTag.LoadingCloudSergeantMuratov, SERGEANT_MURATOV_POSITION, eFont.Small);
+            _pages[2].Add(eTextTag.LoadingCloudFetidSpores, FETID_SPORES_POSITION, eFont.Metallic);
+            _pages[2].Add(eTextTag.LoadingCloudTheEstuary, THE_ESTUARY_POSITION, eFont.Intermission);
+            _pages[2].Add(eTextTag.LoadingCloudTheCommunicationsArray, THE_COMMUNICATIONS_ARRAY_POSITION, eFont.Small);
+            _pages[2].Add(eTextTag.LoadingCloudSelfPublishing, SELF_PUBLISHING_POSITION, eFont.Metallic);
+            _pages[2].Add(eTextTag.LoadingCloudIndependentDevelopers, INDEPENDENT_DEVELOPERS_POSITION, eFont.Intermission);
+            _pages[2].Add(eTextTag.LoadingCloudOverhangingGantries, OVERHANGING_GANTRIES_POSITION, eFont.Small);
+            _pages[2].Add(eTextTag.LoadingCloudAlluviumReefs, ALLUVIUM_REEFS_POSITION, eFont.Metallic);
+            _pages[2].Add(eTextTag.LoadingCloudShuttleDocks, SHUTTLE_DOCKS_POSITION, eFont.Labels);
+            _pages[2].Add(eTextTag.LoadingCloudKickFasterThanReloading, KICK_FASTER_THAN_RELOADING_POSITION, eFont.Intermission);
+            _pages[2].Add(eTextTag.LoadingCloudWadedOutIntoSwamp, WADED_OUT_INTO_SWAMP_POSITION, eFont.Small);
+            _pages[2].Add(eTextTag.LoadingCloudtTakenWeaponsFromArmory, TAKEN_WEAPONS_FROM_ARMORY_POSITION, eFont.Intermission);
+            _pages[2].Add(eTextTag.LoadingCloudBaseOverrun, BASE_OVERRUN_POSITION, eFont.Labels);
+            _pages[2].Add(eTextTag.LoadingCloudFinishThemQuickly, FINISH_THEM_QUICKLY_POSITION, eFont.Intermission);
+            _pages[2].Add(eTextTag.LoadingCloudTorrentialVapour, TORRENTIAL_VAPOUR_POSITION, eFont.Metallic);
+            _pages[2].Add(eTextTag.LoadingCloudSandStorms, SAND_STORMS_POSITION, eFont.Small);
 
             // The third page runs 15 seconds where the first two run 20, which makes a full cycle
             // of the cloud 55 seconds.

@@ -48,19 +48,19 @@ namespace Belmerio.GUI
         {
             // The name is bottom-right aligned and the value bottom-left aligned, so the two meet
             // at the centre position.
-            this._left = new AlignedText(leftText, centerPosition, eFont.Copperplate10Italic, eTextAlignment.BottomRight);
+            this._left = new AlignedText(leftText, centerPosition, eFont.Labels, eTextAlignment.LowerRight);
             // The value sits 8 pixels right of centre and 6 pixels lower, which offsets its
             // smaller font from the name's baseline.
             this._right = new AlignedText(
-                rightText, centerPosition + MinorStatistic.RIGHT_OFFSET, eFont.Copperplate8Bold, eTextAlignment.BottomLeft);
+                rightText, centerPosition + MinorStatistic.RIGHT_OFFSET, eFont.Labels, eTextAlignment.LowerLeft);
 
             this._delayUntilShowValue = delay;
             // The name appears at most 0.2 seconds before the value; with a delay of 0.1 it leads
             // by only 0.1.
             this._earlyNameOffset = MathHelper.Min(delay, MinorStatistic.EARLY_NAME_OFFSET);
 
-            this._nameGUIEventType = eGUIEventType.MinorStatisticName;
-            this._ValueGUIEventType = eGUIEventType.MinorStatisticValue;
+            this._nameGUIEventType = eGUIEventType.MinorStatisticImpact;
+            this._ValueGUIEventType = eGUIEventType.StatisticValueImpact;
 
             // Only target colours are set here; the current colours move toward them.
             this._nameColor.TargetValue = GUIHelper.GOLD_TEXT_COLOR.ToVector4();

@@ -2,7 +2,6 @@ using System.Text;
 using Belmerio.Core;
 using Belmerio.Entities;
 using Belmerio.Engine.Graphics;
-using Belmerio.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -34,21 +33,21 @@ namespace Belmerio.GUI
 			_scoreRankTargetValue = outOfFive;
 			_centerPosition = centerPosition;
 
-			_name = new AlignedText(name, centerPosition, eFont.GUI_MediumRegular, eTextAlignment.Bottom);
+			_name = new AlignedText(name, centerPosition, eFont.Intermission, eTextAlignment.Lower);
 			_description = new AlignedText(description, centerPosition + DESCRIPTION_OFFSET, 
-				eFont.GUI_SmallBold, eTextAlignment.Top);
+				eFont.Labels, eTextAlignment.Upper);
 
 			// Shouldn't have point at the end because the "/5" follows to make it look like a fraction.
-			_outOfFiveText = new AlignedText(_centerPosition + TEXT_OFFSET, eFont.GUI_Small, 
-				eTextAlignment.BottomLeft);
+			_outOfFiveText = new AlignedText(_centerPosition + TEXT_OFFSET, eFont.Small, 
+				eTextAlignment.LowerLeft);
 
 			_delayUntilShowValue = delay;
 			// Clamped so a delay shorter than the lead time never makes the name appear before
 			// time zero; e.g. delay .1 gives an offset of .1, not .2.
 			_earlyNameOffset = MathHelper.Min(delay, EARLY_NAME_OFFSET);
 
-			_nameGUIEventType = eGUIEventType.MissionCamera_Stat_1;
-			_ValueGUIEventType = eGUIEventType.MissionCamera_Stat_3;
+			_nameGUIEventType = eGUIEventType.MissionStatisticImpact;
+			_ValueGUIEventType = eGUIEventType.StatisticValueImpact;
 
 			_nameColor.TargetValue = GUIHelper.GOLD_TEXT_COLOR.ToVector4();
 			_valueColor.TargetValue = GUIHelper.SILVER_TEXT_COLOR.ToVector4();
@@ -75,7 +74,7 @@ namespace Belmerio.GUI
 			if(ShouldPostScoreRankEvent())
 			{
 				_havePostedScoreRankEvent = true;
-				_guiEventArgs.EventType = eGUIEventType.MissionCamera_Stat_2;
+				_guiEventArgs.EventType = eGUIEventType.MissionStatisticImpact;
 				GUIEvents.Post(this, _guiEventArgs);
 			}
 
@@ -89,7 +88,7 @@ namespace Belmerio.GUI
 
 			// Repositioned every frame because the text width can change as the digit changes.
 			_outOfFiveText.PositionAppropriatelyToSize(_centerPosition + TEXT_OFFSET,
-					eTextAlignment.BottomLeft);
+					eTextAlignment.LowerLeft);
 		}
 
 

@@ -5,13 +5,10 @@ namespace Belmerio.GUI {
     using System.Text;
 
     using Microsoft.Xna.Framework;
-    using World.TransientEvents;
     using Microsoft.Xna.Framework.Graphics;
-    using Graphics;
     using Engine.Graphics;
 
     using Core;
-    using Core.Extensions;
 
     /// <summary>
     /// Shows one randomly chosen tactic tip; tips are drawn without repetition until all 23 have
@@ -24,7 +21,7 @@ namespace Belmerio.GUI {
 
         public Tactics() {
             // The label starts on the first tip; Setup replaces it with a random one.
-            _alignedText = new AlignedText(eTextTag.Tactics_0, TACTIC_POSITION, eFont.Debug32, eTextAlignment.Center);
+            _alignedText = new AlignedText(eTextTag.TacticsExplosivesCloseRange, TACTIC_POSITION, eFont.Intermission, eTextAlignment.Centre);
         }
 
         public void Setup() {
@@ -36,33 +33,33 @@ namespace Belmerio.GUI {
         }
 
     	/// <summary>
-    	/// Must list every Tactics_ tag; a tag left out here is never shown.
+    	/// Must list every Tactics tag; a tag left out here is never shown.
     	/// </summary>
     	void RepopulateUnusedList() {
             _unused.Clear();
-            _unused.Add(eTextTag.Tactics_0);
-            _unused.Add(eTextTag.Tactics_1);
-            _unused.Add(eTextTag.Tactics_2);
-            _unused.Add(eTextTag.Tactics_3);
-            _unused.Add(eTextTag.Tactics_4);
-            _unused.Add(eTextTag.Tactics_5);
-            _unused.Add(eTextTag.Tactics_6);
-            _unused.Add(eTextTag.Tactics_7);
-            _unused.Add(eTextTag.Tactics_8);
-            _unused.Add(eTextTag.Tactics_9);
-            _unused.Add(eTextTag.Tactics_10);
-            _unused.Add(eTextTag.Tactics_11);
-            _unused.Add(eTextTag.Tactics_12);
-            _unused.Add(eTextTag.Tactics_13);
-            _unused.Add(eTextTag.Tactics_14);
-            _unused.Add(eTextTag.Tactics_15);
-            _unused.Add(eTextTag.Tactics_16);
-            _unused.Add(eTextTag.Tactics_17);
-            _unused.Add(eTextTag.Tactics_18);
-            _unused.Add(eTextTag.Tactics_19);
-            _unused.Add(eTextTag.Tactics_20);
-            _unused.Add(eTextTag.Tactics_21);
-            _unused.Add(eTextTag.Tactics_22);
+            _unused.Add(eTextTag.TacticsExplosivesCloseRange);
+            _unused.Add(eTextTag.TacticsExplosivesOnGroups);
+            _unused.Add(eTextTag.TacticsKeepEnemiesInLineOfFire);
+            _unused.Add(eTextTag.TacticsKickFasterThanReload);
+            _unused.Add(eTextTag.TacticsKillBeforeRegenerate);
+            _unused.Add(eTextTag.TacticsRadar);
+            _unused.Add(eTextTag.TacticsMultiplier);
+            _unused.Add(eTextTag.TacticsPlasmaPistol);
+            _unused.Add(eTextTag.TacticsReloadBeforeCombat);
+            _unused.Add(eTextTag.TacticsSelfRegeneration);
+            _unused.Add(eTextTag.TacticsSprintFromDanger);
+            _unused.Add(eTextTag.TacticsSwapFasterThanReload);
+            _unused.Add(eTextTag.TacticsWadingAndSwimming);
+            _unused.Add(eTextTag.TacticsWeaponAndAmmoDrops);
+            _unused.Add(eTextTag.TacticsWeaponAssaultRifle);
+            _unused.Add(eTextTag.TacticsWeaponGrenadeLauncher);
+            _unused.Add(eTextTag.TacticsWeaponHeldGrenade);
+            _unused.Add(eTextTag.TacticsWeaponHeldLandMine);
+            _unused.Add(eTextTag.TacticsWeaponPlasmaPistol);
+            _unused.Add(eTextTag.TacticsWeaponPlasmaRifle);
+            _unused.Add(eTextTag.TacticsWeaponRocketLauncher);
+            _unused.Add(eTextTag.TacticsWeaponShotgun);
+            _unused.Add(eTextTag.TacticsWeaponSniperRifle);
         }
 
         void SetupLabelWithRandomUnusedTactic() {
@@ -81,7 +78,7 @@ namespace Belmerio.GUI {
             // Removing after the lookup keeps the tip from coming back before the pool is
             // exhausted.
             _unused.RemoveAt(index);
-            _alignedText.Setup(message, TACTIC_POSITION, eFont.Debug32, eTextAlignment.Center);
+            _alignedText.Setup(message, TACTIC_POSITION, eFont.Intermission, eTextAlignment.Centre);
         }
     }
 }

@@ -138,7 +138,7 @@ namespace Belmerio.Editor
         {
             // The held-down state is used rather than a press edge, so the beam is selecting only
             // while Select stays down.
-            bool isSelectPressed = GlobalAccess.TheInputManager.GetPressedDownState(eInput.Select);  // Use select input to drive state change.
+            bool isSelectPressed = GlobalAccess.TheInputManager.GetPressedDownState(eInput.TractorBeamCutModeModifier);  // Use select input to drive state change.
             if (isSelectPressed != IsSelecting)          // If the state has changed...
             {
                 // The flash to white has to happen before IsSelecting flips, because subclass
@@ -157,14 +157,14 @@ namespace Belmerio.Editor
         {
             // Only one altitude request is posted per frame, and increase wins if both keys go
             // down together.
-            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.AltitudeIncrease))
+            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamRaise))
             {
-                _tractorBeamEventArgs.Setup(eTractorBeamEventType.FORCED_ALTITUDE_INCREASE, PastePosition);
+                _tractorBeamEventArgs.Setup(eTractorBeamEventType.Raise, PastePosition);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             }
-            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.AltitudeDecrease))
+            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamLower))
             {
-                _tractorBeamEventArgs.Setup(eTractorBeamEventType.FORCED_ALTITUDE_DECREASE, PastePosition);
+                _tractorBeamEventArgs.Setup(eTractorBeamEventType.Lower, PastePosition);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             }
 
@@ -179,7 +179,7 @@ namespace Belmerio.Editor
         /// </summary>
         protected void DrawPositionAndDirection()
         {
-            SpriteFont font = GlobalAccess.TheFontManager.Get(eFont.SmallDebug);
+            SpriteFont font = GlobalAccess.TheFontManager.Get(eFont.Small);
 
             string positionText = string.Format("({0:0}, {1:0}, {2:0})", _theBeamTransform.PastePosition.X, _theBeamTransform.PastePosition.Y, _theBeamTransform.PastePosition.Z);
 
@@ -191,14 +191,14 @@ namespace Belmerio.Editor
             _sentance.Append(positionText + " facing " + MoreMathHelper.GetDirection(-GlobalAccess.TheCamera.GetData().Yaw));
 
             Vector2 sentanceSize = font.MeasureString(_sentance);
-            Vector2 sentanceAlignmentOffset = TextHelper.GetAlignmentOffset(sentanceSize, eTextAlignment.RightTop);
+            Vector2 sentanceAlignmentOffset = TextHelper.GetAlignmentOffset(sentanceSize, eTextAlignment.UpperRight);
             // 640 is the anchor for right-aligned text; with a 200-pixel-wide string the offset
             // puts its left edge near 440.
             float xOffset = 640f + sentanceAlignmentOffset.X;
 
             // Draw sentance.
             Vector2 sentancePosition = new Vector2(xOffset, GUIDimensions.SAFE_FRAME.Top);
-            FontManager.TheTextSpriteBatch.DrawShadowedText(_sentance, eFont.SmallDebug, sentancePosition, EditorContext.INFO_COLOR, EditorContext.SHADOW_COLOR, TextHelper.SMALL_SHADOW_OFFSETS);
+            FontManager.TheTextSpriteBatch.DrawShadowedText(_sentance, eFont.Small, sentancePosition, EditorContext.INFO_COLOR, EditorContext.SHADOW_COLOR, TextHelper.SMALL_SHADOW_OFFSETS);
         }
 
         /// <summary>
@@ -221,9 +221,9 @@ namespace Belmerio.Editor
             float minimumPermittedAltitude = lowestGroundAltitude + MINIMUM_ALTITUDE_BELOW_GROUND;
             if (_theBeamTransform.PastePosition.Y < minimumPermittedAltitude)
             {
-                // When the beam is too low a DECREASE event is posted, and when too high an
-                // INCREASE event; the handlers are left to give these their meaning.
-                _tractorBeamEventArgs.Setup(eTractorBeamEventType.FORCED_ALTITUDE_DECREASE, PastePosition);
+                // When the beam is too low a Raise event is posted, and when too high a Lower
+                // event, so the handlers bring it back inside the band.
+                _tractorBeamEventArgs.Setup(eTractorBeamEventType.Raise, PastePosition);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             }
 
@@ -234,7 +234,7 @@ namespace Belmerio.Editor
             // frame until it is back inside.
             if (_theBeamTransform.PastePosition.Y > highestGroundAltitude)
             {
-                _tractorBeamEventArgs.Setup(eTractorBeamEventType.FORCED_ALTITUDE_INCREASE, PastePosition);
+                _tractorBeamEventArgs.Setup(eTractorBeamEventType.Lower, PastePosition);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             }
         }

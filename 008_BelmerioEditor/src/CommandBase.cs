@@ -30,7 +30,7 @@ namespace Belmerio.Editor
         /// </summary>
         protected void ExitEditorMenu()
         {
-            MenuEvents.Post(this, new MenuEventArgs("CloseRootMenu", eMenuEventType.CloseMenu));
+            MenuEvents.Post(this, new MenuEventArgs("CloseRootMenu", eMenuEventType.CloseRootMenu));
         }
     }
 }

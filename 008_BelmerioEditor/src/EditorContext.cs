@@ -215,7 +215,7 @@ namespace Belmerio.Editor
 		
 		private void UpdatePauseMenuState()
 		{
-			if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Pause))
+			if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TogglePauseMenu))
 			{
 				if (SettingsSingleton.Instance.Editor.IsInPauseMenu)
 				{
@@ -234,11 +234,11 @@ namespace Belmerio.Editor
 		{	
 			// The handlers are static and shared, so events are ignored unless the editor is the
 			// active context.
-			if (Context.Current == eContext.Editor)
+			if (Context.Current == eContext.EDITOR)
 			{
 				// Spinner events are routed before the switch because their type would otherwise
 				// fall into the default case and be dropped.
-				bool isSpinnerEvent = sender.GetType() == typeof(MenuSpinner) && menuEventArgs.Type == eMenuEventType.Spinner;
+				bool isSpinnerEvent = sender.GetType() == typeof(MenuSpinner) && menuEventArgs.Type == eMenuEventType.Spin;
 				if (isSpinnerEvent)
 				{
 					OnSpinnerEvents(sender, menuEventArgs);
@@ -247,33 +247,33 @@ namespace Belmerio.Editor
 
 				switch (menuEventArgs.Type)
 				{
-					case eMenuEventType.LoadMap:
+					case eMenuEventType.Editor_LoadHectometer:
 						_historyList.Execute(new LoadHectometerCommand(GetCurrentHectometerPathAndFilename(), _worldModels, _lights, this));
 						return;
 
-					case eMenuEventType.SaveGameWorld:
+					case eMenuEventType.Editor_SaveHectometer:
 						_historyList.Execute(new SaveHectometerCommand(GetCurrentHectometerPathAndFilename(), _worldModels, _lights, this));
 						return;
 
-					case eMenuEventType.GenerateHeatmap:
+					case eMenuEventType.Editor_GenerateHeatmap:
 						_historyList.Execute(new GenerateHeatmapCommand(this));
 						return;
 
-					case eMenuEventType.AutoAltitude:
+					case eMenuEventType.Editor_ApplyAutomaticAltitude:
 						_historyList.Execute(new AutoAltitudeCommand(World, _worldModels, _lights, this));
 						// AutoAltitude is followed by a reload of the tile under the beam, which
 						// also rebuilds the light batch and the primitive count.
 						UpdateHectometer();
 						return;
 
-					case eMenuEventType.PrintStatistics:
+					case eMenuEventType.Editor_PrintStatistics:
 						_historyList.Execute(new PrintStatisticsCommand(this));
 						return;
 
-					// Only LoadEditor reaches the code below that closes the pause menu. Every
+					// Only CloseRootMenu reaches the code below that closes the pause menu. Every
 					// other handled case returns and leaves the menu open.
-					case eMenuEventType.LoadEditor:
-						// We are already in the editor.
+					case eMenuEventType.CloseRootMenu:
+						// Posted by a command or the root menu's outro; the menu closes below.
 						break;
 
 					default:
@@ -340,19 +340,14 @@ namespace Belmerio.Editor
 		{
 			// This builds the tile file name from the column and the folder from the row.
 			string filenameWithoutExtension = FileNames.GetHectometerFilenameWithoutExtension(CurrentHectometerColumn) + ".xml";
-			string linuxPathAndFilename = "..\\..\\..\\..\\MetadataContent\\Content\\" + FileNames.GetHectometerPath(CurrentHectometerRow) + filenameWithoutExtension;
-			// The path under the content source tree is preferred when that file exists. Otherwise
-			// the bare file name is returned, and it is resolved against the working directory.
-			if (System.IO.File.Exists(linuxPathAndFilename))
-			{
-				return linuxPathAndFilename;
-			}
-			return filenameWithoutExtension;
+			string linuxPathAndFilename = "MetadataContent\\Content\\" + FileNames.GetHectometerPath(CurrentHectometerRow) + filenameWithoutExtension;
+			// The tiles are kept in the game's own folder, where the editor may write them.
+			return System.IO.Path.Combine(AppContext.BaseDirectory, linuxPathAndFilename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
 		}
 
 		private void OnTractorBeamEvents(object sender, TractorBeamEventArgs tractorBeamEventArgs)
 		{
-			if (Context.Current == eContext.Editor)
+			if (Context.Current == eContext.EDITOR)
 			{
 				switch (tractorBeamEventArgs.Type)
 				{
@@ -364,11 +359,11 @@ namespace Belmerio.Editor
 						PasteLight();
 						break;
 
-					case eTractorBeamEventType.IncreasedLightDiameter:
+					case eTractorBeamEventType.IncreaseLightDiameter:
 						_historyList.Execute(new IncreaseLightDiameterCommand(LightingTractorBeam));
 						break;
 
-					case eTractorBeamEventType.DecreasedLightDiameter:
+					case eTractorBeamEventType.DecreaseLightDiameter:
 						_historyList.Execute(new DecreaseLightDiameterCommand(LightingTractorBeam));
 						break;
 
@@ -384,11 +379,11 @@ namespace Belmerio.Editor
 						WiggleModel();
 						break;
 
-					case eTractorBeamEventType.RotateModelClockwise:
+					case eTractorBeamEventType.RotateClockwise:
 						_historyList.Execute(new RotateModelClockwiseCommand(ModellingTractorBeam));
 						break;
 
-					case eTractorBeamEventType.RotateModelAnticlockWise:
+					case eTractorBeamEventType.RotateAnticlockwise:
 						_historyList.Execute(new RotateModelAnticlockwiseCommand(ModellingTractorBeam));
 						break;
 
@@ -415,7 +410,7 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				_tractorBeamEventArgs.Setup(eTractorBeamEventType.CannotWiggle, _currentBeam.FloatingObjectPosition);
+				_tractorBeamEventArgs.Setup(eTractorBeamEventType.Error, _currentBeam.FloatingObjectPosition);
 				TractorBeamEvents.Post(this, _tractorBeamEventArgs);
 			}
 		}
@@ -431,7 +426,7 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				_tractorBeamEventArgs.Setup(eTractorBeamEventType.CannotWiggle, _currentBeam.FloatingObjectPosition);
+				_tractorBeamEventArgs.Setup(eTractorBeamEventType.Error, _currentBeam.FloatingObjectPosition);
 				TractorBeamEvents.Post(this, _tractorBeamEventArgs);
 			}
 		}
@@ -446,7 +441,7 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				_tractorBeamEventArgs.Setup(eTractorBeamEventType.CannotWiggle, _currentBeam.FloatingObjectPosition);
+				_tractorBeamEventArgs.Setup(eTractorBeamEventType.Error, _currentBeam.FloatingObjectPosition);
 				TractorBeamEvents.Post(this, _tractorBeamEventArgs);
 			}
 		}
@@ -454,8 +449,8 @@ namespace Belmerio.Editor
 		private void PasteModel()
 		{
 			// The cap is checked against the count before the paste, so one paste can push the
-			// total above 100000.
-			if (PrimitiveCount < 100000)
+			// total above the budget.
+			if (PrimitiveCount < GameConstants.MAX_TRIS_PER_LEVEL)
 			{
 				var command = new PasteModelCommand(ModellingTractorBeam, _worldModels, ModellingTractorBeam.HeldModel, ModellingTractorBeam.PastePosition);
 				_historyList.Execute(command);
@@ -472,7 +467,7 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				_tractorBeamEventArgs.Setup(eTractorBeamEventType.CannotWiggle, _currentBeam.FloatingObjectPosition);
+				_tractorBeamEventArgs.Setup(eTractorBeamEventType.Error, _currentBeam.FloatingObjectPosition);
 				TractorBeamEvents.Post(this, _tractorBeamEventArgs);
 			}
 		}
@@ -486,7 +481,7 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				_tractorBeamEventArgs.Setup(eTractorBeamEventType.CannotWiggle, _currentBeam.FloatingObjectPosition);
+				_tractorBeamEventArgs.Setup(eTractorBeamEventType.Error, _currentBeam.FloatingObjectPosition);
 				TractorBeamEvents.Post(this, _tractorBeamEventArgs);
 			}
 		}
@@ -502,7 +497,7 @@ namespace Belmerio.Editor
 			// beam is reset to the sky.
 			if (!_currentBeam.IsSelecting)
 			{
-				if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.SwitchTractorBeam))
+				if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamCycleThroughStates))
 				{
 					// The exact runtime type is compared, so only these two beam types toggle.
 					if (_currentBeam.GetType().Equals(typeof(ModellingTractorBeam)))

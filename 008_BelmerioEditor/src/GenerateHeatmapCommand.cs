@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
 using Belmerio.Engine.Physics;
@@ -7,12 +11,12 @@ using Microsoft.Xna.Framework.Graphics;
 namespace Belmerio.Editor
 {
     /// <summary>
-    /// Execute has an empty body, so running this command has no effect; the filename and context
-    /// are not read.
+    /// Writes the triangle count of every saved section as a CSV grid: one line per row of
+    /// sections, one value per column.
     /// </summary>
     public class GenerateHeatmapCommand : CommandBase
     {
-        private const string HEATMAP_FILENAME_AND_PATH = @"..\..\..\..\..\Assets\Statistics\Heatmap.csv";
+        private const string HEATMAP_FILENAME_AND_PATH = @"Assets\Statistics\Heatmap.csv";
         private EditorContext _editorContext;
 
         public GenerateHeatmapCommand(EditorContext editorContext)
@@ -22,6 +26,35 @@ namespace Belmerio.Editor
 
         public override void Execute()
         {
+            var worldModels = new List<WorldModel>();
+            var lights = new List<LightInstance>();
+            var heatmap = new StringBuilder();
+
+            int restoreHectometerColumn = EditorContext.CurrentHectometerColumn;
+            int restoreHectometerRow = EditorContext.CurrentHectometerRow;
+            for (int hectometerRow = 0; hectometerRow < World.ROWS; hectometerRow++)
+            {
+                EditorContext.CurrentHectometerRow = hectometerRow;
+                for (int hectometerColumn = 0; hectometerColumn < World.COLUMNS; hectometerColumn++)
+                {
+                    EditorContext.CurrentHectometerColumn = hectometerColumn;
+                    new LoadHectometerCommand(_editorContext.GetCurrentHectometerPathAndFilename(), worldModels, lights, _editorContext).Execute();
+
+                    int primitiveCount = 0;
+                    foreach (WorldModel worldModel in worldModels)
+                    {
+                        primitiveCount += ModelManager.theMetaModels[(int)worldModel.type].PrimitiveCount;
+                    }
+                    heatmap.Append(hectometerColumn == 0 ? "" : ",").Append(primitiveCount);
+                }
+                heatmap.AppendLine();
+            }
+            EditorContext.CurrentHectometerColumn = restoreHectometerColumn;
+            EditorContext.CurrentHectometerRow = restoreHectometerRow;
+
+            string pathAndFilename = Path.Combine(AppContext.BaseDirectory, HEATMAP_FILENAME_AND_PATH.Replace('\\', Path.DirectorySeparatorChar));
+            Directory.CreateDirectory(Path.GetDirectoryName(pathAndFilename));
+            File.WriteAllText(pathAndFilename, heatmap.ToString());
         }
     }
 }

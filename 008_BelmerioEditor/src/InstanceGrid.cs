@@ -1,4 +1,5 @@
 using Belmerio.Core;
+using Belmerio.Engine.Graphics;
 using Belmerio.Settings;
 using Microsoft.Xna.Framework;
 using System;

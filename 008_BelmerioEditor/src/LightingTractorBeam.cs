@@ -148,25 +148,25 @@ namespace Belmerio.Editor
 
 			if ( IsSelecting )
 			{
-				if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.Action ) )
+				if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.TractorBeamCut ) )
 				{
-					_tractorBeamEventArgs.Setup( eTractorBeamEventType.EditLight, FloatingObjectPosition );
+					_tractorBeamEventArgs.Setup( eTractorBeamEventType.CutLight, FloatingObjectPosition );
 					TractorBeamEvents.Post( this, _tractorBeamEventArgs );
 				}
 			}
-			else if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.Undo ) )
+			else if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.TractorBeamPaste ) )
 			{
-				_tractorBeamEventArgs.Setup( eTractorBeamEventType.DeleteLight, FloatingObjectPosition );
+				_tractorBeamEventArgs.Setup( eTractorBeamEventType.PasteLight, FloatingObjectPosition );
 				TractorBeamEvents.Post( this, _tractorBeamEventArgs );
 			}
-			else if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.ExtraAction2 ) )
+			else if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.TractorBeamIncreaseDiameter ) )
 			{
-				_tractorBeamEventArgs.Setup( eTractorBeamEventType.Save, FloatingObjectPosition );
+				_tractorBeamEventArgs.Setup( eTractorBeamEventType.IncreaseLightDiameter, FloatingObjectPosition );
 				TractorBeamEvents.Post( this, _tractorBeamEventArgs );
 			}
-			else if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.ExtraAction1 ) )
+			else if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.TractorBeamDecreaseDiameter ) )
 			{
-				_tractorBeamEventArgs.Setup( eTractorBeamEventType.Load, FloatingObjectPosition );
+				_tractorBeamEventArgs.Setup( eTractorBeamEventType.DecreaseLightDiameter, FloatingObjectPosition );
 				TractorBeamEvents.Post( this, _tractorBeamEventArgs );
 			}
 
@@ -325,14 +325,14 @@ namespace Belmerio.Editor
 			if ( _lights.Count > 0 )
 			{
 				StringBuilder text = new StringBuilder( 128 );
-				text.Append( LocalizationHelper.GetStringBuilder( eTextTag.Delete ) );
+				text.Append( LocalizationHelper.GetStringBuilder( eTextTag.EditorDeleteLightToolTip ) );
 
 				Vector2 position =
 					new Vector2(
 						640.0f,
 						(float)GUIDimensions.SAFE_FRAME.Bottom );
 
-				ButtonLabelHelper.DrawButton( eButtonType.CirclePurple, text, position, eTextAlignment.Right );
+				ButtonLabelHelper.DrawButton( eButtonType.BButton, text, position, eTextAlignment.Right );
 			}
 		}
 
@@ -342,13 +342,13 @@ namespace Belmerio.Editor
 		/// </summary>
 		private void OnMenuEvents( object sender, MenuEventArgs menuEventArgs )
 		{
-			/// If the context is in-level, and the sender is a spinner, and the menu event type is a transfer,
+			/// If the context is the editor, and the sender is a spinner, and the menu event type is a spin,
 			/// and no light is being selected
 			///
 			bool isAcceptableState =
-				Context.Current == eContext.InLevel &&
+				Context.Current == eContext.EDITOR &&
 				sender.GetType() == typeof( MenuSpinner ) &&
-				menuEventArgs.Type == eMenuEventType.Transfer &&
+				menuEventArgs.Type == eMenuEventType.Spin &&
 				IsSelecting == false;
 
 			if ( isAcceptableState )

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content.Pipeline.Serialization.Intermediate;
 
 namespace Belmerio.Editor
 {
@@ -29,12 +32,23 @@ namespace Belmerio.Editor
             // loaded content.
             _worldModels.Clear();
             _lights.Clear();
-			// The loader has an empty body, so Execute leaves both lists empty.
 			LoadWorldUsingIntermediateSerializer();
         }
 
 		private void LoadWorldUsingIntermediateSerializer()
 		{
+			// A hectometer that has never been saved holds nothing yet.
+			if (!File.Exists(_pathAndFilename))
+			{
+				return;
+			}
+
+			using (XmlReader reader = XmlReader.Create(_pathAndFilename))
+			{
+				reader.ReadStartElement("Hectometer");
+				_worldModels.AddRange(IntermediateSerializer.Deserialize<List<WorldModel>>(reader, null));
+				_lights.AddRange(IntermediateSerializer.Deserialize<List<LightInstance>>(reader, null));
+			}
 		}
     }
 }

@@ -227,32 +227,32 @@ namespace Belmerio.Editor
 
             if (IsSelecting)
             {
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.DecrementModel))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamCut))
                 {
-                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.DECREMENT_MODEL, HighlightedModel.position);
+                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.CutModel, HighlightedModel.position);
                     TractorBeamEvents.Post(this, _tractorBeamEventArgs);
                 }
-                else if(GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.IncrementModel))
+                else if(GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamWiggleModel))
                 {
-                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.INCREMENT_MODEL, HighlightedModel.position);
+                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.WiggleModel, HighlightedModel.position);
                     TractorBeamEvents.Post(this, _tractorBeamEventArgs);
                 }
             }
             else
             {
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Paste))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamPaste))
                 {
-                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.PASTE_MODEL, PastePosition);
+                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.PasteModel, PastePosition);
                     TractorBeamEvents.Post(this, _tractorBeamEventArgs);
                 }
-                else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.YawLeft))
+                else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamRotateAnticlockwise))
                 {
-                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.ROTATE_MODEL_LEFT, FloatingObjectPosition);
+                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.RotateAnticlockwise, FloatingObjectPosition);
                     TractorBeamEvents.Post(this, _tractorBeamEventArgs);
                 }
-                else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.YawRight))
+                else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TractorBeamRotateClockwise))
                 {
-                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.ROTATE_MODEL_RIGHT, FloatingObjectPosition);
+                    _tractorBeamEventArgs.Setup(eTractorBeamEventType.RotateClockwise, FloatingObjectPosition);
                     TractorBeamEvents.Post(this, _tractorBeamEventArgs);
                 }
 
@@ -264,25 +264,23 @@ namespace Belmerio.Editor
 
         private void DrawRemainingModels()
         {
-            SpriteFont font = GlobalAccess.TheFontManager.Get(eFont.SmallDebug);
+            SpriteFont font = GlobalAccess.TheFontManager.Get(eFont.Small);
             int lineSpacing = font.LineSpacing;
 
             string primitiveCount = string.Format("{0:n0}", EditorContext.PrimitiveCount);
             _sentance.Length = 0;
             _sentance.Append("(" + primitiveCount + " tris)");
 
-            // This fixed 100,000 threshold is checked separately from MAX_TRIS_PER_LEVEL, which
-            // drives the colour.
-            if(EditorContext.PrimitiveCount > 100000)
+            if(EditorContext.PrimitiveCount > GameConstants.MAX_TRIS_PER_LEVEL)
                 _sentance.Append(" - You *Must* delete models!");
 
             Vector2 sentanceSize = font.MeasureString(_sentance);
-            Vector2 sentanceAlignmentOffset = TextHelper.GetAlignmentOffset(sentanceSize, eTextAlignment.RightTop);
+            Vector2 sentanceAlignmentOffset = TextHelper.GetAlignmentOffset(sentanceSize, eTextAlignment.UpperRight);
             float xOffset = (640f + sentanceAlignmentOffset.X);
 
             // Drawn one line below the position text, at the same right-aligned anchor.
             Vector2 sentencePosition = new Vector2(xOffset, GUIDimensions.SAFE_FRAME.Top + lineSpacing);
-            FontManager.TheTextSpriteBatch.DrawShadowedText(_sentance, eFont.SmallDebug, sentencePosition, GetPrimitiveCountColor(), SHADOW_COLOR, TextHelper.MEDIUM_SHADOW_OFFSETS); 
+            FontManager.TheTextSpriteBatch.DrawShadowedText(_sentance, eFont.Small, sentencePosition, GetPrimitiveCountColor(), SHADOW_COLOR, TextHelper.MEDIUM_SHADOW_OFFSETS); 
         }
 
         private void DrawBoundingBox(MetaModel metaModel, Matrix worldMatrix)

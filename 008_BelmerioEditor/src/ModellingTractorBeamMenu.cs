@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Engine.InputDevices;
 using Belmerio.Settings;
 using Microsoft.Xna.Framework;
 
@@ -20,15 +19,15 @@ namespace Belmerio.Editor
 
         public Dictionary<eModelSubcategory, SmartList<eModelType>> ModelDictionary { get; private set; }
 
-        private const eFont CATEGORY_FONT = eFont.ArialMedium;
-        private const eFont MODEL_FONT = eFont.ArialSmall;
+        private const eFont CATEGORY_FONT = eFont.Labels;
+        private const eFont MODEL_FONT = eFont.Small;
 
         private readonly TractorBeamEventArgs _tractorBeamEventArgs = new TractorBeamEventArgs();
 
         public ModellingTractorBeamMenu()
         {
-            Rootcategory = eModelRootCategory.Buildings;
-            Subcategory = eModelSubcategory.Buildings_Door;
+            Rootcategory = eModelRootCategory.Constructed;
+            Subcategory = eModelSubcategory.Structures;
             Selection = eModelsModeSelection.RootCategory;
             // Capacity is the subcategory count, but a key only appears once some meta model
             // belongs to that subcategory.
@@ -85,15 +84,15 @@ namespace Belmerio.Editor
                 StringBuilder buttonLabel = new StringBuilder(128);
                 // Concatenating a StringBuilder with a string calls its ToString, so this
                 // allocates a new string each frame.
-                buttonLabel.Append(LocalizationHelper.GetStringBuilder(eTextTag.TOOL_TIP_CUT_MODEL) + " " + highlightedModel.type);
+                buttonLabel.Append(LocalizationHelper.GetStringBuilder(eTextTag.EditorDeleteModelToolTip) + " " + highlightedModel.type);
                 int fontHeight = GlobalAccess.TheFontManager.Get(MODEL_FONT).LineSpacing;
                 Vector2 buttonPosition = new Vector2(640f, GUIDimensions.SAFE_FRAME.Bottom - fontHeight);
-                ButtonLabelHelper.DrawButton(eButtonType.CutModel, buttonLabel, buttonPosition, eTextAlignment.BottomRight);
+                ButtonLabelHelper.DrawButton(eButtonType.BButton, buttonLabel, buttonPosition, eTextAlignment.LowerRight);
 
                 buttonLabel = new StringBuilder(128);
-                buttonLabel.Append(LocalizationHelper.GetStringBuilder(eTextTag.MODELLING_HIGHLIGHTED) + " " + GetHighlightedModelDetails(highlightedModel.type));
+                buttonLabel.Append(LocalizationHelper.GetStringBuilder(eTextTag.EditorWiggleModelToolTip) + " " + GetHighlightedModelDetails(highlightedModel.type));
                 buttonPosition = new Vector2(640f, GUIDimensions.SAFE_FRAME.Bottom);
-                ButtonLabelHelper.DrawButton(eButtonType.Compass, buttonLabel, buttonPosition, eTextAlignment.BottomRight);
+                ButtonLabelHelper.DrawButton(eButtonType.XButton, buttonLabel, buttonPosition, eTextAlignment.LowerRight);
             }
         }
 
@@ -207,7 +206,7 @@ namespace Belmerio.Editor
 
         private void UpdateSelection()
         {
-            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Up))
+            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuUp))
             {
                 // Up moves toward the root level and wraps from the root to the models level; Down
                 // moves the other way.
@@ -222,10 +221,10 @@ namespace Belmerio.Editor
 
                 // The same args object is reused for every post, so listeners should not keep it
                 // after handling the event.
-                _tractorBeamEventArgs.Setup(eTractorBeamEventType.CurrentChanged, Vector3.Zero);
+                _tractorBeamEventArgs.Setup(eTractorBeamEventType.MenuNavigate, Vector3.Zero);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             }
-            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Down))
+            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuDown))
             {
                 Selection++;
                 if (Selection == eModelsModeSelection.TOTAL)
@@ -233,19 +232,19 @@ namespace Belmerio.Editor
                     Selection = 0;
                 }
 
-                _tractorBeamEventArgs.Setup(eTractorBeamEventType.CurrentChanged, Vector3.Zero);
+                _tractorBeamEventArgs.Setup(eTractorBeamEventType.MenuNavigate, Vector3.Zero);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             }
         }
 
         private void UpdateRootCategory(ModellingTractorBeam beam)
         {
-            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Left))
+            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuLeft))
             {
                 beam.HeldModel = DecrementRootcategory();
                 OnCategoryChanged(beam);
             }
-            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Right))
+            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuRight))
             {
                 beam.HeldModel = IncrementRootcategory();
                 OnCategoryChanged(beam);
@@ -254,12 +253,12 @@ namespace Belmerio.Editor
 
         private void UpdateSubcategory(ModellingTractorBeam beam)
         {
-            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Left))
+            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuLeft))
             {
                 DecrementSubcategory(beam);
                 OnCategoryChanged(beam);
             }
-            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Right))
+            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuRight))
             {
                 IncrementSubcategory(beam);
                 OnCategoryChanged(beam);
@@ -268,12 +267,12 @@ namespace Belmerio.Editor
 
         private void UpdateCurrentModel(ModellingTractorBeam beam)
         {
-            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Left))
+            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuLeft))
             {
                 ModelDictionary[Subcategory].GoToPrevious();
                 OnModelChanged(beam);
             }
-            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Right))
+            else if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EditorMenuRight))
             {
                 ModelDictionary[Subcategory].GoToNext();
                 OnModelChanged(beam);
@@ -283,7 +282,7 @@ namespace Belmerio.Editor
         private void OnModelChanged(ModellingTractorBeam beam)
         {
             beam.HeldModel = ModelDictionary[Subcategory].GetCurrent();
-            _tractorBeamEventArgs.Setup(eTractorBeamEventType.HeldModelChanged, Vector3.Zero);
+            _tractorBeamEventArgs.Setup(eTractorBeamEventType.ChangeModel, Vector3.Zero);
             TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             // ResetToSky runs last, after the held model is set and the event is posted.
             beam.ResetToSky();
@@ -294,7 +293,7 @@ namespace Belmerio.Editor
             // Rotation is re-snapped because the new category's model may use a different yaw
             // increment.
             beam.SnapToAppropriateRotation();
-            _tractorBeamEventArgs.Setup(eTractorBeamEventType.CategoryChanged, Vector3.Zero);
+            _tractorBeamEventArgs.Setup(eTractorBeamEventType.ChangeCategory, Vector3.Zero);
             TractorBeamEvents.Post(this, _tractorBeamEventArgs);
             beam.ResetToSky();
         }
@@ -313,7 +312,7 @@ namespace Belmerio.Editor
             }
 
             Vector2 size = GlobalAccess.TheFontManager.Get(CATEGORY_FONT).MeasureString(text);
-            Vector2 offset = TextHelper.GetAlignmentOffset(size, eTextAlignment.BottomRight);
+            Vector2 offset = TextHelper.GetAlignmentOffset(size, eTextAlignment.LowerRight);
             // With BottomRight alignment the text's right edge sits at x = 640.
             Vector2 position = new Vector2(640f + offset.X, GUIDimensions.SAFE_FRAME.Bottom - offsetY);
             FontManager.TheTextSpriteBatch.DrawShadowedText(new StringBuilder(text), CATEGORY_FONT, position, color, BaseTractorBeam.SHADOW_COLOR, TextHelper.MEDIUM_SHADOW_OFFSETS);
@@ -331,7 +330,7 @@ namespace Belmerio.Editor
             }
 
             Vector2 size = GlobalAccess.TheFontManager.Get(MODEL_FONT).MeasureString(text);
-            Vector2 offset = TextHelper.GetAlignmentOffset(size, eTextAlignment.BottomRight);
+            Vector2 offset = TextHelper.GetAlignmentOffset(size, eTextAlignment.LowerRight);
             Vector2 position = new Vector2(640f + offset.X, GUIDimensions.SAFE_FRAME.Bottom - offsetY);
             FontManager.TheTextSpriteBatch.DrawShadowedText(new StringBuilder(text), MODEL_FONT, position, color, BaseTractorBeam.SHADOW_COLOR, TextHelper.SMALL_SHADOW_OFFSETS);
         }
@@ -349,7 +348,7 @@ namespace Belmerio.Editor
             }
 
             Vector2 size = GlobalAccess.TheFontManager.Get(CATEGORY_FONT).MeasureString(text);
-            Vector2 offset = TextHelper.GetAlignmentOffset(size, eTextAlignment.BottomRight);
+            Vector2 offset = TextHelper.GetAlignmentOffset(size, eTextAlignment.LowerRight);
             Vector2 position = new Vector2(640f + offset.X, GUIDimensions.SAFE_FRAME.Bottom - offsetY);
             FontManager.TheTextSpriteBatch.DrawShadowedText(new StringBuilder(text), CATEGORY_FONT, position, color, BaseTractorBeam.SHADOW_COLOR, TextHelper.LARGE_SHADOW_OFFSETS);
         }
@@ -366,10 +365,10 @@ namespace Belmerio.Editor
         private bool IsValidModel(Dictionary<eModelSubcategory, SmartList<eModelType>> modelDictionary)
         {
             // These subcategories are never offered by the menu, however many models they hold.
-            bool subcategoryValid = Subcategory != eModelSubcategory.Buildings_Wall &&
+            bool subcategoryValid = Subcategory != eModelSubcategory.Creatures &&
                                     Subcategory != eModelSubcategory.TOTAL - 1 &&
-                                    Subcategory != eModelSubcategory.Army_Tanks &&
-                                    Subcategory != eModelSubcategory.Map_Roller;
+                                    Subcategory != eModelSubcategory.Humanoids &&
+                                    Subcategory != eModelSubcategory.Weapons;
 
             // A subcategory with no meta models has no key here and is skipped.
             bool modelsArePopulated = modelDictionary.ContainsKey(Subcategory);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Engine.PathFinding;
 using Belmerio.Engine.Physics;
 using Microsoft.Xna.Framework;
 
@@ -31,7 +30,7 @@ namespace Belmerio.Editor
             Vector2 altitudeLimits = INDOOR_DEFAULT_ALTITUDE_RANGE;
             // Outdoors, the lower limit is one unit below the terrain under the paste point, and
             // the upper limit stays at 100.
-            if (GlobalAccess.TheCamera.GetData().EnvironmentalState.IndoorOutdoorState != eIndoorOutdoorState.Indoor)
+            if (GlobalAccess.TheCamera.GetData().EnvironmentalState.IndoorOutdoorState != eIndoorOutdoorState.Indoors)
             {
                 altitudeLimits = OUTDOOR_DEFAULT_ALTITUDE_RANGE;
                 altitudeLimits.X = HitRayHelper.ComputeTerrainAltitude(_tractorBeam.PastePosition) - LIGHT_DEFAULT_EXTENT_UNDERGROUND;

@@ -41,7 +41,7 @@ namespace Belmerio.Editor
 
 		public void Update( BaseTractorBeam tractorBeam, float timeElapsed )
 		{
-			if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.LeftBumper ) )
+			if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.PerformanceGridPreviousModel ) )
 			{
 				CycleToPreviousInstanceGrid();
 				// Steps over unavailable models; this loop would not end if every index were
@@ -51,7 +51,7 @@ namespace Belmerio.Editor
 					CycleToPreviousInstanceGrid();
 				}
 			}
-			if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.RightBumper ) )
+			if ( GlobalAccess.TheInputManager.WasReleasedThenPressedDown( eInput.PerformanceGridNextModel ) )
 			{
 				CycleToNextInstanceGrid();
 				while ( IsUnavailable( _instanceGridModelIndex ) )
@@ -194,13 +194,13 @@ namespace Belmerio.Editor
         }
 
         /// <summary>
-        /// Only eModelType.None is skipped; every other index counts as available.
+        /// Only eModelType.PointLight is skipped; every other index counts as available.
         /// </summary>
         private static bool IsUnavailable( int gridModelIndex )
         {
             switch ( ( eModelType ) gridModelIndex )
             {
-            case eModelType.None:
+            case eModelType.PointLight:
                 return true;
             default:
                 break;

@@ -1,3 +1,8 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
 using Belmerio.Engine.Physics;
@@ -6,11 +11,12 @@ using Microsoft.Xna.Framework.Graphics;
 namespace Belmerio.Editor
 {
     /// <summary>
-    /// Execute only closes the editor menu; the statistics path and context are not read.
+    /// Writes the editor's section and triangle count, then every number the statistics manager
+    /// holds, as "Statistic,Value" lines; then closes the editor menu.
     /// </summary>
     public class PrintStatisticsCommand : CommandBase
     {
-        private const string STATISTICS_FILENAME_AND_PATH = @"..\..\..\..\..\Assets\Statistics\Statistics.csv";
+        private const string STATISTICS_FILENAME_AND_PATH = @"Assets\Statistics\Statistics.csv";
         private EditorContext _editorContext;
 
         public PrintStatisticsCommand(EditorContext editorContext)
@@ -20,7 +26,48 @@ namespace Belmerio.Editor
 
         public override void Execute()
         {
+            string pathAndFilename = Path.Combine(AppContext.BaseDirectory, STATISTICS_FILENAME_AND_PATH.Replace('\\', Path.DirectorySeparatorChar));
+            Directory.CreateDirectory(Path.GetDirectoryName(pathAndFilename));
+            using (var writer = new StreamWriter(pathAndFilename))
+            {
+                writer.WriteLine("Statistic,Value");
+                WriteValue(writer, "Editor.HectometerColumn", EditorContext.CurrentHectometerColumn);
+                WriteValue(writer, "Editor.HectometerRow", EditorContext.CurrentHectometerRow);
+                WriteValue(writer, "Editor.PrimitiveCount", EditorContext.PrimitiveCount);
+                WriteFields(writer, "", GlobalAccess.TheStatisticsManager);
+            }
+
             ExitEditorMenu();
+        }
+
+        private static void WriteFields(StreamWriter writer, string prefix, object statistics)
+        {
+            foreach (FieldInfo field in statistics.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                WriteValue(writer, prefix + field.Name, field.GetValue(statistics));
+            }
+        }
+
+        /// <summary>
+        /// Numbers and enums are written as they are; dictionaries by key, and groups field by field.
+        /// </summary>
+        private static void WriteValue(StreamWriter writer, string name, object value)
+        {
+            if (value is IDictionary dictionary)
+            {
+                foreach (DictionaryEntry entry in dictionary)
+                {
+                    WriteValue(writer, name + "." + entry.Key, entry.Value);
+                }
+            }
+            else if (value is ValueType)
+            {
+                writer.WriteLine(name + "," + Convert.ToString(value, CultureInfo.InvariantCulture));
+            }
+            else if (value != null)
+            {
+                WriteFields(writer, name + ".", value);
+            }
         }
     }
 }

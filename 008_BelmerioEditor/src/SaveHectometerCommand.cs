@@ -1,11 +1,14 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
+using Microsoft.Xna.Framework.Content.Pipeline.Serialization.Intermediate;
 
 namespace Belmerio.Editor
 {
     /// <summary>
-    /// Keeps a reference to the section's models, lights and context for saving to the given path.
+    /// Saves the section's models and lights to the given path.
     /// </summary>
     public class SaveHectometerCommand : CommandBase
     {
@@ -23,15 +26,27 @@ namespace Belmerio.Editor
             _lights      = lights;
             _editorContext   = editorContext;
         }
-        /// <summary>
-        /// Execute hands all the work to the serializer method, which writes nothing as it stands.
-        /// </summary>
         public override void Execute()
         {
             SaveWorldUsingIntermediateSerializer();
         }
+        /// <summary>
+        /// Writes the models, then the lights, each as an intermediate XML asset inside one
+        /// Hectometer element.
+        /// </summary>
         private void SaveWorldUsingIntermediateSerializer()
         {
+            Directory.CreateDirectory( Path.GetDirectoryName( _pathAndFilename ) );
+
+            var settings = new XmlWriterSettings();
+            settings.Indent = true;
+            using ( XmlWriter writer = XmlWriter.Create( _pathAndFilename, settings ) )
+            {
+                writer.WriteStartElement( "Hectometer" );
+                IntermediateSerializer.Serialize( writer, _worldModels, null );
+                IntermediateSerializer.Serialize( writer, _lights, null );
+                writer.WriteEndElement();
+            }
         }
     }
 }

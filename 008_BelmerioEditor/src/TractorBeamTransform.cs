@@ -144,7 +144,7 @@ namespace Belmerio.Editor
                     _translationDamper.TargetValue += GetMovementOffset( GlobalAccess.TheInputManager.MovementThumbStick );
                     // While the run modifier is held the beam may leave the current section;
                     // otherwise it stays within that section's 100 by 100 bounds.
-                    if ( !GlobalAccess.TheInputManager.GetPressedDownState( eInput.RunModifier ) )
+                    if ( !GlobalAccess.TheInputManager.GetPressedDownState( eInput.TractorBeamAccelerate ) )
                     {
                         ClampToCurrentHectometer();
                     }
@@ -174,13 +174,13 @@ namespace Belmerio.Editor
             Vector3 movementOffset = Vector3.Zero;
             eDirection tractorBeamDirection = GetDirection( input );
 
-            if ( tractorBeamDirection != eDirection.None )
+            if ( tractorBeamDirection != eDirection.Neutral )
             {
-                _tractorBeamEventArgs.Setup( eTractorBeamEventType.PlayingMovement, Vector3.Zero );
+                _tractorBeamEventArgs.Setup( eTractorBeamEventType.Move, Vector3.Zero );
                 TractorBeamEvents.Post( this, _tractorBeamEventArgs );
 
                 int speed = 1;
-                if ( GlobalAccess.TheInputManager.GetPressedDownState( eInput.RunModifier ) )
+                if ( GlobalAccess.TheInputManager.GetPressedDownState( eInput.TractorBeamAccelerate ) )
                 {
                     // Speed grows with the square of hold time times 2 and is held between 4 and
                     // 15, then truncated, so after 2 s it is 8 units per step and it reaches 15 at
@@ -189,15 +189,15 @@ namespace Belmerio.Editor
                 }
                 switch ( tractorBeamDirection )
                 {
-                    case eDirection.None:      movementOffset = new Vector3(     0, 0,      0 ); break;
+                    case eDirection.Neutral:   movementOffset = new Vector3(     0, 0,      0 ); break;
                     case eDirection.North:     movementOffset = new Vector3(     0, 0,  speed ); break;
-                    case eDirection.Northwest: movementOffset = new Vector3( -speed, 0,  speed ); break;
+                    case eDirection.NorthWest: movementOffset = new Vector3( -speed, 0,  speed ); break;
                     case eDirection.West:      movementOffset = new Vector3( -speed, 0,      0 ); break;
-                    case eDirection.Southwest: movementOffset = new Vector3( -speed, 0, -speed ); break;
+                    case eDirection.SouthWest: movementOffset = new Vector3( -speed, 0, -speed ); break;
                     case eDirection.South:     movementOffset = new Vector3(     0, 0, -speed ); break;
-                    case eDirection.Southeast: movementOffset = new Vector3(  speed, 0, -speed ); break;
+                    case eDirection.SouthEast: movementOffset = new Vector3(  speed, 0, -speed ); break;
                     case eDirection.East:      movementOffset = new Vector3(  speed, 0,      0 ); break;
-                    case eDirection.Northeast: movementOffset = new Vector3(  speed, 0,  speed ); break;
+                    case eDirection.NorthEast: movementOffset = new Vector3(  speed, 0,  speed ); break;
                 }
             }
 

@@ -51,28 +51,28 @@ namespace Belmerio.Engine.Graphics
         {
             switch (weaponEventArgs.Type)
             {
-                case eWeaponEventType.AssaultRifleFired:
+                case eWeaponEventType.AssaultRifleFire:
                     _amount = SettingsSingleton.Instance.Weapon.assaultRifle.cameraShakeFromFiring;
                     break;
-                case eWeaponEventType.GrenadeLauncherFired:
+                case eWeaponEventType.GrenadeLauncherFire:
                     _amount = SettingsSingleton.Instance.Weapon.grenadeLauncher.cameraShakeFromFiring;
                     break;
-                case eWeaponEventType.PlasmaPistolFiredAlpha:
+                case eWeaponEventType.PlasmaPistolFireAlphaPower:
                     _amount = SettingsSingleton.Instance.Weapon.plasmaPistol.cameraShakeFromFiringAlpha;
                     break;
-                case eWeaponEventType.PlasmaPistolFiredBeta:
+                case eWeaponEventType.PlasmaPistolFireBetaPower:
                     _amount = SettingsSingleton.Instance.Weapon.plasmaPistol.cameraShakeFromFiringBeta;
                     break;
-                case eWeaponEventType.PlasmaPistolFiredOmega:
+                case eWeaponEventType.PlasmaPistolFireOmegaPower:
                     _amount = SettingsSingleton.Instance.Weapon.plasmaPistol.cameraShakeFromFiringOmega;
                     break;
-                case eWeaponEventType.PlasmaRifleFired:
+                case eWeaponEventType.PlasmaRifleFire:
                     _amount = SettingsSingleton.Instance.Weapon.plasmaRifle.cameraShakeFromFiring;
                     break;
-                case eWeaponEventType.ShotgunFired:
+                case eWeaponEventType.ShotgunFire:
                     _amount = SettingsSingleton.Instance.Weapon.shotgun.cameraShakeFromFiring;
                     break;
-                case eWeaponEventType.SniperRifleFired:
+                case eWeaponEventType.SniperRifleFire:
                     _amount = SettingsSingleton.Instance.Weapon.sniperRifle.cameraShakeFromFiring;
                     break;
                 default:
@@ -97,10 +97,10 @@ namespace Belmerio.Engine.Graphics
         {
             switch (kineticEnergyEventArgs.Type)
             {
-                case eKineticEnergyEventType.BodyMeleeSmall:
+                case eKineticEnergyEventType.ImpactFromUrchinMelee:
                     _amount = SettingsSingleton.Instance.Gameplay.CameraShakeFromSmallMelee;
                     break;
-                case eKineticEnergyEventType.BodyMeleeMedium:
+                case eKineticEnergyEventType.ImpactFromEchinodMelee:
                     _amount = SettingsSingleton.Instance.Gameplay.CameraShakeFromMediumMelee;
                     break;
                 default:

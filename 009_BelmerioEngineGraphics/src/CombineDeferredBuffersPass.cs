@@ -44,7 +44,7 @@ namespace Belmerio.Engine.Graphics {
 				case eDrawBuffer.Diffuse:
 					_effect.CurrentTechnique = _effect.Techniques.DiffuseBufferOnly;
 					break;
-				case eDrawBuffer.SpecularIntensityAndPower:
+				case eDrawBuffer.Specular:
 					_effect.CurrentTechnique = _effect.Techniques.SpecularIntensityAndPowerOnly;
 					break;
 				case eDrawBuffer.Normal:
@@ -53,13 +53,13 @@ namespace Belmerio.Engine.Graphics {
 				case eDrawBuffer.Depth:
 					_effect.CurrentTechnique = _effect.Techniques.DepthBufferOnly;
 					break;
-				case eDrawBuffer.Lighting:
+				case eDrawBuffer.Light:
 					_effect.CurrentTechnique = _effect.Techniques.LightBufferOnly;
 					break;
 				case eDrawBuffer.AmbientOcclusion:
 					_effect.CurrentTechnique = _effect.Techniques.AmbientOcclusionOnly;
 					break;
-				case eDrawBuffer.Composite:
+				case eDrawBuffer.Frame:
 					_effect.CurrentTechnique = _effect.Techniques.XboxCombineDiffuseAndLighting;
 					break;
 				default:

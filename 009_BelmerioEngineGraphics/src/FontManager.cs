@@ -49,7 +49,7 @@ namespace Belmerio.Engine.Graphics
                 _spriteFonts.Add((int)eFont.Debug       , GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\Debug"         ));
                 _spriteFonts.Add((int)eFont.Intermission, GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\Intermission"  ));
                     _spriteFonts.Add((int)eFont.Labels      , GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\Labels"        ));
-                _spriteFonts.Add((int)eFont.Menu        , GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\Menu"          ));
+                _spriteFonts.Add((int)eFont.Metallic        , GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\Menu"          ));
                 _spriteFonts.Add((int)eFont.NumbersOnly , GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\NumbersOnly"   ));
                 _spriteFonts.Add((int)eFont.Small       , GlobalAccess.TheStewContentManager.Load<SpriteFont>("Fonts\\Small"         ));
 
@@ -61,26 +61,17 @@ namespace Belmerio.Engine.Graphics
 
         public void IncreaseUnderscoreSize()
         {
-            // Reads SpriteFont's private glyph list by name through reflection; renaming on the
-            // SpriteFont side breaks this at runtime.
-            List<Rectangle> glyphData = GlobalAccess.GetPrivateField<List<Rectangle>>(_spriteFonts[(int)eFont.Menu], "glyphData");
-            Rectangle underscoreRectangle = glyphData[METALLIC_UNDERSCORE_INDEX];
+            // SpriteFont's public glyph table holds the glyphs themselves, so they are edited in
+            // place.
+            SpriteFont.Glyph[] glyphs = _spriteFonts[(int)eFont.Metallic].Glyphs;
             // Moving the top up by 24 and growing the height by 24 keeps the bottom edge where it
             // was, so the glyph extends upward only.
-            underscoreRectangle.Y -= METALLIC_UNDERSCORE_EXTRA_HEIGHT;
-            underscoreRectangle.Height += METALLIC_UNDERSCORE_EXTRA_HEIGHT;
-            glyphData[METALLIC_UNDERSCORE_INDEX] = underscoreRectangle;
-            // Rectangle is a struct, so the modified copy is written back into the list before the
-            // list is stored again.
-            GlobalAccess.SetPrivateField(_spriteFonts[(int)eFont.Menu], "glyphData", glyphData);
+            glyphs[METALLIC_UNDERSCORE_INDEX].BoundsInTexture.Y -= METALLIC_UNDERSCORE_EXTRA_HEIGHT;
+            glyphs[METALLIC_UNDERSCORE_INDEX].BoundsInTexture.Height += METALLIC_UNDERSCORE_EXTRA_HEIGHT;
 
-            List<Rectangle> cropData = GlobalAccess.GetPrivateField<List<Rectangle>>(_spriteFonts[(int)eFont.Menu], "croppingData");
-            Rectangle cropRectangle = cropData[METALLIC_UNDERSCORE_INDEX];
-            cropRectangle.X += METALLIC_UNDERSCORE_HORIZONTAL_OFFSET;
-            cropRectangle.Y += METALLIC_UNDERSCORE_VERTICAL_OFFSET;
-            cropRectangle.Height += METALLIC_UNDERSCORE_EXTRA_HEIGHT;
-            cropData[METALLIC_UNDERSCORE_INDEX] = cropRectangle;
-            GlobalAccess.SetPrivateField(_spriteFonts[(int)eFont.Menu], "croppingData", cropData);
+            glyphs[METALLIC_UNDERSCORE_INDEX].Cropping.X += METALLIC_UNDERSCORE_HORIZONTAL_OFFSET;
+            glyphs[METALLIC_UNDERSCORE_INDEX].Cropping.Y += METALLIC_UNDERSCORE_VERTICAL_OFFSET;
+            glyphs[METALLIC_UNDERSCORE_INDEX].Cropping.Height += METALLIC_UNDERSCORE_EXTRA_HEIGHT;
         }
 
         public SpriteFont Get(eFont font)
@@ -99,13 +90,13 @@ namespace Belmerio.Engine.Graphics
             // created and both batch properties stay null.
             if (MaterialManager.MetaMaterials.Count > 0)
             {
-                TheTextSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.Metallic);
+                TheTextSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.Fonts01);
                 TheFastTextSpriteBatch = new SpriteBatch(game.GraphicsDevice);
 
                 AddSpriteFont(eFont.Intermission , "Intermission"   , GlobalAccess.TheStewContentManager);
                 AddSpriteFont(eFont.Labels       , "Labels"         , GlobalAccess.TheStewContentManager);
                 // The Menu font uses the metallic row at offset 0.
-                AddSpriteFont(eFont.Menu         , "Menu"           , GlobalAccess.TheStewContentManager);
+                AddSpriteFont(eFont.Metallic         , "Menu"           , GlobalAccess.TheStewContentManager);
                 AddSpriteFont(eFont.NumbersOnly  , "NumbersOnly"    , GlobalAccess.TheStewContentManager);
                 AddSpriteFont(eFont.Small        , "Small"          , GlobalAccess.TheStewContentManager);
             }
@@ -124,7 +115,7 @@ namespace Belmerio.Engine.Graphics
                     return INTERMISSION_TEXEL_VERTICAL_OFFSET;
                 case eFont.Labels:
                     return LABELS_TEXEL_VERTICAL_OFFSET;
-                case eFont.Menu:
+                case eFont.Metallic:
                     return METALLIC_TEXEL_VERTICAL_OFFSET;
                 case eFont.NumbersOnly:
                     return NUMBERS_ONLY_TEXEL_VERTICAL_OFFSET;

@@ -380,15 +380,26 @@ namespace Belmerio.Engine.Graphics
         ///<param name="texelVerticalOffset">The offset to apply vertically.</param>
         private void InitializeSpriteFont(eFont font, int texelVerticalOffset) {
             // If we've already done the operations, skip.
-            Texture2D instanceTextureValue = Core.GlobalAccess.GetPrivateField<Texture2D>(_spriteFonts[(int)font], "textureValue");
+            SpriteFont spriteFont = _spriteFonts[(int)font];
+            Texture2D instanceTextureValue = spriteFont.Texture;
             // The font's texture is redirected to the sprite sheet below, so if it already
             // matches, the glyphs were already repacked and are not shifted a second time.
             if (instanceTextureValue == _diffuseTexture)
                 return;
 
-            // The glyph rectangles and texture are read through private fields of XNA's
-            // SpriteFont. Renaming those fields would break this.
-            List<Rectangle> rectangles = Core.GlobalAccess.GetPrivateField<List<Rectangle>>(_spriteFonts[(int)font], "glyphData");
+            // The glyph rectangles are read through SpriteFont's public glyph table.
+            SpriteFont.Glyph[] glyphs = spriteFont.Glyphs;
+            List<Rectangle> rectangles = new List<Rectangle>(glyphs.Length);
+            List<Rectangle> croppings = new List<Rectangle>(glyphs.Length);
+            List<char> characters = new List<char>(glyphs.Length);
+            List<Vector3> kernings = new List<Vector3>(glyphs.Length);
+            foreach (SpriteFont.Glyph glyph in glyphs)
+            {
+                rectangles.Add(glyph.BoundsInTexture);
+                croppings.Add(glyph.Cropping);
+                characters.Add(glyph.Character);
+                kernings.Add(new Vector3(glyph.LeftSideBearing, glyph.Width, glyph.RightSideBearing));
+            }
             // The repacked rectangles must match where the font's glyphs really sit on the sprite
             // sheet's atlas, with the same gap and vertical offset.
             List<Rectangle> adjustedRectangles = AddSpacing(rectangles, DEFAULT_FONT_GAP, texelVerticalOffset, _diffuseTexture.Width);
@@ -396,10 +407,9 @@ namespace Belmerio.Engine.Graphics
             // Get the greatest glyph bottom (y + height), normalized
             _fontThreshold = (float)GetMaxY(adjustedRectangles) / (float)_diffuseTexture.Height;
 
-            // The glyphs are swapped before the texture, so the font draws the new rectangles from
-            // the sheet.
-            Core.GlobalAccess.SetPrivateField(_spriteFonts[(int)font], "glyphData", adjustedRectangles);
-            Core.GlobalAccess.SetPrivateField(_spriteFonts[(int)font], "textureValue", _diffuseTexture);
+            // The batch's font is rebuilt with the new rectangles on the sheet's texture, so it
+            // draws its glyphs from the sheet.
+            _spriteFonts[(int)font] = new SpriteFont(_diffuseTexture, adjustedRectangles, croppings, characters, spriteFont.LineSpacing, spriteFont.Spacing, kernings, spriteFont.DefaultCharacter);
         }
 
 

@@ -116,7 +116,7 @@ namespace Belmerio.Engine.Graphics
 			vertexBuffer = new VertexBuffer(graphicsDevice, typeof(VertexPositionNormal), _vertices.Count, BufferUsage.None);
 			vertexBuffer.SetData(_vertices.ToArray());
 
-			indexBuffer = new IndexBuffer(graphicsDevice, typeof(ushort), indices.Count, BufferUsage.None);
+			indexBuffer = new IndexBuffer(graphicsDevice, IndexElementSize.SixteenBits, indices.Count, BufferUsage.None);
 			indexBuffer.SetData(indices.ToArray());
 
             indexBuffer.SetData(indices.ToArray());

@@ -68,46 +68,46 @@ namespace Belmerio.Engine.Graphics
         /// </summary>
         static void TEMPORARY_TEST_FlattenToSingleModelsPerSetOfInstances( Hectometer hectometer, KeyValuePair< eModelType, List< ModelInstance > > modelInstance )
         {
-            if( modelInstance.Key == eModelType.FSR_01_e36_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear || modelInstance.Key == eModelType.FSR_02_e36_43_Sedan_Coupe_Two_Doors_FrontDirtyRear )
+            if( modelInstance.Key == eModelType.Crate01 || modelInstance.Key == eModelType.Crate02 )
             {
-                if( hectometer.ListsOfModelInstances.ContainsKey( (int) eModelType.FSR_01_e36_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear ) )
+                if( hectometer.ListsOfModelInstances.ContainsKey( (int) eModelType.Crate01 ) )
                 {
                     foreach( ModelInstance model in modelInstance.Value )
                     {
-                        hectometer.ListsOfModelInstances[(int) eModelType.FSR_01_e36_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear].Add( model );
+                        hectometer.ListsOfModelInstances[(int) eModelType.Crate01].Add( model );
                     }
                 }
                 else
                 {
-                    hectometer.ListsOfModelInstances.Add( (int) eModelType.FSR_01_e36_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear, modelInstance.Value );
+                    hectometer.ListsOfModelInstances.Add( (int) eModelType.Crate01, modelInstance.Value );
                 }
             }
-            else if( modelInstance.Key == eModelType.FSR_07_Classic_8_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear || modelInstance.Key == eModelType.FSR_08_Classic_8_Sedan_Coupe_Two_Doors_FrontDirtyRear )
+            else if( modelInstance.Key == eModelType.FuelDrum01 || modelInstance.Key == eModelType.FuelDrum02 )
             {
-                if( hectometer.ListsOfModelInstances.ContainsKey( (int) eModelType.FSR_07_Classic_8_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear ) )
+                if( hectometer.ListsOfModelInstances.ContainsKey( (int) eModelType.FuelDrum01 ) )
                 {
                     foreach( ModelInstance model in modelInstance.Value )
                     {
-                        hectometer.ListsOfModelInstances[(int) eModelType.FSR_07_Classic_8_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear].Add( model );
+                        hectometer.ListsOfModelInstances[(int) eModelType.FuelDrum01].Add( model );
                     }
                 }
                 else
                 {
-                    hectometer.ListsOfModelInstances.Add( (int) eModelType.FSR_07_Classic_8_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear, modelInstance.Value );
+                    hectometer.ListsOfModelInstances.Add( (int) eModelType.FuelDrum01, modelInstance.Value );
                 }
             }
-            else if( modelInstance.Key == eModelType.FSR_09_e46_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear || modelInstance.Key == eModelType.FSR_10_e46_43_Sedan_Coupe_Two_Doors_FrontDirtyRear )
+            else if( modelInstance.Key == eModelType.Lockup01 || modelInstance.Key == eModelType.Lockup02 )
             {
-                if( hectometer.ListsOfModelInstances.ContainsKey( (int) eModelType.FSR_09_e46_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear ) )
+                if( hectometer.ListsOfModelInstances.ContainsKey( (int) eModelType.Lockup01 ) )
                 {
                     foreach( ModelInstance model in modelInstance.Value )
                     {
-                        hectometer.ListsOfModelInstances[(int) eModelType.FSR_09_e46_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear].Add( model );
+                        hectometer.ListsOfModelInstances[(int) eModelType.Lockup01].Add( model );
                     }
                 }
                 else
                 {
-                    hectometer.ListsOfModelInstances.Add( (int) eModelType.FSR_09_e46_43_Sedan_Coupe_Two_Doors_DirtyFrontDirtyRear, modelInstance.Value );
+                    hectometer.ListsOfModelInstances.Add( (int) eModelType.Lockup01, modelInstance.Value );
                 }
             }
             else

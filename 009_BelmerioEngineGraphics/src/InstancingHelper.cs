@@ -221,7 +221,7 @@ namespace Belmerio.Engine.Graphics
 
 			// Indexes directly with no ContainsKey check, so a LightUnit meta model must already
 			// have been loaded with its render model.
-			MetaModel metaModel = ModelManager.theMetaModels[(int)eModelType.LightUnit];
+			MetaModel metaModel = ModelManager.theMetaModels[(int)eModelType.PointLight];
 
 			// We can assume only one mesh and one meshpart
 			// because only the sphere is loaded for rendering.

@@ -272,7 +272,7 @@ namespace Belmerio.Engine.Graphics
                 {
                     // directly set bone matrices with frame interpolation off
                     currentKeyframe.ComputeTransform(
-                        ref CurrentPose.Bones[currentKeyframe.Bone]);
+                        out CurrentPose.Bones[currentKeyframe.Bone]);
                 }
                 else
                 {
@@ -300,7 +300,7 @@ namespace Belmerio.Engine.Graphics
                         // keyframe has an earlier time, which makes the amount negative and is not
                         // caught by this cap.
                         interpolationAmount = (float)Math.Min(interpolationAmount, 1.0f);
-                            Keyframe.ComputeTransform(ref currentKeyframe, ref nextKeyframe, interpolationAmount, ref CurrentPose.Bones[i]);
+                            Keyframe.ComputeTransform(ref currentKeyframe, ref nextKeyframe, interpolationAmount, out CurrentPose.Bones[i]);
                     }
                 }
             }

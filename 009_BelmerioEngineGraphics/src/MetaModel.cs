@@ -47,9 +47,9 @@ namespace Belmerio.Engine.Graphics
       {
          switch (Collision)
          {
-            case eCollisionType.NonCollidable: break;
+            case eCollisionType.None: break;
 
-            case eCollisionType.Cuboid:
+            case eCollisionType.Box:
                convexShape = new BoxShape(Width, Height, Length);
                break;
 
@@ -60,18 +60,18 @@ namespace Belmerio.Engine.Graphics
                convexShape = new CylinderShape(Height, maxHorizontal / 2.0f);
                break;
 
-            case eCollisionType.Sphere1:
+            case eCollisionType.Sphere:
                // The sphere encloses the largest extent, e.g. extents 1, 4 and 2 give radius 2.
                var max = MathHelper.Max(Width, MathHelper.Max(Height, Length));
                convexShape = new SphereShape(max / 2.0f);
                break;
 
-            case eCollisionType.ThinTreeTrunk:
+            case eCollisionType.ThinTree:
                // Trunks use a fixed radius whatever the model's width, so only the height follows
                // the model.
                convexShape = new CylinderShape(Height, THIN_TREE_RADIUS);
                break;
-            case eCollisionType.ThickTreeTrunk:
+            case eCollisionType.ThickTree:
                convexShape = new CylinderShape(Height, THICK_TREE_RADIUS);
                break;
             case eCollisionType.IsometricLamp:
@@ -79,7 +79,7 @@ namespace Belmerio.Engine.Graphics
                // The radius is 0.44 of the largest extent, e.g. a largest extent of 5 gives 2.2.
                convexShape = new CylinderShape(Height, maxExtent * 0.44f);
                break;
-            case eCollisionType.GroundBase:
+            case eCollisionType.HalfSphere:
                var extent = MathHelper.Max(Width, MathHelper.Max(Height, Length));
                // A quarter of the largest extent, so the sphere is half the size Sphere1 would
                // give.
@@ -103,10 +103,10 @@ namespace Belmerio.Engine.Graphics
 
          switch (Collision)
          {
-            case eCollisionType.NonCollidable:
+            case eCollisionType.None:
                return null;
 
-            case eCollisionType.Cuboid:
+            case eCollisionType.Box:
             case eCollisionType.FlatBox:
                // FlatBox shares the Cuboid path because both build a BoxShape.
                collidable = new ConvexCollidable<BoxShape>((BoxShape)convexShape);
@@ -114,14 +114,14 @@ namespace Belmerio.Engine.Graphics
                break;
 
             case eCollisionType.Cylinder:
-            case eCollisionType.ThinTreeTrunk:
-            case eCollisionType.ThickTreeTrunk:
+            case eCollisionType.ThinTree:
+            case eCollisionType.ThickTree:
                collidable = new ConvexCollidable<CylinderShape>((CylinderShape)convexShape);
                GlobalAccess.TheStatisticsManager.LoadedAssets.Physics.TotalCylinderShapes++;
                break;
 
-            case eCollisionType.Sphere1:
-            case eCollisionType.GroundBase:
+            case eCollisionType.Sphere:
+            case eCollisionType.HalfSphere:
                collidable = new ConvexCollidable<SphereShape>((SphereShape)convexShape);
                GlobalAccess.TheStatisticsManager.LoadedAssets.Physics.TotalSphereShapes++;
                break;

@@ -139,7 +139,7 @@ namespace Belmerio.Engine.Graphics
             }
 
             _indexBuffer = new IndexBuffer(graphicsDevice,
-                                    typeof(ushort),
+                                    IndexElementSize.SixteenBits,
                                     indices.Length,
                                     BufferUsage.WriteOnly);
 

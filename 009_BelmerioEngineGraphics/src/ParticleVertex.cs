@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Graphics.PackedVector;
 using Microsoft.Xna.Framework;
 using Belmerio.Core;
-using Belmerio.BepuPhysicsDrawer.Graphics;
 using Belmerio.Core.Debugging;
-using ePhysicsCollisionGroup = Belmerio.Core.ePhysicsCollisionGroup;
 
 namespace Belmerio.Engine.Graphics {
     public struct ParticleVertex {

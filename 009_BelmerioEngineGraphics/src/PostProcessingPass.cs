@@ -69,8 +69,8 @@ namespace Belmerio.Engine.Graphics
             _filmGrainTexture   = CreateFilmGrainMap();
             // Vignette and lines textures come from the material table, so MaterialManager must be
             // loaded before this call.
-            _vignetteTexture    = MaterialManager.MetaMaterials[(int)eSpriteMaterial.Vignette  ].DiffuseMap;
-            _linesTexture       = MaterialManager.MetaMaterials[(int)eSpriteMaterial.Lines     ].DiffuseMap;
+            _vignetteTexture    = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUI_Vignette].DiffuseMap;
+            _linesTexture       = MaterialManager.MetaMaterials[(int)eSpriteMaterial.Lines       ].DiffuseMap;
         }
 
         public override void Dispose()
@@ -109,9 +109,9 @@ namespace Belmerio.Engine.Graphics
                     PassVignetteParameters();
                     PassSaturationParameters();
 
-                    // The menu technique is used only when both the context is Menus and the
+                    // The menu technique is used only when both the context is gameplay and the
                     // gameplay settings report being in a menu.
-                    if (Context.Current == eContext.Menus && SettingsSingleton.Instance.Gameplay.IsInMenu)
+                    if (Context.Current == eContext.GAMEPLAY && SettingsSingleton.Instance.Gameplay.IsInMenu)
                     {
                         PassLinesParameters();
 

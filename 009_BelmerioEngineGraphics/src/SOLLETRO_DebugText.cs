@@ -42,7 +42,7 @@ namespace Belmerio.Engine.Graphics
         public override void Draw(GameTime gameTime)
         {
             PIXHelper.BeginEvent("SOLLETRO_DebugText.Draw()");
-            GarbageTracer.Begin(Garbage.Recurring);
+            GarbageTracer.Begin(Garbage.Debugging);
             GlobalAccess.TheFontManager.TheFastTextSpriteBatch.Begin();
             Color textColor = this.GetTextColor(Context.Current);
             Vector2 position = this.POSITION;
@@ -87,13 +87,13 @@ namespace Belmerio.Engine.Graphics
         {
             switch (context)
             {
-                case eContext.InGame:
+                case eContext.GAMEPLAY:
                     return this.IN_GAME_COLOR;
 
-                case eContext.CacoUIEditor:
+                case eContext.EDITOR:
                     return this.EDITOR_COLOR;
 
-                case eContext.FrontEnd:
+                case eContext.FRONT_END:
                     return this.FRONT_END_COLOR;
             }
             // Any other context falls back to white.

@@ -1,6 +1,4 @@
 using Microsoft.Xna.Framework;
-using BelmerioEvents = Belmerio.Core.BelmerioEvents;
-using ePhysicsCollisionGroup = Belmerio.Core.ePhysicsCollisionGroup;
 using eIndoorOutdoorState = Belmerio.Core.eIndoorOutdoorState;
 using Microsoft.Xna.Framework.Graphics;
 using IDeferredRendererInterface = Belmerio.Core.IDeferredRendererInterface;
@@ -88,7 +86,7 @@ namespace Belmerio.Engine.Graphics {
 
         public override void Draw(GameTime gameTime) {
             Core.Debugging.PIXHelper.BeginEvent("SOLLETRO_DeferredRenderer.Draw()");
-            Belmerio.Core.Debugging.GarbageTracer.Begin(Core.Debugging.Garbage.Graphics);
+            Belmerio.Core.Debugging.GarbageTracer.Begin(Core.Debugging.Garbage.SOLLETRO_DeferredRenderer);
             // Clearing binds the G-buffer targets, which the model and ground draws below render
             // into.
             ClearDeferredBuffers();

@@ -45,10 +45,10 @@ namespace Belmerio.Engine.Graphics
 
          // Lights are copied into the text batch every frame so the text follows the animated GUI
          // lights.
-         FontManager.TheTextSpriteBatch.Light1 = LightManager.Lights[(int) eGUI_LightName.ActorEnergyLight];
-         FontManager.TheTextSpriteBatch.Light2 = LightManager.Lights[(int) eGUI_LightName.ActorEnergyLight2];
+         FontManager.TheTextSpriteBatch.Light1 = LightManager.Lights[(int) eGUI_Light.Fill];
+         FontManager.TheTextSpriteBatch.Light2 = LightManager.Lights[(int) eGUI_Light.Rim];
          // only use two lights
-         FontManager.TheTextSpriteBatch.Light3 = LightManager.Lights[(int) eGUI_LightName.ActorEnergyLight3];
+         FontManager.TheTextSpriteBatch.Light3 = LightManager.Lights[(int) eGUI_Light.Dynamic];
          // Blanks the third light so only two lights affect the text. Light3 is the same object
          // held in LightManager, so that light's colour is cleared as well.
          FontManager.TheTextSpriteBatch.Light3.ColorAndPower = Vector4.Zero;

@@ -3,7 +3,6 @@ using Belmerio.Core.Debugging;
 using Microsoft;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using ePhysicsCollisionGroup = Belmerio.Core.ePhysicsCollisionGroup;
 
 namespace Belmerio.Engine.Graphics
 {
@@ -52,7 +51,7 @@ namespace Belmerio.Engine.Graphics
         public void LoadContent()
         {
             _renderEffect = new FX_Sky();
-            _metaModel = ModelManager.theMetaModels[(int)eMetaModelName.Sky];
+            _metaModel = ModelManager.theMetaModels[(int)eModelType.Sky];
         }
 
         public void Dispose()

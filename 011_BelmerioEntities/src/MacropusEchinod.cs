@@ -1,8 +1,6 @@
 namespace Belmerio.Entities
 {
     using BEPUphysics.CollisionRuleManagement;
-    using BEPUphysics.CollisionTests;
-    using BEPUphysics.Constraints.TwoEntity.JointLimits;
     using BEPUutilities;
     using Microsoft.Xna.Framework;
 

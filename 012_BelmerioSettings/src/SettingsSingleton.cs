@@ -97,11 +97,11 @@ namespace Belmerio.Settings
         {
             using (ProfileMarker marker = new ProfileMarker(SOLLETRO_ProfilerManager.loadSettings))
             {
-                GlobalAccess.TheStewContentManager.Load<SettingsSingleton>(ContentPaths.SETTINGS_PATH + "GameSettings");
+                GlobalAccess.TheStewContentManager.Load<SettingsSingleton>(RelativePaths.MetadataSettingsDirectory + "GameSettings");
 
-                entity = GlobalAccess.TheStewContentManager.Load<EntitySettings>(ContentPaths.SETTINGS_PATH + "EntitySettings");
-                weaponSettings = GlobalAccess.TheStewContentManager.Load<WeaponSettings>(ContentPaths.SETTINGS_PATH + "WeaponSettings");
-                pickupSettings = GlobalAccess.TheStewContentManager.Load<PickupSettings>(ContentPaths.SETTINGS_PATH + "PickupSettings");
+                entity = GlobalAccess.TheStewContentManager.Load<EntitySettings>(RelativePaths.MetadataSettingsDirectory + "EntitySettings");
+                weaponSettings = GlobalAccess.TheStewContentManager.Load<WeaponSettings>(RelativePaths.MetadataSettingsDirectory + "WeaponSettings");
+                pickupSettings = GlobalAccess.TheStewContentManager.Load<PickupSettings>(RelativePaths.MetadataSettingsDirectory + "PickupSettings");
             }
         }
 

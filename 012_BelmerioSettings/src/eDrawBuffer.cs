@@ -16,5 +16,7 @@ namespace Belmerio.Settings
         Light,
         AmbientOcclusion,
         Frame,
+        Color,
+        Alpha,
     }
 }

@@ -38,8 +38,8 @@ namespace Belmerio.Gameplay {
 		{
 			// Runs every frame, so the camera always follows the current context and submode.
 			switch( Context.Current ) {
-				case eContext.FrontEndContext: GlobalAccess.TheCamera = _frontEndCamera; break;
-				case eContext.GameplayContext:
+				case eContext.FRONT_END: GlobalAccess.TheCamera = _frontEndCamera; break;
+				case eContext.GAMEPLAY:
 					switch( GameplayContext.CurrentSubmode ) {
 						case eSubmode.Conversation:
 							GlobalAccess.TheCamera = _conversationCamera;
@@ -49,8 +49,8 @@ namespace Belmerio.Gameplay {
 							break;
 					}
 					break;
-				// During loading the previous camera is kept.
-				case eContext.LoadingContext: break;
+				// In the editor the camera set by EditorContext is kept.
+				case eContext.EDITOR: break;
 				default: GlobalAccess.TheCamera = _runAndGunCamera; break;
 			}
 		}
@@ -61,7 +61,7 @@ namespace Belmerio.Gameplay {
 			// conversation camera.
 			if( interactEventArgs.Entity != null ) {
 				switch( interactEventArgs.EventType ) {
-					case eInteractEventType.InteractBegin:
+					case eInteractEventType.TalkWith:
 					case eInteractEventType.InteractResume:
 						_conversationCamera.Activate( interactEventArgs.Entity );
 						break;

@@ -141,8 +141,8 @@ namespace Belmerio.Gameplay
         /// </summary>
         public static void RestartWeatherCycle()
         {
-            PrevStateType = eEnvironmentalStateType.SunnyOutdoors;
-            CurrentStateType = eEnvironmentalStateType.SunnyOutdoors;
+            PrevStateType = eEnvironmentalStateType.OutdoorsSunshine;
+            CurrentStateType = eEnvironmentalStateType.OutdoorsSunshine;
             _weatherCycleTimeUntilChange = INITIAL_TIME_UNTIL_WEATHER_CHANGE;
 
             if(SettingsSingleton.Instance.Dev.ProfileFrameRate)
@@ -222,16 +222,16 @@ namespace Belmerio.Gameplay
 
             switch (visualState.IndoorOutdoorState)
             {
-                case eIndoorOutdoorState.FullyIndoors:
+                case eIndoorOutdoorState.Indoors:
                     LerpIndoorState();
                     visualState.Effects.MostSignificantVisualEffect = eVisualEffect.None;
                     break;
-                case eIndoorOutdoorState.InTransition:
+                case eIndoorOutdoorState.Inbetween:
                     LerpOutdoorState();
-                    LerpLighting(visualState.Lighting, visualState.Lighting, _states[(int)eEnvironmentalStateType.SunnyIndoors].Lighting, _indoorsAmount);
-                    LerpEffects(visualState.Effects, visualState.Effects, _states[(int)eEnvironmentalStateType.SunnyIndoors].Effects, _indoorsAmount);
+                    LerpLighting(visualState.Lighting, visualState.Lighting, _states[(int)eEnvironmentalStateType.IndoorsProcessingDepot].Lighting, _indoorsAmount);
+                    LerpEffects(visualState.Effects, visualState.Effects, _states[(int)eEnvironmentalStateType.IndoorsProcessingDepot].Effects, _indoorsAmount);
                     break;
-                case eIndoorOutdoorState.FullyOutdoors:
+                case eIndoorOutdoorState.Outdoors:
                     LerpOutdoorState();
                     break;
             }
@@ -245,7 +245,7 @@ namespace Belmerio.Gameplay
             Vector3 playerPosition = GlobalAccess.TheCamera.GetData().LookAtPosition;
 
             // Not in cutscene and has officer.
-            if(Context.Current == eContext.InLevel && GlobalAccess.TheEntityManager.DeployedTeam.HasBeenInitialized)
+            if(Context.Current == eContext.GAMEPLAY && GlobalAccess.TheEntityManager.DeployedTeam.HasBeenInitialized)
             {
                 playerPosition = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position;
             }
@@ -253,7 +253,7 @@ namespace Belmerio.Gameplay
             float normalizedIndoorAmount = GetIndoorsAmount(playerPosition);
 
             CameraData cameraData = GlobalAccess.TheCamera.GetData();
-            cameraData.EnvironmentalState.IndoorOutdoorState = normalizedIndoorAmount == 1f ? eIndoorOutdoorState.FullyIndoors : (normalizedIndoorAmount == 0f ? eIndoorOutdoorState.FullyOutdoors: eIndoorOutdoorState.InTransition);
+            cameraData.EnvironmentalState.IndoorOutdoorState = normalizedIndoorAmount == 1f ? eIndoorOutdoorState.Indoors : (normalizedIndoorAmount == 0f ? eIndoorOutdoorState.Outdoors: eIndoorOutdoorState.Inbetween);
 
             return normalizedIndoorAmount;
         }
@@ -286,22 +286,22 @@ namespace Belmerio.Gameplay
         private static void ChooseNewState()
         {
             // Very special exception case.
-            if(CurrentStateType == eEnvironmentalStateType.PostRainSunshineEarly || CurrentStateType == eEnvironmentalStateType.PostRainSunshineLate)
+            if(CurrentStateType == eEnvironmentalStateType.OutdoorsRainGentle || CurrentStateType == eEnvironmentalStateType.OutdoorsRainStrong)
             {
                 if(MoreMathHelper.GetRandomUnitFloat() > 0.5f)
                 {
-                    CurrentStateType = eEnvironmentalStateType.PostRainOvercast;
+                    CurrentStateType = eEnvironmentalStateType.OutdoorsCloudy;
                 }
                 else
                 {
-                    CurrentStateType = eEnvironmentalStateType.SunnyOutdoors;
+                    CurrentStateType = eEnvironmentalStateType.OutdoorsSunshine;
                 }
             }
             else
             {
                 // Eliminate the state that is too extreme.
-                const int START_INDEX = (int)eEnvironmentalStateType.EarlyMorningRainIncomingWindy;
-                const int RANGE = (int)eEnvironmentalStateType.Null - START_INDEX;
+                const int START_INDEX = (int)eEnvironmentalStateType.OutdoorsBrightSky;
+                const int RANGE = (int)eEnvironmentalStateType.TOTAL - START_INDEX;
                 eEnvironmentalStateType tempState;
 
                 // Don't choose the same state twice in a row.
@@ -333,8 +333,8 @@ namespace Belmerio.Gameplay
 
             // Just do it all.
             EnvironmentalState currentState = GlobalAccess.TheCamera.GetData().EnvironmentalState;
-            LerpEffects(currentState.Effects, _states[(int)eEnvironmentalStateType.SunnyIndoors].Effects, _states[(int)eEnvironmentalStateType.SunnyIndoors].Effects, 0f);
-            LerpLighting(currentState.Lighting, _states[(int)eEnvironmentalStateType.SunnyIndoors].Lighting, _states[(int)eEnvironmentalStateType.SunnyIndoors].Lighting, 0f);
+            LerpEffects(currentState.Effects, _states[(int)eEnvironmentalStateType.IndoorsProcessingDepot].Effects, _states[(int)eEnvironmentalStateType.IndoorsProcessingDepot].Effects, 0f);
+            LerpLighting(currentState.Lighting, _states[(int)eEnvironmentalStateType.IndoorsProcessingDepot].Lighting, _states[(int)eEnvironmentalStateType.IndoorsProcessingDepot].Lighting, 0f);
         }
 
         /// <summary>
@@ -429,19 +429,19 @@ namespace Belmerio.Gameplay
 
             if(environmentalEffects.UnitWindVolume > VOLUME_THRESHOLD_FOR_VISIBLE_EFFECT)
             {
-                environmentalEffects.MostSignificantVisualEffect = eVisualEffect.Wind;
+                environmentalEffects.MostSignificantVisualEffect = eVisualEffect.EnvironmentDesertDust01;
                 environmentalEffects.MostSignificantVisualEffectIntensity = environmentalEffects.UnitWindVolume;
             }
 
             if(environmentalEffects.UnitRainVolume > environmentalEffects.MostSignificantVisualEffectIntensity)
             {
-                environmentalEffects.MostSignificantVisualEffect = eVisualEffect.Rain;
+                environmentalEffects.MostSignificantVisualEffect = eVisualEffect.EnvironmentRain01;
                 environmentalEffects.MostSignificantVisualEffectIntensity = environmentalEffects.UnitRainVolume;
             }
 
             if(environmentalEffects.UnitSporesVolume > environmentalEffects.MostSignificantVisualEffectIntensity)
             {
-                environmentalEffects.MostSignificantVisualEffect = eVisualEffect.Spores;
+                environmentalEffects.MostSignificantVisualEffect = eVisualEffect.EnvironmentFetidSpores01;
                 environmentalEffects.MostSignificantVisualEffectIntensity = environmentalEffects.UnitSporesVolume;
             }
         }
@@ -452,8 +452,8 @@ namespace Belmerio.Gameplay
         private static void ApplyFrameRateTestingWeather()
         {
             _weatherCycleTimeUntilChange = _weatherCycleTotalDuration = INITIAL_TIME_UNTIL_WEATHER_CHANGE;
-            PrevStateType = eEnvironmentalStateType.SunnyOutdoors;
-            CurrentStateType = eEnvironmentalStateType.SunnyOutdoors;
+            PrevStateType = eEnvironmentalStateType.OutdoorsSunshine;
+            CurrentStateType = eEnvironmentalStateType.OutdoorsSunshine;
         }
     }
 }

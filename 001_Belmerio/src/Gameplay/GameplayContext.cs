@@ -295,30 +295,30 @@ namespace Belmerio.Gameplay
 			switch (submode)
 			{
 				case eSubmode.Conversation:
-					_submodeEventArgs.Setup(eSubModeEventType.Conversation);
+					_submodeEventArgs.Setup(eSubModeEventType.SwitchToConversation);
 					GC_EnvironmentManager.SetCinematicBrightnessToFadeInFromMinimum();
 					break;
 
 				case eSubmode.Death:
-					_submodeEventArgs.Setup(eSubModeEventType.Death);
+					_submodeEventArgs.Setup(eSubModeEventType.SwitchToDeath);
 					break;
 
 				case eSubmode.Idle:
-					_submodeEventArgs.Setup(eSubModeEventType.Idle);
+					_submodeEventArgs.Setup(eSubModeEventType.SwitchToIdle);
 					break;
 
 				case eSubmode.MissionComplete:
-					_submodeEventArgs.Setup(eSubModeEventType.MissionComplete);
+					_submodeEventArgs.Setup(eSubModeEventType.SwitchToMissionComplete);
 					GC_EnvironmentManager.SetCinematicBrightnessToFadeInFromMinimum();
 					break;
 
 				case eSubmode.MissionInformation:
-					_submodeEventArgs.Setup(eSubModeEventType.MissionInformation);
+					_submodeEventArgs.Setup(eSubModeEventType.SwitchToMissionInformation);
 					GC_EnvironmentManager.SetCinematicBrightnessToFadeInFromMinimum();
 					break;
 
 				case eSubmode.RunAndGun:
-					_submodeEventArgs.Setup(eSubModeEventType.RunAndGun);
+					_submodeEventArgs.Setup(eSubModeEventType.SwitchToRunAndGun);
 					break;
 
 				// An unlisted submode is still started, but no SubModeEvents post is made for it.
@@ -443,7 +443,7 @@ namespace Belmerio.Gameplay
 			{
 				switch (interactEventArgs.EventType)
 				{
-					case eInteractEventType.BeginInteract:
+					case eInteractEventType.TalkWith:
 						AttemptToTalkWith(interactEventArgs.Entity);
 						break;
 				}
@@ -452,7 +452,7 @@ namespace Belmerio.Gameplay
 
 		private static void DrawDebugInformation()
 		{
-			GarbageTracer.Begin(Garbage.StringBuilder_ToString_FrameRate);
+			GarbageTracer.Begin(Garbage.Debugging);
 			{
 				if (SettingsSingleton.Instance.Dev.DrawDebugInfo && !SettingsSingleton.Instance.Gameplay.IsInMenu)
 				{

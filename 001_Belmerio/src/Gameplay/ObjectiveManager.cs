@@ -71,11 +71,11 @@ public class ObjectiveManager : IObjectiveManagerInterface
                 MoreMathHelper.CountDownToZero(ref _timeUntilSwitchToMissionCompleteSubmode, timeElapsed);
                 // Counting down stops at zero, but the switch also waits until the player leaves
                 // the menu, and it fires only once because the submode is then MISSION_COMPLETE.
-                bool displayFinalScreen =   (GameplayContext.CurrentSubmode != eSubmode.MISSION_COMPLETE)    &&
+                bool displayFinalScreen =   (GameplayContext.CurrentSubmode != eSubmode.MissionComplete)    &&
                                             (_timeUntilSwitchToMissionCompleteSubmode <= 0.0f)               &&
                                             (!SettingsSingleton.Instance.Gameplay.IsInMenu);
                 if(displayFinalScreen)
-                    GameplayContext.SwitchToSubmode(eSubmode.MISSION_COMPLETE);
+                    GameplayContext.SwitchToSubmode(eSubmode.MissionComplete);
             }
             else if(!HaveTeleportedPlayerToTarkowski)
             {
@@ -90,7 +90,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
                     GlobalAccess.TheInputManager.FlushAll();
                     RevealTarkowski();
                     TeleportOfficerToTarkowski();
-                    GlobalAccess.TheEventLogger.LogNewObjective(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_MISSION_COMPLETE));
+                    GlobalAccess.TheEventLogger.LogNewObjective(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveFinal));
                     GC_EnvironmentManager.SetCinematicBrightnessToFadeInFromMinimum();
                 }
             }
@@ -124,7 +124,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
 
         if(MissionIsComplete())
         {
-            _currentObjectiveText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_MISSION_COMPLETE));
+            _currentObjectiveText.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveFinal));
         }
         else
         {
@@ -168,7 +168,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
     /// </summary>
     private void OnCinematicEvents(object sender, CinematicEventArgs cinematicEventArgs)
     {
-        if(cinematicEventArgs.EventType == eCinematicEventType.MISSION_OBJECTIVE_DESTROYED)
+        if(cinematicEventArgs.EventType == eCinematicEventType.MobDestroyed)
         {
             UpdateMobIndex();
             UpdateMinimapObjectivePosition();
@@ -258,7 +258,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
         // mobs log a progress percentage.
         if(_remainingMobsPerObjective[objectiveIndex] <= 0)
         {
-            _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.MOBDESTROYED_YOU_HAVE_DESTROYED));
+            _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveSuccess));
             AppendCompletedText(mob.RelatedObjective);
             GlobalAccess.TheEventLogger.LogObjectiveComplete(_lastMobEventText);
             CheckForLoggingNewObjective();
@@ -296,7 +296,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
         // total of zero gives NaN before the cast.
         int percentCompleted = (int) ((1.0f - ((float)_remainingMobsPerObjective[(int) objective] / (float)_totalMobsPerObjective[(int) objective])) * 100);
         text.AppendNumber(percentCompleted);
-        text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_PERCENT_COMPLETE));
+        text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectivePercentComplete));
     }
 
     private static void AppendObjectiveText(eObjective objective, StringBuilder text)
@@ -304,38 +304,38 @@ public class ObjectiveManager : IObjectiveManagerInterface
         // An objective with no case appends nothing, leaving only the prefix.
         switch (objective)
         {
-            case eObjective.RECONNAISSANCE:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_RECONNAISSANCE));
+            case eObjective.ProtectMuratov:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveProtectMuratov));
                 break;
-            case eObjective.MAINTENANCE:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_MAINTENANCE));
+            case eObjective.LiberateProcessingDepot:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveLiberateProcessingDepot));
                 break;
-            case eObjective.PROFESSIONAL:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_PROFESSIONAL));
+            case eObjective.EstablishPerimeter:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveEstablishPerimeter));
                 break;
-            case eObjective.INTEGRATION:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_INTEGRATION));
+            case eObjective.SecurePipeline:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveSecurePipeline));
                 break;
-            case eObjective.NETWORK:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_NETWORK));
+            case eObjective.TraverseMarshland:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveTraverseMarshland));
                 break;
-            case eObjective.ACCELERATOR:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_ACCELERATOR));
+            case eObjective.ProtectSatelliteMasts:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveProtectSatelliteMasts));
                 break;
-            case eObjective.QUANTUM_PHYSICS:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_QUANTUM_PHYSICS));
+            case eObjective.CheckSilos:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveCheckSilos));
                 break;
-            case eObjective.COSMOLOGY:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_COSMOLOGY));
+            case eObjective.ProtectDam:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveProtectDam));
                 break;
-            case eObjective.QGGQPONDERING:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_QGG_AND_QPONDERING));
+            case eObjective.PurgeHydroponicRelay:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectivePurgeHydroponicRelay));
                 break;
-            case eObjective.CHRONOS_INSTALLATION:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_CHRONOS_INSTALLATION));
+            case eObjective.OpenRoadways:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveOpenRoadways));
                 break;
-            case eObjective.FINAL:
-                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_FINAL));
+            case eObjective.DestroyHive:
+                text.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveDestroyHive));
                 break;
         }                                    
     }
@@ -344,38 +344,38 @@ public class ObjectiveManager : IObjectiveManagerInterface
     {
         switch (objective)
         {
-            case eObjective.RECONNAISSANCE:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_RECONNAISSANCE_COMPLETED));
+            case eObjective.ProtectMuratov:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedProtectMuratov));
                 break;
-            case eObjective.MAINTENANCE:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_MAINTENANCE_COMPLETED));
+            case eObjective.LiberateProcessingDepot:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedLiberateProcessingDepot));
                 break;
-            case eObjective.PROFESSIONAL:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_PROFESSIONAL_COMPLETED));
+            case eObjective.EstablishPerimeter:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedEstablishPerimeter));
                 break;
-            case eObjective.INTEGRATION:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_INTEGRATION_COMPLETED));
+            case eObjective.SecurePipeline:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedSecurePipeline));
                 break;
-            case eObjective.NETWORK:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_NETWORK_COMPLETED));
+            case eObjective.TraverseMarshland:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedTraverseMarshland));
                 break;
-            case eObjective.ACCELERATOR:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_ACCELERATOR_COMPLETED));
+            case eObjective.ProtectSatelliteMasts:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedProtectSatelliteMasts));
                 break;
-            case eObjective.QUANTUM_PHYSICS:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_QUANTUM_PHYSICS_COMPLETED));
+            case eObjective.CheckSilos:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedCheckSilos));
                 break;
-            case eObjective.COSMOLOGY:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_COSMOLOGY_COMPLETED));
+            case eObjective.ProtectDam:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedProtectDam));
                 break;
-            case eObjective.QGGQPONDERING:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_QGG_AND_QPONDERING_COMPLETED));
+            case eObjective.PurgeHydroponicRelay:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedPurgeHydroponicRelay));
                 break;
-            case eObjective.CHRONOS_INSTALLATION:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_CHRONOS_INSTALLATION_COMPLETED));
+            case eObjective.OpenRoadways:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedOpenRoadways));
                 break;
-            case eObjective.FINAL:
-                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.OBJECTIVE_FINAL_COMPLETED));
+            case eObjective.DestroyHive:
+                _lastMobEventText.Append(LocalizationHelper.GetStringBuilder(eTextTag.CompletedDestroyHive));
                 break;
         }                                    
     }
@@ -386,7 +386,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
         if(remainingMobs <= 0)
         {
             // Posted with the rally position of the last mob destroyed for that objective.
-            _cinematicEventArgs.Setup(eCinematicEventType.OBJECTIVE_COMPLETE, mob.RallyPosition);
+            _cinematicEventArgs.Setup(eCinematicEventType.ObjectiveComplete, mob.RallyPosition);
             CinematicEvents.Post(this, _cinematicEventArgs);
         }
     }

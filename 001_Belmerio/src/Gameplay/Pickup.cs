@@ -96,39 +96,39 @@ namespace Belmerio.Gameplay {
 
 			switch( pickupType ) {
 				case ePickupType.Ammo:
-					ModelType = eModelType.Primitive_Sphere;
+					ModelType = eModelType.PickupCasing01;
 					SpawnAmmo( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.HeldGrenades:
-					ModelType = eModelType.Primitive_Sphere;
+					ModelType = eModelType.PickupCasing01;
 					SpawnGrenades( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.HeldLandMines:
-					ModelType = eModelType.Primitive_Sphere;
+					ModelType = eModelType.PickupCasing01;
 					SpawnLandMines( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.WeaponAssaultRifle: // these are all weapons, in which each have a unique model
-					ModelType = eModelType.wpn_FinnMachineGun;
+					ModelType = eModelType.AssaultRifle01;
 					SpawnWeapon( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.WeaponGrenadeLauncher:
-					ModelType = eModelType.wpn_FinnGrenadeLauncher;
+					ModelType = eModelType.GrenadeLauncher01;
 					SpawnWeapon( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.WeaponPlasmaRifle:
-					ModelType = eModelType.wpn_FinnProtonRifle;
+					ModelType = eModelType.PlasmaRifle01;
 					SpawnWeapon( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.WeaponRocketLauncher:
-					ModelType = eModelType.wpn_FinnRocketLauncher;
+					ModelType = eModelType.RocketLauncher01;
 					SpawnWeapon( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.WeaponShotgun:
-					ModelType = eModelType.wpn_FinnShotgun;
+					ModelType = eModelType.Shotgun01;
 					SpawnWeapon( ref casing, lights, index, ref position );
 					break;
 				case ePickupType.WeaponSniperRifle:
-					ModelType = eModelType.wpn_FinnSniperRifle;
+					ModelType = eModelType.SniperRifle01;
 					SpawnWeapon( ref casing, lights, index, ref position );
 					break;
 				default:
@@ -193,7 +193,7 @@ namespace Belmerio.Gameplay {
 		public ePickupType PickupType;
 		public int Amount;
 		public Pulser LightPower = new Pulser( 0.8f, 0.8f, 1.0f );
-		public eModelType ModelType = eModelType.Primitive_Sphere;
+		public eModelType ModelType = eModelType.PickupCasing01;
 
 		private const float MASS = 1;
 		private static float LINEAR_DAMPENING = 0.8f;

@@ -175,7 +175,7 @@ namespace Belmerio.Gameplay
             }
             pickup.Spawn(pickupType, ref _casings.Contents[index], _lights,
                 index, position, randomVelocity);
-            _interactEventArgs.SetupFromNull(eInteractEventType.Spawned);
+            _interactEventArgs.SetupFromNull(eInteractEventType.SpawnPickup);
             InteractEvents.Post(this, _interactEventArgs);
         }
 
@@ -186,10 +186,10 @@ namespace Belmerio.Gameplay
                 case eDropType.Ammo:
                     SpawnPickup(ePickupType.Ammo, position, false);
                     break;
-                case eDropType.GrenadeAmmo:
+                case eDropType.HeldGrenades:
                     SpawnPickup(ePickupType.HeldGrenades, position, false);
                     break;
-                case eDropType.LandMineAmmo:
+                case eDropType.HeldLandMines:
                     SpawnPickup(ePickupType.HeldLandMines, position, false);
                     break;
                 case eDropType.WeaponAssaultRifle:
@@ -227,7 +227,7 @@ namespace Belmerio.Gameplay
             // whatever Spawn assigned.
             if (pickup.IsSecondaryWeaponType())
                 pickup.Amount = 1;
-            _interactEventArgs.SetupFromNull(eInteractEventType.Spawned);
+            _interactEventArgs.SetupFromNull(eInteractEventType.SpawnPickup);
             InteractEvents.Post(this, _interactEventArgs);
         }
 
@@ -240,35 +240,35 @@ namespace Belmerio.Gameplay
             eTextTag tag;
             switch (weaponType)
             {
-                case eWeaponType.AssaultRifle:
-                    officer.Weapons.PickupAmmo(eWeaponType.AssaultRifle,
+                case eWeaponType.IMC_AssaultRifle:
+                    officer.Weapons.PickupAmmo(eWeaponType.IMC_AssaultRifle,
                         ASSAULT_RIFLE_PICKUP_AMOUNT);
-                    tag = eTextTag.AmmoPickup_AssaultRifle;
+                    tag = eTextTag.PickedUpAssaultRifleAmmo;
                     break;
-                case eWeaponType.GrenadeLauncher:
-                    officer.Weapons.PickupAmmo(eWeaponType.GrenadeLauncher,
+                case eWeaponType.IMC_GrenadeLauncher:
+                    officer.Weapons.PickupAmmo(eWeaponType.IMC_GrenadeLauncher,
                         GRENADE_LAUNCHER_PICKUP_AMOUNT);
-                    tag = eTextTag.AmmoPickup_GrenadeLauncher;
+                    tag = eTextTag.PickedUpGrenadeLauncherAmmo;
                     break;
-                case eWeaponType.PlasmaRifle:
-                    officer.Weapons.PickupAmmo(eWeaponType.PlasmaRifle,
+                case eWeaponType.IMC_PlasmaRifle:
+                    officer.Weapons.PickupAmmo(eWeaponType.IMC_PlasmaRifle,
                         PLASMA_RIFLE_PICKUP_AMOUNT);
-                    tag = eTextTag.AmmoPickup_PlasmaRifle;
+                    tag = eTextTag.PickedUpPlasmaRifleAmmo;
                     break;
-                case eWeaponType.RocketLauncher:
-                    officer.Weapons.PickupAmmo(eWeaponType.RocketLauncher,
+                case eWeaponType.IMC_RocketLauncher:
+                    officer.Weapons.PickupAmmo(eWeaponType.IMC_RocketLauncher,
                         ROCKET_LAUNCHER_PICKUP_AMOUNT);
-                    tag = eTextTag.AmmoPickup_RocketLauncher;
+                    tag = eTextTag.PickedUpRocketLauncherAmmo;
                     break;
-                case eWeaponType.Shotgun:
-                    officer.Weapons.PickupAmmo(eWeaponType.Shotgun,
+                case eWeaponType.IMC_Shotgun:
+                    officer.Weapons.PickupAmmo(eWeaponType.IMC_Shotgun,
                         SHOTGUN_PICKUP_AMOUNT);
-                    tag = eTextTag.AmmoPickup_Shotgun;
+                    tag = eTextTag.PickedUpShotgunAmmo;
                     break;
-                case eWeaponType.SniperRifle:
-                    officer.Weapons.PickupAmmo(eWeaponType.SniperRifle,
+                case eWeaponType.IMC_SniperRifle:
+                    officer.Weapons.PickupAmmo(eWeaponType.IMC_SniperRifle,
                         SNIPER_RIFLE_PICKUP_AMOUNT);
-                    tag = eTextTag.AmmoPickup_SniperRifle;
+                    tag = eTextTag.PickedUpSniperRifleAmmo;
                     break;
                 default:
                     return; // Shouldn't get here.
@@ -277,7 +277,7 @@ namespace Belmerio.Gameplay
             // world instead of consuming it.
             DeallocatePickup(index);
             GlobalAccess.TheEventLogger.LogPickup(LocalizationHelper.GetStringBuilder(tag));
-            _interactEventArgs.SetupFromNull(eInteractEventType.Removed);
+            _interactEventArgs.SetupFromNull(eInteractEventType.PickupAmmo);
             InteractEvents.Post(this, _interactEventArgs);
         }
 
@@ -285,7 +285,7 @@ namespace Belmerio.Gameplay
         {
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             IWeaponInterface secondary = officer.Weapons.Secondary;
-            if (secondary.WeaponType == eWeaponType.Grenade)
+            if (secondary.WeaponType == eWeaponType.IMC_HeldGrenade)
             {
                 CollectAdditionalHeldGrenades(index);
             }
@@ -294,7 +294,7 @@ namespace Belmerio.Gameplay
 				Pickup pickup = _pickups.Contents[index];
                 // The pickup slot is not deallocated here, so it stays in the world after being
                 // taken.
-                officer.Weapons.PickupSecondary(officer, eWeaponType.Grenade, pickup.Amount);
+                officer.Weapons.PickupSecondary(officer, eWeaponType.IMC_HeldGrenade, pickup.Amount);
 			}
 			else
 			{
@@ -308,14 +308,14 @@ namespace Belmerio.Gameplay
         {
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             IWeaponInterface secondary = officer.Weapons.Secondary;
-            if (secondary.WeaponType == eWeaponType.Talon)
+            if (secondary.WeaponType == eWeaponType.IMC_HeldLandMine)
             {
                 CollectAdditionalHeldLandMines(index);
             }
 			else if (0 == secondary.TotalAmmo)
 			{
 				Pickup pickup = _pickups.Contents[index];
-                officer.Weapons.PickupSecondary(officer, eWeaponType.Talon, pickup.Amount);
+                officer.Weapons.PickupSecondary(officer, eWeaponType.IMC_HeldLandMine, pickup.Amount);
 			}
 			else
 			{
@@ -327,11 +327,11 @@ namespace Belmerio.Gameplay
         {
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             Pickup pickup = _pickups.Contents[index];
-            officer.Weapons.PickupAmmo(eWeaponType.Grenade, pickup.Amount);
+            officer.Weapons.PickupAmmo(eWeaponType.IMC_HeldGrenade, pickup.Amount);
             DeallocatePickup(index);
             GlobalAccess.TheEventLogger.LogPickup(LocalizationHelper.GetStringBuilder(
-                eTextTag.AmmoPickup_Grenade));
-            _interactEventArgs.SetupFromNull(eInteractEventType.Removed);
+                eTextTag.PickedUpHeldGrenadeAmmo));
+            _interactEventArgs.SetupFromNull(eInteractEventType.PickupAmmo);
             InteractEvents.Post(this, _interactEventArgs);
         }
 
@@ -339,11 +339,11 @@ namespace Belmerio.Gameplay
         {
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             Pickup pickup = _pickups.Contents[index];
-            officer.Weapons.PickupAmmo(eWeaponType.Talon, pickup.Amount);
+            officer.Weapons.PickupAmmo(eWeaponType.IMC_HeldLandMine, pickup.Amount);
             DeallocatePickup(index);
             GlobalAccess.TheEventLogger.LogPickup(LocalizationHelper.GetStringBuilder(
-                eTextTag.AmmoPickup_Talon));
-            _interactEventArgs.SetupFromNull(eInteractEventType.Removed);
+                eTextTag.PickedUpHeldLandMineAmmo));
+            _interactEventArgs.SetupFromNull(eInteractEventType.PickupAmmo);
             InteractEvents.Post(this, _interactEventArgs);
         }
 
@@ -426,7 +426,7 @@ namespace Belmerio.Gameplay
             }
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             if (officer.IsCloseToWeaponPickup &&
-                GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.UpOnly))
+                GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.RunAndGunCollectWeapon))
             {
                 Pickup closest = _pickups.Contents[_closestWeaponPickupIndex];
                 if (closest.IsSecondaryWeaponType())
@@ -446,7 +446,7 @@ namespace Belmerio.Gameplay
             IWeaponInterface currentlyEquipped = officer.Weapons.Active;
             // With the sidearm out, the stored primary is what gets dropped, so the sidearm is
             // never placed on the ground.
-            if (currentlyEquipped.WeaponType == eWeaponType.Sidearm)
+            if (currentlyEquipped.WeaponType == eWeaponType.IMC_PlasmaPistol)
             {
                 currentlyEquipped = officer.Weapons.StoredAtSide;
             }
@@ -467,11 +467,11 @@ namespace Belmerio.Gameplay
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             IWeaponInterface currentlyEquipped = officer.Weapons.Secondary;
             int amountToDrop = 0;
-            if (currentlyEquipped.WeaponType == eWeaponType.Grenade)
+            if (currentlyEquipped.WeaponType == eWeaponType.IMC_HeldGrenade)
             {
                 amountToDrop = currentlyEquipped.TotalAmmo;
             }
-            else if (currentlyEquipped.WeaponType == eWeaponType.Talon)
+            else if (currentlyEquipped.WeaponType == eWeaponType.IMC_HeldLandMine)
             {
                 amountToDrop = currentlyEquipped.TotalAmmo;
             }
@@ -509,32 +509,32 @@ namespace Belmerio.Gameplay
         private static eWeaponType GetWeaponType(ePickupType pickupType)
         {
             // Unmapped pickup types fall back to the assault rifle.
-            eWeaponType type = eWeaponType.AssaultRifle;
+            eWeaponType type = eWeaponType.IMC_AssaultRifle;
             switch (pickupType)
             {
                 case ePickupType.HeldGrenades:
-                    type = eWeaponType.Grenade;
+                    type = eWeaponType.IMC_HeldGrenade;
                     break;
                 case ePickupType.HeldLandMines:
-                    type = eWeaponType.Talon;
+                    type = eWeaponType.IMC_HeldLandMine;
                     break;
                 case ePickupType.WeaponAssaultRifle:
-                    type = eWeaponType.AssaultRifle;
+                    type = eWeaponType.IMC_AssaultRifle;
                     break;
                 case ePickupType.WeaponGrenadeLauncher:
-                    type = eWeaponType.GrenadeLauncher;
+                    type = eWeaponType.IMC_GrenadeLauncher;
                     break;
                 case ePickupType.WeaponPlasmaRifle:
-                    type = eWeaponType.PlasmaRifle;
+                    type = eWeaponType.IMC_PlasmaRifle;
                     break;
                 case ePickupType.WeaponRocketLauncher:
-                    type = eWeaponType.RocketLauncher;
+                    type = eWeaponType.IMC_RocketLauncher;
                     break;
                 case ePickupType.WeaponShotgun:
-                    type = eWeaponType.Shotgun;
+                    type = eWeaponType.IMC_Shotgun;
                     break;
                 case ePickupType.WeaponSniperRifle:
-                    type = eWeaponType.SniperRifle;
+                    type = eWeaponType.IMC_SniperRifle;
                     break;
             }
             return type;
@@ -546,28 +546,28 @@ namespace Belmerio.Gameplay
             ePickupType type = ePickupType.WeaponAssaultRifle;
             switch (weaponType)
             {
-                case eWeaponType.Grenade:
+                case eWeaponType.IMC_HeldGrenade:
                     type = ePickupType.HeldGrenades;
                     break;
-                case eWeaponType.Talon:
+                case eWeaponType.IMC_HeldLandMine:
                     type = ePickupType.HeldLandMines;
                     break;
-                case eWeaponType.AssaultRifle:
+                case eWeaponType.IMC_AssaultRifle:
                     type = ePickupType.WeaponAssaultRifle;
                     break;
-                case eWeaponType.GrenadeLauncher:
+                case eWeaponType.IMC_GrenadeLauncher:
                     type = ePickupType.WeaponGrenadeLauncher;
                     break;
-                case eWeaponType.PlasmaRifle:
+                case eWeaponType.IMC_PlasmaRifle:
                     type = ePickupType.WeaponPlasmaRifle;
                     break;
-                case eWeaponType.RocketLauncher:
+                case eWeaponType.IMC_RocketLauncher:
                     type = ePickupType.WeaponRocketLauncher;
                     break;
-                case eWeaponType.Shotgun:
+                case eWeaponType.IMC_Shotgun:
                     type = ePickupType.WeaponShotgun;
                     break;
-                case eWeaponType.SniperRifle:
+                case eWeaponType.IMC_SniperRifle:
                     type = ePickupType.WeaponSniperRifle;
                     break;
             }
@@ -605,23 +605,23 @@ namespace Belmerio.Gameplay
             switch (pickupType)
             {
                 case ePickupType.HeldGrenades:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_HeldGrenades);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeHeldGrenadePrompt);
                 case ePickupType.HeldLandMines:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_HeldLandMines);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeHeldLandMinePrompt);
                 case ePickupType.WeaponAssaultRifle:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_AssaultRifle);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeAssaultRiflePrompt);
                 case ePickupType.WeaponGrenadeLauncher:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_GrenadeLauncher);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeGrenadeLauncherPrompt);
                 case ePickupType.WeaponPlasmaRifle:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_PlasmaRifle);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakePlasmaRiflePrompt);
                 case ePickupType.WeaponRocketLauncher:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_RocketLauncher);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeRocketLauncherPrompt);
                 case ePickupType.WeaponShotgun:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_Shotgun);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeShotgunPrompt);
                 case ePickupType.WeaponSniperRifle:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_SniperRifle);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeSniperRiflePrompt);
                 default:
-                    return LocalizationHelper.GetStringBuilder(eTextTag.CollectPrompt_AssaultRifle);
+                    return LocalizationHelper.GetStringBuilder(eTextTag.TakeAssaultRiflePrompt);
             }
         }
 
@@ -673,7 +673,7 @@ namespace Belmerio.Gameplay
                 Pickup pickup = _pickups.Contents[i];
                 // Ammo models are drawn additively through QueueAdditiveModelInstances; every
                 // other model type goes through the shared weapon instance here.
-                if ((eModelType.Ammo != pickup.ModelType) &&
+                if ((eModelType.PickupCasing01 != pickup.ModelType) &&
                     Scene.IsWithinRange(_casings.Contents[i].WorldTransform.Translation))
                 {
                     Vector3 offset = _casings.Contents[i].WorldTransform.Translation;
@@ -688,7 +688,7 @@ namespace Belmerio.Gameplay
 
         public void QueueAdditiveModelInstances()
         {
-            GlobalAccess.TheInstancingHelper.DrawModels(eModelType.Ammo, _casings, _textureOffset);
+            GlobalAccess.TheInstancingHelper.DrawModels(eModelType.PickupCasing01, _casings, _textureOffset);
         }
 
         private void ConstructPickups()
@@ -726,17 +726,16 @@ namespace Belmerio.Gameplay
         {
             switch (healthEventArgs.Type)
             {
-                case eHealthEventType.DeathUrchin:
+                case eHealthEventType.MacropusUrchinDeath:
                     SpawnUrchinPickups(healthEventArgs.Position);
                     break;
-                case eHealthEventType.DeathAlphaUrchin:
+                case eHealthEventType.MacropusAlphaUrchinDeath:
                     SpawnAlphaUrchinPickups(healthEventArgs.Position);
                     break;
-                case eHealthEventType.DeathAirborneEchinod:
+                case eHealthEventType.MacropusEchinodDeath:
                     SpawnEchinodPickups(healthEventArgs.Position);
                     break;
-                // Ground echinod deaths use the alpha echinod tables.
-                case eHealthEventType.DeathGroundEchinod:
+                case eHealthEventType.MacropusAlphaEchinodDeath:
                     SpawnAlphaEchinodPickups(healthEventArgs.Position);
                     break;
             }
@@ -747,7 +746,7 @@ namespace Belmerio.Gameplay
         {
             switch (intereactEventArgs.EventType)
             {
-                case eInteractEventType.SearchEventCompleted:
+                case eInteractEventType.SearchCompleted:
                     SpawnDroppedItem(intereactEventArgs.Searchable.DropType,
                         intereactEventArgs.Searchable.Position);
                     break;
@@ -770,7 +769,7 @@ namespace Belmerio.Gameplay
                         }
                     }
                     break;
-                case eCinematicEventType.AlphaUrchinDeleted:
+                case eCinematicEventType.StopCutscene:
                     if (eDropType.None != cinematicEventArgs.DropType)
                     {
                         SpawnDroppedItem(cinematicEventArgs.DropType, cinematicEventArgs.Position);

@@ -114,7 +114,7 @@ namespace Belmerio.Gameplay
         public override void Update(float timeElapsed)
         {
             // In the menu and shop, aiming and bob are frozen, but data is still refreshed.
-            if (GameplayContext.CurrentSubmode != eSubmode.MENU && GameplayContext.CurrentSubmode != eSubmode.SHOP)
+            if (GameplayContext.CurrentSubmode != eSubmode.MissionInformation && GameplayContext.CurrentSubmode != eSubmode.MissionComplete)
             {
                 // Order matters here. Speeds are needed before yaw and pitch, and pitch must be
                 // final before altitude and bob use it.
@@ -165,7 +165,7 @@ namespace Belmerio.Gameplay
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
 
             bool isPaused = SettingsSingleton.Instance.Gameplay.IsPaused || 
-                officer.ActionQueue.Contains(eOfficerActionType.CLIMB_DEFAULT);
+                officer.ActionQueue.Contains(eOfficerActionType.Jump);
             
             // While paused or climbing, pitch eases back to the default.
             if (isPaused)

@@ -134,7 +134,7 @@ namespace Belmerio.Gameplay
         /// </summary>
         public void DrawModelInstances()
         {            
-            GlobalAccess.TheInstancingHelper.DrawModels(eModelType.SaveBeacon, _opaqueModelInstances);
+            GlobalAccess.TheInstancingHelper.DrawModels(eModelType.SaveBeacon01, _opaqueModelInstances);
         }
 
         /// <summary>
@@ -153,10 +153,10 @@ namespace Belmerio.Gameplay
         {
             switch(cinematicEventArgs.EventType)
             {
-                case eCinematicEventType.UniqueModelPlacement:
+                case eCinematicEventType.PlaceSaveBeacon:
                     UpdateTransform(cinematicEventArgs.Position);
                     GlobalAccess.TheEntityManager.OnSaveBeaconPlaced();
-                    GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.GameplayEventLogger04SaveBeaconPlaced));
+                    GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.EventSaveBeaconPlaced));
                     SaveData();
                     GC.Collect();
                     break;
@@ -170,15 +170,15 @@ namespace Belmerio.Gameplay
         {
             switch(SettingsSingleton.Instance.gameplay.ProductStatus)
             {
-                case eProductStatus.Demo:
+                case eProductStatus.Trial:
                     GlobalAccess.TheSaveLoadHelper.UpdateSaveGameData(false);
                     break;
-                case eProductStatus.Full:
+                case eProductStatus.FullWithSavedGame:
                     GlobalAccess.TheSaveLoadHelper.SaveGameDataToStorageDevice(false);
                     break;
-                case eProductStatus.BoxShotBuild:
+                case eProductStatus.FullWithoutSavedGame:
                     GlobalAccess.TheSaveLoadHelper.SaveGameDataToStorageDevice(false);
-                    SettingsSingleton.Instance.gameplay.ProductStatus = eProductStatus.Full;
+                    SettingsSingleton.Instance.gameplay.ProductStatus = eProductStatus.FullWithSavedGame;
                     break;
             }
         }

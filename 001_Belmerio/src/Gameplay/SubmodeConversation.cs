@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Belmerio.Core;
 using Belmerio.Entities;
 using Belmerio.Gameplay;
-using Belmerio.Audio;
 
 namespace Belmerio.Gameplay
 {
@@ -74,7 +73,7 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
     public void Start()
     {
         _cutscene.GoToStart();
-        _cinematicEventArgs.Setup(eCinematicEventType.CONVERSATION_START, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position, _cutscene.MusicType);
+        _cinematicEventArgs.Setup(eCinematicEventType.StartCutscene, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position, _cutscene.MusicType);
         CinematicEvents.Post(this, _cinematicEventArgs);
 
         RegisterForDisplayBoxEvents();
@@ -90,7 +89,7 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
     public void Stop()
     {
         UnregisterForDisplayBoxEvents();
-        eDropType dropType = eDropType.NONE;
+        eDropType dropType = eDropType.None;
         // The position is captured before the checks below, which can move entities, so the stop
         // event carries where the conversation took place.
         Vector3 officerPosition = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position;
@@ -110,7 +109,7 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
             CheckForHavingSpokenToMuratov();
             CheckForHavingSpokenToTarkowski();
         }
-        _cinematicEventArgs.Setup(eCinematicEventType.CONVERSATION_STOP, officerPosition, dropType);
+        _cinematicEventArgs.Setup(eCinematicEventType.StopCutscene, officerPosition, dropType);
         CinematicEvents.Post(this, _cinematicEventArgs);
         if(_participant != null)
         {
@@ -172,8 +171,8 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
                 GlobalAccess.TheObjectiveManager.HaveSpokenWithMuratov = true;
                 // The two suggestions are logged once per life, since the flag resets on restart
                 // and respawn.
-                GlobalAccess.TheEventLogger.LogSuggestion(LocalizationHelper.GetStringBuilder(eTextTag.CONVERASTION_SGT_MURATOV_3));
-                GlobalAccess.TheEventLogger.LogSuggestion(LocalizationHelper.GetStringBuilder(eTextTag.CONVERASTION_SGT_MURATOV_4));
+                GlobalAccess.TheEventLogger.LogSuggestion(LocalizationHelper.GetStringBuilder(eTextTag.SuggestionCombatTheInfestation));
+                GlobalAccess.TheEventLogger.LogSuggestion(LocalizationHelper.GetStringBuilder(eTextTag.SuggestionJudgeTheDeserters));
             }
         }
     }
@@ -208,9 +207,9 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
         if(    (!ec_dialogue.ConversationComplete)
             && (ShouldGiveReconnaisance() == true))
         {
-            _cinematicEventArgs.Setup(eCinematicEventType.RECONAISSANCE_CHEVRON_AND_TENT);
+            _cinematicEventArgs.Setup(eCinematicEventType.Reconnaissance);
             CinematicEvents.Post(this, _cinematicEventArgs);
-            GlobalAccess.TheEventLogger.LogReconnaissance(LocalizationHelper.GetStringBuilder(eTextTag.RECONNAISSANCE_TEXT));
+            GlobalAccess.TheEventLogger.LogReconnaissance(LocalizationHelper.GetStringBuilder(eTextTag.EventReconnaissance));
         }
     }
 

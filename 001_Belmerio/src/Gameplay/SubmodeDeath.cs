@@ -122,10 +122,10 @@ namespace Belmerio.Gameplay
         /// </summary>
         private static void CheckForRespawn()
         {
-            if (GlobalAccess.TheInputManager.WasPressedDownThenReleased(eInput.PlayerRespawn))
+            if (GlobalAccess.TheInputManager.WasPressedDownThenReleased(eInput.DeathRespawnPlayer))
             {
                 GlobalAccess.TheEntityManager.OnPlayerRespawn();
-                GameplayContext.SwitchToSubmode(eSubmode.TeamFollowing);
+                GameplayContext.SwitchToSubmode(eSubmode.RunAndGun);
                 GameplayContext.OnPlayerRespawn();
             }
         }

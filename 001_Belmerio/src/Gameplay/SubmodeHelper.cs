@@ -10,10 +10,10 @@ namespace Belmerio.Gameplay {
 		/// the switch to Statistics.
 		/// </summary>
 		public static void CheckForRestart() {
-			if( GlobalAccess.TheInputManager.WasPressedDownThenReleased( eInput.Cancel ) ) {
+			if( GlobalAccess.TheInputManager.WasPressedDownThenReleased( eInput.DeathRestartChapter ) ) {
 				GlobalAccess.TheEntityManager.OnPlayerRestart();
 				GlobalAccess.TheStatisticsManager.Gameplay.OnPlayerRestart();
-				GameplayContext.SwitchToSubmode( eSubmode.Statistics );
+				GameplayContext.SwitchToSubmode( eSubmode.MissionComplete );
 			}
 		}
 	}

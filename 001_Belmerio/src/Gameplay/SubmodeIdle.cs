@@ -69,7 +69,7 @@ namespace Belmerio.Gameplay
         {
             // Any player input returns to run-and-gun.
             if (!GlobalAccess.TheInputManager.PlayerIsIdle)
-                GameplayContext.SwitchToSubmode(eSubmode.RUN_AND_GUN);
+                GameplayContext.SwitchToSubmode(eSubmode.RunAndGun);
         }
     }
 }

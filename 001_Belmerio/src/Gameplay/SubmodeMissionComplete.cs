@@ -39,12 +39,12 @@ namespace Belmerio.Gameplay
 
 		public void Update(float timeElapsed)
 		{
-			if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Back))
+			if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
 			{
 				GlobalAccess.TheInputManager.FlushAll();
-				// Back leaves gameplay for the uninitialized context, and input is flushed so the
+				// Back leaves gameplay for the front end, and input is flushed so the
 				// press does not reach the next context.
-				Context.Current = eContext.Uninitialized;
+				Context.Current = eContext.FRONT_END;
 			}
 
 			RotateAroundOfficer(timeElapsed);
@@ -68,7 +68,7 @@ namespace Belmerio.Gameplay
 			GlobalAccess.TheInputManager.FlushAll();
 			_missionCompletePage.Setup();
 			TeleportOfficerToMissionCompleteScene();
-			_cinematicEventArgs.Setup(eCinematicEventType.MissionSummaryShown, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position);
+			_cinematicEventArgs.Setup(eCinematicEventType.StartMissionComplete, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position);
 			CinematicEvents.Post(this, _cinematicEventArgs);
 			// Hidden after the cinematic event is posted, which carries the officer's new
 			// position.
@@ -79,7 +79,7 @@ namespace Belmerio.Gameplay
 		{
 			CameraData cameraData = GlobalAccess.TheCamera.GetData();
 			cameraData.Yaw = _nonIdleYaw;
-			_cinematicEventArgs.Setup(eCinematicEventType.MissionSummaryRemoved, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position);
+			_cinematicEventArgs.Setup(eCinematicEventType.StopMissionComplete, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position);
 			CinematicEvents.Post(this, _cinematicEventArgs);
 
 			SettingsSingleton.Instance.Gameplay.PlayerIsVisible = true;
@@ -92,15 +92,15 @@ namespace Belmerio.Gameplay
 			switch (GlobalAccess.TheStatisticsManager.Gameplay.Difficulty)
 			{
 				case eDifficulty.Easy:
-					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Medium;
+					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Normal;
 					break;
 
-				case eDifficulty.Medium:
-					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Hard;
+				case eDifficulty.Normal:
+					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Hardcore;
 					break;
 
-				case eDifficulty.Hard:
-					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Impossible;
+				case eDifficulty.Hardcore:
+					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Commissar;
 					break;
 			}
 		}

@@ -26,9 +26,9 @@ namespace Belmerio.Gameplay
         public void Initialize(Game game)
         {
             _missionInformationBox.Initialize(game);
-            _missionInformationBox.AddObjectiveItem(eTextTag.Infestation, ICON_INFESTATION_TEXTURE_REGION);
-            _missionInformationBox.AddObjectiveItem(eTextTag.Judgement, ICON_JUDGMENT_TEXTURE_REGION);
-            _missionInformationBox.AddObjectiveItem(eTextTag.Rendezvous, ICON_RENDEZVOUS_TEXTURE_REGION);
+            _missionInformationBox.AddObjectiveItem(eTextTag.MissionStartDestroyInfestation, ICON_INFESTATION_TEXTURE_REGION);
+            _missionInformationBox.AddObjectiveItem(eTextTag.MissionStartJudgeDeserters, ICON_JUDGMENT_TEXTURE_REGION);
+            _missionInformationBox.AddObjectiveItem(eTextTag.MissionStartMeetTarkowski, ICON_RENDEZVOUS_TEXTURE_REGION);
         }
 
 
@@ -38,10 +38,10 @@ namespace Belmerio.Gameplay
 
             // The button has to be released then pressed, and the remaining input is flushed, so
             // the same press does not act in the next submode.
-            if (_timeUntilCanExit <= 0 && GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.MenuAccept))
+            if (_timeUntilCanExit <= 0 && GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
             {
                 GlobalAccess.TheInputManager.FlushAll();
-                GameplayContext.SwitchToSubmode(eSubmode.CleanUpAndLoadStart);
+                GameplayContext.SwitchToSubmode(eSubmode.RunAndGun);
             }
             // Set after the exit check, so the continue button appears on the frame the timer
             // first reaches zero.
@@ -74,7 +74,7 @@ namespace Belmerio.Gameplay
         {
             // Logs the primary objective on leaving, whether the exit came from the player or from
             // elsewhere.
-            GlobalAccess.TheEventLogger.LogNewObjective(LocalizationHelper.GetStringBuilder(eTextTag.PrimaryObjective));
+            GlobalAccess.TheEventLogger.LogNewObjective(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveProtectMuratov));
             SettingsSingleton.Instance.Gameplay.PlayerIsVisible = true;
         }
     }

@@ -26,7 +26,7 @@ namespace Belmerio.Gameplay
             {
                 // Every frame the officer is dead, the submode switches and the count increments,
                 // so this relies on the switch stopping this Update from running again.
-                GameplayContext.SwitchToSubmode(eSubmode.DeathInformation);
+                GameplayContext.SwitchToSubmode(eSubmode.Death);
 
                 GlobalAccess.TheStatisticsManager.Gameplay.IncapacitatedCount++;
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Engine.GUI;
 using Belmerio.Gameplay;
 namespace Belmerio.Gameplay {
 	public struct PointOfInterest {

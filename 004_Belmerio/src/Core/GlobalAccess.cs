@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
 using BEPUphysics;
-using BEPUphysics.Settings;
 using BEPUphysicsDrawer.Models;
 
 namespace Belmerio.Core
@@ -141,41 +140,41 @@ namespace Belmerio.Core
 
 			// Model types not listed here keep default properties. The array holds 244 entries, so
 			// every eModelType value cast to int must be below that.
-			_instancedModelTypes[(int)eModelType.Embrasure_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Fence_Bottom].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Cliff01].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Cliff02].Setup(true, false, false);
 
-			_instancedModelTypes[(int)eModelType.Beam_Hanging_Chain_Independent].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Beam_Hanging_Chain_One_X].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Beam_Hanging_Chain_Four_X].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Beam_Hanging_Chain_Five_X].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Bracken01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Bracken02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.BuddleiaBush01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.BuddleiaBush02].Setup(true, true, true);
 
-			_instancedModelTypes[(int)eModelType.Exit_Sign_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Exit_Sign_Thin_Independent].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.CliffEntrance01].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.CliffEntrance02].Setup(true, false, false);
 
-			_instancedModelTypes[(int)eModelType.Pipe_1].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_2].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_3].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_4].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_5].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_6].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Horizontal_Bend_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Horizontal_Long_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Horizontal_Medium_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Horizontal_Short_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Vertical_Bend_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Vertical_Long_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Vertical_Medium_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Vertical_Short_Unclipped].Setup(true, true, true);
-			_instancedModelTypes[(int)eModelType.Pipe_Junction_Unclipped].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.CornReeds01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.CornReeds02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Ferns01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Ferns02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Maize01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Maize02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Reeds01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.Reeds02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.SpikyCactus01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.SpikyCactus02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.SpikyCactus03].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.TurnipTree01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.TurnipTree02].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.WillowTree01].Setup(true, true, true);
+			_instancedModelTypes[(int)eModelType.WillowTree02].Setup(true, true, true);
 
-			_instancedModelTypes[(int)eModelType.Distance_Sign_Zero_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Distance_Sign_Main_Link_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Distance_Sign_Main_Link_Door_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Distance_Sign_Health_Guage_Independent].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Rocks01_Large01].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Rocks01_Large02].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Rocks01_Large03].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Rocks01_Large04].Setup(true, false, false);
 
-			_instancedModelTypes[(int)eModelType.Gap_Jump_Indicator_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Gap_Jump_Indicator_Left_Independent].Setup(true, false, false);
-			_instancedModelTypes[(int)eModelType.Gap_Jump_Indicator_Right_Independent].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.Rocks01_Large05].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.MacropusNest01].Setup(true, false, false);
+			_instancedModelTypes[(int)eModelType.MacropusNest02].Setup(true, false, false);
 		}
 
 		public static bool IsInstanced(eModelType modelType)

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using Belmerio.SharedEnums.Graphics;
-using Belmerio.Shared.Graphics;
 using Microsoft.Xna.Framework;
 using System;
 using Microsoft.Xna.Framework.Graphics;
-using Belmerio.Core.GraphicsHelpers;
-using Belmerio.Content;
-using Belmerio.SharedEnums.Core;
 
 namespace Belmerio.Core
 {

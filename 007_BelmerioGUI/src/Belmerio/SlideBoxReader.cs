@@ -1,6 +1,4 @@
 using System;
-using Belmerio.Banter;
-using Belmerio.Banter.Deserializer;
 using Core;
 using Microsoft.Xna.Framework.Content;
 

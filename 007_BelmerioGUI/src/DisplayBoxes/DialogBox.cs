@@ -43,10 +43,10 @@ namespace Belmerio.GUI.DisplayBoxes
 		protected readonly Rectangle TEXT_FRAME_TEXTURE_REGION = new(0, 288, 1024, 224);
 		protected Vector2 _buttonPosition;
 		protected StringBuilder _buttonLabel;
-		protected eButtonType _buttonType = eButtonType.NextDialog;
+		protected eButtonType _buttonType = eButtonType.BButton;
 		protected Vector2 _buyButtonPosition;
 		protected StringBuilder _buyButtonLabel;
-		protected eButtonType _buyButtonType = eButtonType.Buy;
+		protected eButtonType _buyButtonType = eButtonType.YButton;
 		protected static readonly Color SHADOW_COLOR = new(0.0f, 0.0f, 0.0f, 0.6f);
 		protected static readonly Color FRAME_COLOR = new(0.8f, 0.8f, 0.8f, 1.0f);
 		protected static readonly Color COMMANDER_FRAME_COLOR = new(1.0f, 1.0f, 1.0f, 1.0f);
@@ -54,7 +54,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		protected int _totalWords = 0;
 		protected Texture2D _faceTexture;
 		protected Color _nameColor;
-		protected eFont _dialogFont = eFont.Default;
+		protected eFont _dialogFont = eFont.Labels;
 		/// <summary>
 		/// One face cell per speaker, filled by CalculateFaceRegions in row-major order.
 		/// </summary>
@@ -117,17 +117,17 @@ namespace Belmerio.GUI.DisplayBoxes
 			SetupDialogText();
 
 			// Setup button(s).
-			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.Label_Next);
-			_buttonType = eButtonType.NextDialog;
+			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonNext);
+			_buttonType = eButtonType.BButton;
 			_buttonPosition.X = _rectangle.X + 24;
 			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - 52);
-			// The buy button is placed at the right edge only in the full product; with
+			// The buy button is placed at the right edge only in the trial product; with
 			// buyButtonPosition left unset, DrawText also checks the product status before drawing
 			// it.
-			if (hasBuyButton && SettingsSingleton.Instance.gameplay.ProductStatus == eProductStatus.Full)
+			if (hasBuyButton && SettingsSingleton.Instance.gameplay.ProductStatus == eProductStatus.Trial)
 			{
-				_buyButtonLabel = LocalizationHelper.GetStringBuilder(eTextTag.Button_Extra);
-				Vector2 buttonSize = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.Buy, _buyButtonLabel);
+				_buyButtonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonBuyFullGame);
+				Vector2 buttonSize = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.YButton, _buyButtonLabel);
 				// Right-aligned with a 24 pixel margin, with the button width rounded to the
 				// nearest pixel; a 100.6 wide button lands at X + Width - 125.
 				_buyButtonPosition.X = _rectangle.X + _rectangle.Width - (24 + (int)(buttonSize.X + 0.5f));
@@ -137,14 +137,14 @@ namespace Belmerio.GUI.DisplayBoxes
 		}
 
 		/// <summary>
-		/// Same as Setup, but the button reads Back and keeps the left-hand position.
+		/// Same as Setup, but the button reads Return to Choices and keeps the left-hand position.
 		/// </summary>
 		public void SetupAsBackToChoices(DialogBoxContent dialogBoxContent, Microsoft.Xna.Framework.Game game, bool hasBuyButton)
 		{
 			Setup(dialogBoxContent, game, hasBuyButton);
 
 			// Setup button(s).
-			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.Label_Back);
+			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonReturnToChoices);
 		}
 		
 		/// <summary>
@@ -156,7 +156,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			Setup(dialogBoxContent, game, hasBuyButton);
 
 			// Setup button(s).
-			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.Label_OK);
+			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonEndConversation);
 			Vector2 buttonSize = ButtonLabelHelper.GetButtonAndLabelSize(_buttonType, _buttonLabel);
 			_buttonPosition.X = _rectangle.X + _rectangle.Width - (24 + (int)(buttonSize.X + 0.5f));
 			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - 52);
@@ -212,18 +212,18 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		protected virtual void SetupGUI_Sprites()
 		{
-			_frameSpriteBatch = new GUI_SpriteSheetBatch(_game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.MetaMaterial8);
+			_frameSpriteBatch = new GUI_SpriteSheetBatch(_game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.GUI_01);
 		}
 
 		protected virtual void SetupFonts()
 		{
 			switch (Speaker)
 			{
-			case eSpeaker.Commander:
-				_dialogFont = eFont.Default;
+			case eSpeaker.Commissar:
+				_dialogFont = eFont.Labels;
 				break;
 			default:
-				_dialogFont = eFont.Default;
+				_dialogFont = eFont.Labels;
 				break;
 			}
 		}
@@ -265,7 +265,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		protected void SetupName()
 		{
 			_faceName = LocalizationHelper.GetStringBuilder(Speaker);
-			var spriteFont = GlobalAccess.TheFontManager.Get(eFont.UI_NormalBold);
+			var spriteFont = GlobalAccess.TheFontManager.Get(eFont.Labels);
 			Vector2 nameSize = spriteFont.MeasureString(_faceName);
 			_faceNamePosition.X = _rectangle.X + _faceFrameScreenRegion.Width;
 			// The name's baseline is placed at the bottom of the face frame height, to the right
@@ -277,22 +277,22 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			switch (Expression)
 			{
-			case eExpression.Annoyed:
+			case eExpression.Anger:
 				_faceTexture = MaterialManager.MetaMaterials[0].DiffuseMap;
 				break;
-			case eExpression.Smile:
+			case eExpression.Disgust:
 				_faceTexture = MaterialManager.MetaMaterials[1].DiffuseMap;
 				break;
-			case eExpression.Laugh:
+			case eExpression.Fear:
 				_faceTexture = MaterialManager.MetaMaterials[2].DiffuseMap;
 				break;
-			case eExpression.Ideal:
+			case eExpression.Joy:
 				_faceTexture = MaterialManager.MetaMaterials[3].DiffuseMap;
 				break;
-			case eExpression.Concerned:
+			case eExpression.Sadness:
 				_faceTexture = MaterialManager.MetaMaterials[4].DiffuseMap;
 				break;
-			case eExpression.Dumbfounded:
+			case eExpression.Surprise:
 				_faceTexture = MaterialManager.MetaMaterials[5].DiffuseMap;
 				break;
 			default:
@@ -346,12 +346,12 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		protected void DrawName()
 		{
-			DrawShadowedText(_faceName, eFont.UI_NormalBold, _faceNamePosition, _nameColor, SHADOW_COLOR, TextHelper.MEDIUM_SHADOW_OFFSETS);
+			DrawShadowedText(_faceName, eFont.Labels, _faceNamePosition, _nameColor, SHADOW_COLOR, TextHelper.MEDIUM_SHADOW_OFFSETS);
 		}
 
 		protected Color GetFrameColor()
 		{
-			if (Speaker == eSpeaker.Commander)
+			if (Speaker == eSpeaker.Commissar)
 			{
 				return COMMANDER_FRAME_COLOR;
 			}
@@ -370,7 +370,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			FontManager.TheTextSpriteBatch.End();
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.Begin();
 			ButtonLabelHelper.DrawButton(_buttonType, _buttonLabel, _buttonPosition);
-			if (_hasBuyButton && SettingsSingleton.Instance.gameplay.ProductStatus == eProductStatus.Full)
+			if (_hasBuyButton && SettingsSingleton.Instance.gameplay.ProductStatus == eProductStatus.Trial)
 			{
 				ButtonLabelHelper.DrawButton(_buyButtonType, _buyButtonLabel, _buyButtonPosition);
 			}
@@ -396,7 +396,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
 			switch (Speaker)
 			{
-			case eSpeaker.Commander:
+			case eSpeaker.Commissar:
 				printSpeed = COMMISSAR_PRINT_SPEED;
 				break;
 			default:

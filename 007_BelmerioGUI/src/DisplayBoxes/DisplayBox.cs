@@ -69,7 +69,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			default:
 				return;
 			case eLifeStage.BEING_DISPLAYED:
-				if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.BUTTON_BACK))
+				if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GoToNextDisplayBox))
 				{
 					_lifeStage = eLifeStage.FADING_AWAY;
 					_timeUntilRemove = 0.15f;
@@ -84,7 +84,7 @@ namespace Belmerio.GUI.DisplayBoxes
 				_timeUntilRemove -= timeElapsed;
 				if (_timeUntilRemove <= 0f)
 				{
-					DisplayBoxEventArgs e = new DisplayBoxEventArgs(eDisplayBoxEventType.REMOVED);
+					DisplayBoxEventArgs e = new DisplayBoxEventArgs(eDisplayBoxEventType.Continue);
 					DisplayBoxEvents.Post(this, e);
 				}
 				break;
@@ -120,7 +120,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		}
 
 		/// <summary>
-		/// This overload always draws in the Debug1 font and ignores _font; use the overload with a
+		/// This overload always draws in the Small font and ignores _font; use the overload with a
 		/// font argument for any other font.
 		/// </summary>
 		protected void DrawShadowedText(StringBuilder text, Vector2 position, Color textColor, Color shadowColor, Vector2[] shadowOffsets)
@@ -129,7 +129,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			color.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * (float)(int)textColor.A);
 			Color color2 = shadowColor;
 			color2.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * (float)(int)shadowColor.A);
-			FontManager.TheTextSpriteBatch.DrawShadowedText(text, eFont.Debug1, position, color, color2, shadowOffsets);
+			FontManager.TheTextSpriteBatch.DrawShadowedText(text, eFont.Small, position, color, color2, shadowOffsets);
 		}
 
 		protected void DrawShadowedText(StringBuilder text, eFont font, Vector2 position, Color textColor, Color shadowColor, Vector2[] shadowOffsets)

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Belmerio.Core;
-using Belmerio.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Belmerio.Engine.Graphics;
@@ -63,7 +62,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			Type = intermissionBoxContent.Type;
 
 			_game = game;
-			_guiTexture = MaterialManager.MetaMaterials[(int)eMaterialIndex.HUD].DiffuseMap;
+			_guiTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap;
 			Setup();
 		}
 
@@ -78,13 +77,13 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			switch(Type)
 			{
-				case eIntermissionType.FromGameInput:
+				case eIntermissionType.StartOfMission:
 					// For this type _age never grows here, so opacity stays at 0 unless something
 					// else advances it.
 					UpdateLifeStageFromInput(timeElapsed);
 					break;
 
-				case eIntermissionType.AutomaticDismissal:
+				case eIntermissionType.NameOfLocation:
 					UpdateLifeStageFromInput(timeElapsed);
 
 					_age += timeElapsed;
@@ -93,7 +92,7 @@ namespace Belmerio.GUI.DisplayBoxes
 					// just once.
 					if(_age > LIFETIME)
 					{
-						DisplayBoxEventArgs args = new DisplayBoxEventArgs(eDisplayBoxEventType.Destroy);
+						DisplayBoxEventArgs args = new DisplayBoxEventArgs(eDisplayBoxEventType.Continue);
 						DisplayBoxEvents.Post(this, args);
 					}
 					break;
@@ -126,10 +125,10 @@ namespace Belmerio.GUI.DisplayBoxes
 		#region Non-Public Methods
 		private void Setup()
 		{
-			_upperBarSprite.texture = MaterialManager.MetaMaterials[(int)eMaterialIndex.HUD].DiffuseMap;
-			_lowerBarSprite.texture = MaterialManager.MetaMaterials[(int)eMaterialIndex.HUD].DiffuseMap;
+			_upperBarSprite.texture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap;
+			_lowerBarSprite.texture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap;
 
-			_font = eFont.GUI_Small;
+			_font = eFont.Small;
 			SpriteFont spriteFont = GlobalAccess.TheFontManager.Get(_font);
 
 			int wrapWidth = GUIDimensions.SAFE_FRAME.Width - 120;

@@ -5,9 +5,7 @@ using System.Text;
 using Core;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Graphics;
 using Belmerio.GUI.MenuLibrary;
-using Belmerio.GUI.Resources;
 using Belmerio.Settings;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -102,7 +100,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
             _game = game;
 
-            _guiTexture = MaterialManager.MetaMaterials[(int)eMetaMaterial.SHARED_GUI].DiffuseMap;
+            _guiTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUI_01].DiffuseMap;
 
             SetupGUI_Sprites();
             SetupFonts();
@@ -210,7 +208,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
         protected override void SetupFonts()
         {
-            _dialogFont = eFont.DialogTextMenuBoxChoice;
+            _dialogFont = eFont.Labels;
         }
 
         protected override void SetupTextFrame()
@@ -260,7 +258,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
         private void SetupCommanderNameForReply()
         {
-            _commanderName = LocalizationHelper.GetStringBuilder(eSpeaker.PLAYER);
+            _commanderName = LocalizationHelper.GetStringBuilder(eSpeaker.Commissar);
             
             _commanderNamePosition = new Vector2
             (
@@ -279,7 +277,7 @@ namespace Belmerio.GUI.DisplayBoxes
             var incrementalY = caretY;
             // The wrap width leaves room for the face frame, both paddings and the choice indent.
             var availableWidthForChoiceText = _rectangle.Width - (_faceFrameScreenRegion.Width + LEFT_PADDING + RIGHT_PADDING + CHOICES_OFFSET_X);
-            var menuBoxChoiceFont = GlobalAccess.TheFontManager.Get(eFont.DialogTextMenuBoxChoice);
+            var menuBoxChoiceFont = GlobalAccess.TheFontManager.Get(eFont.Labels);
             // Branches is a Dictionary, so ElementAt follows its enumeration order. The same order
             // is used by DrawChoicesText, OnSelectAtEndOfBranch and _branchIndex.
             for (var i = 0; i < Branches.Count; i++)
@@ -312,23 +310,23 @@ namespace Belmerio.GUI.DisplayBoxes
 
         private void SetupButtons()
         {
-            _buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.BUTTON_METADATA_Continue);
-            _endConversationLabel = LocalizationHelper.GetStringBuilder(eTextTag.BUTTON_METADATA_EndConversation);
-            _moreChoicesLabel = LocalizationHelper.GetStringBuilder(eTextTag.BUTTON_METADATA_MoreChoices);
-            _buyGameLabel = LocalizationHelper.GetStringBuilder(eTextTag.BUTTON_METADATA_BuyGame);
+            _buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonContinue);
+            _endConversationLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonEndConversation);
+            _moreChoicesLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonMoreChoices);
+            _buyGameLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonBuyFullGame);
 
-            var continueLabelDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.KEYBOARD_ENTER, _buttonLabel);
+            var continueLabelDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.AButton, _buttonLabel);
             _buttonPosition.X = _rectangle.X + 24;
             _buttonPosition.Y = _rectangle.Y + _rectangle.Height - 52;
 
-            var endConversationLabelDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.KEYBOARD_ESCAPE, _endConversationLabel);
+            var endConversationLabelDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.BButton, _endConversationLabel);
             const int RIGHT_PADDING = 24;
             // The width is rounded to the nearest pixel so the label ends RIGHT_PADDING from the
             // box's right edge.
             _endConversationPosition.X = _rectangle.X + _rectangle.Width - (RIGHT_PADDING + (int)(endConversationLabelDimensions.X + 0.5f));
             _endConversationPosition.Y = _rectangle.Y + _rectangle.Height - 52;
 
-            var moreChoicesDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.KEYBOARD_BACKSPACE, _moreChoicesLabel);
+            var moreChoicesDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.YButton, _moreChoicesLabel);
             // The leftover width is split evenly on both sides of the "more choices" button, which
             // centers it between Continue and End Conversation.
             var moreChoicesWidthSpace = _textFrameScreenRegion.Width - (continueLabelDimensions.X + moreChoicesDimensions.X + endConversationLabelDimensions.X);
@@ -398,37 +396,37 @@ namespace Belmerio.GUI.DisplayBoxes
 
         private void DrawTopicText()
         {
-            FontManager.TheTextSpriteBatch.DrawText(Topic, eFont.DialogTextMenuBoxChoice, _textPosition, GUIHelper.GetSpeakerTextColor(Speaker));
+            FontManager.TheTextSpriteBatch.DrawText(Topic, eFont.Labels, _textPosition, GUIHelper.GetSpeakerTextColor(Speaker));
         }
 
         private void DrawCommanderNameIfReplying()
         {
             // The player's name is shown as the replier only when someone else asks the question.
-            if (Speaker != eSpeaker.PLAYER)
+            if (Speaker != eSpeaker.Commissar)
             {
-                FontManager.TheTextSpriteBatch.DrawShadowedText(_commanderName, eFont.MenuFrameButtonLabel,
-                                                                _commanderNamePosition, GUIHelper.GetSpeakerNameColor(eSpeaker.PLAYER),
-                                                                GUIHelper.GetSpeakerShadowColor(eSpeaker.PLAYER), TextHelper.MEDIUM_SHADOW_OFFSETS);
+                FontManager.TheTextSpriteBatch.DrawShadowedText(_commanderName, eFont.Labels,
+                                                                _commanderNamePosition, GUIHelper.GetSpeakerNameColor(eSpeaker.Commissar),
+                                                                GUIHelper.GetSpeakerShadowColor(eSpeaker.Commissar), TextHelper.MEDIUM_SHADOW_OFFSETS);
             }
         }
         
         private void DrawButtons()
         {
-            ButtonLabelHelper.DrawButton(eButtonType.KEYBOARD_ENTER, _buttonLabel, _buttonPosition);
+            ButtonLabelHelper.DrawButton(eButtonType.AButton, _buttonLabel, _buttonPosition);
 
             if (ShouldAllowMoreChoices())
             {
-                ButtonLabelHelper.DrawButton(eButtonType.KEYBOARD_BACKSPACE, _moreChoicesLabel, _moreChoicesPosition);
+                ButtonLabelHelper.DrawButton(eButtonType.YButton, _moreChoicesLabel, _moreChoicesPosition);
             }
 
             if (RepeatsChoices)
             {
-                ButtonLabelHelper.DrawButton(eButtonType.KEYBOARD_ESCAPE, _endConversationLabel, _endConversationPosition);
+                ButtonLabelHelper.DrawButton(eButtonType.BButton, _endConversationLabel, _endConversationPosition);
 
                 // The buy button reuses the backspace icon, which is also used by "more choices".
-                if (HasBuyButton && SettingsSingleton.Instance.gameplay.ProductStatus == eProductStatus.DEMO)
+                if (HasBuyButton && SettingsSingleton.Instance.gameplay.ProductStatus == eProductStatus.Trial)
                 {
-                    ButtonLabelHelper.DrawButton(eButtonType.KEYBOARD_BACKSPACE, _buyGameLabel, BUY_BUTTON_MENU_BOX_POSITION);
+                    ButtonLabelHelper.DrawButton(eButtonType.YButton, _buyGameLabel, BUY_BUTTON_MENU_BOX_POSITION);
                 }
             }
         }
@@ -443,13 +441,13 @@ namespace Belmerio.GUI.DisplayBoxes
 
                 if (i == _branchIndex)
                 {
-                    FontManager.TheTextSpriteBatch.DrawShadowedText(text, eFont.DialogTextMenuBoxChoice, _choicePositions[i],
-                                                                    GUIHelper.GetSpeakerTextColor(eSpeaker.PLAYER),
-                                                                    GUIHelper.GetSpeakerShadowColor(eSpeaker.PLAYER), TextHelper.SMALL_SHADOW_OFFSETS);
+                    FontManager.TheTextSpriteBatch.DrawShadowedText(text, eFont.Labels, _choicePositions[i],
+                                                                    GUIHelper.GetSpeakerTextColor(eSpeaker.Commissar),
+                                                                    GUIHelper.GetSpeakerShadowColor(eSpeaker.Commissar), TextHelper.SMALL_SHADOW_OFFSETS);
                 }
                 else
                 {
-                    FontManager.TheTextSpriteBatch.DrawText(text, eFont.DialogTextMenuBoxChoice, _choicePositions[i], NON_HIGHLIGHTED_CHOICE_COLOR);
+                    FontManager.TheTextSpriteBatch.DrawText(text, eFont.Labels, _choicePositions[i], NON_HIGHLIGHTED_CHOICE_COLOR);
                 }
 
                 i++;
@@ -458,7 +456,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
         private void DrawArrow()
         {
-            var arrowColor = GUIHelper.GetSpeakerTextColor(eSpeaker.PLAYER);
+            var arrowColor = GUIHelper.GetSpeakerTextColor(eSpeaker.Commissar);
             // Alpha combines the box fade with the selection pulse, so the arrow fades along with
             // the box.
             arrowColor.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * GUIHelper.UnitSelectionPulse * 0xff);
@@ -525,7 +523,7 @@ namespace Belmerio.GUI.DisplayBoxes
         private void UpdateWhileAtRoot(float timeElapsed)
         {
             // enter
-            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.KEYBOARD_ENTER))
+            if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
             {
                 // we're getting the choice branch here
                 var displayBoxContents = Branches.ElementAt(_branchIndex).Value;
@@ -535,7 +533,7 @@ namespace Belmerio.GUI.DisplayBoxes
                 {
                     FadeAway(eMenuBoxNextStep.GO_TO_SUBSEQUENT_DISPLAY_BOX);
 
-                    _displayBoxEventArgs.EventType = eDisplayBoxEventType.CHOICE;
+                    _displayBoxEventArgs.EventType = eDisplayBoxEventType.MenuBoxSelectChoice;
                     DisplayBoxEvents.Post(this, _displayBoxEventArgs);
                 }
                 else
@@ -555,7 +553,7 @@ namespace Belmerio.GUI.DisplayBoxes
         {
             // Down moves to the previous index and Up to the next, wrapping at either end. For
             // example, with 3 choices, Down from 0 goes to 2.
-            bool moveChoiceHighlightToPrevious = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.KEYBOARD_DOWN);
+            bool moveChoiceHighlightToPrevious = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_ScrollDown);
 
             if (moveChoiceHighlightToPrevious)
             {
@@ -567,12 +565,12 @@ namespace Belmerio.GUI.DisplayBoxes
 
                 SetupArrow();
 
-                _displayBoxEventArgs.EventType = eDisplayBoxEventType.HIGHLIGHT;
+                _displayBoxEventArgs.EventType = eDisplayBoxEventType.MenuBoxNavigate;
                 DisplayBoxEvents.Post(this, _displayBoxEventArgs);
             }
             else
             {
-                bool moveChoiceHighlightToNext = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.KEYBOARD_UP);
+                bool moveChoiceHighlightToNext = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_ScrollUp);
 
                 if (moveChoiceHighlightToNext)
                 {
@@ -584,12 +582,12 @@ namespace Belmerio.GUI.DisplayBoxes
 
                     SetupArrow();
 
-                    _displayBoxEventArgs.EventType = eDisplayBoxEventType.HIGHLIGHT;
+                    _displayBoxEventArgs.EventType = eDisplayBoxEventType.MenuBoxNavigate;
                     // This posts a new args object, unlike the Down branch, which reuses
                     // _displayBoxEventArgs.
-                    DisplayBoxEvents.Post(this, new DisplayBoxEventArgs(eDisplayBoxEventType.HIGHLIGHT));
+                    DisplayBoxEvents.Post(this, new DisplayBoxEventArgs(eDisplayBoxEventType.MenuBoxNavigate));
                 }
-                else if (RepeatsChoices && GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.KEYBOARD_ESCAPE))
+                else if (RepeatsChoices && GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EndConversation))
                 {
                     const eMenuBoxNextStep MENU_BOX_NEXT_STEP = eMenuBoxNextStep.CLOSE_MENU_BOX;
                     FadeAway(MENU_BOX_NEXT_STEP);
@@ -601,14 +599,14 @@ namespace Belmerio.GUI.DisplayBoxes
         {
             if (IsAtEndOfBranch())
             {
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.KEYBOARD_ENTER))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
                 {
                     OnSelectAtEndOfBranch();
                 }
             }
             else
             {
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.KEYBOARD_ENTER))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
                 {
                     FadeAway(eMenuBoxNextStep.GO_TO_SUBSEQUENT_DISPLAY_BOX);
                 }
@@ -669,7 +667,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
             FadeAway(eMenuBoxNextStep.CLOSE_MENU_BOX);
 
-            _displayBoxEventArgs.EventType = eDisplayBoxEventType.SELECT;
+            _displayBoxEventArgs.EventType = eDisplayBoxEventType.MenuBoxSelectChoice;
             DisplayBoxEvents.Post(this, _displayBoxEventArgs);
 
             // Keys are copied in dictionary order, which matches _branchIndex.
@@ -679,46 +677,46 @@ namespace Belmerio.GUI.DisplayBoxes
             if (key.Contains("JudgmentImprisionment"))
             {
                 ++GlobalAccess.TheStatisticsManager.Gameplay.Judgments;
-                GlobalAccess.TheEventLogger.LogJudgment(LocalizationHelper.GetStringBuilder(eTextTag.CINEMATIC_FinalEvent_PartletImprisonment));
+                GlobalAccess.TheEventLogger.LogJudgment(LocalizationHelper.GetStringBuilder(eTextTag.EventJudgmentImprisonment));
 
-                _cinematicEventArgs.EventType = eCinematicEventType.JUDGMENT_IMPRISONMENT;
+                _cinematicEventArgs.EventType = eCinematicEventType.JudgmentPrison;
                 CinematicEvents.Post(this, _cinematicEventArgs);
             }
             else if (key.Contains("JudgmentLiberty"))
             {
                 ++GlobalAccess.TheStatisticsManager.Gameplay.Judgments;
-                GlobalAccess.TheEventLogger.LogJudgment(LocalizationHelper.GetStringBuilder(eTextTag.CINEMATIC_FinalEvent_PartletLiberty));
+                GlobalAccess.TheEventLogger.LogJudgment(LocalizationHelper.GetStringBuilder(eTextTag.EventJudgmentLiberty));
 
-                _cinematicEventArgs.EventType = eCinematicEventType.JUDGMENT_LIBERTY;
+                _cinematicEventArgs.EventType = eCinematicEventType.JudgmentLiberty;
                 CinematicEvents.Post(this, _cinematicEventArgs);
             }
             else if (key.Contains("JudgmentDeath"))
             {
                 ++GlobalAccess.TheStatisticsManager.Gameplay.Judgments;
-                GlobalAccess.TheEventLogger.LogJudgment(LocalizationHelper.GetStringBuilder(eTextTag.CINEMATIC_FinalEvent_PartletDeath));
+                GlobalAccess.TheEventLogger.LogJudgment(LocalizationHelper.GetStringBuilder(eTextTag.EventJudgmentDeath));
 
-                _cinematicEventArgs.EventType = eCinematicEventType.JUDGMENT_DEATH;
+                _cinematicEventArgs.EventType = eCinematicEventType.JudgmentDeath;
                 CinematicEvents.Post(this, _cinematicEventArgs);
             }
             else if (key.Contains("ChoiceNobleSacrifice"))
             {
-                GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_CHOICE_NobleSacrifice));
+                GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.CompletedFinalSacrifice));
 
-                _cinematicEventArgs.EventType = eCinematicEventType.CHOICE_NOBLE_SACRIFICE;
+                _cinematicEventArgs.EventType = eCinematicEventType.ChoiceNobleSacrifice;
                 CinematicEvents.Post(this, _cinematicEventArgs);
             }
             else if (key.Contains("ChoiceColdBloodedMurder"))
             {
-                GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_CHOICE_ColdBlooded));
+                GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.CompletedFinalMurder));
 
-                _cinematicEventArgs.EventType = eCinematicEventType.CHOICE_COLD_BLOODED_MURDER;
+                _cinematicEventArgs.EventType = eCinematicEventType.ChoiceColdBloodedMurder;
                 CinematicEvents.Post(this, _cinematicEventArgs);
             }
             else if (key.Contains("ChoiceUnexpectedBetrayal"))
             {
-                GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_CHOICE_UnexpectedBetrayal));
+                GlobalAccess.TheEventLogger.LogMajorEvent(LocalizationHelper.GetStringBuilder(eTextTag.CompletedFinalBetrayal));
 
-                _cinematicEventArgs.EventType = eCinematicEventType.CHOICE_UNEXPECTED_BETRAYAL;
+                _cinematicEventArgs.EventType = eCinematicEventType.ChoiceUnexpectedBetrayal;
                 CinematicEvents.Post(this, _cinematicEventArgs);
             }
         }
@@ -729,7 +727,7 @@ namespace Belmerio.GUI.DisplayBoxes
             // comes next.
             GlobalAccess.TheInputManager.FlushAll();
 
-            _displayBoxEventArgs.EventType = eDisplayBoxEventType.CLOSE;
+            _displayBoxEventArgs.EventType = eDisplayBoxEventType.MenuBoxClose;
             DisplayBoxEvents.Post(this, _displayBoxEventArgs);
         }
 
@@ -739,7 +737,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
         private bool ChoicesFrameIncludesTopic()
         {
-            return Speaker == eSpeaker.PLAYER;
+            return Speaker == eSpeaker.Commissar;
         }
 
         private bool ShouldAllowMoreChoices()

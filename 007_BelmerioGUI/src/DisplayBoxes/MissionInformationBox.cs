@@ -75,7 +75,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		public void Initialize(Game game)
 		{
-			_frameSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.MissionInformationBox);
+			_frameSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.GUI_01);
 			_imagesSpriteBatch = new SpriteBatch(game.GraphicsDevice);
 		}
 
@@ -97,7 +97,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
 			// Objective images are taken from the Root material's diffuse map, whatever material
 			// the frame uses.
-			Texture2D diffuseMap = MaterialManager.MetaMaterials[(int)eSpriteMaterial.Root].DiffuseMap;
+			Texture2D diffuseMap = MaterialManager.MetaMaterials[(int)eSpriteMaterial.Menu01].DiffuseMap;
 			var tempSprite = new RegionedSprite(textureRegion, imageRectangle, diffuseMap);
 			_objectiveItems.Add(new ObjectiveItem(textTag, tempSprite)); 
 		}
@@ -106,7 +106,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			// Age is capped at 1000 s, which is far beyond the point where every item has been
 			// revealed.
-			_age.CountUpToOneThousand(timeElapsed);
+			MoreMathHelper.CountUpToOneThousand(ref _age, timeElapsed);
 		}
 		
 		public override void DrawSprites(SpriteBatch spriteBatch)
@@ -136,8 +136,8 @@ namespace Belmerio.GUI.DisplayBoxes
 		private void DrawText()
 		{
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.Begin();
-			GlobalAccess.TheFontManager.DrawString(eFont.DialogTitle, LocalizationHelper.GetStringBuilder(eTextTag.MissionInformationTitle), TITLE_POSITION, GUIHelper.PAGE_COLOR);
-			GlobalAccess.TheFontManager.DrawString(eFont.DisplayBoxPrimarySmall, LocalizationHelper.GetStringBuilder(eTextTag.MissionInformationDescription), DESCRIPTION_POSITION, GUIHelper.PAGE_COLOR);
+			GlobalAccess.TheFontManager.DrawString(eFont.Intermission, LocalizationHelper.GetStringBuilder(eTextTag.MissionStartTitle), TITLE_POSITION, GUIHelper.PAGE_COLOR);
+			GlobalAccess.TheFontManager.DrawString(eFont.Small, LocalizationHelper.GetStringBuilder(eTextTag.MissionStartDescription), DESCRIPTION_POSITION, GUIHelper.PAGE_COLOR);
 			DrawObjectivesText();
 			DrawContinueButton();
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.End();
@@ -154,7 +154,7 @@ namespace Belmerio.GUI.DisplayBoxes
 				// images use the same check and stay in step.
 				if(!weShouldDrawIt) break;
 				
-				GlobalAccess.TheFontManager.DrawString(eFont.DisplayBoxPrimaryMedium, LocalizationHelper.GetStringBuilder(_objectiveItems[i].TextTag), position, GUIHelper.WHITE_ADDITIVE_COLOR);
+				GlobalAccess.TheFontManager.DrawString(eFont.Labels, LocalizationHelper.GetStringBuilder(_objectiveItems[i].TextTag), position, GUIHelper.WHITE_ADDITIVE_COLOR);
 				position.Y += VERTICAL_GAP_BETWEEN_ITEMS;
 			}
 		}
@@ -163,8 +163,8 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			if (ShowContinueButton)
 			{
-				const eButtonType CONTINUE_BUTTON = eButtonType.A;
-				StringBuilder stringBuilder = LocalizationHelper.GetStringBuilder(eTextTag.AuthorizeMission);
+				const eButtonType CONTINUE_BUTTON = eButtonType.AButton;
+				StringBuilder stringBuilder = LocalizationHelper.GetStringBuilder(eTextTag.ButtonContinue);
 				ButtonLabelHelper.DrawButton(CONTINUE_BUTTON, stringBuilder, BUTTON_POSITION);
 			}
 		}

@@ -39,7 +39,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			Text = new StringBuilder(narrativeBoxContent.Text);
 			_game = game;
 			_guiTexture = MaterialManager.MetaMaterials[7].DiffuseMap;
-			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ITEM_BACK_BUTTON_LABEL);
+			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack);
 			SetupDimensions();
 			SetupPosition();
 			SetupFrameAndText();
@@ -79,7 +79,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			int width = _rectangle.Width;
 			_displayBoxFrame.Setup(eFrameType.NarrativeBoxBeam, _rectangle.X, _rectangle.Y, width, _rectangle.Height, FRAME_COLOR, _guiTexture);
-			_font = eFont.Subtitle;
+			_font = eFont.Labels;
 			SpriteFont spriteFont = GlobalAccess.TheFontManager.Get(_font);
 			int width2 = GUIDimensions.SAFE_FRAME.Width;
 			// The text wraps to the safe-frame width before it is measured, so the centring below
@@ -96,7 +96,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		private void SetupButtonPosition()
 		{
-			Vector2 buttonAndLabelSize = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.B, _buttonLabel);
+			Vector2 buttonAndLabelSize = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.BButton, _buttonLabel);
 			// Right-aligns the button and its label inside the safe frame, rounding the width to
 			// the nearest pixel.
 			_buttonPosition.X = GUIDimensions.SAFE_FRAME.X + GUIDimensions.SAFE_FRAME.Width - (int)(buttonAndLabelSize.X + 0.5f);

@@ -47,11 +47,11 @@ namespace Belmerio.GUI.DisplayBoxes
             this._game = game;
             // The texture is fetched even when the type turns out to be invalid, because the type
             // check comes afterwards.
-            this._guiTexture = MaterialManager.MetaMaterials[(int)eMaterial.SlideBox].DiffuseMap;
+            this._guiTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUI_01].DiffuseMap;
 
-            // Only Left and Right slide boxes are accepted; any other type throws, after the
+            // Only CommissarReport and SquadInventory slide boxes are accepted; any other type throws, after the
             // fields above have already been set.
-            if (this.Type != eSlideBoxType.Left && this.Type != eSlideBoxType.Right)
+            if (this.Type != eSlideBoxType.CommissarReport && this.Type != eSlideBoxType.SquadInventory)
             {
                 throw new System.InvalidOperationException("Unknown eSlideBoxType - Don't know what sort of slide this is!");
             }

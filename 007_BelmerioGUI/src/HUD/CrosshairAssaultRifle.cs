@@ -1,4 +1,5 @@
 using Core;
+using Belmerio.Engine.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using RES = Microsoft.Xna.Framework.Rectangle;
@@ -38,10 +39,10 @@ namespace Belmerio.GUI.HUD
             clip.Add(new HudAnimationFrame(firingInterval, Vector3.Zero, new Vector3(1, 1, 1), 0.6f));
             // Add throws if Initialize runs twice on the same instance, because Impulse would
             // already be a key.
-            _animations.Add((int)eCrosshairAnimation.Impulse, clip);
+            _animations.Add((int)eCrosshairAnimation.Fire, clip);
 
-            _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMetaMaterial.LowRenderFonts].DiffuseMap);
-            _pointsSprite = new RegionedSprite(POINTS_SPRITE_TEXTURE_REGION, POINTS_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMetaMaterial.LowRenderFonts].DiffuseMap);
+            _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
+            _pointsSprite = new RegionedSprite(POINTS_SPRITE_TEXTURE_REGION, POINTS_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
         }
 
         /// <summary>
@@ -61,7 +62,7 @@ namespace Belmerio.GUI.HUD
         private void AnimatePositionAndScale()
         {
             // Get current animation data.
-            HudAnimationFrame animation = _animations[(int)eCrosshairAnimation.Impulse].GetCurrent();
+            HudAnimationFrame animation = _animations[(int)eCrosshairAnimation.Fire].GetCurrent();
             Vector2 scale = new Vector2(animation.Scale.X, animation.Scale.Y);
 
             // Calculate circle animation.

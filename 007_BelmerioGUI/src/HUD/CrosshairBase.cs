@@ -63,14 +63,14 @@ namespace Belmerio.GUI.HUD
             // The damper starts and aims at the untargeted colour, so the first frames do not fade
             // in from black.
             _colorDamper = new Vector4DoubleDamper(_untargetedColor.ToVector4(), _untargetedColor.ToVector4(), SettingsSingleton.Instance.Weapon.crosshairColorUnTargetTime, SettingsSingleton.Instance.Weapon.crosshairColorTargetTime);
-            _untargetedSprite = new RegionedSprite(UNTARGETED_TEXTURE_REGION, UNTARGETED_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMetaMaterial.LowRenderFonts].DiffuseMap);
+            _untargetedSprite = new RegionedSprite(UNTARGETED_TEXTURE_REGION, UNTARGETED_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
         }
 
         public virtual void Update(float timeElapsed)
         {
-            if (_animations[(int)eCrosshairAnimation.Impulse].IsPlaying)
+            if (_animations[(int)eCrosshairAnimation.Fire].IsPlaying)
             {
-                _animations[(int)eCrosshairAnimation.Impulse].Update(timeElapsed);
+                _animations[(int)eCrosshairAnimation.Fire].Update(timeElapsed);
             }
 
             ComputeColor(timeElapsed);
@@ -81,7 +81,7 @@ namespace Belmerio.GUI.HUD
             float opacity = ComputePreMultipliedTranslucentColor();
             // Colour is premultiplied by opacity, so an opacity of 0 makes it fully transparent.
             Color color = new Color(_color.ToVector4() * opacity);
-            HudAnimationFrame current = _animations[(int)eCrosshairAnimation.Impulse].GetCurrent();
+            HudAnimationFrame current = _animations[(int)eCrosshairAnimation.Fire].GetCurrent();
             // Only alpha is scaled by the clip opacity; the colour channels keep the earlier
             // premultiplied value.
             color.A = (byte)(current.UnitOpacity * color.A);
@@ -114,8 +114,8 @@ namespace Belmerio.GUI.HUD
         {
             // Rewinding first lets a new shot restart the recoil even while the last one is still
             // playing.
-            _animations[(int)eCrosshairAnimation.Impulse].RewindToStart();
-            _animations[(int)eCrosshairAnimation.Impulse].Play();
+            _animations[(int)eCrosshairAnimation.Fire].RewindToStart();
+            _animations[(int)eCrosshairAnimation.Fire].Play();
         }
 
         protected void ComputeColor(float timeElapsed)

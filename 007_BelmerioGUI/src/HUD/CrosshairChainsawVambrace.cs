@@ -53,8 +53,8 @@ namespace Belmerio.GUI.HUD
 
             _animations.Add(0, animation);
 
-            _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMetaMaterial.SHARED_MISC_DECALS].DiffuseMap);
-            _pointSprite = new RegionedSprite(POINT_SPRITE_TEXTURE_REGION, POINT_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMetaMaterial.SHARED_MISC_DECALS].DiffuseMap);
+            _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _pointSprite = new RegionedSprite(POINT_SPRITE_TEXTURE_REGION, POINT_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
         }
 
         public override void DrawAimedCrosshair(SpriteBatch spriteBatch, Color color)

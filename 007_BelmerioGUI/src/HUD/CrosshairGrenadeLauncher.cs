@@ -2,14 +2,11 @@ namespace Belmerio.GUI.HUD {
 	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.Graphics;
 
-	using Graphics;
 	using Engine.Graphics;
 
 	using Core;
 
-	using Settings.Sounds;
 
-	using Engine.Graphics.MathHelpers;
     
 
 	/// <summary>

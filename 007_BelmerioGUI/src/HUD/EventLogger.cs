@@ -10,7 +10,7 @@ namespace Belmerio.GUI.HUD
     public class EventLogger : IEventLoggerInterface
         {
         #region properties
-        private const eFont MAJOR_EVENT_FONT = eFont.Gothic072;
+        private const eFont MAJOR_EVENT_FONT = eFont.Intermission;
 
         private const int VERTICAL_GAP = 24;
 
@@ -44,9 +44,9 @@ namespace Belmerio.GUI.HUD
 
         private static float OBJECTIVE_DURATION = 10;
 
-        private static eFont OBJECTIVE_TEXT_FONT = eFont.Gothic072;
+        private static eFont OBJECTIVE_TEXT_FONT = eFont.Intermission;
 
-        private static eFont OBJECTIVE_SUBTEXT_FONT = eFont.Small9;
+        private static eFont OBJECTIVE_SUBTEXT_FONT = eFont.Small;
 
         private static int OBJECTIVE_LINES_EXTRA_WIDTH = 32;
 
@@ -118,8 +118,8 @@ namespace Belmerio.GUI.HUD
             // The left queue holds scores and suggestions, the right queue pickups, weapons and
             // hints; the last argument differs between the two, and the right queue is anchored to
             // the right edge of the safe frame.
-            _leftMessageQueue.Initialize(eFont.Small9, SCORE_MESSAGE_QUEUE_TOP_POSITION, VERTICAL_GAP, HudManager.MESSAGE_QUEUE_SCORE_COLOR, false);
-            _rightMessageQueue.Initialize(eFont.Small9, PICKUP_MESSAGE_QUEUE_TOP_POSITION, VERTICAL_GAP, HudManager.MESSAGE_QUEUE_PICKUPS_COLOR, true);
+            _leftMessageQueue.Initialize(eFont.Small, SCORE_MESSAGE_QUEUE_TOP_POSITION, VERTICAL_GAP, HudManager.MESSAGE_QUEUE_SCORE_COLOR, false);
+            _rightMessageQueue.Initialize(eFont.Small, PICKUP_MESSAGE_QUEUE_TOP_POSITION, VERTICAL_GAP, HudManager.MESSAGE_QUEUE_PICKUPS_COLOR, true);
             }
 
         public void Reset()
@@ -169,7 +169,7 @@ namespace Belmerio.GUI.HUD
             _objectiveText.Length = 0;
             _objectiveText.Append(text);
             _objectiveSubtext.Length = 0;
-            _objectiveSubtext.Append(LocalizationHelper.GetStringBuilder(eTextTag.NewObjectiveSubText));
+            _objectiveSubtext.Append(LocalizationHelper.GetStringBuilder(eTextTag.ObjectiveSubtext));
             // Adding the remaining major-event time lets a running banner finish before the
             // objective appears; e.g. 3 s of banner left gives 3 + 2 + 10 = 15 s, and the
             // objective becomes visible once 10 remain.
@@ -242,7 +242,7 @@ namespace Belmerio.GUI.HUD
             _majorEventColor = HudManager.JUDGMENT_COLOR;
             LogEvent(text, JUDGMENT_MESSAGE_DURATION);
             _desertersMessage.Length = 0;
-            _desertersMessage.Append(LocalizationHelper.GetStringBuilder(eTextTag.DesertersQuantityRemaining));
+            _desertersMessage.Append(LocalizationHelper.GetStringBuilder(eTextTag.EventDesertersJudged));
             // Reads as "<tag>N of M": judgments made so far against the total number of deserters.
             _desertersMessage.AppendNumber(GlobalAccess.TheStatisticsManager.Gameplay.Judgments);
             _desertersMessage.Append(" of ");

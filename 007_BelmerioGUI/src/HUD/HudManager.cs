@@ -211,7 +211,7 @@ namespace Belmerio.GUI.HUD
                 Vector2 position = GUIHelper.ComputeClampedLabelScreenPosition(WeaponSwapPromptPosition);
                 position += WEAPON_SWAP_PROMPT_OFFSET;
 
-                ButtonLabelHelper.DrawPickupButton(eButtonType.BtnY, WeaponSwapPrompt, WeaponSwapAmmoPrompt, position);
+                ButtonLabelHelper.DrawPickupButton(eButtonType.YButton, WeaponSwapPrompt, WeaponSwapAmmoPrompt, position);
             }
 
             GlobalAccess.TheFontManager.TheFastTextSpriteBatch.End();
@@ -244,16 +244,16 @@ namespace Belmerio.GUI.HUD
             // hides it.
             switch(_gameplaySubmode)
             {
-                case eSubmode.NULL_SUBMODE:
-                case eSubmode.PRELUDE:
-                case eSubmode.INCOMING:
-                case eSubmode.PRETLE:
-                case eSubmode.INTERCUT:
+                case eSubmode.Idle:
+                case eSubmode.MissionInformation:
+                case eSubmode.Death:
+                case eSubmode.MissionComplete:
+                case eSubmode.Conversation:
                 {
                     return false;
                 }
                 #region Gameplay
-                case eSubmode.GAMEPLAY:
+                case eSubmode.RunAndGun:
                 {
                     return true;
                 }
@@ -274,16 +274,16 @@ namespace Belmerio.GUI.HUD
             }
             switch(_gameplaySubmode)
             {
-                case eSubmode.NULL_SUBMODE:
-                case eSubmode.PRELUDE:
-                case eSubmode.INCOMING:
-                case eSubmode.PRETLE:
-                case eSubmode.INTERCUT:
+                case eSubmode.Idle:
+                case eSubmode.MissionInformation:
+                case eSubmode.Death:
+                case eSubmode.MissionComplete:
+                case eSubmode.Conversation:
                 {
                     return false;
                 }
                 #region Gameplay
-                case eSubmode.GAMEPLAY:
+                case eSubmode.RunAndGun:
                 {
                     return true;
                 }
@@ -328,16 +328,16 @@ namespace Belmerio.GUI.HUD
             }
             switch(_gameplaySubmode)
             {
-                case eSubmode.NULL_SUBMODE:
-                case eSubmode.PRELUDE:
-                case eSubmode.INCOMING:
-                case eSubmode.PRETLE:
-                case eSubmode.INTERCUT:
+                case eSubmode.Idle:
+                case eSubmode.MissionInformation:
+                case eSubmode.Death:
+                case eSubmode.MissionComplete:
+                case eSubmode.Conversation:
                 {
                     return false;
                 }
                 #region Gameplay
-                case eSubmode.GAMEPLAY:
+                case eSubmode.RunAndGun:
                 {
                     return true;
                 }
@@ -370,7 +370,7 @@ namespace Belmerio.GUI.HUD
         {
             switch(weapon.WeaponType)
             {
-                case eWeaponType.ASSAULT_RIFLE:
+                case eWeaponType.IMC_AssaultRifle:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementAssaultRifle();
@@ -380,7 +380,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.GRENADE_LAUNCHER:
+                case eWeaponType.IMC_GrenadeLauncher:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementGrenadeLauncher();
@@ -388,7 +388,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.HELD_GRENADE:
+                case eWeaponType.IMC_HeldGrenade:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementHeldGrenade();
@@ -398,7 +398,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.HELD_LAND_MINE:
+                case eWeaponType.IMC_HeldLandMine:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementHeldLandMine();
@@ -406,7 +406,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.PLASMA_PISTOL:
+                case eWeaponType.IMC_PlasmaPistol:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementPlasmaPistol();
@@ -414,7 +414,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.PLASMA_RIFLE:
+                case eWeaponType.IMC_PlasmaRifle:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementPlasmaRifle();
@@ -422,7 +422,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.ROCKET_LAUNCHER:
+                case eWeaponType.IMC_RocketLauncher:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementRocketLauncher();
@@ -430,7 +430,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.SHOTGUN:
+                case eWeaponType.IMC_Shotgun:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementShotgun();
@@ -438,7 +438,7 @@ namespace Belmerio.GUI.HUD
                     weapon.HudElement = hudElement;
                     break;
                 }
-                case eWeaponType.SNIPER_RIFLE:
+                case eWeaponType.IMC_SniperRifle:
                 {
                     IHudWeaponInterface hudElement;
                     hudElement = new WeaponHudElementSniperRifle();

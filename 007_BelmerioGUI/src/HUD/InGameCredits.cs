@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using Belmerio.Engine.Graphics;
 using Belmerio.Engine;
-using Belmerio.Physics;
 using Belmerio.GUI.ModelViewController;
 
 namespace Belmerio.GUI.HUD
@@ -78,7 +77,7 @@ namespace Belmerio.GUI.HUD
 		{
 			Vector2 textOffsetFromPosition = TEXT_OFFSET;
 			// Small-font text sits closer to the title (30 instead of 40 pixels down).
-			if(TextFont == eFont.GUI_Small)
+			if(TextFont == eFont.Small)
 			{
 				textOffsetFromPosition = TEXT_OFFSET_FROM_LOGO;
 			}
@@ -121,7 +120,7 @@ namespace Belmerio.GUI.HUD
 		private readonly FloatCriticalDamper _unitTextOpacityDamper = new FloatCriticalDamper(0, TEXT_SMOOTH_TIME);
 		private readonly ViewCreditsPage _viewCreditsPage = new ViewCreditsPage();
 		
-		private readonly GUIEventArgs _tempNextCategoryEvent = new GUIEventArgs(eGUIEventType.NextCategory);
+		private readonly GUIEventArgs _tempNextCategoryEvent = new GUIEventArgs(eGUIEventType.IdleDeveloperDisplaySwitch);
 
 
 		public void Initialize()
@@ -129,59 +128,59 @@ namespace Belmerio.GUI.HUD
 			_viewCreditsPage.Initialize();
 
 			// Requested ahead of drawing so the body font is already loaded.
-			GlobalAccess.TheFontManager.Get(eFont.GUI_SmallSemiBold);
+			GlobalAccess.TheFontManager.Get(eFont.Labels);
 
 			// The order of these entries is the order the pages are shown in.
-			_titledText.Add(new TitledText(eTextTag.Credits_title_1, new Vector2(180, 128), eFont.GUI_MediumRegular, GUIHelper.GOLD_TEXT_COLOR,
-				eTextTag.Credits_text_1, eFont.GUI_SmallSemiBold, GUIHelper.SILVER_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesBratavanSylelix, new Vector2(180, 128), eFont.Intermission, GUIHelper.GOLD_TEXT_COLOR,
+				eTextTag.RolesBratavan, eFont.Labels, GUIHelper.SILVER_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_2, new Vector2(800, 128), eFont.GUI_MediumRegular, GUIHelper.GOLD_TEXT_COLOR,
-				eTextTag.Credits_text_2, eFont.GUI_SmallSemiBold, GUIHelper.SILVER_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesLorriRo, new Vector2(800, 128), eFont.Intermission, GUIHelper.GOLD_TEXT_COLOR,
+				eTextTag.RolesLorriRo, eFont.Labels, GUIHelper.SILVER_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_3, new Vector2(180, 128), eFont.GUI_MediumRegular, GUIHelper.GOLD_TEXT_COLOR,
-				eTextTag.Credits_text_3, eFont.GUI_SmallSemiBold, GUIHelper.SILVER_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesCalleDor, new Vector2(180, 128), eFont.Intermission, GUIHelper.GOLD_TEXT_COLOR,
+				eTextTag.RolesCalleDor, eFont.Labels, GUIHelper.SILVER_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_4, new Vector2(880, 128), eFont.GUI_MediumRegular, GUIHelper.GOLD_TEXT_COLOR,
-				eTextTag.Credits_text_4, eFont.GUI_SmallSemiBold, GUIHelper.SILVER_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesWelteNex, new Vector2(880, 128), eFont.Intermission, GUIHelper.GOLD_TEXT_COLOR,
+				eTextTag.RolesWelteNex, eFont.Labels, GUIHelper.SILVER_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_5, new Vector2(180, 128), eFont.GUI_MediumRegular, GUIHelper.GOLD_TEXT_COLOR,
-				eTextTag.Credits_text_5, eFont.GUI_SmallSemiBold, GUIHelper.SILVER_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesCyvoBex, new Vector2(180, 128), eFont.Intermission, GUIHelper.GOLD_TEXT_COLOR,
+				eTextTag.RolesCyvoBex, eFont.Labels, GUIHelper.SILVER_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_6, new Vector2(880, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_6, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesTJIxdalio, new Vector2(880, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesTJIxdalio, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_8, new Vector2(128, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_8, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesArteria3d, new Vector2(128, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesArteria3d, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_7, new Vector2(800, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_7, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesBEPUPhysics, new Vector2(800, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesBEPUPhysics, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_10, new Vector2(128, 280), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_10, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesSoundsFreeSound, new Vector2(128, 280), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSoundsFreeSound, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_9, new Vector2(780, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_9, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesKevinObmevan, new Vector2(780, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesKevinObmeVan, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_11, new Vector2(128, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_11, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesSoundsSoundSnap, new Vector2(128, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSoundsSoundSnap, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_12, new Vector2(880, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_12, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesBrineTix, new Vector2(880, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSpecialThanks, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_13, new Vector2(128, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_12, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesMelteRen, new Vector2(128, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSpecialThanks, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_14, new Vector2(880, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_12, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesWeldaRa, new Vector2(880, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSpecialThanks, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_15, new Vector2(128, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_12, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesDalreTor, new Vector2(128, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSpecialThanks, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_16, new Vector2(880, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_12, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesTaraEvtedex, new Vector2(880, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSpecialThanks, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
-			_titledText.Add(new TitledText(eTextTag.Credits_title_17, new Vector2(128, 336), eFont.GUI_MediumRegular, GUIHelper.BRASS_TEXT_COLOR,
-				eTextTag.Credits_text_12, eFont.GUI_SmallSemiBold, GUIHelper.LEAD_TEXT_COLOR));
+			_titledText.Add(new TitledText(eTextTag.NamesGaryDrabenix, new Vector2(128, 336), eFont.Intermission, GUIHelper.BRASS_TEXT_COLOR,
+				eTextTag.RolesSpecialThanks, eFont.Labels, GUIHelper.LEAD_TEXT_COLOR));
 
 			_timeTillNextCategory = DISPLAY_INTERVAL_LENGTH;
 			_unitTitleOpacityDamper.CurrentValue = 0;

@@ -43,7 +43,7 @@ namespace Belmerio.GUI.HUD {
 
             _objectivePulser = new Pulser(OBJECTIVE_PULSE_BASE_AMOUNT, OBJECTIVE_PULSE_RANGE, OBJECTIVE_PULSE_DURATION);
             // Replaces the field-initialised sprite with one bound to the waypoint texture.
-            _map = new RegionedSprite(MAP_TEXTURE_REGION, MAP_SCREEN_REGION, MaterialManager.MetaMaterials[eMaterial.Waypoint].DiffuseMap);
+            _map = new RegionedSprite(MAP_TEXTURE_REGION, MAP_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
         }
 
         public void Update(float timeElapsed) {
@@ -225,7 +225,7 @@ namespace Belmerio.GUI.HUD {
             if (roundedDistance > OBJECTIVE_FAR_DISTANCE_IN_METERS) {
                 _proximityToObjective = eProximityToObjective.Far;
                 _objectiveText.Append("(Follow objective)");
-                _font = eFont.Ubuntu_10B;
+                _font = eFont.Small;
                 textSize = GlobalAccess.TheFontManager.Get(_font).MeasureString(_objectiveText);
                 _textPosition = _position + new Vector2(HALF_MAP_SIZE_IN_PIXELS, MAP_SIZE_IN_PIXELS) + TEXT_OFFSET;
                 // Hint text is right-aligned to the safe frame, overwriting the centred X from the
@@ -235,7 +235,7 @@ namespace Belmerio.GUI.HUD {
                 _proximityToObjective = eProximityToObjective.Medium;
                 _objectiveText.AppendNumber(roundedDistance);
                 _objectiveText.Append("m");
-                _font = eFont.Ubuntu_14B;
+                _font = eFont.Labels;
                 textSize = GlobalAccess.TheFontManager.Get(_font).MeasureString(_objectiveText);
                 // Zeroing Y before the halving centres the text horizontally only, keeping its top
                 // edge under the map.
@@ -244,7 +244,7 @@ namespace Belmerio.GUI.HUD {
             } else {
                 _proximityToObjective = eProximityToObjective.Near;
                 _objectiveText.Append("(Near objective)");
-                _font = eFont.Ubuntu_10B;
+                _font = eFont.Small;
                 textSize = GlobalAccess.TheFontManager.Get(_font).MeasureString(_objectiveText);
                 _textPosition = _position + new Vector2(HALF_MAP_SIZE_IN_PIXELS, MAP_SIZE_IN_PIXELS) + TEXT_OFFSET;
                 _textPosition.X = GUIDimensions.SAFE_FRAME.Right - textSize.X;                
@@ -305,7 +305,7 @@ namespace Belmerio.GUI.HUD {
                 screenPosition = _position + MAP_CENTRE_OFFSET_IN_PIXELS - origin + mapPosition;
                 // Adding 0.5 before the int cast rounds positive coordinates to the nearest pixel.
                 screenRegion = new Rectangle((int)(screenPosition.X + 0.5f), (int)(screenPosition.Y + 0.5f), (int)(screenSize.X), (int)(screenSize.Y));
-                sprite = new RegionedSprite(textureRegion, screenRegion, MaterialManager.MetaMaterials[eMaterial.Waypoint].DiffuseMap);
+                sprite = new RegionedSprite(textureRegion, screenRegion, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
                 sprite.Draw(spriteBatch, color);
             }
         }

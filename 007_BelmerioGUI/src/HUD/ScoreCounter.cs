@@ -1,23 +1,17 @@
 namespace Belmerio.GUI.HUD {
 	using Settings;
-	using Settings.Sounds;
 
 	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.Graphics;
 	using Core;
-	using Core.Extensions;
 
-	using Graphics;
 
 	using System;
 	using System.Text;
 	
 	using GUI;
-	using Settings.ConstantsAndEnums;
-	using Settings.LuaKeys;
 	using Entities;
 	using Engine.Graphics;
-	using Controls;
 
 	/// <summary>
 	/// Rolling score, "+points" popup, multiplier and progress toward placing a support beacon,
@@ -36,7 +30,7 @@ namespace Belmerio.GUI.HUD {
 		static int LAST_SCORE_HORIZONTAL_OFFSET = -4;
 		static float LAST_SCORE_FADE_POWER = 5.0f;
 		static int PERK_COST = 4000;
-		static eFont SAVE_BEACON_FONT = eFont.Debug32;
+		static eFont SAVE_BEACON_FONT = eFont.Intermission;
 		static readonly Vector2 SAVE_BEACON_TEXT_POSITION = new Vector2(GUIDimensions.SAFE_FRAME.Left + 50, GUIDimensions.SAFE_FRAME.Bottom - 102);
 		static readonly Vector2 PLACE_SAVE_BEACON_TEXT_POSITION = new Vector2(GUIDimensions.SAFE_FRAME.Left + 66, GUIDimensions.SAFE_FRAME.Bottom - 66);
 		static readonly Vector2 CANNOT_PLACE_SAVE_BEACON_TEXT_POSITION = new Vector2(GUIDimensions.SAFE_FRAME.Left, GUIDimensions.SAFE_FRAME.Bottom - 66);
@@ -228,7 +222,7 @@ namespace Belmerio.GUI.HUD {
 			_lastScoreText.Append("+");
 			_lastScoreText.AppendNumber(_lastScore);
 
-			float lastScoreStringWidth = GlobalAccess.TheFontManager.Get(eFont.Debug26).MeasureString(_lastScoreText).X;
+			float lastScoreStringWidth = GlobalAccess.TheFontManager.Get(eFont.Labels).MeasureString(_lastScoreText).X;
 			// Centres the popup on x=640; a 60-pixel-wide string starts at 640-30-4=606.
 			_lastScorePosition.X = 640 - (lastScoreStringWidth / 2) + LAST_SCORE_HORIZONTAL_OFFSET;
 			_lastScoreAge = 0;
@@ -260,10 +254,10 @@ namespace Belmerio.GUI.HUD {
 				MoreMathHelper.CountUpToOneThousand(ref _timeSincePerksReady, timeElapsed);
 
 				// Placing the beacon spends the whole meter, including any points above the cost.
-				if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.I_DEPLOY_BEACON)) {
+				if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.RunAndGunPlaceSaveBeacon)) {
 					_perkScore = 0;
 					_timeSincePerksReady = 0;
-					_cinematicEventArgs.Setup(eCinematicEventType.SpawnAlly, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.GetDrawPosition());
+					_cinematicEventArgs.Setup(eCinematicEventType.PlaceSaveBeacon, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.GetDrawPosition());
 					CinematicEvents.Post(this, _cinematicEventArgs);
 				}
 			}
@@ -312,21 +306,21 @@ namespace Belmerio.GUI.HUD {
 
 			if (visibility > 0) {
 				Color color = Color.Lerp(Color.Transparent, HudManager.SCORE_LAST_COLOR, visibility);
-				GlobalAccess.TheFontManager.DrawString(eFont.Debug26, _lastScoreText, _lastScorePosition, color);
+				GlobalAccess.TheFontManager.DrawString(eFont.Labels, _lastScoreText, _lastScorePosition, color);
 			}
 		}
 
 
 		void DrawMultiplier() {
-			GlobalAccess.TheFontManager.DrawString(eFont.Debug22, _multiplierText, MULTIPLIER_TEXT_POSITION, new Color(_multiplierColorDamper.CurrentValue));
+			GlobalAccess.TheFontManager.DrawString(eFont.Small, _multiplierText, MULTIPLIER_TEXT_POSITION, new Color(_multiplierColorDamper.CurrentValue));
 		}
 
 		void DrawScore() {
-			GlobalAccess.TheFontManager.DrawString(eFont.Debug32, _scoreText, SCORE_TEXT_POSITION, HudManager.SCORE_COLOR);
+			GlobalAccess.TheFontManager.DrawString(eFont.Intermission, _scoreText, SCORE_TEXT_POSITION, HudManager.SCORE_COLOR);
 		}
 
 		void DrawPerkPercentage() {
-			GlobalAccess.TheFontManager.DrawString(eFont.Debug22, _perkPercentageText, SAVE_BEACON_TEXT_POSITION, HudManager.SAVE_BEACON_NOT_YET_READY_COLOR);
+			GlobalAccess.TheFontManager.DrawString(eFont.Small, _perkPercentageText, SAVE_BEACON_TEXT_POSITION, HudManager.SAVE_BEACON_NOT_YET_READY_COLOR);
 		}
 
 		void DrawPlaceSaveBeaconText() {
@@ -334,17 +328,17 @@ namespace Belmerio.GUI.HUD {
 			if (_timeSincePerksReady <= TIME_BEFORE_STRONG_PULSE_OF_PLACE_SAVE_BEACON) {
 				Color color = Color.Lerp(HudManager.SAVE_BEACON_TEXT_COLOR, Color.White, _pulsar.Value);
 
-				GlobalAccess.TheFontManager.DrawString(SAVE_BEACON_FONT, LocalizationHelper.GetStringBuilder(eTextTag.PlaceSaveBeacon), PLACE_SAVE_BEACON_TEXT_POSITION, color);
+				GlobalAccess.TheFontManager.DrawString(SAVE_BEACON_FONT, LocalizationHelper.GetStringBuilder(eTextTag.PerksPlaceSaveBeacon), PLACE_SAVE_BEACON_TEXT_POSITION, color);
 			}
 			else {
 				Color color = Color.Lerp(HudManager.SAVE_BEACON_URGENT_TEXT_COLOR, Color.White, _pulsar.Value);
 
-				GlobalAccess.TheFontManager.DrawString(SAVE_BEACON_FONT, LocalizationHelper.GetStringBuilder(eTextTag.PlaceSaveBeaconUrgent), PLACE_SAVE_BEACON_TEXT_POSITION, color);
+				GlobalAccess.TheFontManager.DrawString(SAVE_BEACON_FONT, LocalizationHelper.GetStringBuilder(eTextTag.PerksUrgentPlaceSaveBeacon), PLACE_SAVE_BEACON_TEXT_POSITION, color);
 			}
 		}
 
 		static void DrawCannotPlaceSaveBeaconHereText() {
-			GlobalAccess.TheFontManager.DrawString(SAVE_BEACON_FONT, LocalizationHelper.GetStringBuilder(eTextTag.CannotPlaceSaveBeaconHere), CANNOT_PLACE_SAVE_BEACON_TEXT_POSITION, HudManager.SAVE_BEACON_DANGER_COLOR);
+			GlobalAccess.TheFontManager.DrawString(SAVE_BEACON_FONT, LocalizationHelper.GetStringBuilder(eTextTag.PerksCannotPlaceSaveBeaconHere), CANNOT_PLACE_SAVE_BEACON_TEXT_POSITION, HudManager.SAVE_BEACON_DANGER_COLOR);
 		}
 		#endregion
 	}

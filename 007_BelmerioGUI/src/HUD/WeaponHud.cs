@@ -1,7 +1,6 @@
 using Belmerio.Core;
 using Belmerio.Entities;
 using Belmerio.Engine.Graphics;
-using Belmerio.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

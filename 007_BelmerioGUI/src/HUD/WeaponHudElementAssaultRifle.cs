@@ -41,8 +41,8 @@ namespace Belmerio.GUI.HUD
 
         public override void Initialize(Microsoft.Xna.Framework.Game game, float fireInterval)
         {
-            _assaultRifleBullet = new RegionedSprite(BULLET_TEXTURE_REGION, BULLET_FIRST_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMeta.InGame].DiffuseMap);
-            _assaultRifleIcon = new RegionedSprite(ASSAULT_RIFLE_ICON_TEXTURE_REGION, ASSAULT_RIFLE_ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMeta.InGame].DiffuseMap);
+            _assaultRifleBullet = new RegionedSprite(BULLET_TEXTURE_REGION, BULLET_FIRST_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _assaultRifleIcon = new RegionedSprite(ASSAULT_RIFLE_ICON_TEXTURE_REGION, ASSAULT_RIFLE_ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
             _crosshair = new CrosshairAssaultRifle();
             _crosshair.Initialize(fireInterval);
         }

@@ -80,16 +80,16 @@ namespace Belmerio.GUI.HUD
             // AppendNumber fills it.
             _ammoText.Length = 0;
             _ammoText.AppendNumber(ammo);
-            Vector2 dimensions = GlobalAccess.TheFontManager.Get(eFont.Tandelle56).MeasureString(_ammoText);
+            Vector2 dimensions = GlobalAccess.TheFontManager.Get(eFont.NumbersOnly).MeasureString(_ammoText);
             // Right-aligns the text: the position given is where the text ends, and its measured
             // width is subtracted.
             ammoTextPosition.X -= dimensions.X;
-            GlobalAccess.TheFontManager.DrawString(eFont.Tandelle56, _ammoText, ammoTextPosition, color);
+            GlobalAccess.TheFontManager.DrawString(eFont.NumbersOnly, _ammoText, ammoTextPosition, color);
         }
 
         protected WeaponHudElementBase()
         {
-            _textFont = GlobalAccess.TheFontManager.Get(eFont.Tandelle56);
+            _textFont = GlobalAccess.TheFontManager.Get(eFont.NumbersOnly);
         }
 
         #endregion

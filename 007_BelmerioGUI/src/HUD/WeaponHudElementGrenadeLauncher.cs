@@ -38,9 +38,9 @@ namespace Belmerio.GUI.HUD
 		public override void Initialize(Game game, float fireInterval)
 		{
 			_grenadeLauncherShell = new RegionedSprite(GRENADE_LAUNCHER_SHELL_TEXTURE_REGION, GRENADE_LAUNCHER_SHELL_SCREEN_REGION, 
-				MaterialManager.MetaMaterials[(int)eMaterial.HUD].DiffuseMap);
+				MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 			_grenadeLauncherIcon = new RegionedSprite(GRENADE_LAUNCHER_ICON_TEXTURE_REGION, GRENADE_LAUNCHER_ICON_SCREEN_REGION,
-				MaterialManager.MetaMaterials[(int)eMaterial.HUD].DiffuseMap);
+				MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 			_crosshair = new CrosshairGrenadeLauncher();
 
 			_crosshair.Initialize(fireInterval);

@@ -32,7 +32,7 @@ namespace Belmerio.GUI.HUD
 		public override void Initialize(Game game, float fireInterval)
 		{
 			_grenadeSprite = new RegionedSprite(HELD_GRENADE_TEXTURE_REGION,
-				HELD_GRENADE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMaterialIndex.HUD].DiffuseMap);
+				HELD_GRENADE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 		}
 
 

@@ -21,9 +21,9 @@ namespace Belmerio.GUI.HUD
         private readonly Rectangle ICON_TEXTURE_REGION;
         private readonly Rectangle ICON_SCREEN_REGION;
 
-        private RegionedSprite _frame = null;
-        private RegionedSprite _chargeBar = null;
-        private RegionedSprite _icon = null;
+        private RegionedSprite _frame;
+        private RegionedSprite _chargeBar;
+        private RegionedSprite _icon;
 
         private Pulser _barPulser = null;
 
@@ -37,9 +37,9 @@ namespace Belmerio.GUI.HUD
         /// <param name="game"> The game to which this HUD element belongs. </param>
         public override void Initialize(Game game, float fireInterval)
         {
-            _frame = new RegionedSprite(FRAME_TEXTURE_REGION, FRAME_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Hud].DiffuseMap);
-            _chargeBar = new RegionedSprite(BAR_FULL_TEXTURE_REGION, BAR_FULL_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Hud].DiffuseMap);
-            _icon = new RegionedSprite(ICON_TEXTURE_REGION, ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Hud].DiffuseMap);
+            _frame = new RegionedSprite(FRAME_TEXTURE_REGION, FRAME_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _chargeBar = new RegionedSprite(BAR_FULL_TEXTURE_REGION, BAR_FULL_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _icon = new RegionedSprite(ICON_TEXTURE_REGION, ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
             _crosshair = new CrosshairPlasmaPistol();
             _crosshair.Initialize(fireInterval);
             // The pulser is only advanced while the plasma pistol is active.
@@ -56,7 +56,7 @@ namespace Belmerio.GUI.HUD
             var weapon = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Weapons.Active;
             // The bar is resized only when the plasma pistol is the active weapon; otherwise it
             // keeps its last width.
-            if (weapon.WeaponType == eWeaponType.PlasmaPistol)
+            if (weapon.WeaponType == eWeaponType.IMC_PlasmaPistol)
             {
                 var plasmaPistol = (GunPlasmaPistol)weapon;
                 // Texture and screen widths scale by the same unit charge, so the bar crops rather

@@ -28,7 +28,7 @@ namespace Belmerio.GUI.HUD
         {
             // The icon and the texture share the in-game meta material, so the texture region must
             // match that atlas layout.
-            _plasmaRifleIcon = new RegionedSprite(ICON_TEXTURE_REGION, ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eMeta.InGame].DiffuseMap);
+            _plasmaRifleIcon = new RegionedSprite(ICON_TEXTURE_REGION, ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
               _crosshair = new CrosshairPlasmaRifle();
             _crosshair.Initialize(fireInterval);
         }

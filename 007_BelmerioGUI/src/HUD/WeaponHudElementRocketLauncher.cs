@@ -59,7 +59,7 @@ namespace Belmerio.GUI.HUD
             this._rocketLauncherIcon = new RegionedSprite(
                 this.ROCKET_LAUNCHER_ICON_TEXTURE_REGION,
                 this.ROCKET_LAUNCHER_ICON_SCREEN_REGION,
-                MaterialManager.MetaMaterials[(int)eMaterial.RocketLauncherIcon].DiffuseMap);
+                MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 
             this._crosshair = new CrosshairRocketLauncher();
             // The crosshair receives the fire interval, which it is given for its animation.

@@ -26,8 +26,8 @@ namespace Belmerio.GUI.HUD
         private readonly Rectangle SHOTGUN_ICON_TEXTURE_REGION;
         private readonly Rectangle SHOTGUN_ICON_SCREEN_REGION;
 
-        private RegionedSprite _shotgunShell = null;
-        private RegionedSprite _shotgunIcon = null;
+        private RegionedSprite _shotgunShell;
+        private RegionedSprite _shotgunIcon;
 
         #endregion
 
@@ -38,8 +38,8 @@ namespace Belmerio.GUI.HUD
         /// <param name="game"> The game to which this HUD element belongs. </param>
         public override void Initialize(Game game, float fireInterval)
         {
-            _shotgunShell = new RegionedSprite(SHOTGUN_FIRST_TEXTURE_REGION, SHOTGUN_FIRST_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Hud].DiffuseMap);
-            _shotgunIcon = new RegionedSprite(SHOTGUN_ICON_TEXTURE_REGION, SHOTGUN_ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Hud].DiffuseMap);
+            _shotgunShell = new RegionedSprite(SHOTGUN_FIRST_TEXTURE_REGION, SHOTGUN_FIRST_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _shotgunIcon = new RegionedSprite(SHOTGUN_ICON_TEXTURE_REGION, SHOTGUN_ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
             _crosshair = new CrosshairShotgun();
             _crosshair.Initialize(fireInterval);
         }

@@ -3,12 +3,9 @@ namespace Belmerio.GUI.HUD {
 	using Microsoft.Xna.Framework.Graphics;
 
 	using Settings;
-	using Settings.Sounds;
-	using Settings.ConstantsAndEnums;
 
 	using Core;
 
-	using Graphics;
 	using Engine.Graphics;
 
 	/// <summary>

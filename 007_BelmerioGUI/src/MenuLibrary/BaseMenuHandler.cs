@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using Belmerio.Settings;
 using Belmerio.Core;
-using Belmerio.Menus;
 using Belmerio.GUI.HUD;
 using Belmerio.Entities;
 using Belmerio.GUI.ModelViewController;
@@ -92,7 +91,7 @@ namespace Belmerio.GUI.MenuLibrary
 		/// <summary>
 		/// Static and never read in the shown code.
 		/// </summary>
-		private static MenuEventArgs _restartMenuEventArgs = new MenuEventArgs(eMenuEventType.Restart); 
+		private static MenuEventArgs _restartMenuEventArgs = new MenuEventArgs(eMenuEventType.RestartMenu); 
 		//=====================================================================================
 		#endregion
 
@@ -201,14 +200,14 @@ namespace Belmerio.GUI.MenuLibrary
 		{
 			eMenuEventType eventType = menuEventArgs.Type;
 
-			if (eventType == eMenuEventType.ContinueGame ||
-				eventType == eMenuEventType.StartGame ||
-				eventType == eMenuEventType.Easy ||
-				eventType == eMenuEventType.Normal ||
-				eventType == eMenuEventType.Hardcore ||
-				eventType == eMenuEventType.Commissar ||
-				eventType == eMenuEventType.Return ||
-				eventType == eMenuEventType.QuitToMainMenu)
+			if (eventType == eMenuEventType.FrontEnd_ContinueGame ||
+				eventType == eMenuEventType.Editor_SwitchToGameplayContext ||
+				eventType == eMenuEventType.FrontEnd_StartGameEasy ||
+				eventType == eMenuEventType.FrontEnd_StartGameNormal ||
+				eventType == eMenuEventType.FrontEnd_StartGameHardcore ||
+				eventType == eMenuEventType.FrontEnd_StartGameCommissar ||
+				eventType == eMenuEventType.Gameplay_ReturnToFrontEnd ||
+				eventType == eMenuEventType.Gameplay_ReturnToFrontEnd)
 			{
 				return true;
 			}
@@ -223,8 +222,8 @@ namespace Belmerio.GUI.MenuLibrary
 		//=====================================================================================
 		public static void CheckForPressingBuyButton(object sender)
 		{
-			if (SettingsSingleton.Instance.Gameplay.ProductStatus == eProductStatus.Trail &&
-				GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Submit))
+			if (SettingsSingleton.Instance.Gameplay.ProductStatus == eProductStatus.Trial &&
+				GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_BuyGame))
 			{
 				BuyGame(sender);
 			}
@@ -241,7 +240,7 @@ namespace Belmerio.GUI.MenuLibrary
 			// Exact type checks: a subclass of MenuSpinner or MenuSlider would fall through to
 			// button handling.
 			bool senderIsSpinner = sender.GetType() == typeof(MenuSpinner) &&
-				menuEventArgs.Type == eMenuEventType.SpinnerMoved;
+				menuEventArgs.Type == eMenuEventType.Spin;
 			if (senderIsSpinner)
 			{
 				OnSpinnerEvents((MenuSpinner)sender);
@@ -249,7 +248,7 @@ namespace Belmerio.GUI.MenuLibrary
 			}
 
 			bool senderIsSlider = sender.GetType() == typeof(MenuSlider) &&
-				menuEventArgs.Type == eMenuEventType.SliderMoved;
+				menuEventArgs.Type == eMenuEventType.Slide;
 			if (senderIsSlider)
 			{
 				OnSliderEvents((MenuSlider)sender);
@@ -260,7 +259,7 @@ namespace Belmerio.GUI.MenuLibrary
 
 			// Checked after button handling, so a restart event still runs any button action
 			// first.
-			if (menuEventArgs.Type == eMenuEventType.Restart)
+			if (menuEventArgs.Type == eMenuEventType.RestartMenu)
 				Restart();
 		}
 
@@ -304,24 +303,24 @@ namespace Belmerio.GUI.MenuLibrary
 		//=====================================================================================
 		protected void InitializeSharedPages(Game game, bool forFrontEnd)
 		{
-			// Called title but holds the localized "Yes" text, passed as the first button text of
+			// Called title but holds the localized Select text, passed as the first button text of
 			// the pages.
-			StringBuilder title = LocalizationHelper.GetStringBuilder(eTextTag.Yes);
-			StringBuilder no = LocalizationHelper.GetStringBuilder(eTextTag.No);
-			// Front-end pages for submenus get no second button; in-game ones get "No".
+			StringBuilder title = LocalizationHelper.GetStringBuilder(eTextTag.ButtonSelect);
+			StringBuilder no = LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack);
+			// Front-end pages for submenus get no second button; in-game ones get Back.
 			StringBuilder trueNo = forFrontEnd ? null : no;
 
-			_audioAndVideoPage.Initialize(eTextTag.DescriptionAudioAndVideo, DESCRIPTION_POSITION, title, trueNo);
+			_audioAndVideoPage.Initialize(eTextTag.PageAudioAndVideoDescription, DESCRIPTION_POSITION, title, trueNo);
 
-			_musicPage.Initialize(eTextTag.DescriptionMusic, DESCRIPTION_POSITION, null, no);
-			_brightnessPage.Initialize(eTextTag.DescriptionBrightness, DESCRIPTION_POSITION, null, no);
-			_filmGrainPage.Initialize(eTextTag.DescriptionFilmGrain, DESCRIPTION_POSITION, null, no);
-			_vignettePage.Initialize(eTextTag.DescriptionVignette, DESCRIPTION_POSITION, null, no);
+			_musicPage.Initialize(eTextTag.PageMusicDescription, DESCRIPTION_POSITION, null, no);
+			_brightnessPage.Initialize(eTextTag.PageBrightnessDescription, DESCRIPTION_POSITION, null, no);
+			_filmGrainPage.Initialize(eTextTag.PageFilmGrainDescription, DESCRIPTION_POSITION, null, no);
+			_vignettePage.Initialize(eTextTag.PageVignetteDescription, DESCRIPTION_POSITION, null, no);
 
-			_controllerPage.Initialize(eTextTag.DescriptionController, DESCRIPTION_POSITION, title, trueNo);
+			_controllerPage.Initialize(eTextTag.PageControllerDescription, DESCRIPTION_POSITION, title, trueNo);
 			_controllerLayoutPage.Initialize(game);
-			_lookInversionPage.Initialize(eTextTag.DescriptionLookInversion, DESCRIPTION_POSITION, null, no);
-			_lookSensitivityPage.Initialize(eTextTag.DescriptionLookSensitivity, DESCRIPTION_POSITION, null, no);
+			_lookInversionPage.Initialize(eTextTag.PageLookInversionDescription, DESCRIPTION_POSITION, null, no);
+			_lookSensitivityPage.Initialize(eTextTag.PageLookSensitivityDescription, DESCRIPTION_POSITION, null, no);
 
 			_buyGamePage.Initialize(game, title, trueNo);
 
@@ -420,11 +419,11 @@ namespace Belmerio.GUI.MenuLibrary
 		{
 			switch (menuEventArgs.Type)
 			{
-				case eMenuEventType.BuyGame:
+				case eMenuEventType.PurchaseTheGame:
 					// Returns right away, so Resume and purchase never both run for one event.
 					BuyGame(this);
 					return;
-				case eMenuEventType.Resume:
+				case eMenuEventType.CloseRootMenu:
 					// Hiding saves options first, then pause flags are cleared; flushing input
 					// stops the resume press from also acting in the game.
 					Hide();

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
-using Entities;
 using Belmerio.Engine.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Settings;
 
 namespace Belmerio.GUI.MenuLibrary
 {
@@ -48,7 +46,7 @@ namespace Belmerio.GUI.MenuLibrary
 
         #region Members
         protected readonly Vector2 GLYPH_SIZE = new Vector2(304f, 64f);
-        protected eFont _font = eFont.MenuImages;
+        protected eFont _font = eFont.Metallic;
         protected bool _fullTextIsDirty;
 
         Vector2 _currentSize;
@@ -287,7 +285,7 @@ namespace Belmerio.GUI.MenuLibrary
                 _textOffset.Y = (DesiredSize.Y - dimensions.Y) / 2.0f;
 
                 // Metal font text is lifted one extra pixel.
-                if (_font == eFont.Metal)
+                if (_font == eFont.Metallic)
                 {
                     _textOffset.Y += METALLIC_TEXT_VERTICAL_OFFSET;
                 }

@@ -1,4 +1,5 @@
 using Core;
+using Belmerio.Core;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 

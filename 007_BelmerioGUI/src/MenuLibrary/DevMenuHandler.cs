@@ -103,7 +103,7 @@ namespace Belmerio.GUI.MenuLibrary
             {
                 // The toggle only opens the menu outside the pause menu, and opening it pauses the
                 // game; closing it unpauses.
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TOGGLE_DEV_MENU))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.ToggleDevMenu))
                 {
                     if (SettingsSingleton.Instance.Gameplay.IsInMainDevMenu)
                     {
@@ -152,7 +152,7 @@ namespace Belmerio.GUI.MenuLibrary
             switch (menuEventArgs.Type)
             {
                 // Menu
-                case eMenuEventType.SHOW:
+                case eMenuEventType.Expand:
                     break;
 
                 // Menu
@@ -164,23 +164,23 @@ namespace Belmerio.GUI.MenuLibrary
                     break;
 
                 // Menu
-                case eMenuEventType.HIDE:
+                case eMenuEventType.CloseRootMenu:
                     break;
 
                 // Menu
-                case eMenuEventType.BUILD_RESET:
+                case eMenuEventType.RestartMenu:
                     break;
 
                 // Menu
-                case eMenuEventType.SPINNER_EVENT:
-                    // Spinner changes take effect only in the main menu context; elsewhere they
+                case eMenuEventType.Spin:
+                    // Spinner changes take effect only in the gameplay context; elsewhere they
                     // are ignored.
-                    if (Context.Current == eContext.MAIN_MENU)
+                    if (Context.Current == eContext.GAMEPLAY)
                     {
                         // Only MenuSpinner senders are acted on; the cast below relies on this
                         // check.
                         bool isType = sender.GetType() == typeof(MenuSpinner);
-                        bool isFakeEvent = menuEventArgs.Type == eMenuEventType.SPINNER_EVENT;
+                        bool isFakeEvent = menuEventArgs.Type == eMenuEventType.Spin;
 
                         if (isType && isFakeEvent)
                         {
@@ -223,7 +223,7 @@ namespace Belmerio.GUI.MenuLibrary
 
         private void UpdateDevMenusPresence(MenuEventArgs menuEventArgs)
         {
-            if (BaseMenuHandler.IsSwitchingContext(menuEventArgs) || (menuEventArgs.Type == eMenuEventType.DEACTIVATE))
+            if (BaseMenuHandler.IsSwitchingContext(menuEventArgs) || (menuEventArgs.Type == eMenuEventType.CloseRootMenu))
                 TurnOffDevMenus();
         }
 

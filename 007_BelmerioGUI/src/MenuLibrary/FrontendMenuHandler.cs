@@ -121,7 +121,7 @@ namespace Belmerio.GUI.MenuLibrary
 			// True gives the submenu description pages no second button.
 			InitializeSharedPages(_game, true);
 
-			_continuePage.Initialize(eTextTag.DescriptionContinue, DESCRIPTION_POSITION, LocalizationHelper.GetStringBuilder(eTextTag.Yes), null);
+			_continuePage.Initialize(eTextTag.PageContinueDescription, DESCRIPTION_POSITION, LocalizationHelper.GetStringBuilder(eTextTag.ButtonSelect), null);
 			_beginGamePage.Initialize();
 			_difficultyEasyPage.Initialize(_game);
 			_difficultyNormalPage.Initialize(_game);
@@ -200,49 +200,49 @@ namespace Belmerio.GUI.MenuLibrary
 		{
 			// Handlers are static and shared, so events raised outside the front end are ignored
 			// here.
-			if (Context.Current != eContext.Frontend)
+			if (Context.Current != eContext.FRONT_END)
 				return;
 
 			base.OnMenuEvents(sender, menuEventArgs);
 
 			switch (menuEventArgs.Type)
 			{
-				case eMenuEventType.Easy:
+				case eMenuEventType.FrontEnd_StartGameEasy:
 					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Easy;
 					// Input is flushed before the context switch so the selecting press is not
 					// seen by the game.
 					GlobalAccess.TheInputManager.FlushAll();
-					Context.Current = eContext.Game;
+					Context.Current = eContext.GAMEPLAY;
 					// A chosen difficulty always starts fresh; only Continue sets this true.
 					SettingsSingleton.Instance.Gameplay.ContinuedFromSave = false;
 					break;
 
-				case eMenuEventType.Normal:
+				case eMenuEventType.FrontEnd_StartGameNormal:
 					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Normal;
 					GlobalAccess.TheInputManager.FlushAll();
-					Context.Current = eContext.Game;
+					Context.Current = eContext.GAMEPLAY;
 					SettingsSingleton.Instance.Gameplay.ContinuedFromSave = false;
 					break;
 
-				case eMenuEventType.Hardcore:
+				case eMenuEventType.FrontEnd_StartGameHardcore:
 					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Hardcore;
 					GlobalAccess.TheInputManager.FlushAll();
-					Context.Current = eContext.Game;
+					Context.Current = eContext.GAMEPLAY;
 					SettingsSingleton.Instance.Gameplay.ContinuedFromSave = false;
 					break;
 
-				case eMenuEventType.Commissar:
+				case eMenuEventType.FrontEnd_StartGameCommissar:
 					GlobalAccess.TheStatisticsManager.Gameplay.Difficulty = eDifficulty.Commissar;
 					GlobalAccess.TheInputManager.FlushAll();
-					Context.Current = eContext.Game;
+					Context.Current = eContext.GAMEPLAY;
 					SettingsSingleton.Instance.Gameplay.ContinuedFromSave = false;
 					break;
 
-				case eMenuEventType.ContinueGame:
+				case eMenuEventType.FrontEnd_ContinueGame:
 					OnContinueToGame();
 					break;
 
-				case eMenuEventType.ExitGame:
+				case eMenuEventType.FrontEnd_QuitToDashboard:
 					_game.Exit();
 					break;
 			}
@@ -252,7 +252,7 @@ namespace Belmerio.GUI.MenuLibrary
 		private static void OnContinueToGame()
 		{
 			GlobalAccess.TheInputManager.FlushAll();
-			Context.Current = eContext.Game;
+			Context.Current = eContext.GAMEPLAY;
 			SettingsSingleton.Instance.Gameplay.ContinuedFromSave = true;
 		}
 		//=====================================================================================
@@ -263,15 +263,15 @@ namespace Belmerio.GUI.MenuLibrary
 		{
 			switch (SettingsSingleton.Instance.Gameplay.ProductStatus)
 			{
-				case eProductStatus.Trail:
+				case eProductStatus.Trial:
 					_rootMenu.MenuItems = _withBuyMenuItems;
 					break;
 
-				case eProductStatus.New:
+				case eProductStatus.FullWithoutSavedGame:
 					_rootMenu.MenuItems = _withoutContinueMenuItems;
 					break;
 
-				case eProductStatus.Previous:
+				case eProductStatus.FullWithSavedGame:
 					_rootMenu.MenuItems = _withContinueMenuItems;
 					break;
 

@@ -80,7 +80,7 @@ namespace Belmerio.GUI.MenuLibrary
 		{
 			base.OnMenuEvents(sender, menuEventArgs);
 
-			const eMenuEventType OUTRO_HAS_FINISHED = eMenuEventType.OutroHasFinished;
+			const eMenuEventType OUTRO_HAS_FINISHED = eMenuEventType.CloseRootMenu;
 			if (IsSwitchingContext(menuEventArgs) || menuEventArgs.Type == OUTRO_HAS_FINISHED)
 			{
 				// The guard makes this run once even when several events arrive together.
@@ -108,9 +108,9 @@ namespace Belmerio.GUI.MenuLibrary
 
 			_pauseMenuRootPage.Initialize();
 			_exitToFrontEndPage.Initialize(
-				eTextTag.PauseMenu, DESCRIPTION_POSITION, 
-				LocalizationHelper.GetStringBuilder(eTextTag.YesLetsGo),
-				LocalizationHelper.GetStringBuilder(eTextTag.NoIChangedMyMind));
+				eTextTag.PageExitToFrontEndDescription, DESCRIPTION_POSITION, 
+				LocalizationHelper.GetStringBuilder(eTextTag.ButtonContinue),
+				LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack));
 		}
 		
 		private void InitializeMenuItemCollections()
@@ -132,7 +132,7 @@ namespace Belmerio.GUI.MenuLibrary
 		{
 			switch(SettingsSingleton.Instance.Gameplay.ProductStatus)
 			{
-				case eProductStatus.Demo:
+				case eProductStatus.Trial:
 					_rootMenu.MenuItems = _withBuyMenuItems;
 					break;
 				default:
@@ -143,7 +143,7 @@ namespace Belmerio.GUI.MenuLibrary
 
 		private void CheckForPauseToggling()
 		{
-			if(GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.Pause))
+			if(GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.TogglePauseMenu))
 			{
 				if(SettingsSingleton.Instance.Gameplay.IsInPauseMenu)
 				{

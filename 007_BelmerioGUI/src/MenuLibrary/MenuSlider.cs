@@ -87,13 +87,13 @@ namespace Belmerio.GUI.MenuLibrary
 
         public override MenuEventArgs HandleEvent(eMenuEventType type, out bool handled)
         {
-            if (type == eMenuEventType.NAVIGATE_LEFT)
+            if (type == eMenuEventType.Left)
             {
                 // Each arrow key moves the selection by one cell's worth of value and then passes
                 // the event to the base handler.
                 IncrementSelection(-Interval);
             }
-            else if (type == eMenuEventType.NAVIGATE_RIGHT)
+            else if (type == eMenuEventType.Right)
             {
                 IncrementSelection(Interval);
             }
@@ -112,11 +112,11 @@ namespace Belmerio.GUI.MenuLibrary
             if (!old.Equals(selection))
             {
                 _fullTextIsDirty = true;
-                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.NAVIGATE_OVER, OverSound));
+                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Slide, OverSound));
             }
             else
             {
-                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.NAVIGATE_OVER_INVALID, InvalidSound));
+                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Invalid, InvalidSound));
             }
         }
 
@@ -142,13 +142,13 @@ namespace Belmerio.GUI.MenuLibrary
 
         public override MenuEventArgs HandleEvent(eMenuEventType type, out bool handled)
         {
-            if (type == eMenuEventType.PRESS_KEYBOARD_ENTER)
+            if (type == eMenuEventType.Press)
             {
                 handled = true;
 
                 // Enter returns Arg with the event and marks it handled. Every other event goes to
                 // the base handler.
-                return new MenuEventArgs(Arg, eMenuEventType.PRESS_KEYBOARD_ENTER, PressSound);
+                return new MenuEventArgs(Arg, eMenuEventType.Press, PressSound);
             }
 
             return base.HandleEvent(type, out handled);

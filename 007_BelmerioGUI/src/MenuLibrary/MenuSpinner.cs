@@ -218,11 +218,11 @@ namespace Belmerio.GUI.MenuLibrary
             if (prev != this.Selection)
             {
                 // Only play spin sound when value has changed
-                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.PlaySound, this.SpinSound));
+                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Spin, this.SpinSound));
             }
             else
             {
-                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.PlayInvalidSound, this.InvalidSound));
+                MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Invalid, this.InvalidSound));
             }
         }
 

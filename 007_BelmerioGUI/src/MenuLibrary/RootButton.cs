@@ -21,7 +21,7 @@ namespace Belmerio.GUI.MenuLibrary
         public RootButton()
         {
             // Root buttons use the smaller italic font, unlike the base menu item default.
-            this._font = eFont.Copperplate8Italic;
+            this._font = eFont.Labels;
         }
 
         #endregion
@@ -45,7 +45,7 @@ namespace Belmerio.GUI.MenuLibrary
         {
             // A toggle event is claimed here, but the base call below also writes handled, so the
             // base decides the final value.
-            if (type == eMenuEventType.ButtonToggle)
+            if (type == eMenuEventType.Press)
             {
                 handled = true;
             }

@@ -89,7 +89,7 @@ namespace Belmerio.GUI.MenuLibrary
 				contentReader.ReadInt32(),
 				contentReader.ReadInt32());
 
-			_guiSpriteSheetBatch = new GUI_SpriteSheetBatch(graphicsDevice, contentReader.ContentManager, eSpriteMaterial.Root);
+			_guiSpriteSheetBatch = new GUI_SpriteSheetBatch(graphicsDevice, contentReader.ContentManager, eSpriteMaterial.Menu01);
 		}
 
 		public override void Show()
@@ -123,21 +123,21 @@ namespace Belmerio.GUI.MenuLibrary
 			{
 				if(_receivesLeftStickInput)
 				{
-					CheckAndFireEvent(eInput.Up, eMenuEventType.SelectUp, timeElapsed);
-					CheckAndFireEvent(eInput.Down, eMenuEventType.SelectDown, timeElapsed);
-					CheckAndFireEvent(eInput.Left, eMenuEventType.SelectLeft, timeElapsed);
-					CheckAndFireEvent(eInput.Right, eMenuEventType.SelectRight, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_ScrollUp, eMenuEventType.Up, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_ScrollDown, eMenuEventType.Down, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_ScrollLeft, eMenuEventType.Left, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_ScrollRight, eMenuEventType.Right, timeElapsed);
 				}
 				else
 				{
-					CheckAndFireEvent(eInput.Up2, eMenuEventType.SelectUp, timeElapsed);
-					CheckAndFireEvent(eInput.Down2, eMenuEventType.SelectDown, timeElapsed);
-					CheckAndFireEvent(eInput.Left2, eMenuEventType.SelectLeft, timeElapsed);
-					CheckAndFireEvent(eInput.Right2, eMenuEventType.SelectRight, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_DPadUp, eMenuEventType.Up, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_DPadDown, eMenuEventType.Down, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_DPadLeft, eMenuEventType.Left, timeElapsed);
+					CheckAndFireEvent(eInput.GUI_DPadRight, eMenuEventType.Right, timeElapsed);
 				}
 				
-				CheckAndFireEvent(eInput.Accept, eMenuEventType.Accept, timeElapsed);
-				CheckAndFireEvent(eInput.Cancel, eMenuEventType.Cancel, timeElapsed);
+				CheckAndFireEvent(eInput.GUI_Select, eMenuEventType.Press, timeElapsed);
+				CheckAndFireEvent(eInput.GUI_Cancel, eMenuEventType.Cancel, timeElapsed);
 			}
 
 			// Detects the falling edge of the outro: once the direction stops being Outro,
@@ -150,7 +150,7 @@ namespace Belmerio.GUI.MenuLibrary
 			{
 				_rootOutroIsPlaying = false;
 
-				FireEvent(this, new MenuEventArgs("CloseRootMenu", eMenuEventType.OutroHasFinished));
+				FireEvent(this, new MenuEventArgs("CloseRootMenu", eMenuEventType.CloseRootMenu));
 				Reset();
 			}
 		}

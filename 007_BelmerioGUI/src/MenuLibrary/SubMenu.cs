@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using PritaTo.EVE.Settings;
 
 namespace Belmerio.GUI.MenuLibrary
 {
@@ -119,7 +118,7 @@ namespace Belmerio.GUI.MenuLibrary
 			SubMenuIndent = SUBMENU_DEFAULT_INDENT;
 			SubMenuPush = SUBMENU_DEFAULT_PUSH;
 			CanDrawGlow = true;
-			_font = eFont.Anklegrab54;
+			_font = eFont.Metallic;
 			Exitable = true;
 		}
 
@@ -318,7 +317,7 @@ namespace Belmerio.GUI.MenuLibrary
 
 			switch(type)
 			{
-				case eMenuEventType.ButtonUp_Pressed:
+				case eMenuEventType.Up:
 				{
 					if (!CanHandleEvent())
 					{
@@ -330,7 +329,7 @@ namespace Belmerio.GUI.MenuLibrary
 					handled = true;
 					return null;
 				}
-				case eMenuEventType.ButtonDown_Pressed:
+				case eMenuEventType.Down:
 				{
 					if (!CanHandleEvent())
 					{
@@ -340,18 +339,18 @@ namespace Belmerio.GUI.MenuLibrary
 					handled = true;
 					return null;
 				}
-				case eMenuEventType.ShowSubMenu:
+				case eMenuEventType.Press:
 				{
 					if (!CanHandleEvent())
 					{
 						this.Expand();
 					}
 
-					MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.PlayRequestedSound, ExpandSound));
+					MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Expand, ExpandSound));
 					handled = true;
 					return null;
 				}
-				case eMenuEventType.HideSubMenu:
+				case eMenuEventType.Cancel:
 				{
 					// A root menu marked not Exitable ignores hide requests.
 					if (!Exitable && IsRootMenu())
@@ -369,7 +368,7 @@ namespace Belmerio.GUI.MenuLibrary
 					{
 						if (Parent != null)
 						{
-							MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.HideSubMenu, CancelSound));
+							MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Cancel, CancelSound));
 						}
 					}
 					this.Minimize();
@@ -675,11 +674,11 @@ namespace Belmerio.GUI.MenuLibrary
 
 			if (origSelection != CurrentSelection)
 			{
-				MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.PlaySlideSound, SlideSound));
+				MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Navigate, SlideSound));
 			}
 			else
 			{
-				MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.PlayInvalidSound, InvalidSound));
+				MenuEvents.Post(this, new MenuEventArgs(eMenuEventType.Invalid, InvalidSound));
 			}
 		}
 

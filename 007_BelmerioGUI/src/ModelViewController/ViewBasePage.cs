@@ -2,7 +2,6 @@ using System.Text;
 using Belmerio.Engine.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Settings;
 
 namespace Belmerio.GUI.ModelViewController
 {
@@ -75,16 +74,16 @@ namespace Belmerio.GUI.ModelViewController
             // The website label is centred horizontally on WEBSITE_POSITION, with its top edge
             // there, by offsetting it from the measured size of the localized string in the tiny
             // font.
-            var measurement = Core.GlobalAccess.TheFontManager.Get(eFont.Tiny).MeasureString(LocalizationHelper.GetStringBuilder(eTextTag.website));
-            var position = WEBSITE_POSITION + TextHelper.GetAlignmentOffset(measurement, eTextAlignment.TopCenter);
-            _website.Setup(eTextTag.website, position, eFont.Tiny, GUIHelper.WEBSITE_COLOR);
+            var measurement = Core.GlobalAccess.TheFontManager.Get(eFont.Small).MeasureString(LocalizationHelper.GetStringBuilder(eTextTag.Website));
+            var position = WEBSITE_POSITION + TextHelper.GetAlignmentOffset(measurement, eTextAlignment.Upper);
+            _website.Setup(eTextTag.Website, position, eFont.Small, GUIHelper.WEBSITE_COLOR);
         }
 
 		protected void DrawTitle()
 		{
             // The title sprite only draws in the main menu context. Other contexts show neither
             // title nor its backdrop unless a page sets _forceDrawTitleSpriteBackground.
-            if (Context.Current == eContext.MainMenu)
+            if (Context.Current == eContext.FRONT_END)
             {
                 FontManager.TheTextSpriteBatch.Draw(_titleSprite, _titleColor);
             }
@@ -103,7 +102,7 @@ namespace Belmerio.GUI.ModelViewController
 
         protected void DrawShadedTitleArea()
         {
-            if (Context.Current == eContext.MainMenu || _forceDrawTitleSpriteBackground)
+            if (Context.Current == eContext.FRONT_END || _forceDrawTitleSpriteBackground)
             {
                 Core.GlobalAccess.TheFontManager.TheFastTextSpriteBatch.Draw(Core.GlobalAccess.TheMaterialManager.FontsTexture, _titleBackgroundSprite.screenRegion, _titleBackgroundSprite.textureRegion, TITLE_SHADED_COLOR, 0f, Vector2.Zero, SpriteEffects.None, 0f);
             }
@@ -132,12 +131,12 @@ namespace Belmerio.GUI.ModelViewController
         {
             if (_aButtonText != null)
             {
-                ButtonLabelHelper.DrawButton(eButtonType.A, _aButtonText, A_BUTTON_POSITION, eTextAlignment.BottomRight, Color.White);
+                ButtonLabelHelper.DrawButton(eButtonType.AButton, _aButtonText, A_BUTTON_POSITION, eTextAlignment.LowerRight, Color.White);
             }
 
             if (_bButtonText != null)
             {
-                ButtonLabelHelper.DrawButton(eButtonType.B, _bButtonText, B_BUTTON_POSITION, eTextAlignment.BottomCenter, Color.White);
+                ButtonLabelHelper.DrawButton(eButtonType.BButton, _bButtonText, B_BUTTON_POSITION, eTextAlignment.Lower, Color.White);
             }
         }
 	}

@@ -56,12 +56,12 @@ namespace Belmerio.GUI.ModelViewController
         {
             // The base page must be initialized first, since the background sprite set below
             // belongs to it.
-            Initialize(LocalizationHelper.GetStringBuilder(eTextTag.PlayGameButton), null);
+            Initialize(LocalizationHelper.GetStringBuilder(eTextTag.ButtonStart), null);
 
             _backgroundSprite.screenRegion = BIG_BACKGROUND_SCREEN_REGION;
 
-            _description.Setup(eTextTag.BeginGameDescription, DESCRIPTION_POSITION, eFont.Main, MAIN_COLOR);
-            _existingSaveBeacon.Setup(eTextTag.ExistingSaveBeacon, EXISTING_SAVE_BEACON_POSITION, eFont.Normal, SECONDARY_COLOR);
+            _description.Setup(eTextTag.PageNewGameDescription, DESCRIPTION_POSITION, eFont.Labels, MAIN_COLOR);
+            _existingSaveBeacon.Setup(eTextTag.PageExistingSaveBeaconOverwritten, EXISTING_SAVE_BEACON_POSITION, eFont.Small, SECONDARY_COLOR);
         }
 
         /// <summary>
@@ -95,31 +95,31 @@ namespace Belmerio.GUI.ModelViewController
         private void DrawHighScores()
         {
             // Draw title.
-            GlobalAccess.TheFontManager.DrawString(eFont.Main, _highScoreTableTitle, HIGH_SCORE_TITLE_POSITION, MAIN_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Labels, _highScoreTableTitle, HIGH_SCORE_TITLE_POSITION, MAIN_COLOR);
 
             // Setup position.
             Vector2 position = FIRST_HIGH_SCORE_POSITION;
             
             // Draw scores.
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScoreDate1, position, SECONDARY_COLOR);
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScore1, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScoreDate1, position, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScore1, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
             // Moves down one row after each date and score pair.
             position += VERTICAL_OFFSET;
 
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScoreDate2, position, SECONDARY_COLOR);
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScore2, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScoreDate2, position, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScore2, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
             position += VERTICAL_OFFSET;
             
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScoreDate3, position, SECONDARY_COLOR);
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScore3, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScoreDate3, position, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScore3, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
             position += VERTICAL_OFFSET;
             
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScoreDate4, position, SECONDARY_COLOR);
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScore4, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScoreDate4, position, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScore4, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
             position += VERTICAL_OFFSET;
             
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScoreDate5, position, SECONDARY_COLOR);
-            GlobalAccess.TheFontManager.DrawString(eFont.Normal, _highScore5, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScoreDate5, position, SECONDARY_COLOR);
+            GlobalAccess.TheFontManager.DrawString(eFont.Small, _highScore5, position + HORIZONTAL_OFFSET, SECONDARY_COLOR);
         }
 
         /// <summary>

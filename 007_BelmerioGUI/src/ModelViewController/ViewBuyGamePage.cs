@@ -33,7 +33,7 @@ namespace Belmerio.GUI.ModelViewController
 
         private float _pageChangeTimer;
 
-        private static eFont BUY_FONT = eFont.DIALOGUE;
+        private static eFont BUY_FONT = eFont.Labels;
 
         private Pulser _currencyChangePulser;
         private Vector2 _dollarPosition;
@@ -57,29 +57,29 @@ namespace Belmerio.GUI.ModelViewController
             _slides.Add(new ViewBuyGameSlide(
                 game,
                 SLIDE_COMBAT_TEXTURE_REGION,
-                eTextTag.BUY_GAME_COMBAT,
-                eTextTag.BUY_GAME_WEAPONS_SYSTEM));
+                eTextTag.PageBuySlideCombat,
+                eTextTag.PageBuySlideCombatDescription));
             
             _slides.Add(new ViewBuyGameSlide(
                 game,
                 SLIDE_EXPLORATION_TEXTURE_REGION,
-                eTextTag.BUY_GAME_EXPLORATION,
-                eTextTag.BUY_GAME_SCANS));
+                eTextTag.PageBuySlideExploration,
+                eTextTag.PageBuySlideExplorationDescription));
             
             _slides.Add(new ViewBuyGameSlide(
                 game,
                 SLIDE_JUDGMENT_TEXTURE_REGION,
-                eTextTag.BUY_GAME_JUDGEMENT,
-                eTextTag.BUY_GAME_ENEMY_CHOICES));
+                eTextTag.PageBuySlideJudgment,
+                eTextTag.PageBuySlideJudgmentDescription));
             
             _slides.CanCycle = true;
             
-            Vector2 tempVect = GlobalAccess.TheFontManager.Get(BUY_FONT).MeasureString(LocalizationHelper.GetStringBuilder(eTextTag.BUY_GAME_PRICE_DOLLAR));
+            Vector2 tempVect = GlobalAccess.TheFontManager.Get(BUY_FONT).MeasureString(LocalizationHelper.GetStringBuilder(eTextTag.PageBuyValueDollar));
             // Shifts left by half the text width so the string is centred on x=640 set in the
             // constructor.
             _dollarPosition.X -= tempVect.X / 2f;
 
-            tempVect = GlobalAccess.TheFontManager.Get(BUY_FONT).MeasureString(LocalizationHelper.GetStringBuilder(eTextTag.BUY_GAME_PRICE_PENCE));
+            tempVect = GlobalAccess.TheFontManager.Get(BUY_FONT).MeasureString(LocalizationHelper.GetStringBuilder(eTextTag.PageBuyValuePence));
             _pencePosition.X -= tempVect.X / 2f;
         }
 
@@ -157,13 +157,13 @@ namespace Belmerio.GUI.ModelViewController
 
             if (_currencyChangePulser.Value > 0)
                 FontManager.TheTextSpriteBatch.DrawText(
-                    LocalizationHelper.GetStringBuilder(eTextTag.BUY_GAME_PRICE_DOLLAR),
+                    LocalizationHelper.GetStringBuilder(eTextTag.PageBuyValueDollar),
                     BUY_FONT,
                     _dollarPosition,
                     tempColor);
             else
                 FontManager.TheTextSpriteBatch.DrawText(
-                    LocalizationHelper.GetStringBuilder(eTextTag.BUY_GAME_PRICE_PENCE),
+                    LocalizationHelper.GetStringBuilder(eTextTag.PageBuyValuePence),
                     BUY_FONT,
                     _pencePosition,
                     tempColor);

@@ -46,19 +46,19 @@ namespace Belmerio.GUI.ModelViewController
         {
             // Each slide owns a lit batch on the buy-game sheet, created from the game's graphics
             // device.
-            _imageSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.BuyGameSources);
+            _imageSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.Menu01);
             _imageSprite = new RegionedSprite(slideTextureRegion, IMAGE_SCREEN_REGION);
 
             _title = title;
             // Text is measured once at construction with the same fonts used for drawing; a
             // language change after construction leaves the centring based on the old text.
-            var titleSize = GlobalAccess.TheFontManager.Get(eFont.IntertightRegular24).MeasureString(LocalizationHelper.GetStringBuilder(title));
+            var titleSize = GlobalAccess.TheFontManager.Get(eFont.Labels).MeasureString(LocalizationHelper.GetStringBuilder(title));
             _titlePosition = TITLE_CENTER_POSITION;
             // Centring example: a 200 pixel wide title starts at X 816 so its middle lands on 916.
             _titlePosition.X -= titleSize.X / 2;
 
             _description = description;
-            var descriptionSize = GlobalAccess.TheFontManager.Get(eFont.IntertightRegular20).MeasureString(LocalizationHelper.GetStringBuilder(description));
+            var descriptionSize = GlobalAccess.TheFontManager.Get(eFont.Small).MeasureString(LocalizationHelper.GetStringBuilder(description));
             _descriptionPosition = DESCRIPTION_CENTER_POSITION;
             _descriptionPosition.X -= descriptionSize.X / 2;
         }
@@ -92,11 +92,11 @@ namespace Belmerio.GUI.ModelViewController
 
             var titleColor = GUIHelper.GOLD_TEXT_COLOR;
             color = new Color(new Vector4(titleColor.ToVector3(), opacity));
-            FontManager.TheTextSpriteBatch.DrawText(LocalizationHelper.GetStringBuilder(_title), eFont.IntertightRegular24, _titlePosition, color);
+            FontManager.TheTextSpriteBatch.DrawText(LocalizationHelper.GetStringBuilder(_title), eFont.Labels, _titlePosition, color);
 
             var silverColor = GUIHelper.SILVER_TEXT_COLOR;
             color = new Color(new Vector4(silverColor.ToVector3(), opacity));
-            FontManager.TheTextSpriteBatch.DrawText(LocalizationHelper.GetStringBuilder(_description), eFont.IntertightRegular20, _descriptionPosition, color);
+            FontManager.TheTextSpriteBatch.DrawText(LocalizationHelper.GetStringBuilder(_description), eFont.Small, _descriptionPosition, color);
         }
     }
 }

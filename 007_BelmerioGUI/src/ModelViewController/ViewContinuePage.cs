@@ -45,7 +45,7 @@ namespace Belmerio.GUI.ModelViewController
       {
          base.Initialize(aButtonText, bButtonText);
 
-         _description.Setup(description, DESCRIPTION_POSITION, eFont.Console, MAIN_COLOR);
+         _description.Setup(description, DESCRIPTION_POSITION, eFont.Labels, MAIN_COLOR);
 
          SetupText();
       }
@@ -83,42 +83,42 @@ namespace Belmerio.GUI.ModelViewController
          // Every builder is cleared before appending, otherwise repeated calls would concatenate
          // old values.
          _difficulty.Length = 0;
-         _difficulty.Append(LocalizationHelper.GetStringBuilder(eTextTag.ViewBase_Difficulty));
+         _difficulty.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueDifficultyLevel));
          _difficultyValue.Length = 0;
          _difficultyValue.Append(GlobalAccess.TheGameSaveData.Difficulty);
 
          _score.Length = 0;
-         _score.Append(LocalizationHelper.GetStringBuilder(eTextTag.ViewBase_Score));
+         _score.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueScore));
          _scoreValue.Length = 0;
          _scoreValue.Append(GlobalAccess.TheGameSaveData.Score);
 
          _judgments.Length = 0;
-         _judgments.Append(LocalizationHelper.GetStringBuilder(eTextTag.ViewBase_Judgments));
+         _judgments.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueJudgments));
          _judgmentsValue.Length = 0;
          _judgmentsValue.Append(GlobalAccess.TheGameSaveData.Judgments);
 
          _enemiesKilled.Length = 0;
-         _enemiesKilled.Append(LocalizationHelper.GetStringBuilder(eTextTag.ViewBase_EnemiesKilled));
+         _enemiesKilled.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueKills));
          _enemiesKilledValue.Length = 0;
          _enemiesKilledValue.Append(GlobalAccess.TheGameSaveData.TotalKills);
 
          _timeSpent.Length = 0;
-         _timeSpent.Append(LocalizationHelper.GetStringBuilder(eTextTag.ViewBase_TimeSpent));
+         _timeSpent.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueTimeSpent));
          _timeSpentValue.Length = 0;
          // Seconds are turned into whole minutes, e.g. 150 seconds gives 2.5, which Math.Round's
          // default banker's rounding makes 2, while 210 seconds gives 3.5 and rounds to 4.
          _timeSpentValue.Append(Math.Round((double)(GlobalAccess.TheGameSaveData.TimeTakenInSeconds / 60f)));
          // The localized minutes suffix is appended right after the number, so any spacing has to
          // come from the localized text.
-         _timeSpentValue.Append(LocalizationHelper.GetStringBuilder(eTextTag.ViewBase_TimeSpentMinutes));
+         _timeSpentValue.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueMinutes));
       }
 
       private void DrawStatistics()
       {
          // Titles and values draw with the same font; the two locals only let either be changed
          // separately.
-         SpriteFont titleFont = GlobalAccess.TheFontManager.Get(eFont.MenuOption);
-         SpriteFont valueFont = GlobalAccess.TheFontManager.Get(eFont.MenuOption);
+         SpriteFont titleFont = GlobalAccess.TheFontManager.Get(eFont.Small);
+         SpriteFont valueFont = GlobalAccess.TheFontManager.Get(eFont.Small);
 
          GlobalAccess.TheFontManager.TheFastTextSpriteBatch.DrawString(titleFont, _difficulty, DIFFICULTY_POSITION, SECONDARY_COLOR);
          GlobalAccess.TheFontManager.TheFastTextSpriteBatch.DrawString(valueFont, _difficultyValue, DIFFICULTY_VALUE_POSITION, SECONDARY_COLOR);

@@ -38,14 +38,14 @@ namespace Belmerio.GUI.ModelViewController
         public void Initialize(Game game)
         {
             // This page shows no A button; the B slot is given the text for the Exclamation tag.
-            base.Initialize(null, LocalizationHelper.GetStringBuilder(eTextTag.Exclamation));
+            base.Initialize(null, LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack));
 
             // The controller picture comes from the menu sprite sheet and needs its own batch,
             // separate from the text batches.
             this._controllerSpriteBatch = new GUI_SpriteSheetBatch(
                 game.GraphicsDevice,
                 GlobalAccess.TheStewContentManager,
-                eSpriteMaterial.MenuGUI);
+                eSpriteMaterial.Menu01);
 
             // The background region is set here because the base page's shaded areas are drawn
             // from this sprite.
@@ -54,93 +54,93 @@ namespace Belmerio.GUI.ModelViewController
             // The layout-dependent labels are set up for both layouts so DrawGUI can choose
             // between them each frame without further setup.
             this._defaultAimLabel.Setup(
-                eTextTag.Aim, this.DEFAULT_AIM_TEXT_POSITION, eFont.Copperplate8Bold, this.AIM_COLOR);
+                eTextTag.LabelAim, this.DEFAULT_AIM_TEXT_POSITION, eFont.Labels, this.AIM_COLOR);
 
             this._defaultSideArmLabel.Setup(
-                eTextTag.SideArm, this.DEFAULT_SIDE_ARM_LABEL_TEXT_POSITION, eFont.Copperplate8Bold,GUIHelper.WHITE_ADDITIVE_COLOR);
+                eTextTag.LabelSideArm, this.DEFAULT_SIDE_ARM_LABEL_TEXT_POSITION, eFont.Labels,GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._defaultMoveLabel.Setup(
-                eTextTag.Move, this.DEFAULT_MOVE_LABEL_TEXT_POSITION, eFont.Copperplate8Bold, GUIHelper.WHITE_ADDITIVE_COLOR);
+                eTextTag.LabelMove, this.DEFAULT_MOVE_LABEL_TEXT_POSITION, eFont.Labels, GUIHelper.WHITE_ADDITIVE_COLOR);
 
             // Southpaw labels reuse the same screen spots as the default ones, with different text
             // and slightly shifted x positions.
             this._southpawFireWeaponLabel.Setup(
-                eTextTag.FireWeapon, this.SOUTHPAW_FIRE_WEAPON_LABEL_TEXT_POSITION, eFont.Copperplate8Bold, this.AIM_COLOR);
+                eTextTag.LabelFireWeapon, this.SOUTHPAW_FIRE_WEAPON_LABEL_TEXT_POSITION, eFont.Labels, this.AIM_COLOR);
 
             this._southpawThrowGrenadeLabel.Setup(
-                eTextTag.ThrowGrenade,
+                eTextTag.LabelThrowGrenade,
                 this.SOUTHPAW_THROW_GRENADE_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 this.AIM_COLOR);
 
             this._southpawLookAndZoomLabel.Setup(
-                eTextTag.LookAndZoom,
+                eTextTag.LabelLookAndZoom,
                 this.SOUTHPAW_LOOK_AND_ZOOM_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._defaultFireWeaponLabel.Setup(
-                eTextTag.FireWeapon, this.DEFAULT_FIRE_WEAPON_LABEL_TEXT_POSITION, eFont.Copperplate8Bold, this.AIM_COLOR);
+                eTextTag.LabelFireWeapon, this.DEFAULT_FIRE_WEAPON_LABEL_TEXT_POSITION, eFont.Labels, this.AIM_COLOR);
 
             this._defaultThrowGrenadeLabel.Setup(
-                eTextTag.ThrowGrenade,
+                eTextTag.LabelThrowGrenade,
                 this.DEFAULT_THROW_GRENADE_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 this.AIM_COLOR);
 
             this._defaultLookAndZoomLabel.Setup(
-                eTextTag.LookAndZoom,
+                eTextTag.LabelLookAndZoom,
                 this.DEFAULT_LOOK_AND_ZOOM_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._southpawAimLabel.Setup(
-                eTextTag.Aim, this.SOUTHPAW_AIM_TEXT_POSITION, eFont.Copperplate8Bold, this.AIM_COLOR);
+                eTextTag.LabelAim, this.SOUTHPAW_AIM_TEXT_POSITION, eFont.Labels, this.AIM_COLOR);
 
             this._southpawSideArmLabel.Setup(
-                eTextTag.SideArm,
+                eTextTag.LabelSideArm,
                 this.SOUTHPAW_SIDE_ARM_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._southpawMoveLabel.Setup(
-                eTextTag.Move, this.SOUTHPAW_MOVE_LABEL_TEXT_POSITION, eFont.Copperplate8Bold, GUIHelper.WHITE_ADDITIVE_COLOR);
+                eTextTag.LabelMove, this.SOUTHPAW_MOVE_LABEL_TEXT_POSITION, eFont.Labels, GUIHelper.WHITE_ADDITIVE_COLOR);
 
             // The labels from here on are the same in both layouts and are always drawn.
             this._swapWeaponsLabel.Setup(
-                eTextTag.SwapWeapons,
+                eTextTag.LabelSwitchWeapons,
                 this.SWAP_WEAPONS_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._KickLabel.Setup(
-                eTextTag.Kick,
+                eTextTag.LabelKick,
                 this.KICK_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._jumpLabel.Setup(
-                eTextTag.Jump,
+                eTextTag.LabelJump,
                 this.JUMP_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._reloadLabel.Setup(
-                eTextTag.Reload,
+                eTextTag.LabelReload,
                 this.RELOAD_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._pauseMenuLabel.Setup(
-                eTextTag.PauseMenu,
+                eTextTag.LabelPauseMenu,
                 this.PAUSE_MENU_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
 
             this._saveBeaconLabel.Setup(
-                eTextTag.SaveBeacon,
+                eTextTag.LabelSaveBeacon,
                 this.SAVE_BEACON_LABEL_TEXT_POSITION,
-                eFont.Copperplate8Bold,
+                eFont.Labels,
                 GUIHelper.WHITE_ADDITIVE_COLOR);
         }
 

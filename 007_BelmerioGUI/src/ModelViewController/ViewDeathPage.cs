@@ -28,22 +28,22 @@ namespace Belmerio.GUI.ModelViewController
 
 		public void Update(float timeElapsed)
 		{
-			RespawnTimer.CountDownToZero(timeElapsed);
+			MoreMathHelper.CountDownToZero(ref RespawnTimer, timeElapsed);
 		}
 
 		public void Setup()
 		{
 			int numberOfDeathMessageVariants = 3;
-			// GetRandomInteger is given 4, so the chosen tag is TryAgain plus an offset drawn from
-			// it; the tags after TryAgain must cover that whole range.
-			var textTag = (eTextTag)((int)eTextTag.TryAgain + MoreMathHelper.GetRandomInteger(numberOfDeathMessageVariants + 1));
-			Vector2 textSize = GlobalAccess.TheFontManager.Get(eFont.TextMessagesTitle).MeasureString(LocalizationHelper.GetStringBuilder(textTag));
+			// GetRandomInteger is given 4, so the chosen tag is PageDeathMessage01 plus an offset drawn from
+			// it; it and the tags after it must cover that whole range.
+			var textTag = (eTextTag)((int)eTextTag.PageDeathMessage01 + MoreMathHelper.GetRandomInteger(numberOfDeathMessageVariants + 1));
+			Vector2 textSize = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(LocalizationHelper.GetStringBuilder(textTag));
 			// Top alignment offset, which centres the message horizontally on the viewport
 			// midpoint.
-			Vector2 textOffset = TextHelper.GetAlignmentOffset(textSize, eTextAlignment.Top);
+			Vector2 textOffset = TextHelper.GetAlignmentOffset(textSize, eTextAlignment.Upper);
 			Vector2 finalPosition = DEATH_MESSAGE_TEXT_POSITION + textOffset;
 
-			_deathMessageLabel.Setup(textTag, finalPosition, eFont.TextMessagesTitle, MAIN_COLOR);
+			_deathMessageLabel.Setup(textTag, finalPosition, eFont.Intermission, MAIN_COLOR);
 			_tactics.Setup();
 			RespawnTimer = DELAY_UNTIL_CAN_RESPAWN;
 		}
@@ -61,7 +61,7 @@ namespace Belmerio.GUI.ModelViewController
 			if (RespawnTimer <= 0)
 			{
 				DrawShadedBarArea();
-				ButtonLabelHelper.DrawButton(eButtonType.A, LocalizationHelper.GetStringBuilder(eTextTag.Start), START_BUTTON_POSITION, eTextAlignment.TopRight, Color.White);
+				ButtonLabelHelper.DrawButton(eButtonType.AButton, LocalizationHelper.GetStringBuilder(eTextTag.ButtonReturnToSaveBeacon), START_BUTTON_POSITION, eTextAlignment.UpperRight, Color.White);
 			}
 
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.End();
@@ -77,7 +77,7 @@ namespace Belmerio.GUI.ModelViewController
 		/// </summary>
 		public ViewDeathPage()
 		{
-			DEATH_MESSAGE_TEXT_POSITION = new Vector2(GUIDimensions.VIEW_PORT.Width / 2, 80);
+			DEATH_MESSAGE_TEXT_POSITION = new Vector2(GUIDimensions.WIDTH / 2, 80);
 			START_BUTTON_POSITION = new Vector2(
 				GUIDimensions.SAFE_FRAME.Center.X, GUIDimensions.SAFE_FRAME.Bottom);
 			_deathMessageLabel = new Label();

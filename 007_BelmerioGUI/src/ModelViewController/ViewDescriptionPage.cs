@@ -51,7 +51,7 @@ namespace Belmerio.GUI.ModelViewController
 
             // The description is always set in the italic body font and the page's main colour,
             // whatever tag is passed.
-            this._description.Setup(description, position, eFont.Copperplate8Italic, ViewDescriptionPage.MAIN_COLOR);
+            this._description.Setup(description, position, eFont.Labels, MAIN_COLOR);
         }
 
         /// <summary>

@@ -62,12 +62,12 @@ namespace Belmerio.GUI.ModelViewController
         /// </summary>
         protected void Initialize(Game game, int portraitSpriteTextureX)
         {
-            base.Initialize(LocalizationHelper.GetStringBuilder(eTextTag.DifficultyPageTitle),
-                               LocalizationHelper.GetStringBuilder(eTextTag.DifficultyPageDescriptionShort));
+            base.Initialize(LocalizationHelper.GetStringBuilder(eTextTag.ButtonSelect),
+                               LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack));
             _backgroundSprite.screenRegion = DIFFICULTY_BACKGROUND_SCREEN_REGION;
             // Each page creates its own portrait batch from the game's graphics device, so
             // Initialize must run before the first DrawGUI.
-            _portraitSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.DifficultyPortrait);
+            _portraitSpriteBatch = new GUI_SpriteSheetBatch(game.GraphicsDevice, GlobalAccess.TheStewContentManager, eSpriteMaterial.Menu01);
             _portraitSprite.textureRegion.X = portraitSpriteTextureX;
         }
 

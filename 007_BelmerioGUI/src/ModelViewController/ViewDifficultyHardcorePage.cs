@@ -34,8 +34,8 @@ namespace Belmerio.GUI.ModelViewController
             // The base Initialize must run first; it sets the title, background and portrait batch
             // the labels are drawn with.
             Initialize(game, PORTRAIT_SPRITE_TEXTURE_X);
-            _description.Setup(eTextTag.DifficultyHardcoreDifficultyDescriptionUnwrapped, DESCRIPTION_POSITION, eFont.IntertightRegular24, MAIN_COLOR);
-            _recommendation.Setup(eTextTag.DifficultyHardcoreDifficultyRecommendationUnwrapped, RECOMMENDATION_POSITION, eFont.IntertightRegular16, SECONDARY_COLOR);
+            _description.Setup(eTextTag.PageHardcoreDifficultyDescription, DESCRIPTION_POSITION, eFont.Labels, MAIN_COLOR);
+            _recommendation.Setup(eTextTag.PageHardcoreDifficultyRecommendation, RECOMMENDATION_POSITION, eFont.Small, SECONDARY_COLOR);
         }
 
         #endregion

@@ -21,8 +21,8 @@ namespace Belmerio.GUI.ModelViewController
          // and _recommendation labels configured below.
          Initialize(game, PORTRAIT_SPRITE_TEXTURE_X);
 
-         _description.Setup(eTextTag.ViewDifficulty_NormalSelectedDescription, DESCRIPTION_POSITION, eFont.Console, MAIN_COLOR);
-         _recommendation.Setup(eTextTag.ViewDifficulty_NormalSelectedRecommendation, RECOMMENDATION_POSITION, eFont.MenuOption, SECONDARY_COLOR);
+         _description.Setup(eTextTag.PageNormalDifficultyDescription, DESCRIPTION_POSITION, eFont.Labels, MAIN_COLOR);
+         _recommendation.Setup(eTextTag.PageNormalDifficultyRecommendation, RECOMMENDATION_POSITION, eFont.Small, SECONDARY_COLOR);
       }
    }
 
@@ -35,8 +35,8 @@ namespace Belmerio.GUI.ModelViewController
       {
          Initialize(game, PORTRAIT_SPRITE_TEXTURE_X);
 
-         _description.Setup(eTextTag.ViewDifficulty_EasySelectedDescription, DESCRIPTION_POSITION, eFont.Console, MAIN_COLOR);
-         _recommendation.Setup(eTextTag.ViewDifficulty_EasySelectedRecommendation, RECOMMENDATION_POSITION, eFont.MenuOption, SECONDARY_COLOR);
+         _description.Setup(eTextTag.PageEasyDifficultyDescription, DESCRIPTION_POSITION, eFont.Labels, MAIN_COLOR);
+         _recommendation.Setup(eTextTag.PageEasyDifficultyRecommendation, RECOMMENDATION_POSITION, eFont.Small, SECONDARY_COLOR);
       }
    }
 
@@ -54,8 +54,8 @@ namespace Belmerio.GUI.ModelViewController
       {
          Initialize(game, PORTRAIT_SPRITE_TEXTURE_X);
 
-         _description.Setup(eTextTag.ViewDifficulty_CommissarSelectedDescription, DESCRIPTION_POSITION, eFont.Console, MAIN_COLOR);
-         _recommendation.Setup(eTextTag.ViewDifficulty_CommissarSelectedRecommendation, LOW_RECOMMENDATION_POSITION, eFont.MenuOption, SECONDARY_COLOR);
+         _description.Setup(eTextTag.PageCommissarDifficultyDescription, DESCRIPTION_POSITION, eFont.Labels, MAIN_COLOR);
+         _recommendation.Setup(eTextTag.PageCommissarDifficultyRecommendation, LOW_RECOMMENDATION_POSITION, eFont.Small, SECONDARY_COLOR);
       }
    }
 }

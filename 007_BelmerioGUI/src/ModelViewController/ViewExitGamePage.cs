@@ -20,9 +20,9 @@ namespace Belmerio.GUI.ModelViewController
         #region lifecycle
         public void Initialize(Game game)
             {
-            base.Initialize(LocalizationHelper.GetStringBuilder(eTextTag.ExitGameverseQuestion), null);
-            _description.Setup(eTextTag.DescriptionExitConfirmation, DESCRIPTION_POSITION, eFont.Gothic072, MAIN_COLOR);
-            _advertisedGame.Setup(eTextTag.DescriptionExitAdvertisement, ADVERT_POSITION, eFont.Small9, SECONDARY_COLOR);
+            base.Initialize(LocalizationHelper.GetStringBuilder(eTextTag.ButtonReturnToDashboard), null);
+            _description.Setup(eTextTag.PageExitDescription, DESCRIPTION_POSITION, eFont.Intermission, MAIN_COLOR);
+            _advertisedGame.Setup(eTextTag.PageExitAdvertisedGame, ADVERT_POSITION, eFont.Small, SECONDARY_COLOR);
             }
 
         public override void DrawGUI(IGUI_LightManagerInterface guiLightManager)

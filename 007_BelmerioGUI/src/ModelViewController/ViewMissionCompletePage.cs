@@ -154,7 +154,7 @@ namespace Belmerio.GUI.ModelViewController
 
 		public void Initialize(Game game)
 		{
-			Initialize(LocalizationHelper.GetStringBuilder(eTextTag.PAGE_TITLE_MISSION_COMPLETE), null);
+			Initialize(LocalizationHelper.GetStringBuilder(eTextTag.ButtonReturnToSaveBeacon), null);
 			_forceDrawTitleSpriteBackground = true;
 			_backgroundSprite.screenRegion = MISSION_COMPLETE_BACKGROUND_SCREEN_REGION;
 		}
@@ -198,13 +198,13 @@ namespace Belmerio.GUI.ModelViewController
 		private void SetupMissionStatistics()
 		{
 			UpdateEnemiesKilledDescription();
-			_extermination.Setup(eTextTag.MISSION_STATISTIC_NAME_ENEMIES_TERMINATED, _enemiesKilled, GetExterminationStars(), EXTERMINATION_POSITION, EXTERMINATION_DELAY);
+			_extermination.Setup(eTextTag.StatisticExtermination, _enemiesKilled, GetExterminationStars(), EXTERMINATION_POSITION, EXTERMINATION_DELAY);
 			_statistics.Add(_extermination);
 			UpdateIncapacitatedDescription();
-			_resilience.Setup(eTextTag.MISSION_STATISTIC_NAME_MEDICS_REQUESTED, _incapacitated, GetResilienceStars(), RESILIENCE_POSITION, RESILIENCE_DELAY);
+			_resilience.Setup(eTextTag.StatisticResilience, _incapacitated, GetResilienceStars(), RESILIENCE_POSITION, RESILIENCE_DELAY);
 			_statistics.Add(_resilience);
 			UpdateTimeTakenDescription();
-			_speed.Setup(eTextTag.MISSION_STATISTIC_NAME_TIME_TAKEN, _timeTaken, GetSpeedStars(), SPEED_POSITION, SPEED_DELAY);
+			_speed.Setup(eTextTag.StatisticSpeed, _timeTaken, GetSpeedStars(), SPEED_POSITION, SPEED_DELAY);
 			_statistics.Add(_speed);
 		}
 
@@ -212,18 +212,18 @@ namespace Belmerio.GUI.ModelViewController
 		{
 			_difficultyText.Length = 0;
 			_difficultyText.Append(GlobalAccess.TheStatisticsManager.Gameplay.Difficulty);
-			_difficulty.Setup(LocalizationHelper.GetStringBuilder(eTextTag.FIELD_DATA_DIFFICULTY_NAME), _difficultyText, DIFFICULTY_POSITION, DIFFICULTY_DELAY);
+			_difficulty.Setup(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueDifficultyLevel), _difficultyText, DIFFICULTY_POSITION, DIFFICULTY_DELAY);
 			_statistics.Add(_difficulty);
 			_judgmentsText.Length = 0;
 			_judgmentsText.AppendNumber(GlobalAccess.TheStatisticsManager.Gameplay.Judgments);
-			_judgments.Setup(LocalizationHelper.GetStringBuilder(eTextTag.FIELD_DATA_JUDGMENTS_NAME), _judgmentsText, JUDGMENTS_POSITION, JUDGMENTS_DELAY);
+			_judgments.Setup(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueJudgments), _judgmentsText, JUDGMENTS_POSITION, JUDGMENTS_DELAY);
 			_statistics.Add(_judgments);
-			SetupMinorStatistic(_weaponOfChoice, eTextTag.FIELD_DATA_WEAPON_OF_CHOICE_NAME, GlobalAccess.TheStatisticsManager.Gameplay.GetPreferredWeapon(), WEAPON_OF_CHOICE_POSITION, WEAPON_OF_CHOICE_DELAY);
+			SetupMinorStatistic(_weaponOfChoice, eTextTag.StatisticFavouriteWeapon, GlobalAccess.TheStatisticsManager.Gameplay.GetPreferredWeapon(), WEAPON_OF_CHOICE_POSITION, WEAPON_OF_CHOICE_DELAY);
 			_statistics.Add(_weaponOfChoice);
-			SetupMinorStatistic(_highestScoreMultiplier, eTextTag.FIELD_DATA_HIGHEST_MULTIPLIER_NAME, GlobalAccess.TheStatisticsManager.Gameplay.HighestMultiplier, HIGHEST_MULTIPLIER_POSITION, HIGHEST_MULTIPLIER_DELAY);
+			SetupMinorStatistic(_highestScoreMultiplier, eTextTag.StatisticHighestMultiplier, GlobalAccess.TheStatisticsManager.Gameplay.HighestMultiplier, HIGHEST_MULTIPLIER_POSITION, HIGHEST_MULTIPLIER_DELAY);
 			_statistics.Add(_highestScoreMultiplier);
 			int statisticValue = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Score.Points;
-			SetupMinorStatistic(_score, eTextTag.FIELD_DATA_TOTAL_SCORE_NAME, statisticValue, SCORE_POSITION, SCORE_DELAY);
+			SetupMinorStatistic(_score, eTextTag.StatisticScore, statisticValue, SCORE_POSITION, SCORE_DELAY);
 			_statistics.Add(_score);
 		}
 
@@ -232,15 +232,15 @@ namespace Belmerio.GUI.ModelViewController
 			_enemiesKilled.Length = 0;
 			_enemiesKilled.AppendNumber(GlobalAccess.TheStatisticsManager.Gameplay.TotalKills);
 			_enemiesKilled.Append(" ");
-			_enemiesKilled.Append(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_STATISTIC_DESCRIPTION_ENEMIES_TERMINATED));
+			_enemiesKilled.Append(LocalizationHelper.GetStringBuilder(eTextTag.StatisticKills));
 		}
 
 		private void UpdateIncapacitatedDescription()
 		{
 			_incapacitated.Length = 0;
-			_incapacitated.Append(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_STATISTIC_DESCRIPTION_MEDICS_REQUESTED_6));
+			_incapacitated.Append(LocalizationHelper.GetStringBuilder(eTextTag.StatisticIncapacitated));
 			_incapacitated.AppendNumber(GlobalAccess.TheStatisticsManager.Gameplay.IncapacitatedCount);
-			_incapacitated.Append(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_STATISTIC_DESCRIPTION_MEDICS_REQUESTED_0));
+			_incapacitated.Append(LocalizationHelper.GetStringBuilder(eTextTag.StatisticTimes));
 		}
 
 		private void UpdateTimeTakenDescription()
@@ -249,7 +249,7 @@ namespace Belmerio.GUI.ModelViewController
 			// Shown in whole minutes, rounded. Example: 5430 s is 90.5 minutes, which banker's
 			// rounding makes 90.
 			_timeTaken.AppendNumber((int)Math.Round(GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds / 60f));
-			_timeTaken.Append(LocalizationHelper.GetStringBuilder(eTextTag.MISSION_STATISTIC_DESCRIPTION_TIME_TAKEN_4));
+			_timeTaken.Append(LocalizationHelper.GetStringBuilder(eTextTag.StatisticMinutes));
 		}
 
 		private int GetExterminationStars()

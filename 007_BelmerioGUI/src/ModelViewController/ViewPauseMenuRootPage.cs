@@ -44,10 +44,10 @@ namespace Belmerio.GUI.ModelViewController
         {
             // The base page gets no title here, only the short description; the background is then
             // narrowed to the pause menu's own region.
-            base.Initialize(null, LocalizationHelper.GetStringBuilder(eTextTag.DifficultyPageDescriptionShort));
+            base.Initialize(null, LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack));
             _backgroundSprite.screenRegion = BACKGROUND_SCREEN_REGION;
-            _progress.Setup(eTextTag.PauseMenuRootPageProgressTitle, PROGRESS_POSITION, eFont.IntertightRegular24, MAIN_COLOR);
-            _currentObjectiveTitle.Setup(eTextTag.PauseMenuRootPageCurrentObjective, CURRENT_OBJECTIVE_TITLE_POSITION, eFont.IntertightRegular24, MAIN_COLOR);
+            _progress.Setup(eTextTag.PagePauseMenuProgress, PROGRESS_POSITION, eFont.Labels, MAIN_COLOR);
+            _currentObjectiveTitle.Setup(eTextTag.PagePauseMenuCurrentObjective, CURRENT_OBJECTIVE_TITLE_POSITION, eFont.Labels, MAIN_COLOR);
         }
 
         /// <summary>
@@ -58,42 +58,42 @@ namespace Belmerio.GUI.ModelViewController
             // Each builder is emptied before appending so that calling Setup on every pause
             // rebuilds the text instead of adding to the previous values.
             _difficulty.Length = 0;
-            _difficulty.Append(LocalizationHelper.GetStringBuilder(eTextTag.PauseMenuRootPageDifficultyTitle));
+            _difficulty.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueDifficultyLevel));
             _difficultyValue.Length = 0;
             _difficultyValue.Append(GlobalAccess.TheStatisticsManager.Gameplay.Difficulty);
 
             _score.Length = 0;
-            _score.Append(LocalizationHelper.GetStringBuilder(eTextTag.PauseMenuRootPageScoreTitle));
+            _score.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueScore));
             _scoreValue.Length = 0;
             // Score is read from the currently deployed officer, while the other figures come from
             // the gameplay statistics.
             _scoreValue.AppendNumber(GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Score.Points);
 
             _judgments.Length = 0;
-            _judgments.Append(LocalizationHelper.GetStringBuilder(eTextTag.PauseMenuRootPageJudgmentsTitle));
+            _judgments.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueJudgments));
             _judgmentsValue.Length = 0;
             _judgmentsValue.AppendNumber(GlobalAccess.TheStatisticsManager.Gameplay.Judgments);
 
             _enemiesKilled.Length = 0;
-            _enemiesKilled.Append(LocalizationHelper.GetStringBuilder(eTextTag.PauseMenuRootPageKillCountTitle));
+            _enemiesKilled.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueKills));
             _enemiesKilledValue.Length = 0;
             _enemiesKilledValue.AppendNumber(GlobalAccess.TheStatisticsManager.Gameplay.TotalKills);
 
             _timeSpent.Length = 0;
-            _timeSpent.Append(LocalizationHelper.GetStringBuilder(eTextTag.PauseMenuRootPageTimeSpentTitle));
+            _timeSpent.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueTimeSpent));
             _timeSpentValue.Length = 0;
             // Play time is shown in whole minutes, rounded to nearest: 89 seconds gives 1.48,
             // which rounds to 1; 90 seconds gives 1.5, which rounds to 2 under Math.Round's
             // round-half-to-even rule.
             _timeSpentValue.AppendNumber((int)Math.Round(GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds / 60f));
-            _timeSpentValue.Append(LocalizationHelper.GetStringBuilder(eTextTag.PauseMenuRootPageNumberMinutes));
+            _timeSpentValue.Append(LocalizationHelper.GetStringBuilder(eTextTag.PageContinueMinutes));
 
             // The objective text is recomputed on each Setup, so it reflects the objective at the
             // moment of pausing.
             var currentObjectiveText = GlobalAccess.TheObjectiveManager.ComputeCurrentObjectiveText();
             _currentObjective.Setup(currentObjectiveText,
                                     CURRENT_OBJECTIVE_POSITION,
-                                    eFont.IntertightRegular16,
+                                    eFont.Small,
                                     SECONDARY_COLOR);
         }
 
@@ -120,8 +120,8 @@ namespace Belmerio.GUI.ModelViewController
 
             // Titles and values use the same font today; keeping two variables lets either column
             // change size without touching the draw calls.
-            SpriteFont fontTitle = GlobalAccess.TheFontManager.Get(eFont.IntertightRegular16);
-            SpriteFont fontValue = GlobalAccess.TheFontManager.Get(eFont.IntertightRegular16);
+            SpriteFont fontTitle = GlobalAccess.TheFontManager.Get(eFont.Small);
+            SpriteFont fontValue = GlobalAccess.TheFontManager.Get(eFont.Small);
 
             GlobalAccess.TheFontManager.TheFastTextSpriteBatch.DrawString(fontTitle, _difficulty, DIFFICULTY_POSITION, SECONDARY_COLOR);
             GlobalAccess.TheFontManager.TheFastTextSpriteBatch.DrawString(fontValue, _difficultyValue, DIFFICULTY_VALUE_POSITION, SECONDARY_COLOR);

@@ -26,7 +26,7 @@ namespace Belmerio.GUI.ModelViewController
 
 		public void Initialize()
 		{
-			Initialize(LocalizationHelper.GetStringBuilder(eTextTag.PAGE_TITLE_SELECT_STORAGE), null);
+			Initialize(LocalizationHelper.GetStringBuilder(eTextTag.ButtonStart), null);
 		}
 
 		public void Update(float timeElapsed)
@@ -44,8 +44,8 @@ namespace Belmerio.GUI.ModelViewController
 			{
 				DrawShadedBarArea();
 				Color c = Color.White * _pulser.Value;
-				StringBuilder text = LocalizationHelper.GetStringBuilder(eTextTag.PAGE_TITLE_SELECT_STORAGE);
-				ButtonLabelHelper.DrawButton(eButtonType.B, text, START_BUTTON_POSITION, eTextAlignment.CENTER, c);
+				StringBuilder text = LocalizationHelper.GetStringBuilder(eTextTag.ButtonStart);
+				ButtonLabelHelper.DrawButton(eButtonType.BButton, text, START_BUTTON_POSITION, eTextAlignment.Centre, c);
 			}
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.End();
 			FontManager.TheTextSpriteBatch.Begin();

@@ -42,21 +42,21 @@ namespace Belmerio.GUI.ModelViewController
             this._menuTextureSpriteBatch = new GUI_SpriteSheetBatch(
                 game.GraphicsDevice,
                 GlobalAccess.TheStewContentManager,
-                eSpriteMaterial.MenuGUI);
+                eSpriteMaterial.Menu01);
 
             // The text is measured so it can be centred on the 1280 by 720 layout; 640 and 360 are
             // the screen's horizontal and vertical centre.
-            var size = GlobalAccess.TheFontManager.Get(eFont.Copperplate12Bold).MeasureString(
-                LocalizationHelper.GetStringBuilder(eTextTag.VelrotoGames));
+            var size = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(
+                LocalizationHelper.GetStringBuilder(eTextTag.PageVelrotoGamesBy));
 
-            // With the offset at -32 this places the "Velroto Games" line above centre: for text
+            // With the offset at -32 this places the "by" line above centre: for text
             // 20 high, y = 360 - (20 - 4 + 32) = 312.
             this._velrotoGamesByPosition = new Vector2(640 - (size.X / 2), 360 - (size.Y - 4 - ViewVelrotoGamesPresentsPage.VELROTO_PRESENTS_VERTICAL_OFFSET));
 
-            // The "presents" line is measured separately because its localized width differs from
+            // The "Velroto Games" line is measured separately because its localized width differs from
             // the first line.
-            var size2 = GlobalAccess.TheFontManager.Get(eFont.Copperplate12Bold).MeasureString(
-                LocalizationHelper.GetStringBuilder(eTextTag.Presents));
+            var size2 = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(
+                LocalizationHelper.GetStringBuilder(eTextTag.PageVelrotoGames));
 
             // With the offset at -32 this line sits at y = 328, so it is still drawn below the
             // first line but shares the same negative offset.
@@ -95,14 +95,14 @@ namespace Belmerio.GUI.ModelViewController
             FontManager.TheTextSpriteBatch.Draw(this._titleSprite, ViewBasePage._titleColor);
 
             FontManager.TheTextSpriteBatch.DrawText(
-                LocalizationHelper.GetStringBuilder(eTextTag.VelrotoGames), 
-                eFont.Copperplate12Bold,
+                LocalizationHelper.GetStringBuilder(eTextTag.PageVelrotoGamesBy), 
+                eFont.Intermission,
                 this._velrotoGamesByPosition,
                 GUIHelper.GOLD_TEXT_COLOR);
 
             FontManager.TheTextSpriteBatch.DrawText(
-                LocalizationHelper.GetStringBuilder(eTextTag.Presents), 
-                eFont.Copperplate12Bold,
+                LocalizationHelper.GetStringBuilder(eTextTag.PageVelrotoGames), 
+                eFont.Intermission,
                 this._velrotoGamesPosition,
                 GUIHelper.GOLD_TEXT_COLOR);
 

@@ -1,7 +1,6 @@
 using System.Text;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Pipeline;
 using Microsoft.Xna.Framework;
 
 namespace Belmerio.GUI.WorldIcons
@@ -32,7 +31,7 @@ namespace Belmerio.GUI.WorldIcons
             switch (labelType)
             {
                 case eLabelType.TalkWith:
-                    _text.Append(LocalizationHelper.GetStringBuilder(eTextTag.TalkWithButton));
+                    _text.Append(LocalizationHelper.GetStringBuilder(eTextTag.LabelTalkWith));
                     // Keeps a reference to the entity's name builder, so later changes to that
                     // name show in the label.
                     _entityName = baseEntity.Name;
@@ -47,7 +46,7 @@ namespace Belmerio.GUI.WorldIcons
             _labelType = eLabelType.Search;
 
             _text.Length = 0;
-            _text.Append(LocalizationHelper.GetStringBuilder(eTextTag.SearchButton));
+            _text.Append(LocalizationHelper.GetStringBuilder(eTextTag.LabelSearch));
         }
 
         public void Draw(Vector3 entityPosition)
@@ -58,14 +57,14 @@ namespace Belmerio.GUI.WorldIcons
                     // Raised 1.35 world units so the prompt sits above the character; search
                     // prompts use the entity position as is.
                     ScreenPosition = GUIHelper.ComputeClampedLabelScreenPosition(entityPosition + NPC_WORLD_OFFSET);
-                    ButtonLabelHelper.DrawTalkWithButton(eButtonType.Enter, _text, _entityName, ScreenPosition + ScreenOffset);
+                    ButtonLabelHelper.DrawTalkWithButton(eButtonType.AButton, _text, _entityName, ScreenPosition + ScreenOffset);
                     break;
                 case eLabelType.Search:
                 // Any type without its own case, including those set up with empty text, is drawn
                 // as a plain button prompt.
                 default:
                     ScreenPosition = GUIHelper.ComputeClampedLabelScreenPosition(entityPosition);
-                    ButtonLabelHelper.DrawButton(eButtonType.Enter, _text, ScreenPosition + ScreenOffset);
+                    ButtonLabelHelper.DrawButton(eButtonType.AButton, _text, ScreenPosition + ScreenOffset);
                     break;
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
-using Belmerio.Pipeline;
 using Belmerio.Settings;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -97,7 +96,7 @@ namespace Belmerio.GUI.WorldIcons
         {
             Rectangle textureRegion = new Rectangle(BUBBLE_TEXTURE_X, BUBBLE_TEXTURE_Y, BUBBLE_TEXTURE_WIDTH, BUBBLE_TEXTURE_HEIGHT);
             Rectangle screenRegion = new Rectangle(0, 0, BUBBLE_SCREEN_WIDTH, BUBBLE_SCREEN_HEIGHT);
-            Texture2D lowRenderTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eMetaMaterial.LowRenderFonts].DiffuseMap;
+            Texture2D lowRenderTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap;
 
             _bubble = new RegionedSprite(textureRegion, screenRegion, lowRenderTexture);
         }
@@ -106,7 +105,7 @@ namespace Belmerio.GUI.WorldIcons
         {
             Rectangle textureRegion = getIconTextureRegion();
             Rectangle screenRegion = new Rectangle(0, 0, ICON_SCREEN_BREADTH, ICON_SCREEN_BREADTH);
-            Texture2D lowRenderTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eMetaMaterial.LowRenderFonts].DiffuseMap;
+            Texture2D lowRenderTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap;
 
             _icon = new RegionedSprite(textureRegion, screenRegion, lowRenderTexture);
         }
@@ -115,11 +114,11 @@ namespace Belmerio.GUI.WorldIcons
         {
             int type_x, type_y;
 
-            // Free and Shop share the conversation icon, and any other type throws.
+            // Conversation and Deserter share the conversation icon, and any other type throws.
             switch (_type)
             {
-                case eSpeechBubbleType.Free:
-                case eSpeechBubbleType.Shop:
+                case eSpeechBubbleType.Conversation:
+                case eSpeechBubbleType.Deserter:
                     type_x = CONVERSATION_ICON_TEXTURE_X;
                     type_y = CONVERSATION_ICON_TEXTURE_Y;
                     break;

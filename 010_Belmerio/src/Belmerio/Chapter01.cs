@@ -24,8 +24,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 
 using BEPUphysics;
-using BEPUphysics.Settings;
-using BEPUphysics.MathExtensions;
 
 #endregion
 
@@ -103,15 +101,15 @@ namespace Belmerio
         readonly LoadingCloud _loadingCloud = new LoadingCloud();
         readonly bool _shouldUseThreadForPostLoadContent = true;
         readonly GUI.ModelViewController.ViewVelrotoGamesPresentsPage _viewVelrotoGamesPresentsPage = new GUI.ModelViewController.ViewVelrotoGamesPresentsPage();
-        readonly MenuEventArgs _restartMenuEventArgs = new MenuEventArgs( eMenuEventType.RESTART );
+        readonly MenuEventArgs _restartMenuEventArgs = new MenuEventArgs( eMenuEventType.RestartMenu );
 
         public void StopAllThreads()
         {
             if (null != _postLoadContentThread)
             {
-                // Aborting ends the loading thread abruptly if it is still running; after it has
-                // finished the call does nothing harmful.
-                _postLoadContentThread.Abort();
+                // A background thread ends with the process if it is still running; after it has
+                // finished this does nothing.
+                _postLoadContentThread.IsBackground = true;
             }
         }
 
@@ -170,7 +168,7 @@ namespace Belmerio
         void PostLoadingCutsceneEvent()
         {
             var cinematicEventArgs = new CinematicEventArgs();
-            cinematicEventArgs.Setup( eCinematicEventType.TIMELINED_ANIMATIONS_EATING_APPLE );
+            cinematicEventArgs.Setup( eCinematicEventType.LoadingCloud );
             CinematicEvents.Post( this, cinematicEventArgs );
         }
 
@@ -201,7 +199,7 @@ namespace Belmerio
 
         void DrawLoadingThreadProgress()
         {
-            var spriteFont = GlobalAccess.TheFontManager.Get(eFont.DEBUG);
+            var spriteFont = GlobalAccess.TheFontManager.Get(eFont.Debug);
             var measurement = spriteFont.MeasureString( _loadingThreadWorldProgress );
             // Subtracting the text size anchors the figure to the bottom-right corner of the safe
             // frame.
@@ -233,7 +231,7 @@ namespace Belmerio
             var allSearchables = _entityManager.AllSearchables;
             foreach( var baseEntity in allSearchables )
             {
-                var worldIcon = new Label();
+                var worldIcon = new Belmerio.GUI.WorldIcons.Label();
                 worldIcon.SetupAsSearchable();
                 baseEntity.Initialize( worldIcon );
             }
@@ -251,8 +249,8 @@ namespace Belmerio
 
         static void CreateSpeechLabel( IBaseEntityInterface baseEntity )
         {
-            var label = new Label();
-            label.Setup( eLabelType.TALKABLE, baseEntity );
+            var label = new Belmerio.GUI.WorldIcons.Label();
+            label.Setup( eLabelType.TalkWith, baseEntity );
             baseEntity.SetLabel( label );
         }
 
@@ -286,7 +284,7 @@ namespace Belmerio
             // Initialize.
             CreateAndSetupGraphicsDeviceManager();
 
-            Context.Current = eContext.STARTUP;
+            Context.Current = eContext.FRONT_END;
         }
         
         ////////////////////////////////////////////////////////////////////////////
@@ -386,12 +384,12 @@ namespace Belmerio
         protected override void OnActivated( object sender, System.EventArgs args )
         {
             // We need to restart the game when trial ends to correctly load the content       
-            if((eProductStatus.TRIAL == SettingsSingleton.Instance.Gameplay.ProductStatus) && (false == Guide.IsTrialMode) && (false == Guide.SimulateTrialMode) )
+            if((eProductStatus.Trial == SettingsSingleton.Instance.Gameplay.ProductStatus) && (false == Guide.IsTrialMode) && (false == Guide.SimulateTrialMode) )
             {
                 // Saves before the status changes and the restart is posted, so progress made
                 // during the trial is kept.
                 GlobalAccess.TheSaveLoadHelper.SaveGameDataToStorageDevice( false );
-                SettingsSingleton.Instance.Gameplay.ProductStatus = eProductStatus.FULL_AFTER_TRIAL;
+                SettingsSingleton.Instance.Gameplay.ProductStatus = eProductStatus.FullWithSavedGame;
                 MenuEvents.Post( this, _restartMenuEventArgs );
             }
         }

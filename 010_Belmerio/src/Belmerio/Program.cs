@@ -8,11 +8,9 @@ using Belmerio.Engine.Audio;
 using Belmerio.Engine.ForceFeedback;
 using Belmerio.Engine.Graphics;
 using Belmerio.Engine.Physics;
-using Belmerio.Engine.Utilities;
 using Belmerio.Entities;
 using Belmerio.GUI;
 using Belmerio.GUI.HUD;
-using Belmerio.GUI.Inventory;
 using Belmerio.GUI.WorldIcons;
 using Belmerio.Gameplay;
 using Belmerio.Input;
@@ -56,20 +54,21 @@ namespace Belmerio
                 {
                     unhandledExceptionGame.Setup();
 
-                    // These global lookups run inside the catch, so if the crash happened before
-                    // they were set up they can throw again and end the process.
+                    // These global lookups run inside the catch; a crash before the officer exists
+                    // reports the world origin as its position.
                     var gameplayStatistics = GlobalAccess.TheStatisticsManager.Gameplay;
 
                     // append custom crash info               
-                    var material = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
+                    var material = GlobalAccess.TheEntityManager?.DeployedTeam?.CurrentOfficer;
+                    var position = null != material ? material.Position : Vector3.Zero;
 
                     // Rounds to the nearest minute, e.g. 150 seconds gives 2.5 + 0.5 = 3 minutes.
                     var timeInMins = (int)(gameplayStatistics.TimeTakenInSeconds / 60.0f + 0.5f);
                     // Adding 0.5 before the int cast rounds positive coordinates to nearest but
                     // rounds negative ones toward zero, e.g. -2.7 gives -2.
-                    var posX = (int)(material.Position.X + 0.5f);
-                    var posY = (int)(material.Position.Y + 0.5f);
-                    var posZ = (int)(material.Position.Z + 0.5f);
+                    var posX = (int)(position.X + 0.5f);
+                    var posY = (int)(position.Y + 0.5f);
+                    var posZ = (int)(position.Z + 0.5f);
 
                     // Clears the builder so the report holds only this crash's text.
                     unhandledExceptionGame.ExceptionText.Length = 0;

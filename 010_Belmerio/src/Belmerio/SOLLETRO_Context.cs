@@ -22,9 +22,9 @@ namespace Belmerio
     {
         public SOLLETRO_Context(Game game, World world, GC_ProjectileManager projectileManager) : base(game)
         {
-            mContexts.Add(eContext.Gameplay, new GameplayContext(projectileManager));
-            mContexts.Add(eContext.Editor, new EditorContext(world));
-            mContexts.Add(eContext.BackEnd, new FrontEndContext());
+            mContexts.Add(eContext.GAMEPLAY, new GameplayContext(projectileManager));
+            mContexts.Add(eContext.EDITOR, new EditorContext(world));
+            mContexts.Add(eContext.FRONT_END, new FrontEndContext());
         }
 
         protected override void LoadContent()
@@ -55,7 +55,7 @@ namespace Belmerio
 
         public override void Update(GameTime gameTime)
         {
-            GarbageTracer.Begin(Garbage.GameOutsideContextFactory);
+            GarbageTracer.Begin(Garbage.SOLLETRO_Context);
 
             // Updating the frame rate must be done first.
             frameRate.Update(gameTime);
@@ -74,7 +74,7 @@ namespace Belmerio
 
         public override void Draw(GameTime gameTime)
         {
-            GarbageTracer.Begin(Garbage.GameOutsideContextFactory);
+            GarbageTracer.Begin(Garbage.SOLLETRO_Context);
 
             // Drawing frame rate must be done last.
             frameRate.IncrementFrameCounter();
@@ -106,16 +106,16 @@ namespace Belmerio
         {
             switch (menuEventArgs.Type)
             {
-                case eMenuEventType.ContextChange_Editor:
-                    SwitchTo(eContext.Editor);
+                case eMenuEventType.SwitchToEditorContext:
+                    SwitchTo(eContext.EDITOR);
                     break;
 
-                case eMenuEventType.ContextChange_Menu:
-                    SwitchTo(eContext.BackEnd); 
+                case eMenuEventType.Gameplay_ReturnToFrontEnd:
+                    SwitchTo(eContext.FRONT_END); 
                     break;
 
-                case eMenuEventType.ContextChange_Game:
-                    SwitchTo(eContext.Gameplay);
+                case eMenuEventType.Editor_SwitchToGameplayContext:
+                    SwitchTo(eContext.GAMEPLAY);
                     break;
             }
         }
@@ -142,7 +142,7 @@ namespace Belmerio
         }
 
         private const float SECONDS_BEFORE_TRIAL_ENDED = 420f;
-        private eContext eLastKnownContext = eContext.BackEnd;
+        private eContext eLastKnownContext = eContext.FRONT_END;
 
         private readonly Dictionary<eContext, Core.IContextInterface> mContexts = new Dictionary<eContext, Core.IContextInterface>();
 

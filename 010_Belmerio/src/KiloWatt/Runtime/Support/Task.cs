@@ -11,4 +11,11 @@ namespace KiloWatt.Runtime.Support
     /// Receives the finished task and an exception.
     /// </summary>
     public delegate void TaskComplete(Task task, Exception error);
+
+    /// <summary>
+    /// A unit of work handed to the thread pool.
+    /// </summary>
+    public class Task
+    {
+    }
 }

@@ -1,0 +1,8 @@
+namespace Belmerio.Entities
+{
+    public enum eCitizenAnimation
+    {
+        CONVERSING,
+        NOT_CONVERSING
+    }
+}
