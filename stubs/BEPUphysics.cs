@@ -1,8 +1,9 @@
 // Stand-in for the BEPUphysics v1 physics engine (namespaces BEPUphysics.* and BEPUutilities), which no
 // package registry serves in the XNA-math form this game calls. It is not a physics engine: Space.Update
 // moves the added entities under gravity with damping in fixed steps, and a moving sphere stops against
-// the static collidables (box, cylinder and sphere shapes) that the collision group rules let it touch.
-// Space.RayCast returns the nearest hit that the filter accepts. Only the members the game calls exist.
+// the static collidables (box, cylinder and sphere shapes) and the terrain heightfield that the collision
+// group rules let it touch. Space.RayCast returns the nearest hit that the filter accepts. Only the members
+// the game calls exist.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -24,6 +25,14 @@ namespace BEPUutilities
 			Position = position;
 			Orientation = orientation;
 		}
+	}
+
+	/// <summary>Only the translation is kept: the game places its terrain unscaled and unrotated.</summary>
+	public struct AffineTransform
+	{
+		public Vector3 Translation;
+
+		public static AffineTransform Identity { get { return new AffineTransform(); } }
 	}
 }
 
@@ -67,6 +76,7 @@ namespace BEPUphysics
 		private readonly object _lock = new object();
 		private readonly List<Entity> _entities = new List<Entity>();
 		private readonly List<ConvexCollidable> _statics = new List<ConvexCollidable>();
+		private readonly List<Terrain> _terrains = new List<Terrain>();
 		private float _accumulatedTime;
 
 		public readonly ForceUpdater ForceUpdater = new ForceUpdater();
@@ -81,6 +91,10 @@ namespace BEPUphysics
 				{
 					_entities.Add(entity);
 					entity.Space = this;
+				}
+				else if (spaceObject is Terrain terrain)
+				{
+					_terrains.Add(terrain);
 				}
 				else
 				{
@@ -97,6 +111,10 @@ namespace BEPUphysics
 				{
 					_entities.Remove(entity);
 					entity.Space = null;
+				}
+				else if (spaceObject is Terrain terrain)
+				{
+					_terrains.Remove(terrain);
 				}
 				else
 				{
@@ -161,6 +179,20 @@ namespace BEPUphysics
 				}
 			}
 
+			foreach (var terrain in _terrains)
+			{
+				float height;
+				Vector3 normal;
+				// Only a body that was above the surface (or less than the thickness below it) is stopped,
+				// so bodies parked far below the world stay there.
+				if (CollisionRules.CanCollide(body, terrain) && terrain.Sample(position, out height, out normal) &&
+					position.Y - radius < height && entity.Position.Y - radius >= height - Terrain.THICKNESS)
+				{
+					position.Y = height + radius;
+					velocity.Y = Math.Max(velocity.Y, 0);
+				}
+			}
+
 			entity.LinearVelocity = velocity;
 			entity.Position = position;
 		}
@@ -178,6 +210,19 @@ namespace BEPUphysics
 				foreach (var collidable in _statics)
 				{
 					TestRay(collidable, ray, filter, ref nearest, ref result);
+				}
+				foreach (var terrain in _terrains)
+				{
+					float t;
+					Vector3 normal;
+					if ((filter == null || filter(terrain)) && terrain.RayCast(ray, nearest, out t, out normal))
+					{
+						nearest = t;
+						result.HitObject = terrain;
+						result.HitData.T = t;
+						result.HitData.Location = ray.Position + ray.Direction * t;
+						result.HitData.Normal = normal;
+					}
 				}
 				foreach (var entity in _entities)
 				{
@@ -471,11 +516,93 @@ namespace BEPUphysics.CollisionShapes.ConvexShapes
 
 namespace BEPUphysics.BroadPhaseEntries
 {
+	using BEPUutilities;
+
 	/// <summary>Anything a ray can hit.</summary>
 	public abstract class BroadPhaseEntry
 	{
 		public CollisionRules CollisionRules = new CollisionRules();
 		public object Tag;
+	}
+
+	/// <summary>
+	/// A heightfield: heights[i, j] is the surface altitude at local (i, 0, j), one sample per unit,
+	/// interpolated bilinearly between samples. Outside the samples there is no terrain.
+	/// </summary>
+	public class Terrain : BroadPhaseEntry, ISpaceObject
+	{
+		/// <summary>How far below the surface a body is still pushed back up.</summary>
+		internal const float THICKNESS = 1f;
+		private const float RAY_STEP = 0.5f;
+		private readonly float[,] _heights;
+		private readonly Vector3 _translation;
+
+		public Terrain(float[,] heights, AffineTransform worldTransform)
+		{
+			_heights = heights;
+			_translation = worldTransform.Translation;
+		}
+
+		/// <summary>Surface height and normal below (or above) a world point; false outside the samples.</summary>
+		internal bool Sample(Vector3 point, out float height, out Vector3 normal)
+		{
+			float x = point.X - _translation.X, z = point.Z - _translation.Z;
+			int width = _heights.GetLength(0), length = _heights.GetLength(1);
+			height = 0;
+			normal = Vector3.Up;
+			if (x < 0 || z < 0 || x > width - 1 || z > length - 1)
+			{
+				return false;
+			}
+			int i = Math.Min((int)x, width - 2), j = Math.Min((int)z, length - 2);
+			float u = x - i, v = z - j;
+			float h00 = _heights[i, j], h10 = _heights[i + 1, j], h01 = _heights[i, j + 1], h11 = _heights[i + 1, j + 1];
+			height = MathHelper.Lerp(MathHelper.Lerp(h00, h10, u), MathHelper.Lerp(h01, h11, u), v) + _translation.Y;
+			normal = Vector3.Normalize(new Vector3(-MathHelper.Lerp(h10 - h00, h11 - h01, v), 1, -MathHelper.Lerp(h01 - h00, h11 - h10, u)));
+			return true;
+		}
+
+		/// <summary>
+		/// Marches the ray in half-unit steps until it passes from above the surface to below it, then
+		/// bisects that step. T and maximumLength are in lengths of ray.Direction.
+		/// </summary>
+		internal bool RayCast(Ray ray, float maximumLength, out float t, out Vector3 normal)
+		{
+			t = 0;
+			normal = Vector3.Zero;
+			float directionLength = ray.Direction.Length();
+			if (directionLength < 1e-12f)
+			{
+				return false;
+			}
+			float step = RAY_STEP / directionLength, previous = 0;
+			bool wasAbove = false;
+			for (float current = 0; ; current = Math.Min(current + step, maximumLength))
+			{
+				float height;
+				var point = ray.Position + ray.Direction * current;
+				bool over = Sample(point, out height, out normal);
+				if (over && point.Y < height && wasAbove)
+				{
+					float above = previous, below = current;
+					for (int k = 0; k < 24; k++)
+					{
+						float middle = (above + below) / 2;
+						point = ray.Position + ray.Direction * middle;
+						if (Sample(point, out height, out normal) && point.Y < height) below = middle; else above = middle;
+					}
+					t = below;
+					Sample(ray.Position + ray.Direction * t, out height, out normal);
+					return true;
+				}
+				wasAbove = over && point.Y >= height;
+				previous = current;
+				if (current >= maximumLength)
+				{
+					return false;
+				}
+			}
+		}
 	}
 }
 

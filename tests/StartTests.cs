@@ -1,16 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using Xunit;
+using Xunit.Abstractions;
 
-// Several tests create a MonoGame Game, and only one may exist at a time.
+// Several tests create a MonoGame Game, and only one may exist at a time. The whole program runs last,
+// since it leaves the game's global state behind.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Belmerio.Tests.StartTestsLast", "Tests")]
 
 namespace Belmerio.Tests
 {
+    public class StartTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(collection => collection.DisplayName.Contains(nameof(StartTests)));
+        }
+    }
+
     public class StartTests
     {
         [Fact]
-        public void ProgramTypeIsBuilt()
+        public void ChapterLoadsTheWorldAndStartsTheFrontEnd()
         {
-            Assert.NotNull(typeof(Belmerio.Core.GlobalAccess));
+            var frontEndStarted = false;
+            using (var chapter = new Chapter01())
+            {
+                CinematicEventsHandler onCinematicEvent = (sender, e) =>
+                {
+                    if (e.EventType == eCinematicEventType.StartFrontEnd)
+                    {
+                        frontEndStarted = true;
+                        chapter.Exit();
+                    }
+                };
+                CinematicEvents.Handlers += onCinematicEvent;
+                using (new Timer(state => chapter.Exit(), null, 240000, Timeout.Infinite))
+                {
+                    chapter.Run();
+                }
+                chapter.StopAllThreads();
+                CinematicEvents.Handlers -= onCinematicEvent;
+            }
+
+            Assert.True(frontEndStarted);
+            Assert.Equal(200, World.LoadedHectometers);
+            Assert.Equal(200, World.HectometersWithCollision);
         }
     }
 }

@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using BEPUphysics;
 using BEPUphysics.BroadPhaseEntries.MobileCollidables;
 using BEPUphysics.CollisionShapes.ConvexShapes;
 using BEPUutilities;
 using Belmerio.Core;
+using Belmerio.Engine.Graphics;
 using Belmerio.Engine.Physics;
 using Belmerio.Gameplay;
 using Microsoft.Xna.Framework;
@@ -81,6 +83,34 @@ namespace Belmerio.Tests
 			Assert.True(pickup.IsAlive());
 			Assert.Equal(0.5f + pickup.CollisionSphere.Radius, pickup.CollisionSphere.Position.Y, 2);
 			Assert.True(pickup.CollisionSphere.LinearVelocity.Length() < 0.1f);
+		}
+
+		[Fact]
+		public void TerrainAltitudeIsTheHeightmapTexelUnderThePoint()
+		{
+			GlobalAccess.ThePhysicsSpace = new Space();
+			var world = new World();
+			for (int column = 0; column < World.COLUMNS; column++)
+			{
+				for (int row = 0; row < World.ROWS; row++)
+				{
+					// Empty tiles, without the effect a constructed hectometer loads.
+					world.SquareHectometers[column, row] = (Hectometer)RuntimeHelpers.GetUninitializedObject(typeof(Hectometer));
+					world.SquareHectometers[column, row].ListsOfModelInstances = new Dictionary<int, List<ModelInstance>>();
+				}
+			}
+			byte[,] altitudes = GroundMiner.GetAltitudeArray();
+			byte previous = altitudes[482, 134];
+			altitudes[482, 134] = 200;
+			try
+			{
+				world.PrepareCollision();
+				Assert.Equal(GroundMiner.MINIMUM_ALTITUDE + 200 * GroundMiner.ALTITUDE_SCALE, HitRayHelper.ComputeTerrainAltitude(new Vector3(482, 0, 134)), 3);
+			}
+			finally
+			{
+				altitudes[482, 134] = previous;
+			}
 		}
 
 		[Fact]

@@ -128,9 +128,9 @@ namespace Belmerio.Engine.Audio
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolFireAlphaPower, eWeaponSound.PlasmaPistolFireAlphaPower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolFireBetaPower, eWeaponSound.PlasmaPistolFireBetaPower);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolFireOmegaPower, eWeaponSound.PlasmaPistolFireOmegaPower);
-            // This entry is keyed by the cue object's ToString(), not by an eWeaponSound name like
+            // This entry is keyed by the charging cue's name rather than by an eWeaponSound name like
             // the other entries.
-            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolCharge, _plasmaPistolChargingCue.ToString());
+            GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaPistolCharge, _plasmaPistolChargingCue.Name);
             
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleSwapTo, eWeaponSound.PlasmaRifleSwitchTo);
             GC_AudioManager.AddSound(soundBank, _cuePlayers, eWeaponEventType.PlasmaRifleAim, eWeaponSound.PlasmaRifleAim);

@@ -249,6 +249,8 @@ namespace Belmerio.Editor
 				{
 					case eMenuEventType.Editor_LoadHectometer:
 						_historyList.Execute(new LoadHectometerCommand(GetCurrentHectometerPathAndFilename(), _worldModels, _lights, this));
+						UpdateLights();
+						UpdatePrimitiveCount();
 						return;
 
 					case eMenuEventType.Editor_SaveHectometer:

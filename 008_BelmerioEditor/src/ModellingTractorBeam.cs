@@ -42,6 +42,7 @@ namespace Belmerio.Editor
             base.Initialize(game, models, lights);
             CreateBoundingBoxPrimitives(game.GraphicsDevice);
             _menu.Initialize();
+            HeldModel = _menu.GetHeldModel();
         }
 
         public override void Update(float timeElapsed)

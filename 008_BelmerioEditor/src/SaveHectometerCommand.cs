@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using Belmerio.Core;
 using Belmerio.Engine.Graphics;
+using Belmerio.Engine.Physics;
 using Microsoft.Xna.Framework.Content.Pipeline.Serialization.Intermediate;
 
 namespace Belmerio.Editor
@@ -36,6 +37,17 @@ namespace Belmerio.Editor
         /// </summary>
         private void SaveWorldUsingIntermediateSerializer()
         {
+            // Models whose meta model asks for automatic altitude are set on the terrain under them.
+            for ( int i = 0; i < _worldModels.Count; i++ )
+            {
+                WorldModel worldModel = _worldModels[ i ];
+                if ( ModelManager.theMetaModels[ ( int ) worldModel.type ].AutoAltitude )
+                {
+                    worldModel.position.Y = HitRayHelper.ComputeTerrainAltitude( worldModel.position );
+                    _worldModels[ i ] = new WorldModel( worldModel.type, worldModel.pitchYawRoll, worldModel.position );
+                }
+            }
+
             Directory.CreateDirectory( Path.GetDirectoryName( _pathAndFilename ) );
 
             var settings = new XmlWriterSettings();

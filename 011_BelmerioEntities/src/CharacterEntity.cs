@@ -28,7 +28,10 @@ namespace Belmerio.Entities
         protected const float BEAM_DOWN_HEIGHT = 1.0f;
         protected const float SUPPORT_TOLERANCE = 0.1f;
         protected const float DEEP_WATER_DEPTH = 1.0f;
-        static readonly Rectangle DEFAULT_ICON_TEXTURE_REGION = new Rectangle(0, 0, 16, 16);
+        /// <summary>
+        /// The minimap dot, beside the objective icons on the HUD sheet.
+        /// </summary>
+        static readonly Rectangle DEFAULT_ICON_TEXTURE_REGION = new Rectangle(272, 480, 16, 16);
 
         protected readonly Sphere _body;
         protected readonly float _height;

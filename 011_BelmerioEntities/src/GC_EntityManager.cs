@@ -72,11 +72,9 @@ namespace Belmerio.Entities
 
         void CreateDeployedTeam(Vector3 officerStartingPosition)
         {
-            // The officers are the player layer's: the team creates them.
-            var deployedTeam = Entities.DeployedTeam.Create(Game, officerStartingPosition);
-            DeployedTeam = deployedTeam;
-            foreach (var officer in deployedTeam.Officers.Values)
-                AddEntity((CharacterEntity)officer);
+            // The officers are the player layer's: the team creates them. The scene updates and
+            // draws the current officer itself, so officers stay out of AllEntities.
+            DeployedTeam = Entities.DeployedTeam.Create(Game, officerStartingPosition);
         }
 
         /// <summary>
@@ -148,7 +146,7 @@ namespace Belmerio.Entities
 
         public override void Update(GameTime gameTime)
         {
-            var timeElapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
+            var timeElapsed = GUIHelper.GetTimeElapsed(gameTime);
             if (DeployedTeam != null)
                 DeployedTeam.Update(timeElapsed);
             foreach (var mob in Mobs)

@@ -13,12 +13,12 @@ static class Assets
 	public const string PointLight = @"XSI\ContentLibrary\Models\Engine\PointLight";
 	public const string Sky = @"XSI\ContentLibrary\Models\Engine\Sky";
 	const int SheetWidth = 1024, SheetHeight = 512;
-	const uint Panel = 0x30303090;
+	const uint Panel = 0x181818D0;
 
 	public static void Textures()
 	{
 		const uint grey = 0x808080FF, flatNormal = 0x8080FFFF;
-		Gfx.Texture(@"Materials\TerrainMaps\Chapter01Heightmap", 1024, 2048, 0x800000FF);
+		Gfx.Texture(@"Materials\TerrainMaps\Chapter01Heightmap", 1024, 2048, 0x540000FF); // flat ground: R 84 is -1.59 m, dry (above -2.35 high tide) below the officer's restart feet (-1.5)
 		Gfx.Texture(@"Materials\TerrainMaps\Chapter01Splatmap", 1024, 2048, 0xFF0000FF);
 		foreach (var n in new[] { "ParallaxMultimap01", "SandDunesDiffuseNormal01", "StonyGroundDiffuseNormal01", "CrackedEarthDiffuseNormal01", "RockySlopeDiffuseNormal01" })
 			Gfx.Texture(@"Materials\TerrainMaps\" + n, 64, 64, n.StartsWith("Parallax") ? flatNormal : 0xC2A672FF);
@@ -76,12 +76,14 @@ static class Assets
 	const string Sand = "flat:0.76,0.65,0.45,1.0", Grey = "flat:0.5,0.5,0.5,1.0";
 
 	/// <summary>Instanced models' mesh-part effect (the uber shader as the model processor binds it).</summary>
-	public static void InstancedModelEffect(Xnb x) => Fx.Write(x, Grey,
+	public static void InstancedModelEffect(Xnb x) => Fx.Write(x, "instanced:0.5,0.5,0.5,1.0",
 		"HardwareInstancingTechnique HardwareInstancingBooleanAlphaTechnique TranslucentHardwareInstancingTechnique WorldDrawTechnique",
 		UberParams + " xSelfEmissiveScale:f");
 
-	static void LightEffect(Xnb x) => Fx.Write(x, "flat:0.0,0.0,0.0,0.0", "HardwareInstancing",
-		"xViewProjection:M xCameraPosition:v3 xCameraForward:v3 xFarClip:f xNormalMap:t xDepthMap:t xDiffuseMap:t xHalfTexel:v2");
+	/// <summary>The light model's effect: the light instancing technique, and the instanced-model ones since the editor also draws it as a held model.</summary>
+	static void LightEffect(Xnb x) => Fx.Write(x, "instanced:0.9,0.9,0.5,1.0",
+		"HardwareInstancing HardwareInstancingTechnique HardwareInstancingBooleanAlphaTechnique TranslucentHardwareInstancingTechnique WorldDrawTechnique",
+		UberParams + " xSelfEmissiveScale:f xCameraForward:v3 xNormalMap:t xDepthMap:t xDiffuseMap:t xHalfTexel:v2");
 
 	public static void Effects()
 	{
@@ -89,7 +91,7 @@ static class Assets
 			"MatrixTransform:M ViewportSize:v2 TextureSize:v2 FillLightPositionAndRange:v4 FillLightColorAndPower:v4 RimLightPositionAndRange:v4 RimLightColorAndPower:v4 DynamicLightPositionAndRange:v4 DynamicLightColorAndPower:v4");
 		Fx.File(@"Shaders\UberShader", Grey, "WorldDrawTechnique HardwareInstancingTechnique HardwareInstancingBooleanAlphaTechnique SkinnedModelTechnique",
 			UberParams + " xSkinnedBones:M[72] xSkinnedModelTintColor:v4");
-		Fx.File(@"Shaders\ViewportPass\ClearDeferredBuffers", "flat:0.0,0.0,0.0,1.0", "ClearAll",
+		Fx.File(@"Shaders\ViewportPass\ClearDeferredBuffers", "flat:0.3,0.45,0.65,1.0", "ClearAll",
 			"xDiffuseAndSpecularIntensityClearColor:v4 xNormalAndSpecularPowerClearColor:v4 xDepthClearValue:f xHalfTexel:v2");
 		Fx.File(@"Shaders\ViewportPass\EnvironmentalLighting", "flat:1.0,1.0,1.0,1.0", "DrawLighting",
 			"xAmbientAboveColor:v3 xAmbientBelowColor:v3 xDirectionalLightColor:v3 xDirectionalLightDirection:v3 xDirectionalLightLambertFactor:f xDirectionalLightSpecularity:f xInverseProjectionMatrix:M xCameraPosition:v3 xCameraForward:v3 xFarClip:f xFrustumEyeToTopLeftRay:v3 xFrustumURay:v3 xFrustumVRay:v3 xNormalMap:t xDiffuseMap:t xHalfTexel:v2");

@@ -9,8 +9,8 @@ static partial class Data
 	{
 		var x = new Xnb();
 		var b = x.Obj(Reader("SettingsReader"));
-		// RunAndGunCamera: min/max degrees per second, initial look-at position, initial yaw (degrees)
-		b.Write(60f); b.Write(180f); x.Raw(500f, 0f, 500f); b.Write(0f);
+		// RunAndGunCamera: min/max degrees per second, initial look-at position (the officers' start), initial yaw (degrees)
+		b.Write(60f); b.Write(180f); x.Raw(500f, 0f, 300f); b.Write(0f);
 		// EditorCamera: altitude metres per second, degrees per second, min/max altitude offset
 		b.Write(20f); b.Write(90f); b.Write(5f); b.Write(200f);
 		// ConversationCamera: relative altitude
@@ -105,7 +105,7 @@ static partial class Data
 			var x = new Xnb();
 			x.Dict(x.Enum("eEnvironmentalStateType"), Game.Q("EnvironmentalState"), keys, k => x.W.Write(Game.E("eEnvironmentalStateType", k)), k =>
 			{
-				bool rain = k.Contains("Rain") && !k.Contains("PostRain"), indoors = k.Contains("Indoors"), overcast = rain || k.Contains("Overcast");
+				bool rain = k.Contains("Rain") && !k.Contains("PostRain"), indoors = k.Contains("Indoors"), overcast = rain || k.Contains("Overcast") || k.Contains("Cloudy");
 				var b = x.Obj(Reader("EnvironmentalStateReader"));
 				b.Write(60f); b.Write(120f);
 				x.Obj(Reader("EnvironmentalLightingReader"));

@@ -7,7 +7,8 @@ namespace ContentGen;
 /// given (types: f, v2, v3, v4, M, M[n], t = Texture2D, c = TextureCube); every technique has one pass.
 /// Kinds: "sprite" draws SpriteBatch's textured, tinted sprite; "tex:Param" draws Param's texture over the
 /// vertex positions as given; "flat:r,g,b,a" draws flat colour, positions moved by xWorld and
-/// xViewProjection / xWorldViewProjection where declared.
+/// xViewProjection / xWorldViewProjection where declared; "instanced:r,g,b,a" is flat too, each vertex also moved by
+/// the instance's world matrix (rows in TEXCOORD0-3 of the ModelInstance stream) between xWorld and xViewProjection.
 /// </summary>
 static class Fx
 {
@@ -44,12 +45,24 @@ static class Fx
 			foreach (var n in new[] { "xWorld", "xWorldViewProjection", "xViewProjection" })
 				if (Index(n) >= 0 && ps[Index(n)].Type == "M" && !(n == "xViewProjection" && mats.Contains("xWorldViewProjection"))) mats.Add(n);
 
+		// Grids drawn relative to xWorldPosition (ground, water) are moved by it first.
+		bool offset = mats.Count > 0 && Index("xWorldPosition") >= 0 && ps[Index("xWorldPosition")].Type == "v3";
+		int vectors = mats.Count * 4 + (offset ? 1 : 0);
+
+		bool instanced = kind.StartsWith("instanced:");
+		var attributes = new List<(string Name, byte Usage, byte Index)> { ("vs_v0", 0, 0), ("vs_v1", 1, 0), ("vs_v2", 2, 0) };
+		if (instanced) for (byte i = 1; i < 4; i++) attributes.Add(("vs_v" + (i + 2), 2, i));
+
 		var vs = new StringBuilder(Head);
-		if (mats.Count > 0) vs.Append("uniform vec4 vs_uniforms_vec4[" + mats.Count * 4 + "];\n");
-		vs.Append("uniform vec4 posFixup;\nattribute vec4 vs_v0;\nattribute vec4 vs_v1;\nattribute vec4 vs_v2;\nvarying vec4 vFrontColor;\nvarying vec4 vTexCoord0;\nvoid main()\n{\n\tvec4 p = vs_v0;\n");
+		if (vectors > 0) vs.Append("uniform vec4 vs_uniforms_vec4[" + vectors + "];\n");
+		vs.Append("uniform vec4 posFixup;\n");
+		foreach (var a in attributes) vs.Append("attribute vec4 " + a.Name + ";\n");
+		vs.Append("varying vec4 vFrontColor;\nvarying vec4 vTexCoord0;\nvoid main()\n{\n\tvec4 p = vs_v0;\n");
+		if (offset) vs.Append("\tp.xyz += vs_uniforms_vec4[" + mats.Count * 4 + "].xyz;\n");
 		for (int m = 0; m < mats.Count; m++)
 		{
 			string c(int i) => "vs_uniforms_vec4[" + (m * 4 + i) + "]";
+			if (instanced && mats[m] != "xWorld") vs.Append("\tp = p.x * vs_v2 + p.y * vs_v3 + p.z * vs_v4 + p.w * vs_v5;\n");
 			vs.Append($"\tp = vec4(dot(p, {c(0)}), dot(p, {c(1)}), dot(p, {c(2)}), dot(p, {c(3)}));\n");
 		}
 		vs.Append("\tgl_Position = p;\n\tvFrontColor = vs_v1;\n\tvTexCoord0 = vs_v2;\n").Append(Fixup).Append("}\n");
@@ -64,24 +77,25 @@ static class Fx
 			fs.Append(kind == "sprite" ? " * vFrontColor;\n}\n" : ";\n}\n");
 		}
 		else
-			fs.Append("void main()\n{\n\tgl_FragColor = vec4(" + kind[5..] + ");\n}\n");
+			fs.Append("void main()\n{\n\tgl_FragColor = vec4(" + kind[(kind.IndexOf(':') + 1)..] + ");\n}\n");
 
 		var ms = new MemoryStream();
 		var w = new BinaryWriter(ms);
 		// constant buffers
-		w.Write(mats.Count > 0 ? 1 : 0);
-		if (mats.Count > 0)
+		w.Write(vectors > 0 ? 1 : 0);
+		if (vectors > 0)
 		{
-			w.Write("vs_uniforms_vec4"); w.Write((short)(mats.Count * 64)); w.Write(mats.Count);
+			w.Write("vs_uniforms_vec4"); w.Write((short)(vectors * 16)); w.Write(mats.Count + (offset ? 1 : 0));
 			for (int m = 0; m < mats.Count; m++) { w.Write(Index(mats[m])); w.Write((ushort)(m * 64)); }
+			if (offset) { w.Write(Index("xWorldPosition")); w.Write((ushort)(mats.Count * 64)); }
 		}
 		// shaders: 0 = vertex, 1 = pixel
 		w.Write(2);
 		w.Write(true); Bytes(w, vs.ToString());
 		w.Write((byte)0);
-		w.Write((byte)(mats.Count > 0 ? 1 : 0)); if (mats.Count > 0) w.Write((byte)0);
-		w.Write((byte)3);
-		foreach (var (n, u) in new[] { ("vs_v0", 0), ("vs_v1", 1), ("vs_v2", 2) }) { w.Write(n); w.Write((byte)u); w.Write((byte)0); w.Write((short)0); }
+		w.Write((byte)(vectors > 0 ? 1 : 0)); if (vectors > 0) w.Write((byte)0);
+		w.Write((byte)attributes.Count);
+		foreach (var a in attributes) { w.Write(a.Name); w.Write(a.Usage); w.Write(a.Index); w.Write((short)0); }
 		w.Write(false); Bytes(w, fs.ToString());
 		if (sampled >= 0) { w.Write((byte)1); w.Write((byte)0); w.Write((byte)0); w.Write((byte)0); w.Write(false); w.Write("ps_s0"); w.Write((byte)sampled); }
 		else w.Write((byte)0);

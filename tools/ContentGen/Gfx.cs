@@ -134,8 +134,8 @@ static class Gfx
 	}
 
 	/// <summary>
-	/// A model of one bone and one mesh (a unit box, VertexPositionNormalTexture) whose part draws with
-	/// the given effect (written as a shared resource).
+	/// A model of one bone and one mesh (a unit box standing on the origin; position and normal only, so the
+	/// instance stream alone feeds TEXCOORD0-3) whose part draws with the given effect (a shared resource).
 	/// </summary>
 	public static void Model(string asset, Action<Xnb> effect)
 	{
@@ -159,10 +159,9 @@ static class Gfx
 		// shared 1: vertex buffer (its declaration is read raw, through the table's VertexDeclarationReader)
 		x.Reader(Xnb.CR + "VertexDeclarationReader");
 		var vb = x.Obj(Xnb.CR + "VertexBufferReader");
-		vb.Write(32); vb.Write(3);
+		vb.Write(24); vb.Write(2);
 		vb.Write(0); vb.Write(2); vb.Write(0); vb.Write(0);   // Vector3 Position
 		vb.Write(12); vb.Write(2); vb.Write(3); vb.Write(0);  // Vector3 Normal
-		vb.Write(24); vb.Write(1); vb.Write(2); vb.Write(0);  // Vector2 TextureCoordinate
 		vb.Write(24u);
 		var idx = new List<short>();
 		for (int face = 0; face < 6; face++)
@@ -176,7 +175,6 @@ static class Gfx
 				float cu = (k & 1) == 0 ? -0.5f : 0.5f, cv = (k & 2) == 0 ? -0.5f : 0.5f;
 				for (int c = 0; c < 3; c++) vb.Write(n[c] * 0.5f + u[c] * cu + v[c] * cv + (c == 1 ? 0.5f : 0f));
 				for (int c = 0; c < 3; c++) vb.Write(n[c]);
-				vb.Write(cu + 0.5f); vb.Write(cv + 0.5f);
 			}
 			int o = face * 4;
 			if (s > 0) idx.AddRange(new short[] { (short)o, (short)(o + 1), (short)(o + 2), (short)(o + 1), (short)(o + 3), (short)(o + 2) });

@@ -7,10 +7,16 @@ static class Game
 {
 	public static Assembly Asm;
 	public static readonly List<string> Warnings = new();
+	static Type[] _types;
 
 	public static Type Find(string name)
 	{
-		var types = Asm.GetTypes();
+		if (_types == null)
+		{
+			try { _types = Asm.GetTypes(); }
+			catch (ReflectionTypeLoadException e) { _types = e.Types.Where(t => t != null).ToArray(); }
+		}
+		var types = _types;
 		return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name)
 			?? throw new Exception("type " + name + " not in " + Asm.GetName().Name);
 	}
@@ -21,14 +27,6 @@ static class Game
 	public static bool Has(string enumType, string member) => Enum.GetNames(Find(enumType)).Contains(member);
 
 	public static int E(string enumType, string member) => Convert.ToInt32(Enum.Parse(Find(enumType), member));
-
-	/// <summary>The members among names that the enum declares; the rest are reported.</summary>
-	public static IEnumerable<string> Declared(string enumType, IEnumerable<string> names)
-	{
-		foreach (var n in names)
-			if (Has(enumType, n)) yield return n;
-			else Warn(enumType + "." + n + " is not declared: skipped");
-	}
 
 	public static void Warn(string s) { if (!Warnings.Contains(s)) Warnings.Add(s); }
 }
@@ -75,7 +73,6 @@ class Xnb
 	public void Str(string s) { Obj(CR + "StringReader").Write(s); }
 	public void Int(int v) { Obj(CR + "Int32Reader").Write(v); }
 	public void Float(float v) { Obj(CR + "SingleReader").Write(v); }
-	public void Bool(bool v) { Obj(CR + "BooleanReader").Write(v); }
 	public void V(params float[] v) { Obj(CR + "Vector" + v.Length + "Reader"); foreach (var f in v) W.Write(f); }
 	public void Raw(params float[] v) { foreach (var f in v) W.Write(f); }
 

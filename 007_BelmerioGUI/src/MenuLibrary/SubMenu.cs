@@ -323,9 +323,9 @@ namespace Belmerio.GUI.MenuLibrary
 					{
 						return null;
 					}
-					// ButtonUp moves the index up by one and ButtonDown moves it down by one;
-					// AdjustSelection wraps at either end.
-					AdjustSelection(1);
+					// Items are laid out top to bottom, so Up moves to the previous index and Down
+					// to the next; AdjustSelection wraps at either end.
+					AdjustSelection(-1);
 					handled = true;
 					return null;
 				}
@@ -335,7 +335,7 @@ namespace Belmerio.GUI.MenuLibrary
 					{
 						return null;
 					}
-					AdjustSelection(-1);
+					AdjustSelection(1);
 					handled = true;
 					return null;
 				}

@@ -105,10 +105,9 @@ namespace Belmerio
 
         public void StopAllThreads()
         {
-            if (null != _postLoadContentThread)
+            if (null != _postLoadContentThread && _postLoadContentThread.IsAlive)
             {
-                // A background thread ends with the process if it is still running; after it has
-                // finished this does nothing.
+                // A background thread ends with the process if it is still running.
                 _postLoadContentThread.IsBackground = true;
             }
         }

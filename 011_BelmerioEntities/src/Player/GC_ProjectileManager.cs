@@ -283,12 +283,23 @@ namespace Belmerio.Entities
                 projectile.Body.IsAffectedByGravity = false;
         }
 
+        /// <summary>
+        /// The hit itself, then the sound of what was struck: the player, a hostile or the world.
+        /// </summary>
         void PostImpact(Projectile projectile, Vector3 location, IBaseEntityInterface entity)
         {
-            var velocity = projectile.Body.LinearVelocity;
+            var velocity = projectile.PreviousVelocity;
             _kineticEnergyEventArgs.Setup(GetImpactEventType(projectile.Type), location, velocity, projectile.Damage);
             _kineticEnergyEventArgs.Substance = entity != null ? entity.Substance : eSubstance.Gravel;
             _kineticEnergyEventArgs.BaseEntityAttachedTo = entity;
+            KineticEnergyEvents.Post(this, _kineticEnergyEventArgs);
+
+            eKineticEnergyEventType substanceHitType = eKineticEnergyEventType.ImpactSubstanceHitSolid;
+            if (entity != null)
+                substanceHitType = entity is IOfficerInterface
+                    ? eKineticEnergyEventType.ImpactSubstanceHitPlayer
+                    : eKineticEnergyEventType.ImpactSubstanceHitEnemy;
+            _kineticEnergyEventArgs.Setup(substanceHitType, location, velocity, projectile.Damage);
             KineticEnergyEvents.Post(this, _kineticEnergyEventArgs);
         }
 

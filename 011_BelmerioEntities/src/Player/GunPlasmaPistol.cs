@@ -1,6 +1,7 @@
 namespace Belmerio.Entities
 {
     using Belmerio.Core;
+    using Belmerio.Engine.Audio;
     using Belmerio.Settings;
     using Microsoft.Xna.Framework;
 
@@ -61,11 +62,18 @@ namespace Belmerio.Entities
                 Charge(timeElapsed);
         }
 
+        /// <summary>
+        /// The charging hum rises with the charge.
+        /// </summary>
         public void Charge(float timeElapsed)
         {
             if (_charge == 0)
+            {
                 PostEvent(eWeaponEventType.PlasmaPistolCharge, GetMuzzlePosition(), Vector3.Zero);
+                WeaponSounds.PlasmaPistolIsCharging = true;
+            }
             _charge = MathHelper.Min(_charge + CHARGE_PER_SECOND * timeElapsed, Settings.maximumCharge);
+            WeaponSounds.UnitPlasmaPistolChargingVolume = UnitChargeAmount;
         }
 
         /// <summary>
@@ -119,6 +127,8 @@ namespace Belmerio.Entities
 
         public void ResetCharge()
         {
+            if (_charge > 0)
+                WeaponSounds.PlasmaPistolIsCharging = false;
             _charge = 0;
         }
 

@@ -18,9 +18,7 @@ namespace Belmerio.Entities
         public const float MASS = 80.0f;
         public const int HEALTH = 100;
         static readonly Vector3 RIGHT_HAND_OFFSET = new Vector3(0.3f, 0.3f, -0.3f);
-        static readonly Vector3 BACK_OFFSET = new Vector3(0.0f, 0.6f, 0.25f);
         static readonly Vector3 SIDE_OFFSET = new Vector3(0.3f, 0.1f, 0.0f);
-        static readonly Vector3 BELT_OFFSET = new Vector3(-0.3f, 0.1f, 0.0f);
 
         readonly OfficerWeapons _weapons = new OfficerWeapons();
         readonly OfficerActionQueue _actionQueue = new OfficerActionQueue();
@@ -165,7 +163,7 @@ namespace Belmerio.Entities
 
         public override void UpdateAnimation(float timeElapsed)
         {
-            _animation.Update(_animationPlayer, _skinningData);
+            _animation.Update(timeElapsed, _animationPlayer, _skinningData);
             base.UpdateAnimation(timeElapsed);
         }
 
@@ -392,11 +390,11 @@ namespace Belmerio.Entities
 
             var matrix = GetWeaponMatrix(_weapons.Active.ActiveOffset);
             _weapons.Active.DrawModel(ref matrix);
-            matrix = GetWeaponMatrix(BACK_OFFSET);
+            matrix = GetWeaponMatrix(_weapons.StoredOnBack.HolsteredOffset);
             _weapons.StoredOnBack.DrawModel(ref matrix);
             matrix = GetWeaponMatrix(SIDE_OFFSET);
             _weapons.StoredAtSide.DrawModel(ref matrix);
-            matrix = GetWeaponMatrix(BELT_OFFSET);
+            matrix = GetWeaponMatrix(_weapons.Secondary.HolsteredOffset);
             _weapons.Secondary.DrawModel(ref matrix);
         }
 

@@ -4,13 +4,15 @@ namespace Belmerio.Entities
     using Belmerio.Engine.Graphics;
 
     /// <summary>
-    /// Picks the officer's animation clip from what it is doing. Clips the model does not carry
-    /// are skipped, leaving the previous one playing.
+    /// Picks the officer's animation clip from what it is doing (clips the model does not carry
+    /// are skipped, leaving the previous one playing) and posts a footstep at each step while it
+    /// moves on the ground; steps come quicker with speed, at most one per
+    /// MINIMUM_INTERVAL_BETWEEN_FOOTSTEPS when sprinting.
     /// </summary>
     public class OfficerAnimation
     {
         /// <summary>
-        /// Seconds between footsteps at full running speed.
+        /// Seconds between footsteps at sprinting speed.
         /// </summary>
         public const float MINIMUM_INTERVAL_BETWEEN_FOOTSTEPS = 0.3f;
         public const string IDLE_CLIP = "Idle";
@@ -28,6 +30,8 @@ namespace Belmerio.Entities
         const float MINIMUM_MOVING_SPEED = 0.5f;
 
         readonly Officer _officer;
+        readonly KineticEnergyEventArgs _kineticEnergyEventArgs = new KineticEnergyEventArgs();
+        float _timeUntilFootstep;
 
         public OfficerAnimation(Officer officer)
         {
@@ -36,8 +40,10 @@ namespace Belmerio.Entities
 
         public string CurrentClipName { get; private set; }
 
-        public void Update(AnimationPlayer animationPlayer, SkinningData skinningData)
+        public void Update(float timeElapsed, AnimationPlayer animationPlayer, SkinningData skinningData)
         {
+            UpdateFootsteps(timeElapsed);
+
             CurrentClipName = ChooseClipName();
             if (animationPlayer == null)
                 return;
@@ -45,6 +51,25 @@ namespace Belmerio.Entities
             AnimationClip clip;
             if (skinningData.AnimationClips.TryGetValue(CurrentClipName, out clip))
                 animationPlayer.StartClip(clip, AnimationPlaybackStyle.Loop, 0, 0);
+        }
+
+        void UpdateFootsteps(float timeElapsed)
+        {
+            float speed = _officer.LocomotionSpeed;
+            if (!_officer.IsAlive || speed <= MINIMUM_MOVING_SPEED || !_officer.HasSupport())
+                return;
+
+            _timeUntilFootstep -= timeElapsed;
+            if (_timeUntilFootstep > 0)
+                return;
+            _timeUntilFootstep = MINIMUM_INTERVAL_BETWEEN_FOOTSTEPS * OfficerLocomotion.SPRINT_METERS_PER_SECOND / speed;
+
+            var feet = _officer.Position;
+            feet.Y -= _officer.Radius;
+            _kineticEnergyEventArgs.Setup(eKineticEnergyEventType.Footstep, feet, _officer.CurrentVelocity, speed);
+            _kineticEnergyEventArgs.Substance = eSubstance.Gravel;
+            _kineticEnergyEventArgs.BaseEntityAttachedTo = _officer;
+            KineticEnergyEvents.Post(_officer, _kineticEnergyEventArgs);
         }
 
         string ChooseClipName()
