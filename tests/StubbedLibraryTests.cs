@@ -123,7 +123,7 @@ namespace Belmerio.Tests
 			GlobalAccess.TheObjectiveManager = Fake.Of<IObjectiveManagerInterface>();
 			try
 			{
-				using (var game = new Game())
+				var game = KeptGames.New();
 				{
 					var saveLoadHelper = new SaveLoadHelper();
 					saveLoadHelper.InitializeStorageDevice(game);

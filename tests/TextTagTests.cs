@@ -59,7 +59,7 @@ namespace Belmerio.Tests
 			var previous = GlobalAccess.TheStewContentManager;
 			try
 			{
-				using (var game = new Game())
+				var game = KeptGames.New();
 				{
 					var content = new FontContentManager(game.Services);
 					GlobalAccess.TheStewContentManager = content;

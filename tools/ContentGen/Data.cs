@@ -64,7 +64,9 @@ static partial class Data
 		for (int i = 0; i < 5; i++)
 		{
 			x.Dict(Xnb.Int32, Xnb.Int32, amounts, a => x.W.Write(a.Item1), a => x.W.Write(a.Item2));
-			x.Dict(Xnb.String, Xnb.Int32, types, a => x.Str(a.t), a => x.W.Write(a.Item2));
+			// PickupManager spawns a creature's drop as a plain pickup (a weapon would come with no ammo); only the nest
+			// table (the fifth) names weapons.
+			x.Dict(Xnb.String, Xnb.Int32, i < 4 ? types.Where(a => !a.t.StartsWith("Weapon")).ToArray() : types, a => x.Str(a.t), a => x.W.Write(a.Item2));
 		}
 		x.Save(@"Metadata\Settings\PickupSettings");
 	}

@@ -111,7 +111,9 @@ static partial class Data
 
 		var h = new Xnb();
 		var w = h.Obj(Reader("Belmerio.Entities.HumanoidsMetadataReader"));
-		V(w, 500, 2, 300);
+		V(w, 482, -1, 133);
+		// A few within a walk of the officer's restart position (482, -1, 133); the rest further off.
+		var nearStart = new Dictionary<string, (float x, float z)> { ["Sgt. Muratov"] = (485, 138), ["Rostov"] = (476, 139), ["Eristov"] = (490, 128) };
 		var citizens = new List<(string name, string bubble, string cut, string drop, bool remains)>
 		{
 			("Sgt. Muratov", "PrimaryMission", "SergeantMuratov", "None", true), ("Rostov", "Conversation", "Rostov", "Ammo", true),
@@ -124,7 +126,8 @@ static partial class Data
 		{
 			var c = citizens[i];
 			w.Write(c.name); w.Write(E("eModelType", "Citizen01"));
-			V(w, 505 + 8 * (i % 4), 2, 305 + 40 * (i / 4)); w.Write(0f);
+			if (nearStart.TryGetValue(c.name, out var p)) V(w, p.x, 0, p.z); else V(w, 505 + 8 * (i % 4), 2, 305 + 40 * (i / 4));
+			w.Write(0f);
 			w.Write(E("eSpeechBubbleType", c.bubble)); w.Write(c.cut); w.Write(E("eDropType", c.drop)); w.Write(c.remains);
 		}
 		h.Save(@"Metadata\Chapter01\Entities\Humanoids\Humanoids");
@@ -135,7 +138,8 @@ static partial class Data
 		w.Write(objectives.Length);
 		for (int i = 0; i < objectives.Length; i++)
 		{
-			float rx = 400 + 60 * (i % 4), rz = 400 + 120 * (i / 4);
+			// The first objective's mob stands some 30 m ahead of where a new game puts the officer (482, -1, 133), facing +Z.
+			float rx = i == 0 ? 482 : 400 + 60 * (i % 4), rz = i == 0 ? 165 : 400 + 120 * (i / 4);
 			bool echinod = i % 3 == 2;
 			w.Write(E("eObjective", objectives[i])); V(w, rx, 2, rz); w.Write(i == objectives.Length - 1);
 			w.Write(3);
@@ -154,7 +158,11 @@ static partial class Data
 		w.Write(drops.Length);
 		for (int i = 0; i < drops.Length; i++)
 		{
-			w.Write("Crate" + (i + 1).ToString("00")); V(w, 490 + 10 * (i % 6), 2, 320 + 15 * (i / 6)); w.Write(E("eDropType", drops[i]));
+			// Searchables do not fall: Y is about the officer's centre on the flat ground (-1.59), within the 3 m interact
+			// distance. The first two stand near the restart position.
+			w.Write("Crate" + (i + 1).ToString("00"));
+			if (i < 2) V(w, 478 + 9 * i, -1.1f, 127); else V(w, 490 + 10 * (i % 6), -1.1f, 320 + 15 * (i / 6));
+			w.Write(E("eDropType", drops[i]));
 		}
 		s.Save(@"Metadata\Chapter01\Entities\Objects\Searchables");
 	}

@@ -38,18 +38,18 @@ namespace Belmerio
             // in the catch below and is shown on a second Game instead of ending the process.
             try
             {
-                using (var chapter = new Chapter01())
-                {
-                    chapter.Run();
-                    // Runs only after Run returns normally; on an exception the loading thread is
-                    // not aborted here.
-                    chapter.StopAllThreads();
-                }
+                // Disposed only when Run returns normally: on MonoGame a Game disposed after a
+                // crash takes the window system with it, and the crash screen below could not open.
+                var chapter = new Chapter01();
+                chapter.Run();
+                // Runs only after Run returns normally; on an exception the loading thread is
+                // not aborted here.
+                chapter.StopAllThreads();
+                chapter.Dispose();
             }
             catch (Exception exception)
             {
-                // This second Game is created only after the first one has been disposed by the
-                // using block.
+                // This second Game is created while the crashed chapter is left undisposed.
                 using (var unhandledExceptionGame = new UnhandledExceptionReporter())
                 {
                     unhandledExceptionGame.Setup();
