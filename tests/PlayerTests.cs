@@ -108,6 +108,27 @@ namespace Belmerio.Tests
         }
 
         [Fact]
+        public void AGrenadeSkimmingDownOntoTheGroundBouncesOffIt()
+        {
+            var space = GlobalAccess.ThePhysicsSpace;
+            var ground = new BEPUphysics.BroadPhaseEntries.Terrain(new float[100, 100], new BEPUutilities.AffineTransform { Translation = new Vector3(-50, 0, -50) });
+            space.Add(ground);
+            bool bounced = false;
+            KineticEnergyEventHandler onKineticEnergy = (sender, e) => bounced |= sender == _projectiles && e.Type == eKineticEnergyEventType.HandGrenadeBounce;
+            KineticEnergyEvents.Handlers += onKineticEnergy;
+
+            _projectiles.Launch(eDamageType.IMC_HandGrenade, _officer, new Vector3(0, 0.5f, 0), new Vector3(10, -1, 0), 10, 1, 0.1f);
+            for (int i = 0; i < 30; i++)
+            {
+                space.Update(1 / 60.0f);
+                _projectiles.Update(1 / 60.0f);
+            }
+            KineticEnergyEvents.Handlers -= onKineticEnergy;
+
+            Assert.True(bounced);
+        }
+
+        [Fact]
         public void KillsRaiseTheMultiplierUntilTheOfficerIsHurt()
         {
             var score = _officer.Score;

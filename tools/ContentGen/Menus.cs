@@ -96,7 +96,7 @@ static partial class Data
 				b.Write(bt.Args.FirstOrDefault(a => Game.Has("eMenuEventType", a)) ?? Missing("eMenuEventType." + string.Join("/", bt.Args)));
 				break;
 			case Slider sl:
-				b.Write(sl.Min); b.Write(sl.Max); b.Write(200);
+				b.Write(sl.Min); b.Write(sl.Max); b.Write((int)(sl.Max - sl.Min) + 1); // one cell per whole value
 				break;
 			case Spinner sp:
 				x.List(Game.Q("SpinnerItem"), sp.Choices, c => { x.Obj(Reader("SpinnerItemReader")); b.Write(c); b.Write(""); });

@@ -8,7 +8,8 @@ static partial class Data
 	static string[] Names(string enumType) => Enum.GetNames(Game.Find(enumType)).Where(n => n != "TOTAL").ToArray();
 
 	/// <summary>
-	/// InstancedModels holds every eModelType (the sub-categories dealt round so each holds models);
+	/// InstancedModels holds every eModelType (the sub-categories dealt round so each holds models; engine-only
+	/// models are Engine/EnginePrimitive, which the modelling beam never offers);
 	/// UberModelComponentModels is empty (the two files must not share a key).
 	/// </summary>
 	public static void Models()
@@ -25,9 +26,9 @@ static partial class Data
 		x.Dict(Xnb.String, Game.Q("MetaModel"), Enumerable.Range(0, keys.Length).ToList(), i => x.Str(keys[i]), i =>
 		{
 			string k = keys[i];
-			bool light = k is "PointLight" or "LightUnit", sky = k == "Sky";
+			bool light = k is "PointLight" or "LightUnit", sky = k == "Sky", engine = light || sky || k == "SearchableMarker";
 			var b = x.Obj(Reader("MetaModelReader"));
-			b.Write(roots[i % roots.Length]); b.Write(order[i % order.Length]);
+			b.Write(engine ? "Engine" : roots[i % roots.Length]); b.Write(engine ? "EnginePrimitive" : order[i % order.Length]);
 			b.Write(light ? Assets.PointLight : sky ? Assets.Sky : Assets.Model);
 			x.Raw(0f, 0f, 0f); x.Raw(0f, 0f, 0f); b.Write(90);
 			b.Write(true); b.Write(false);
@@ -103,7 +104,7 @@ static partial class Data
 			}
 	}
 
-	/// <summary>Entity metadata as /tmp/team/entities_content.md (entities) lays it out.</summary>
+	/// <summary>Entity metadata as the readers in 011_BelmerioEntities/src/EntityMetadata.cs read it.</summary>
 	public static void Entities()
 	{
 		int E(string t, string m) => Game.E(t, m);

@@ -551,9 +551,9 @@ namespace Belmerio.GUI.DisplayBoxes
 
         private void CheckForScrollingThroughChoices()
         {
-            // Down moves to the previous index and Up to the next, wrapping at either end. For
-            // example, with 3 choices, Down from 0 goes to 2.
-            bool moveChoiceHighlightToPrevious = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_ScrollDown);
+            // Choices are laid out top to bottom, so Up moves to the previous index and Down to
+            // the next, wrapping at either end. For example, with 3 choices, Up from 0 goes to 2.
+            bool moveChoiceHighlightToPrevious = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_ScrollUp);
 
             if (moveChoiceHighlightToPrevious)
             {
@@ -570,7 +570,7 @@ namespace Belmerio.GUI.DisplayBoxes
             }
             else
             {
-                bool moveChoiceHighlightToNext = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_ScrollUp);
+                bool moveChoiceHighlightToNext = GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_ScrollDown);
 
                 if (moveChoiceHighlightToNext)
                 {

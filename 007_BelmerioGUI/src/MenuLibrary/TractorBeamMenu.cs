@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 namespace Belmerio.GUI.MenuLibrary
 {
 	/// <summary>
-	/// Wraps a root menu with no left-stick input, no submenu indent or push, and no glow.
+	/// Wraps a root menu with no left-stick input, no position of its own, no submenu indent or push, and no glow.
 	/// </summary>
 	public class TractorBeamMenu
 	{
@@ -16,6 +16,7 @@ namespace Belmerio.GUI.MenuLibrary
 			this._rootMenu.SubMenuIndent = 0f;
 			this._rootMenu.SubMenuPush = 0f;
 			this._rootMenu.CanDrawGlow = false;
+			this._rootMenu.DesiredPosition = Vector2.Zero;
 		}
 
 		public void Initialize(Game game)

@@ -218,8 +218,8 @@ namespace Belmerio.Entities
 
         /// <summary>
         /// Casts along the path the projectile was flying since the last update (a body stopped by
-        /// a surface in between has already lost that velocity). Returns true when the projectile
-        /// hit something and was used up.
+        /// a surface in between has already lost that velocity), from the bottom of the body, which
+        /// the ground stops first. Returns true when the projectile hit something and was used up.
         /// </summary>
         bool SweepForImpact(int index, Projectile projectile, float timeElapsed)
         {
@@ -228,7 +228,7 @@ namespace Belmerio.Entities
                 return false;
 
             float distance = Math.Max(speed * timeElapsed, Vector3.Distance(projectile.Body.Position, projectile.PreviousPosition));
-            var ray = new Ray(projectile.PreviousPosition, projectile.PreviousVelocity / speed);
+            var ray = new Ray(projectile.PreviousPosition - new Vector3(0, projectile.Body.Radius, 0), projectile.PreviousVelocity / speed);
             RayCastResult result;
             if (!GlobalAccess.ThePhysicsSpace.RayCast(ray, distance + projectile.Body.Radius, _rayCastFilter, out result))
                 return false;
