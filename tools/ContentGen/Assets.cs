@@ -14,6 +14,8 @@ static class Assets
 	public const string Sky = @"XSI\ContentLibrary\Models\Engine\Sky";
 	const int SheetWidth = 1024, SheetHeight = 512;
 	const uint Panel = 0x181818D0;
+	// Other art the code cuts from inside the glyph bands of the text sheet (CrosshairAssaultRifle, CrosshairBase, SearchableIcon, ViewBasePage's title)
+	static readonly (int X, int Y, int W, int H)[] SheetArt = { (224, 0, 96, 192), (320, 192, 64, 64), (448, 384, 64, 64), (512, 368, 512, 144) };
 
 	public static void Textures()
 	{
@@ -51,23 +53,24 @@ static class Assets
 	/// <summary>
 	/// The six font files FontManager loads (DejaVu Sans at sizes that keep each font inside its band of
 	/// the text sheet), and the text sheet (Fonts01) with the glyphs where GUI_SpriteSheetBatch repacks them;
-	/// below the bands (and right of the digits) the sheet is a plain panel for the sprites cut from there.
+	/// below the bands (and right of the digits) the sheet is a plain panel for the sprites cut from there; inside
+	/// the bands the glyphs pack around the other art (SheetArt), which stays blank.
 	/// </summary>
 	public static void Fonts()
 	{
 		var sheet = new byte[SheetWidth * SheetHeight * 4];
 		var panel = Gfx.Fill(SheetWidth, SheetHeight, Panel);
 		Array.Copy(panel, 416 * SheetWidth * 4, sheet, 416 * SheetWidth * 4, (SheetHeight - 416) * SheetWidth * 4);
-		for (int y = 368; y < 416; y++) Array.Copy(panel, (y * SheetWidth + 512) * 4, sheet, (y * SheetWidth + 512) * 4, 512 * 4);
+		for (int y = 368; y < 416; y++) Array.Copy(panel, (y * SheetWidth + 448) * 4, sheet, (y * SheetWidth + 448) * 4, 576 * 4);
 		// name, pixel height, characters, texel vertical offset on the sheet (FontManager), or -1 when not on the sheet
 		foreach (var (name, size, chars, offset) in new[] { ("Debug", 12f, null, -1), ("Menu", 16f, null, 0), ("Labels", 18f, null, 80),
 			("Intermission", 28f, null, 160), ("Small", 14f, null, 304), ("NumbersOnly", 32f, "0123456789", 368) })
 		{
 			var f = Gfx.Rasterize(size, chars);
 			if (chars != null) f.Default = null;
-			Gfx.SpriteFont(@"Fonts\" + name, f);
 			// FontManager.IncreaseUnderscoreSize grows the Menu font's glyph 0x3F ('_') 24 texels upward.
-			if (offset >= 0) Gfx.PaintOnSheet(sheet, SheetWidth, f, offset, name == "Menu" ? 0x3F : -1, 24);
+			if (offset >= 0) Gfx.PaintOnSheet(sheet, SheetWidth, f, offset, SheetArt, name == "Menu" ? 0x3F : -1, 24);
+			Gfx.SpriteFont(@"Fonts\" + name, f);
 		}
 		Gfx.Texture(FontSheet, SheetWidth, SheetHeight, sheet);
 	}

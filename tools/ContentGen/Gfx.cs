@@ -39,7 +39,7 @@ static class Gfx
 		x.Save(asset);
 	}
 
-	public class Glyph { public char C; public int W, H, X0, Y0, Advance; public byte[] Alpha; public int TexX, TexY; }
+	public class Glyph { public char C; public int W, H, X0, Y0, Advance; public byte[] Alpha; public int TexX, TexY, Pad; }
 
 	public class Font { public List<Glyph> Glyphs = new(); public int LineSpacing; public char? Default = '?'; }
 
@@ -75,8 +75,8 @@ static class Gfx
 		int w = 256, x = 1, y = 1, row = 0;
 		foreach (var g in f.Glyphs)
 		{
-			if (x + g.W + 1 > w) { x = 1; y += row + 1; row = 0; }
-			g.TexX = x; g.TexY = y; x += g.W + 1; row = Math.Max(row, g.H);
+			if (x + g.W + g.Pad + 1 > w) { x = 1; y += row + 1; row = 0; }
+			g.TexX = x; g.TexY = y; x += g.W + g.Pad + 1; row = Math.Max(row, g.H);
 		}
 		int h = 1; while (h < y + row + 1) h *= 2;
 		var px = new byte[w * h * 4];
@@ -87,7 +87,7 @@ static class Gfx
 		WriteTexture(xnb, w, h, px);
 		string rect = "Microsoft.Xna.Framework.Rectangle" + Xnb.Mg;
 		xnb.Reader(Xnb.CR + "RectangleReader"); xnb.Reader(Xnb.CR + "CharReader"); xnb.Reader(Xnb.CR + "Vector3Reader");
-		xnb.List(rect, f.Glyphs, g => { b.Write(g.TexX); b.Write(g.TexY); b.Write(g.W); b.Write(g.H); });
+		xnb.List(rect, f.Glyphs, g => { b.Write(g.TexX); b.Write(g.TexY); b.Write(g.W + g.Pad); b.Write(g.H); });
 		xnb.List(rect, f.Glyphs, g => { b.Write(0); b.Write(g.Y0); b.Write(g.W); b.Write(f.LineSpacing); });
 		xnb.List("System.Char" + Xnb.Sys, f.Glyphs, g => b.Write(g.C));
 		b.Write(f.LineSpacing);
@@ -115,9 +115,10 @@ static class Gfx
 	/// <summary>
 	/// Paints a font onto a GUI sheet where GUI_SpriteSheetBatch.AddSpacing moves its glyph rectangles
 	/// (gap 8, rows from the font's vertical offset), so text drawn from the sheet is readable.
-	/// grownIndex/grownBy: a glyph whose rectangle FontManager grows upward before repacking.
+	/// grownIndex/grownBy: a glyph whose rectangle FontManager grows upward before repacking. A glyph that would
+	/// meet other art (keepOut) starts right of it: the previous glyph's rectangle grows blank (Pad) over the art.
 	/// </summary>
-	public static void PaintOnSheet(byte[] px, int width, Font f, int verticalOffset, int grownIndex = -1, int grownBy = 0)
+	public static void PaintOnSheet(byte[] px, int width, Font f, int verticalOffset, (int X, int Y, int W, int H)[] keepOut, int grownIndex = -1, int grownBy = 0)
 	{
 		const int gap = 8;
 		int x = 0, y = verticalOffset, maxY = 0;
@@ -127,6 +128,8 @@ static class Gfx
 			int gh = g.H + (i == grownIndex ? grownBy : 0);
 			if (x + gap + g.W > width) { x = 0; y = maxY; }
 			int nx = x + gap, ny = y + gap;
+			var art = keepOut.FirstOrDefault(a => nx - 2 < a.X + a.W && nx + g.W + 2 > a.X && ny - 2 < a.Y + a.H && ny + gh + 2 > a.Y);
+			if (art.W > 0) { f.Glyphs[i - 1].Pad += art.X + art.W + 2 - nx; x += art.X + art.W + 2 - nx; i--; continue; }
 			maxY = Math.Max(ny + gh, maxY);
 			x = nx + g.W;
 			Paint(px, width, g, nx, ny + gh - g.H);

@@ -31,7 +31,6 @@ static partial class Data
 
 		Menu(@"Metadata\Menus\GameplayMainMenu", new Sub("Pause Menu",
 			new Button("Resume", "CloseRootMenu", "Resume"),
-			new Button("Restart", "RestartMenu", "Restart"),
 			AudioAndVideo(), Controller(),
 			new Button("Buy Full Game", "PurchaseTheGame", "BuyGame"),
 			new Button("End Game", "Gameplay_ReturnToFrontEnd", "QuitToMainMenu")));

@@ -114,7 +114,7 @@ static partial class Data
 		var w = h.Obj(Reader("Belmerio.Entities.HumanoidsMetadataReader"));
 		V(w, 482, -1, 133);
 		// A few within a walk of the officer's restart position (482, -1, 133); the rest further off.
-		var nearStart = new Dictionary<string, (float x, float z)> { ["Sgt. Muratov"] = (485, 138), ["Rostov"] = (476, 139), ["Eristov"] = (490, 128) };
+		var nearStart = new Dictionary<string, (float x, float z)> { ["Sgt. Muratov"] = (483, 141), ["Rostov"] = (478, 143), ["Eristov"] = (490, 128) };
 		var citizens = new List<(string name, string bubble, string cut, string drop, bool remains)>
 		{
 			("Sgt. Muratov", "PrimaryMission", "SergeantMuratov", "None", true), ("Rostov", "Conversation", "Rostov", "Ammo", true),
