@@ -309,7 +309,7 @@ namespace Belmerio.Entities
 
         protected Vector3 GetAimDirection()
         {
-            return ((Officer)_owner).AimDirection;
+            return Vector3.Normalize(((Officer)_owner).AimPoint - GetMuzzlePosition());
         }
 
         /// <summary>

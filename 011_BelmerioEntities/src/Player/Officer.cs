@@ -127,11 +127,19 @@ namespace Belmerio.Entities
         public bool IsCurrentOfficer { get; set; }
 
         /// <summary>
-        /// The direction shots go in.
+        /// The direction the camera looks in.
         /// </summary>
         public Vector3 AimDirection
         {
             get { return _aiming.AimDirection; }
+        }
+
+        /// <summary>
+        /// The point under the crosshair, where shots go.
+        /// </summary>
+        public Vector3 AimPoint
+        {
+            get { return _aiming.AimPoint; }
         }
 
         /// <summary>

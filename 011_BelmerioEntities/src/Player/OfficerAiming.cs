@@ -21,10 +21,26 @@ namespace Belmerio.Entities
         /// </summary>
         const float FIELD_OF_VIEW_BLEND_PER_SECOND = 10.0f;
         static readonly Vector3 EYE_OFFSET = new Vector3(0.0f, 0.7f, 0.0f);
+        /// <summary>
+        /// The point the camera orbits, relative to the eye in the camera's yaw: over the right
+        /// shoulder and above the head, so the officer stands in view below and left of the
+        /// crosshair.
+        /// </summary>
+        static readonly Vector3 CAMERA_PIVOT_OFFSET = new Vector3(0.6f, 0.9f, 0.0f);
+        /// <summary>
+        /// Metres the camera stays back from its pivot, against the aim direction.
+        /// </summary>
+        const float CAMERA_DISTANCE = 4.5f;
+        /// <summary>
+        /// Metres the crosshair is traced for the point it rests on.
+        /// </summary>
+        const float AIM_RANGE = 100.0f;
 
         readonly Officer _officer;
         float _blindAimTimeRemaining;
         bool _wasAiming;
+        Vector3 _cameraPosition;
+        Vector3 _cameraForward = Vector3.Forward;
 
         public OfficerAiming(Officer officer)
         {
@@ -51,7 +67,13 @@ namespace Belmerio.Entities
         public IBaseEntityInterface TargetedBaseEntity { get; private set; }
 
         /// <summary>
-        /// Where shots go: along the camera's yaw and pitch.
+        /// Where shots go: the point under the crosshair, where the camera's centre ray meets an
+        /// entity or the scenery, never nearer than the officer.
+        /// </summary>
+        public Vector3 AimPoint { get; private set; }
+
+        /// <summary>
+        /// Along the camera's yaw and pitch.
         /// </summary>
         public Vector3 AimDirection
         {
@@ -79,7 +101,11 @@ namespace Belmerio.Entities
             }
             _wasAiming = isAiming;
 
-            TargetedBaseEntity = isAiming ? HitRayHelper.GetTargetedEntity(EyePosition, AimDirection) : null;
+            var entity = HitRayHelper.GetTargetedEntity(_cameraPosition, _cameraForward);
+            TargetedBaseEntity = isAiming ? entity : null;
+            float distance = entity != null ? Vector3.Dot(entity.Position - _cameraPosition, _cameraForward) :
+                AIM_RANGE * HitRayHelper.ComputeCameraCollisionUnitDelta(_cameraPosition, _cameraPosition + _cameraForward * AIM_RANGE);
+            AimPoint = _cameraPosition + _cameraForward * MathHelper.Max(distance, CAMERA_DISTANCE + 1);
         }
 
         /// <summary>
@@ -99,8 +125,9 @@ namespace Belmerio.Entities
         }
 
         /// <summary>
-        /// Keeps the camera on the officer's head, takes its pitch for aiming and eases its field of
-        /// view toward the active weapon's while aiming.
+        /// Keeps the camera behind the officer's shoulder, looking along the aim direction (pulled in
+        /// where geometry is in the way), takes its pitch for aiming and eases its field of view
+        /// toward the active weapon's while aiming.
         /// </summary>
         public void UpdateCamera(ICameraInterface camera, float timeElapsed)
         {
@@ -110,7 +137,14 @@ namespace Belmerio.Entities
             float fieldOfView = IsAiming ? _officer.Weapons.Active.AimedFieldOfView : NORMAL_FIELD_OF_VIEW;
             data.FieldOfView = MathHelper.Lerp(data.FieldOfView, fieldOfView, MathHelper.Clamp(FIELD_OF_VIEW_BLEND_PER_SECOND * timeElapsed, 0, 1));
 
-            camera.LookAt(EyePosition);
+            var pivotOffset = Vector3.TransformNormal(CAMERA_PIVOT_OFFSET, Matrix.CreateRotationY(data.Yaw));
+            // Geometry beyond the camera's place can report more than the whole distance.
+            float unitDistance = MathHelper.Min(1, HitRayHelper.ComputeCameraCollisionUnitDelta(EyePosition + pivotOffset, EyePosition + pivotOffset - AimDirection * CAMERA_DISTANCE));
+            // The run-and-gun camera takes its height from the altitude damper, not the look-at position.
+            data.AltitudeDamper.TargetValue = EyePosition.Y;
+            camera.LookAt(EyePosition, pivotOffset - AimDirection * CAMERA_DISTANCE * unitDistance);
+            _cameraPosition = data.Position;
+            _cameraForward = data.Forward;
         }
     }
 }
