@@ -7,6 +7,7 @@ static partial class Data
 	/// <summary>Args: the event names the button may post, first declared one wins (names are being reconciled).</summary>
 	record Button(string Text, params string[] Args) : Item(Text);
 	record Sub(string Text, params Item[] Items) : Item(Text);
+	record Root(string Text) : Item(Text);
 	record Slider(string Text, float Min, float Max) : Item(Text);
 	record Spinner(string Text, params string[] Choices) : Item(Text);
 
@@ -30,6 +31,7 @@ static partial class Data
 			new Button("Exit", "FrontEnd_QuitToDashboard", "ExitGame")));
 
 		Menu(@"Metadata\Menus\GameplayMainMenu", new Sub("Pause Menu",
+			new Root("Pause Menu"),
 			new Button("Resume", "CloseRootMenu", "Resume"),
 			AudioAndVideo(), Controller(),
 			new Button("Buy Full Game", "PurchaseTheGame", "BuyGame"),
@@ -87,7 +89,7 @@ static partial class Data
 			case Sub s:
 				x.List(Game.Q("BaseMenuItem"), s.Items, c =>
 				{
-					x.Obj(Reader(c switch { Sub => "SubMenuReader", Button => "MenuButtonReader", Slider => "MenuSliderReader", _ => "MenuSpinnerReader" }));
+					x.Obj(Reader(c switch { Sub => "SubMenuReader", Root => "RootButtonReader", Button => "MenuButtonReader", Slider => "MenuSliderReader", _ => "MenuSpinnerReader" }));
 					Fields(x, c);
 				});
 				break;
