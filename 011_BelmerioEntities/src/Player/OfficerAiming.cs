@@ -138,8 +138,7 @@ namespace Belmerio.Entities
             data.FieldOfView = MathHelper.Lerp(data.FieldOfView, fieldOfView, MathHelper.Clamp(FIELD_OF_VIEW_BLEND_PER_SECOND * timeElapsed, 0, 1));
 
             var pivotOffset = Vector3.TransformNormal(CAMERA_PIVOT_OFFSET, Matrix.CreateRotationY(data.Yaw));
-            // Geometry beyond the camera's place can report more than the whole distance.
-            float unitDistance = MathHelper.Min(1, HitRayHelper.ComputeCameraCollisionUnitDelta(EyePosition + pivotOffset, EyePosition + pivotOffset - AimDirection * CAMERA_DISTANCE));
+            float unitDistance = HitRayHelper.ComputeCameraCollisionUnitDelta(EyePosition + pivotOffset, EyePosition + pivotOffset - AimDirection * CAMERA_DISTANCE);
             // The run-and-gun camera takes its height from the altitude damper, not the look-at position.
             data.AltitudeDamper.TargetValue = EyePosition.Y;
             camera.LookAt(EyePosition, pivotOffset - AimDirection * CAMERA_DISTANCE * unitDistance);

@@ -65,7 +65,9 @@ namespace Belmerio.Engine.Physics
 			_tempRay.Direction = direction;
 			var unitDelta = 1f;
 
-			if (GlobalAccess.ThePhysicsSpace.RayCast(_tempRay, rayDistance, _cameraRayCastFilterFunc, out _tempRayCastResult))
+			// The maximum length is in multiples of the direction, which already spans the whole
+			// segment, so the ray stops at the segment's end.
+			if (GlobalAccess.ThePhysicsSpace.RayCast(_tempRay, 1f, _cameraRayCastFilterFunc, out _tempRayCastResult))
 			{
 				// HitData.T is measured in multiples of the (non-normalized) direction, so scale it back
 				// into a unit delta along the full ray distance.
