@@ -29,6 +29,23 @@ namespace Belmerio.Tests
 			Assert.NotEmpty(Content.Load<PickupSettings>(@"Metadata\Settings\PickupSettings").UrchinTypes);
 		}
 
+		/// <summary>
+		/// The rifle pickup (the rifle's clip) adds what its message shows, and characters start with their feet at
+		/// the officer's, on the flat ground: sleeping ones are held where they are placed.
+		/// </summary>
+		[Fact]
+		public void GeneratedDataAgreesWithTheGame()
+		{
+			int clipSize = Content.Load<WeaponSettings>(@"Metadata\Settings\WeaponSettings").assaultRifle.clipSize;
+			Assert.Equal("+" + clipSize + " RIFLE BULLETS", LocalizationHelper.GetStringBuilder(eTextTag.PickedUpAssaultRifleAmmo).ToString());
+
+			var humanoids = Content.Load<HumanoidsMetadata>(@"Metadata\Chapter01\Entities\Humanoids\Humanoids");
+			float feet = humanoids.OfficerStartingPosition.Y - CharacterEntity.DEFAULT_RADIUS;
+			Assert.All(humanoids.Citizens, citizen => Assert.InRange(citizen.Position.Y - CharacterEntity.DEFAULT_RADIUS, feet - 0.2f, feet));
+			var creatures = Content.Load<CreaturesMetadata>(@"Metadata\Chapter01\Entities\Creatures\Mobs").Mobs.SelectMany(mob => mob.Members);
+			Assert.All(creatures, creature => Assert.InRange(creature.Position.Y - BaseMacropus.MACROPUS_RADIUS, feet - 0.2f, feet));
+		}
+
 		[Fact]
 		public void FrontEndMenuHoldsTheWayIntoTheEditor()
 		{

@@ -35,7 +35,7 @@ static partial class Data
 		void Flash() { b.Write(1f); b.Write(0.5f); x.Raw(1f, 0.8f, 0.5f, 2f); x.Raw(0.1f, 0.1f, 0.1f, 0.5f); b.Write(0.08f); }
 		void Ints(params int[] v) { foreach (var i in v) b.Write(i); }
 		// AssaultRifle: muzzle, impact; max, start, clip, bullet regions, damage; yaw, pitch, shake, mass, radius
-		Flash(); Flash(); Ints(300, 120, 30, 4, 10); x.Raw(0.02f, 0.02f, 0.05f, 0.05f, 0.05f);
+		Flash(); Flash(); Ints(300, 120, 42, 4, 10); x.Raw(0.02f, 0.02f, 0.05f, 0.05f, 0.05f);
 		// GrenadeLauncher: muzzle, explosion; max, start, clip, damage; yaw, pitch, interval, shake fire, shake explosion, mass, radius
 		Flash(); Flash(); Ints(30, 12, 6, 80); x.Raw(0.02f, 0.02f, 0.6f, 0.1f, 0.3f, 1f, 0.1f);
 		// HeldGrenade: explosion; max, start, damage; yaw, pitch, shake explosion, mass, radius

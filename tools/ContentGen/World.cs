@@ -110,6 +110,9 @@ static partial class Data
 		int E(string t, string m) => Game.E(t, m);
 		void V(BinaryWriter b, float x, float y, float z) { b.Write(x); b.Write(y); b.Write(z); }
 
+		// Characters stand with their centre one body radius (citizens 0.5 m, macropuses 0.6 m) above the flat ground
+		// (heightmap R 84: -1.59 m, Assets.cs): sleeping ones are held still where they are placed.
+		const float Ground = -1.59f, CitizenY = Ground + 0.5f, MacropusY = Ground + 0.6f;
 		var h = new Xnb();
 		var w = h.Obj(Reader("Belmerio.Entities.HumanoidsMetadataReader"));
 		V(w, 482, -1, 133);
@@ -127,7 +130,7 @@ static partial class Data
 		{
 			var c = citizens[i];
 			w.Write(c.name); w.Write(E("eModelType", "Citizen01"));
-			if (nearStart.TryGetValue(c.name, out var p)) V(w, p.x, 0, p.z); else V(w, 505 + 8 * (i % 4), 2, 305 + 40 * (i / 4));
+			if (nearStart.TryGetValue(c.name, out var p)) V(w, p.x, CitizenY, p.z); else V(w, 505 + 8 * (i % 4), CitizenY, 305 + 40 * (i / 4));
 			w.Write(0f);
 			w.Write(E("eSpeechBubbleType", c.bubble)); w.Write(c.cut); w.Write(E("eDropType", c.drop)); w.Write(c.remains);
 		}
@@ -142,12 +145,12 @@ static partial class Data
 			// The first objective's mob stands some 30 m ahead of where a new game puts the officer (482, -1, 133), facing +Z.
 			float rx = i == 0 ? 482 : 400 + 60 * (i % 4), rz = i == 0 ? 165 : 400 + 120 * (i / 4);
 			bool echinod = i % 3 == 2;
-			w.Write(E("eObjective", objectives[i])); V(w, rx, 2, rz); w.Write(i == objectives.Length - 1);
+			w.Write(E("eObjective", objectives[i])); V(w, rx, MacropusY, rz); w.Write(i == objectives.Length - 1);
 			w.Write(3);
 			for (int j = 0; j < 3; j++)
 			{
 				w.Write(E("eModelType", echinod ? "MacropusEchinod01" : "MacropusUrchin01"));
-				V(w, rx + 3 * j, 2, rz + 2 * j); w.Write(0f);
+				V(w, rx + 3 * j, MacropusY, rz + 2 * j); w.Write(0f);
 				w.Write((echinod ? 250 : 100) * (j == 0 ? 2 : 1)); w.Write(echinod ? 20 : 10);
 			}
 		}
