@@ -34,6 +34,43 @@ namespace Belmerio.Tests
             Assert.Equal(expectedChoice, (int)typeof(MenuBox).GetField("_branchIndex", ANY).GetValue(menuBox));
         }
 
+        /// <summary>
+        /// The last reply box of a judgment shows B with "End Conversation"; pressing B, read
+        /// through the game's input manager, records the judgment and closes the menu box, and
+        /// the inner box does not end the cut-scene on its own.
+        /// </summary>
+        [Fact]
+        public void EndingTheLastReplyBoxWithItsShownButtonRecordsTheJudgment()
+        {
+            var menuBox = new MenuBox { Branches = new Dictionary<string, List<DialogBoxContent>>() };
+            menuBox.Branches.Add("JudgmentLiberty", new List<DialogBoxContent> { new DialogBoxContent(), new DialogBoxContent() });
+            typeof(MenuBox).GetField("_branchProgress", ANY).SetValue(menuBox, 1);
+            var replyBox = typeof(MenuBox).GetField("_conversationBox", ANY).GetValue(menuBox);
+            Assert.Equal(eButtonType.BButton, typeof(DialogBox).GetField("_buttonType", ANY).GetValue(replyBox));
+            GlobalAccess.TheEventLogger = StubbedLibraryTests.Fake.Of<IEventLoggerInterface>();
+            int judgments = GlobalAccess.TheStatisticsManager.Gameplay.Judgments;
+            var posted = new List<eDisplayBoxEventType>();
+            DisplayBoxEventHandler listener = (sender, e) => posted.Add(e.EventType);
+            DisplayBoxEvents.Handlers += listener;
+            try
+            {
+                GlobalAccess.TheInputManager = RoutingTests.InputManagerPushing("IsPushingB");
+                menuBox.Update(0.02f);
+                GlobalAccess.TheInputManager = RoutingTests.InputManagerPushing(null);
+                menuBox.Update(0.2f);
+                menuBox.Update(0.2f);
+            }
+            finally
+            {
+                DisplayBoxEvents.Handlers -= listener;
+                GlobalAccess.TheEventLogger = null;
+            }
+
+            Assert.Equal(judgments + 1, GlobalAccess.TheStatisticsManager.Gameplay.Judgments);
+            Assert.Contains(eDisplayBoxEventType.MenuBoxClose, posted);
+            Assert.DoesNotContain(eDisplayBoxEventType.Continue, posted);
+        }
+
         private class PressedInput : IInputManagerInterface
         {
             public eInput Pressed;

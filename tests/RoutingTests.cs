@@ -72,8 +72,9 @@ namespace Belmerio.Tests
             Assert.False(SettingsSingleton.Instance.Gameplay.IsPaused);
         }
 
+        /// <summary>Input leaves the idle credits for run-and-gun; closing the pause menu keeps play there.</summary>
         [Fact]
-        public void LeavingIdleLandsInRunningRunAndGun()
+        public void LeavingIdleLandsInRunningRunAndGunAndClosingThePauseMenuStaysThere()
         {
             var submodes = (Dictionary<int, ISubmodeInterface>)typeof(GameplayContext).GetField("_submodes", ANY).GetValue(null);
             var saved = new Dictionary<int, ISubmodeInterface>(submodes);
@@ -82,6 +83,7 @@ namespace Belmerio.Tests
                 submodes[(int)submode] = new FakeSubmode();
             typeof(GameplayContext).GetProperty("CurrentSubmode", ANY).SetValue(null, eSubmode.Idle);
             GlobalAccess.TheInputManager = new FakeInput { PlayerIsIdle = false };
+            var saveLoadHelper = GlobalAccess.TheSaveLoadHelper;
             try
             {
                 typeof(SubmodeIdle).GetMethod("CheckForLeavingIdleSubmode", ANY).Invoke(null, null);
@@ -89,9 +91,18 @@ namespace Belmerio.Tests
                 Assert.Equal(eSubmode.RunAndGun, GameplayContext.CurrentSubmode);
                 Assert.True(((FakeSubmode)submodes[(int)eSubmode.RunAndGun]).Started);
                 Assert.True(((FakeSubmode)submodes[(int)eSubmode.Idle]).Stopped);
+
+                // Resume (or B at the top level) posts CloseRootMenu to the pause menu handler.
+                GlobalAccess.TheSaveLoadHelper = StubbedLibraryTests.Fake.Of<ISaveLoadHelperInterface>();
+                typeof(GameplayMainMenuHandler).GetMethod("OnMenuEvents", ANY).Invoke(new GameplayMainMenuHandler(),
+                    new object[] { this, new MenuEventArgs(eMenuEventType.CloseRootMenu) });
+                typeof(SubmodeRunAndGun).GetMethod("CheckForSwitchingToIdleContext", ANY).Invoke(null, null);
+
+                Assert.Equal(eSubmode.RunAndGun, GameplayContext.CurrentSubmode);
             }
             finally
             {
+                GlobalAccess.TheSaveLoadHelper = saveLoadHelper;
                 submodes.Clear();
                 foreach (var pair in saved) submodes.Add(pair.Key, pair.Value);
             }
@@ -107,23 +118,7 @@ namespace Belmerio.Tests
         [InlineData("IsPushingLeftBumper", eInput.PerformanceGridPreviousModel)]
         public void InputCallersReadIsSetByItsButton(string button, eInput input)
         {
-            var manager = (GC_InputManager)RuntimeHelpers.GetUninitializedObject(typeof(GC_InputManager));
-            FieldInfo stateField = typeof(GC_InputManager).GetField("_inputState", ANY);
-            object state = Activator.CreateInstance(stateField.FieldType, true);
-            state.GetType().GetField(button).SetValue(state, true);
-            stateField.SetValue(manager, state);
-            foreach (var name in new[] { "_isPressedDown", "_wasReleasedThenPressedDown", "_wasPressedDownThenReleased", "_lastPressedDownState" })
-                typeof(GC_InputManager).GetField(name, ANY).SetValue(manager, new bool[(int)eInput.Total]);
-            // In a menu, so the run-and-gun block (which needs the officer) is skipped.
-            SettingsSingleton.Instance.Gameplay.IsInPauseMenu = true;
-            try
-            {
-                typeof(GC_InputManager).GetMethod("UpdatePushedStatesKeysAndButtons", ANY).Invoke(manager, null);
-            }
-            finally
-            {
-                SettingsSingleton.Instance.Gameplay.IsInPauseMenu = false;
-            }
+            var manager = InputManagerPushing(button);
 
             Assert.True(manager.GetPressedDownState(input));
         }
@@ -163,6 +158,22 @@ namespace Belmerio.Tests
             Assert.Contains(eTractorBeamEventType.Error, posted);
         }
 
+        /// <summary>B cuts with the lighting beam and is also the menus' Cancel: the beam's menu stays shown.</summary>
+        [Fact]
+        public void CancelLeavesTheTractorBeamMenuOnScreen()
+        {
+            var rootMenu = new RootMenu();
+            rootMenu.MenuItems.Add(new MenuButton());
+            new TractorBeamMenu(rootMenu);
+            rootMenu.Show();
+            var transition = (Transition)typeof(SubMenu).GetField("_transition", ANY).GetValue(rootMenu);
+            transition.Update(0.1f);
+
+            rootMenu.HandleEvent(eMenuEventType.Cancel, out bool handled);
+
+            Assert.NotEqual(eTransitionDirection.Outro, transition.Direction);
+        }
+
         [Fact]
         public void TrialModeMakesTheStatusTrial()
         {
@@ -171,6 +182,32 @@ namespace Belmerio.Tests
             typeof(FrontEndContext).GetMethod("UpdateProductStatus", ANY).Invoke(null, null);
 
             Assert.Equal(eProductStatus.Trial, SettingsSingleton.Instance.Gameplay.ProductStatus);
+        }
+
+        /// <summary>The game's input manager with one pad button down (or none) for this frame.</summary>
+        internal static GC_InputManager InputManagerPushing(string button)
+        {
+            var manager = (GC_InputManager)RuntimeHelpers.GetUninitializedObject(typeof(GC_InputManager));
+            FieldInfo stateField = typeof(GC_InputManager).GetField("_inputState", ANY);
+            object state = Activator.CreateInstance(stateField.FieldType, true);
+            if (button != null) state.GetType().GetField(button).SetValue(state, true);
+            stateField.SetValue(manager, state);
+            foreach (var name in new[] { "_isPressedDown", "_wasReleasedThenPressedDown", "_wasPressedDownThenReleased", "_lastPressedDownState" })
+                typeof(GC_InputManager).GetField(name, ANY).SetValue(manager, new bool[(int)eInput.Total]);
+            // In a menu, so the run-and-gun block (which needs the officer) is skipped.
+            SettingsSingleton.Instance.Gameplay.IsInPauseMenu = true;
+            try
+            {
+                typeof(GC_InputManager).GetMethod("UpdatePushedStatesKeysAndButtons", ANY).Invoke(manager, null);
+            }
+            finally
+            {
+                SettingsSingleton.Instance.Gameplay.IsInPauseMenu = false;
+            }
+            MethodInfo edges = typeof(GC_InputManager).GetMethod("UpdatePressedAndReleased", ANY);
+            for (int i = 0; i < (int)eInput.Total; i++)
+                edges.Invoke(manager, new object[] { (eInput)i });
+            return manager;
         }
 
         /// <summary>Shows a one-button menu and presses the button, as RootMenu does on Accept.</summary>

@@ -18,7 +18,6 @@ namespace Belmerio.Input
         private const float SECONDS_UNTIL_PLAYER_CONSIDERED_IDLE = 180F;
         /// <summary>
         /// Once the player is idle, input is not checked again until one more second has passed.
-        /// This lets the PlayerIsIdle setter force idle without the very next frame clearing it.
         /// </summary>
         private const float SECONDS_UNTIL_TEST_IDLE_PLAYER_FOR_INPUT = SECONDS_UNTIL_PLAYER_CONSIDERED_IDLE + 1F;
         private const float HORIZONTAL_SCROLL_THRESHOLD = 0.8F;

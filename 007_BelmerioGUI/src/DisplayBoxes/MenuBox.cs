@@ -595,18 +595,23 @@ namespace Belmerio.GUI.DisplayBoxes
             }
         }
 
+        /// <summary>
+        /// The reply boxes move on with the button their inner DialogBox shows. This box reads the
+        /// press first, and reading it uses it up, so the inner box does not also move on and end
+        /// the cut-scene.
+        /// </summary>
         private void UpdateWhileInDialogBox(float timeElapsed)
         {
             if (IsAtEndOfBranch())
             {
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GoToNextDisplayBox))
                 {
                     OnSelectAtEndOfBranch();
                 }
             }
             else
             {
-                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GUI_Select))
+                if (GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.GoToNextDisplayBox))
                 {
                     FadeAway(eMenuBoxNextStep.GO_TO_SUBSEQUENT_DISPLAY_BOX);
                 }

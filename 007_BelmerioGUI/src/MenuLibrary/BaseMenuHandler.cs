@@ -424,12 +424,13 @@ namespace Belmerio.GUI.MenuLibrary
 					BuyGame(this);
 					return;
 				case eMenuEventType.CloseRootMenu:
-					// Hiding saves options first, then pause flags are cleared; flushing input
-					// stops the resume press from also acting in the game.
+					// Hiding saves options first, then pause flags are cleared; closing the menu is
+					// player input, so the idle timer starts again, and flushing input stops the
+					// resume press from also acting in the game.
 					Hide();
 					SettingsSingleton.Instance.Gameplay.IsInPauseMenu = false;
 					SettingsSingleton.Instance.Gameplay.IsPaused = false;
-					GlobalAccess.TheInputManager.PlayerIsIdle = true;
+					GlobalAccess.TheInputManager.PlayerIsIdle = false;
 					GlobalAccess.TheInputManager.FlushAll();
 					return;
 			}

@@ -4,6 +4,7 @@ namespace Belmerio.GUI.MenuLibrary
 {
 	/// <summary>
 	/// Wraps a root menu with no left-stick input, no position of its own, no submenu indent or push, and no glow.
+	/// It stays on screen: Cancel shares its button with the beam's cut, so the root menu is not exitable.
 	/// </summary>
 	public class TractorBeamMenu
 	{
@@ -17,6 +18,7 @@ namespace Belmerio.GUI.MenuLibrary
 			this._rootMenu.SubMenuPush = 0f;
 			this._rootMenu.CanDrawGlow = false;
 			this._rootMenu.DesiredPosition = Vector2.Zero;
+			this._rootMenu.Exitable = false;
 		}
 
 		public void Initialize(Game game)
