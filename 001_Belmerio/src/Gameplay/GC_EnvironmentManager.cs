@@ -395,13 +395,13 @@ namespace Belmerio.Gameplay
         /// <param name="unitAmount">How much second is used.</param>
         private static void LerpEffects(EnvironmentalEffects result, EnvironmentalEffects first, EnvironmentalEffects second, float unitAmount)
         {
-            _windVolumeDamper.TargetValue = first.UnitWindVolume;
+            _windVolumeDamper.TargetValue = MathHelper.Lerp(first.UnitWindVolume, second.UnitWindVolume, unitAmount);
             result.UnitWindVolume = _windVolumeDamper.CurrentValue;
             
-            _rainVolumeDamper.TargetValue = first.UnitRainVolume;
+            _rainVolumeDamper.TargetValue = MathHelper.Lerp(first.UnitRainVolume, second.UnitRainVolume, unitAmount);
             result.UnitRainVolume = _rainVolumeDamper.CurrentValue;
 
-            _sporesVolumeDamper.TargetValue = first.UnitSporesVolume;
+            _sporesVolumeDamper.TargetValue = MathHelper.Lerp(first.UnitSporesVolume, second.UnitSporesVolume, unitAmount);
             result.UnitSporesVolume = _sporesVolumeDamper.CurrentValue;
 
             result.FogColor = Vector3.Lerp(first.FogColor, second.FogColor, unitAmount);
