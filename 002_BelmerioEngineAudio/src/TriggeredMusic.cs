@@ -176,9 +176,9 @@ namespace Belmerio.Engine.Audio
                 timeElapsed);
 
             // This also runs every frame once the delay is zero. A fade-out speed set here
-            // overrides any fade-in, so a rise only lasts while the delay counts down. A fast fade
-            // is replaced by the slow rate from the next frame.
-            if (_timeUntilStartToFadeOutCombatMusic == 0)
+            // overrides any fade-in, so a rise only lasts while the delay counts down. A fade-out
+            // already under way keeps its speed.
+            if (_timeUntilStartToFadeOutCombatMusic == 0 && !CombatMusicIsFadingOut())
             {
                 _combatMusicVolumeDeltaPerSecond = -1.0f / VOLUME_SLOW_FADE_OUT_TIME;
             }
