@@ -95,10 +95,10 @@ namespace Belmerio
 		public static void DrawButton(eButtonType type, StringBuilder label, Vector2 position, eTextAlignment alignment, float opacity)
 		{
 			Color color = new Color( GUIHelper.WHITE_ADDITIVE_COLOR.ToVector4() * opacity );
-			DrawButton(type, label, position, alignment, color);
+			DrawButton(type, label, position, alignment, color, opacity);
 		}
 
-        public static void DrawButton(eButtonType type, StringBuilder label, Vector2 position, eTextAlignment alignment, Color color)
+        public static void DrawButton(eButtonType type, StringBuilder label, Vector2 position, eTextAlignment alignment, Color color, float opacity = 1.0f)
 		{
 			// Includes the button height, so the alignment offset uses whichever of icon and label
 			// is taller.
@@ -111,8 +111,8 @@ namespace Belmerio
 			// becomes 11.
 			position.X = (int)(position.X + 0.5f);
 			position.Y = (int)(position.Y + 0.5f);
-			DrawButton( position , 1.0f );
-			DrawText( label , eFont.Labels , position , size , color , 1.0f );
+			DrawButton( position , opacity );
+			DrawText( label , eFont.Labels , position , size , color , opacity );
 		}
 
         /// <summary>
