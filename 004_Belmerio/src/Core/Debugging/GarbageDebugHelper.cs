@@ -250,6 +250,7 @@ namespace Belmerio.Core.Debugging
 			_stringBuilder.Append(" bytes within System.GC, total = ");
 			_stringBuilder.AppendNumber(totalMemory);
 			_stringBuilder.Append(" bytes.");
+			System.Diagnostics.Debug.WriteLine(_stringBuilder.ToString());
 		}
 
 		private static void OnGarbageCollection(long difference, long totalMemory)
@@ -270,6 +271,7 @@ namespace Belmerio.Core.Debugging
 				_stringBuilder.AppendNumber(totalMemory);
 
 				_stringBuilder.Append(" bytes. *********************************");
+				System.Diagnostics.Debug.WriteLine(_stringBuilder.ToString());
 			}
 		}
 
