@@ -28,8 +28,8 @@ namespace Belmerio.Core.Debugging
 
             BudgetedMilliseconds = budgetedMilliseconds;
 
-            // Example: (8.5 / 20) * 1000 * 100 = 42500 %
-            var percentageOfOverallBudget = ((BudgetedMilliseconds / TARGET_STARTUP_TIME_IN_SECONDS) * 1000) * 100;
+            // Example: (8500 / (20 * 1000)) * 100 = 42.5 %
+            var percentageOfOverallBudget = (BudgetedMilliseconds / (TARGET_STARTUP_TIME_IN_SECONDS * 1000)) * 100;
             var unescapedText = string.Format("{0,5:00.##}%", percentageOfOverallBudget);
             _percentageOfOverallBudget = "##" + _colorString + "| " + unescapedText + " ##";
 
