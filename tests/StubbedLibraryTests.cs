@@ -20,7 +20,7 @@ namespace Belmerio.Tests
 	/// <summary>The game's own code running on the stand-ins of stubs/ (physics, storage, trial).</summary>
 	public class StubbedLibraryTests
 	{
-		/// <summary>Answers every interface call with another fake, or a default value.</summary>
+		/// <summary>Answers every interface call with another fake, a default value, or the value its property was last set to.</summary>
 		public class Fake : DispatchProxy
 		{
 			private readonly Dictionary<MethodInfo, object> _results = new Dictionary<MethodInfo, object>();
@@ -31,6 +31,10 @@ namespace Belmerio.Tests
 			{
 				var type = method.ReturnType;
 				object result;
+				if (method.Name.StartsWith("set_"))
+				{
+					_results[method.DeclaringType.GetMethod("get_" + method.Name.Substring(4))] = args[0];
+				}
 				if (type != typeof(void) && !_results.TryGetValue(method, out result))
 				{
 					_results[method] = type.IsInterface ? DispatchProxy.Create(type, typeof(Fake))
@@ -141,6 +145,13 @@ namespace Belmerio.Tests
 
 					Assert.Single(Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
 					Assert.Equal(7, GlobalAccess.TheGameSaveData.TotalKills);
+
+					// Saving again, and ending the mission, with the same score adds it to the table once.
+					GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Score.Points = 500;
+					saveLoadHelper.SaveGameDataToStorageDevice(true);
+					saveLoadHelper.SaveGameDataToStorageDevice(true);
+					saveLoadHelper.SaveHighScoreToStorageDevice();
+					Assert.Single(GlobalAccess.TheGameSaveData.TopScores, saved => saved.Score == 500);
 				}
 			}
 			finally

@@ -101,7 +101,10 @@ namespace Belmerio
         public void SaveHighScoreToStorageDevice()
         {
             var score = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Score;
-            GlobalAccess.TheGameSaveData.AttemptToAddHighScore(score.Points);
+            if (score.Points != GlobalAccess.TheGameSaveData.Score)
+            {
+                GlobalAccess.TheGameSaveData.AttemptToAddHighScore(score.Points);
+            }
 
             Save();
         }

@@ -107,11 +107,13 @@ namespace Belmerio.Core
             this.TotalKills = GlobalAccess.TheStatisticsManager.Gameplay.TotalKills;
             this.Judgments = GlobalAccess.TheStatisticsManager.Gameplay.Judgments;
             this.MobIndex = GlobalAccess.TheObjectiveManager.MobIndex;
+            // The current score is offered to the high-score table only when it differs from the
+            // score already held in this record, so saving again with the same score adds nothing.
+            if (officer.Score.Points != this.Score)
+            {
+                this.AttemptToAddHighScore(officer.Score.Points);
+            }
             this.Score = officer.Score.Points;
-
-            // The current score is offered to the high-score table on every update, so saving
-            // repeatedly with the same score can insert it more than once.
-            this.AttemptToAddHighScore(officer.Score.Points);
 
             // This assigns the statistics manager's dictionary itself, not a copy of its entries.
             this.Weapons = GlobalAccess.TheStatisticsManager.Gameplay.Weapons;
