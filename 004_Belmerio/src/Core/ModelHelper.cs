@@ -31,7 +31,7 @@ namespace Belmerio.Core
                     // we create a floating point array to store our vertex information
                     var vertexData = new float[vertexSize / floatSize];
 
-                    part.VertexBuffer.GetData<float>(vertexData);
+                    part.VertexBuffer.GetData<float>(part.VertexOffset * vertexStride, vertexData, 0, vertexData.Length, floatSize);
 
                     int totalComponents = vertexSize / floatSize;
                     // Assumes the position is the first three floats of each vertex and the stride
