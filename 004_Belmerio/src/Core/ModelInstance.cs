@@ -65,10 +65,8 @@ namespace Belmerio.Core
         /// </param>
         public void ApplyPreScale(Vector3 scales)
         {
-            // Repeated calls compound: two calls with (2, 2, 2) multiply each diagonal entry by 4.
-            WorldTransform.M11 *= scales.X;
-            WorldTransform.M22 *= scales.Y;
-            WorldTransform.M33 *= scales.Z;
+            // Repeated calls compound: two calls with (2, 2, 2) multiply each of the first three rows by 4.
+            WorldTransform = Matrix.CreateScale(scales) * WorldTransform;
         }
 
         #region VertexDeclaration
