@@ -1,14 +1,17 @@
+using System;
 using System.IO;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using Belmerio.Core;
+using Belmerio.Engine.Graphics;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace Belmerio.Tests
 {
     /// <summary>
-    /// The engine helpers' rules: saved games, number text, string IDs and the world's water.
+    /// The engine helpers' rules: saved games, number text, string IDs, the camera's view and the world's water.
     /// </summary>
     public class EngineTests
     {
@@ -66,6 +69,17 @@ namespace Belmerio.Tests
 
             Assert.Equal(text.GetID(), builder.GetID());
             Assert.Equal(text.GetPlatformSafeHashCode(), builder.GetPlatformSafeHashCode());
+        }
+
+        [Fact]
+        public void TheViewSpansTheCamerasFieldOfView()
+        {
+            var camera = new CameraData { FieldOfView = 72f };
+            camera.UpdateMatrices(Vector3.Forward);
+
+            // A point 36 degrees above the line of sight stands on the top edge of the picture.
+            var edge = Vector4.Transform(new Vector4(0, (float)Math.Tan(MathHelper.ToRadians(36)), -1, 1), camera.ViewProjectionMatrix);
+            Assert.Equal(1f, edge.Y / edge.W, 3);
         }
 
         [Fact]

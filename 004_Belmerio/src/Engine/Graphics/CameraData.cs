@@ -93,7 +93,7 @@ namespace Belmerio.Engine.Graphics
             // space.
             Matrix.Invert(ref ViewMatrix, out WorldMatrix);
 
-            float radianFOV = MathHelper.ToRadians(FieldOfView/2f);
+            float radianFOV = MathHelper.ToRadians(FieldOfView);
             ProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(radianFOV, AspectRatio, NearPlane, FarPlane);
 
             ViewProjectionMatrix = ViewMatrix * ProjectionMatrix;
