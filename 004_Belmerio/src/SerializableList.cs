@@ -76,7 +76,10 @@ namespace Belmerio
             // An empty wrapper element like <Tag/> has no end element to consume, so returning
             // here leaves the list empty.
             if (reader.IsEmptyElement)
+            {
+                reader.Read();
                 return;
+            }
 
             if (!reader.Read())
                 throw new XmlException("Error in Deserialization of Dictionary");
