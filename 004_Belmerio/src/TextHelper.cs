@@ -94,7 +94,7 @@ namespace Belmerio
                 // the speech; an opening mark goes after it.
                 if (index > 0)
                 {
-                    dialogText = dialogText.Insert(index + 2, "\"");
+                    dialogText = dialogText.Insert(System.Math.Min(index + 2, dialogText.Length), "\"");
                     dialogText = dialogText + "\"";
                 }
                 else
