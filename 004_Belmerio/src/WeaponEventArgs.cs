@@ -15,6 +15,7 @@ namespace Belmerio
 		/// </summary>
 		public void Setup(eWeaponEventType type, Vector3 position, float yaw)
 		{
+			Orientation = Matrix.CreateRotationY(yaw);
 			Type = type;
 			Position = position;
 			Velocity = Vector3.Zero;
@@ -34,11 +35,13 @@ namespace Belmerio
 			Position = position;
 			Velocity = velocity;
 			this.SentFromCurrentOfficer = sentFromCurrentOfficer;
+			Orientation = Matrix.CreateRotationY(yaw);
 			KineticEnergy = 0.0f;
 		}
 
 		public void Setup(eWeaponEventType type, Vector3 position, Vector3 velocity, float yaw)
 		{
+			Orientation = Matrix.CreateRotationY(yaw);
 			Type = type;
 			Position = position;
 			Velocity = velocity;
