@@ -152,8 +152,11 @@ namespace Belmerio.RenderTree
                 lock (_locker)
                     RebuildEntityLists();
 
-                UpdateActiveEntitiesState(timeElapsed);
-                UpdateActiveEntitiesAnimation(timeElapsed);
+                if (SettingsSingleton.Instance.Dev.UseUpdateThread || !SettingsSingleton.Instance.Dev.UpdateEntities)
+                {
+                    UpdateActiveEntitiesState(timeElapsed);
+                    UpdateActiveEntitiesAnimation(timeElapsed);
+                }
 
                 if (SettingsSingleton.Instance.Dev.UseUpdateThread) MultiThreadedUpdate(timeElapsed);
                 else SingleThreadedUpdate(timeElapsed);
@@ -202,8 +205,8 @@ namespace Belmerio.RenderTree
 
             if (SettingsSingleton.Instance.Dev.UpdateEntities)
             {
-                // Together with the calls in Update, entities are updated twice per frame on this
-                // path when UpdateEntities is set.
+                // Update skips its own entity calls on this path when UpdateEntities is set, so
+                // entities are updated once per frame.
                 UpdateActiveEntitiesState(timeElapsed);
                 UpdateActiveEntitiesAnimation(timeElapsed);
             }
