@@ -69,6 +69,7 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		public override void Reset()
 		{
+			base.Reset();
 			_age = 0;
 		}
 
