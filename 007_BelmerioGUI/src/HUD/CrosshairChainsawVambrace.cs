@@ -91,6 +91,9 @@ namespace Belmerio.GUI.HUD
             _circleSprite.screenRegion.Location = new Point(CIRCLE_SPRITE_SCREEN_REGION.Location.X + gripDistanceLeftOfCenter + CrosshairBase.DEFAULT_SCREEN_X,
                                                             CIRCLE_SPRITE_SCREEN_REGION.Location.Y + gripDistanceAboveCenter + CrosshairBase.DEFAULT_SCREEN_Y);
 
+            _pointSprite.screenRegion.Location = new Point(POINT_SPRITE_SCREEN_REGION.Location.X + CrosshairBase.DEFAULT_SCREEN_X,
+                                                           POINT_SPRITE_SCREEN_REGION.Location.Y + CrosshairBase.DEFAULT_SCREEN_Y);
+
             var circleW = CIRCLE_SPRITE_SCREEN_REGION.Width * scale.X;
             _circleSprite.screenRegion.Width = (int)circleW;
             var circleH = CIRCLE_SPRITE_SCREEN_REGION.Height * scale.Y;
