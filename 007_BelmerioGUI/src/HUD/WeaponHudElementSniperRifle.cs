@@ -43,14 +43,16 @@ namespace Belmerio.GUI.HUD {
             // one bullet.
             int remainingClips = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Weapons.RemainingAmmoInCurrentClip();
 
-            for (int i = 0; i < remainingClips; i++) {
+            for (int i = 0; ammoCounterIsVisible && i < remainingClips; i++) {
                 // The shared sprite is moved before each draw, so bullet i sits i*48 pixels left
                 // of the first; 3 rounds put them at X, X-48 and X-96. Zero rounds draw none.
                 _sniperBullet.screenRegion.X = BULLET_SCREEN_REGION.X - (i * SNIPER_RIFLE_BULLET_HORIZONTAL_GAP);
                 _sniperBullet.Draw(spriteBatch, color);
             }
 
-            _sniperIcon.Draw(spriteBatch, color);
+            if (ammoCounterIsVisible) {
+                _sniperIcon.Draw(spriteBatch, color);
+            }
             _crosshair.Draw(spriteBatch);
         }
 
