@@ -15,7 +15,7 @@ namespace Belmerio.GUI.MenuLibrary
       Type typeToCreate = Type.GetType(typeName);
       // The cast throws InvalidCastException if the created type does not derive from
       // BaseMenuItem.
-      BaseMenuItem baseMenuItem = (BaseMenuItem)typeToCreate.Assembly.CreateInstance(typeName);
+      BaseMenuItem baseMenuItem = (BaseMenuItem)Activator.CreateInstance(typeToCreate);
       return baseMenuItem;
     }
   }
