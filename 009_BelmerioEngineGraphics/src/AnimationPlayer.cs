@@ -667,8 +667,8 @@ namespace Belmerio.Engine.Graphics
             }
             
             // Reached when the list is empty or every player has a higher layer; the player is
-            // then appended.
-            _localAnimationPlayers.Add(playerToAdd);
+            // then inserted at the front.
+            _localAnimationPlayers.Insert(0, playerToAdd);
         } // AddPlayer()
 
         
