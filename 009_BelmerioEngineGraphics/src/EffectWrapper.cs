@@ -26,7 +26,7 @@ namespace Belmerio.Engine.Graphics {
 			_fileName = filename;
 			// The effect must be loaded before Initialize, which reads its parameters and
 			// techniques.
-			Effect = GlobalAccess.TheStewContentManager.Load<Effect>(filename);
+			Effect = GlobalAccess.TheStewContentManager.Load<Effect>(filename).Clone();
 
 			Initialize();
 		}
