@@ -123,6 +123,7 @@ namespace Belmerio.Engine.Graphics
         ///Intializes the different lights contained by this manager.
         ///</summary>
         public void Initialize() {
+            lights.Clear();
 
             // Fill Light
             GUI_Light fillLight = new GUI_Light(FILL_LIGHT_COLOR,
@@ -134,8 +135,8 @@ namespace Belmerio.Engine.Graphics
                 FILL_LIGHT_ORBITAL_SMOOTH_TIME,
                 FILL_LIGHT_DEGREES_PER_SECOND,
                 FILL_LIGHT_ORBITAL_RADIUS);
-            // Add throws on a duplicate key, so calling Initialize a second time on any instance
-            // throws.
+            // Add throws on a duplicate key, so the shared dictionary is cleared first and
+            // Initialize can be called again on any instance.
             lights.Add(0, fillLight);
 
             // Rim Light
