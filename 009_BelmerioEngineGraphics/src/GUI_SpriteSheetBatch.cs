@@ -275,11 +275,11 @@ namespace Belmerio.Engine.Graphics
             // For each shadow offset
             foreach (Vector2 offset in shadowOffsets) {
                 // Draw a shadowed text.
-                _spriteBatch.DrawString(_spriteFonts[(int)font], stringBuilder, position + offset, shadowColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, TEXT_LAYER_DEPTH);
+                _spriteBatch.DrawString(_spriteFonts[(int)font], stringBuilder, position + offset, shadowColor, 0f, Vector2.Zero, TextScale, SpriteEffects.None, TEXT_LAYER_DEPTH);
             }
             
             // Draw the text on top. :)
-            _spriteBatch.DrawString(_spriteFonts[(int)font], stringBuilder, position, textColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, TEXT_LAYER_DEPTH);
+            _spriteBatch.DrawString(_spriteFonts[(int)font], stringBuilder, position, textColor, 0f, Vector2.Zero, TextScale, SpriteEffects.None, TEXT_LAYER_DEPTH);
             
         }
 
