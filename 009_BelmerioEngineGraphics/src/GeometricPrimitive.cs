@@ -151,6 +151,7 @@ namespace Belmerio.Engine.Graphics
 				if (theBasicEffect != null)
 				{
 					theBasicEffect.Dispose();
+					theBasicEffect = null;
 				}
 			}
 		}
