@@ -208,7 +208,7 @@ namespace Belmerio.Engine.Graphics {
 					foreach (ModelMeshPart part in _tempMesh.MeshParts) {
 						GlobalAccess.TheGame.GraphicsDevice.SetVertexBuffer(part.VertexBuffer);
 						GlobalAccess.TheGame.GraphicsDevice.Indices = part.IndexBuffer;
-						GlobalAccess.TheGame.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, part.NumVertices, part.StartIndex, part.PrimitiveCount);
+						GlobalAccess.TheGame.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, part.VertexOffset, 0, part.NumVertices, part.StartIndex, part.PrimitiveCount);
 					}
 				}
 			}
@@ -230,13 +230,13 @@ namespace Belmerio.Engine.Graphics {
 			// Half range is derived here, e.g. a range of 0.04 gives 0.02.
 			_uberShader.Parameters.xOffsetHalfRange.SetValue(MaterialHelper.GetParallaxOffsetRange(uberModel.MaterialID) * 0.5f);
 
-			// World, far clip, alpha threshold and technique are set only on the first call,
+			_uberShader.Parameters.xWorld.SetValue(metaData.WorldMatrix);
+			_uberShader.Parameters.xAlphaThreshold.SetValue(MaterialHelper.GetAlphaThreshold(uberModel.MaterialID));
+			// Far clip and technique are set only on the first call,
 			// tagged with the first chunk to draw; later meshes and chunks reuse those values.
 			if (_uberShader.Effect.Tag == null) {
 				_uberShader.Effect.Tag = this;
-				_uberShader.Parameters.xWorld.SetValue(metaData.WorldMatrix);
 				_uberShader.Parameters.xFarClip.SetValue(GlobalAccess.TheCamera.GetData().FarPlane);
-				_uberShader.Parameters.xAlphaThreshold.SetValue(MaterialHelper.GetAlphaThreshold(uberModel.MaterialID));
 				_uberShader.CurrentTechnique = _uberShader.Techniques.WorldDrawTechnique;
 			}
 			_uberShader.Apply();

@@ -106,7 +106,7 @@ namespace Belmerio.Engine.Graphics
             ModelMeshPart meshPart = _metaModel.model.Meshes[0].MeshParts[0];
             GlobalAccess.TheGame.GraphicsDevice.SetVertexBuffer(meshPart.VertexBuffer);
             GlobalAccess.TheGame.GraphicsDevice.Indices = meshPart.IndexBuffer;
-            GlobalAccess.TheGame.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, meshPart.NumVertices, meshPart.StartIndex, meshPart.PrimitiveCount);
+            GlobalAccess.TheGame.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, meshPart.VertexOffset, 0, meshPart.NumVertices, meshPart.StartIndex, meshPart.PrimitiveCount);
 
             PIXHelper.EndEvent();
         }
