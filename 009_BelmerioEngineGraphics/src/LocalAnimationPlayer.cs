@@ -213,7 +213,7 @@ namespace Belmerio.Engine.Graphics
                 {
                     if (_playbackStyle == AnimationPlaybackStyle.Clamp)
                     {
-                        time = _currentTime = _currentClip.Duration;
+                        time = _currentClip.Duration;
                     }
                     else
                     {
@@ -295,10 +295,12 @@ namespace Belmerio.Engine.Graphics
 
                     if (currentKeyframe != null && nextKeyframe != null)
                     {
-                        float interpolationAmount = (float)((_currentTime.TotalSeconds - currentKeyframe.Time) / (nextKeyframe.Time - currentKeyframe.Time));
+                        float nextTime = nextKeyframe.Time;
+                        if (nextTime < currentKeyframe.Time)
+                            nextTime += (float)_currentClip.Duration.TotalSeconds;
+                        float interpolationAmount = (float)((_currentTime.TotalSeconds - currentKeyframe.Time) / (nextTime - currentKeyframe.Time));
                         // Capped at 1 so a bone never passes its next keyframe. A wrapped next
-                        // keyframe has an earlier time, which makes the amount negative and is not
-                        // caught by this cap.
+                        // keyframe is shifted by the clip duration so the amount stays positive.
                         interpolationAmount = (float)Math.Min(interpolationAmount, 1.0f);
                             Keyframe.ComputeTransform(ref currentKeyframe, ref nextKeyframe, interpolationAmount, out CurrentPose.Bones[i]);
                     }
