@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
@@ -11,6 +12,7 @@ namespace Belmerio.Engine.Graphics
 	/// </summary>
 	public class ParticleEmitterInstance : ParticleEmitterBase
 	{
+		private readonly int _instanceCapacity;
 		#region Constructor
 
 		/// <summary>
@@ -22,6 +24,7 @@ namespace Belmerio.Engine.Graphics
 			_particleVertices = particleVertices;
 			_indexBuffer = indexBuffer;
 			_maximumParticles = maximumParticles;
+			_instanceCapacity = maximumParticles;
 
 			SetupDynamicVertexBuffer(game.GraphicsDevice, maximumParticles);
 		}
@@ -45,7 +48,8 @@ namespace Belmerio.Engine.Graphics
 			_effectTimeParameter = masterEmitter.TimeParameter;
 			// Each particle is a quad of four vertices, so the vertex total divided by 4 gives the
 			// particle count; for example 4000 vertices give 1000 particles.
-			_maximumParticles = masterEmitter.TotalVertices / 4;
+			int vertexCount = Math.Min(masterEmitter.TotalVertices, Math.Min(_instanceCapacity * 4, _particleVertices.Length - vertexBucketOffset));
+			_maximumParticles = vertexCount / 4;
 			// Resetting the ring indices and clock makes the instance start empty, whatever state
 			// it was in before.
 			_firstActiveParticle = 0;
@@ -59,7 +63,7 @@ namespace Belmerio.Engine.Graphics
 
 			// The caller can add this return value to vertexBucketOffset to find where the next
 			// instance starts in the shared vertex store.
-			return masterEmitter.TotalVertices;
+			return vertexCount;
 		}
 
 		#endregion
