@@ -31,7 +31,7 @@ namespace Belmerio.Engine.Graphics
             var viewport = GraphicsDevice.Viewport;
             // Maps pixel coordinates to clip space with Y pointing down and the origin at the
             // top-left.
-            var projection = Matrix.CreateOrthographicOffCenter(0, viewport.Width, viewport.Height, 0, 0, 1);
+            var projection = Matrix.CreateOrthographicOffCenter(0, viewport.Width, viewport.Height, 0, 0, -1);
             var halfPixelOffset = Matrix.CreateTranslation(-0.5f, -0.5f, 0);
             matrixParam.SetValue(halfPixelOffset * projection);
         }
