@@ -104,7 +104,7 @@ static partial class Data
 			}
 	}
 
-	/// <summary>Entity metadata as the readers in 011_BelmerioEntities/src/EntityMetadata.cs read it.</summary>
+	/// <summary>Entity metadata as the readers in src/Belmerio/Entities/EntityMetadata.cs read it.</summary>
 	public static void Entities()
 	{
 		int E(string t, string m) => Game.E(t, m);
