@@ -159,13 +159,13 @@ namespace Belmerio
             Vector2 currentPosition = new Vector2(position.X + theButtonSprite.screenRegion.Width + HORIZONTAL_GAP, position.Y + PICKUP_NAME_VERTICAL_OFFSET);
             GlobalAccess.TheFontManager.TheFastTextSpriteBatch.DrawString(GlobalAccess.TheFontManager.Get(eFont.Labels), pickupName, currentPosition, GUIHelper.WORLD_TEXT_COLOR);
 
-            Vector2 nameDrawLocation = currentPosition;
-            nameDrawLocation.Y += PICKUP_NAME_HEIGHT;
+            Vector2 descriptionDrawLocation = currentPosition;
+            descriptionDrawLocation.Y += PICKUP_NAME_HEIGHT;
 
             GlobalAccess.TheFontManager.TheFastTextSpriteBatch.DrawString(
                 GlobalAccess.TheFontManager.Get(eFont.Small),
                 pickupDescription,
-                nameDrawLocation,
+                descriptionDrawLocation,
                 GUIHelper.WORLD_TEXT_COLOR);
         }
 
@@ -206,11 +206,9 @@ namespace Belmerio
 			float height = labelSize.Y;
 
 			if( ignoreButtonHeight == false )
-				height = System.Math.Max( labelSize.Y , (float)theButtonSprite.screenRegion.Height );
+				height = System.Math.Max( labelSize.Y , theButtonSprite.screenRegion.Height );
 
-			Vector2 buttonAndLabelSize = new Vector2( theButtonSprite.screenRegion.Width + HORIZONTAL_GAP + labelSize.X , height );
-
-			return buttonAndLabelSize;
+			return new Vector2( theButtonSprite.screenRegion.Width + HORIZONTAL_GAP + labelSize.X , height );
 		}
 
 		/// <summary>
@@ -218,9 +216,7 @@ namespace Belmerio
 		/// </summary>
 		public static Vector2 GetLabelSize(StringBuilder label)
 		{
-			SpriteFont smallFont = GlobalAccess.TheFontManager.Get(eFont.Labels);
-			Vector2 textSize = smallFont.MeasureString(label);
-			return textSize;
+			return GlobalAccess.TheFontManager.Get(eFont.Labels).MeasureString(label);
 		}
 
         /// <summary>

@@ -220,19 +220,19 @@ namespace Belmerio
         void PopulateWorldIcons()
         {
             var talkativeEntities = _entityManager.TalkativeEntities;
-            foreach( var iter in talkativeEntities )
+            foreach( var pair in talkativeEntities )
             {
                 // Every talkative entity gets both a speech bubble and a label.
-                CreateSpeechBubble(iter.Value);
-                CreateSpeechLabel(iter.Value);
+                CreateSpeechBubble(pair.Value);
+                CreateSpeechLabel(pair.Value);
             }
 
             var allSearchables = _entityManager.AllSearchables;
-            foreach( var baseEntity in allSearchables )
+            foreach( var searchable in allSearchables )
             {
                 var worldIcon = new Belmerio.GUI.WorldIcons.Label();
                 worldIcon.SetupAsSearchable();
-                baseEntity.Initialize( worldIcon );
+                searchable.Initialize( worldIcon );
             }
         }
 
@@ -510,8 +510,8 @@ namespace Belmerio
             _graphicsDeviceManager = new GraphicsDeviceManager(this)
             {
                 PreferredBackBufferFormat = SurfaceFormat.Color,
-                PreferredBackBufferWidth = 1280,
-                PreferredBackBufferHeight = 720,
+                PreferredBackBufferWidth = GUIDimensions.WIDTH,
+                PreferredBackBufferHeight = GUIDimensions.HEIGHT,
                 PreferredDepthStencilFormat = DepthFormat.Depth24,
                 PreferMultiSampling = false,
                 SynchronizeWithVerticalRetrace = SettingsSingleton.Instance.dev.SynchronizeWithVerticalRetrace,

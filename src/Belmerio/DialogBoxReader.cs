@@ -23,15 +23,14 @@ namespace Belmerio
       // order the values sit in the content stream.
       dialogBoxContent.Speaker = Enum<eSpeaker>.Parse(input);
       dialogBoxContent.Expression = Enum<eExpression>.Parse(input);
-      DialogBoxContent dialogBoxContentToReturn = dialogBoxContent;
 
       string dialogText = input.ReadString();
       // Long text gets a newline at the nearest space before MAXIMUM_DIALOG_TEXT_LENGTH, so the
       // stored Text may differ from the authored string.
       TextHelper.InsertNewLineIfAppropriate(ref dialogText);
-      dialogBoxContentToReturn.Text = dialogText;
+      dialogBoxContent.Text = dialogText;
 
-      return dialogBoxContentToReturn;
+      return dialogBoxContent;
     }
   }
 }

@@ -224,10 +224,8 @@ namespace Belmerio
             // row % 10 + 1 maps each block of ten rows to 01-10; a negative row gives a negative
             // remainder, so -3 gives "-02".
             int mod = (row % 10) + 1;
-            string path = "World\\" + GetKilometerName(row) + HectometerRow +
+            return "World\\" + GetKilometerName(row) + HectometerRow +
                 mod.ToString("00") + "\\";
-
-            return path;
         }
 
         /// <summary>
@@ -238,9 +236,7 @@ namespace Belmerio
         {
             int mod = (column % 10) + 1;
 
-            string filename = HectometerColumn + mod.ToString("00");
-
-            return filename;
+            return HectometerColumn + mod.ToString("00");
         }
 
         /// <summary>

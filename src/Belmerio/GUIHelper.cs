@@ -78,7 +78,7 @@ namespace Belmerio
         private static readonly Vector2 LABEL_SAFE_MAXIMUM_SCREEN_POSITION = new Vector2(GUIDimensions.SAFE_FRAME.Right - 280, GUIDimensions.SAFE_FRAME.Bottom - 48);
         private static readonly float LABEL_CLAMPED_MAXIMUM_Y = 520.0f;
         private static readonly Vector2 ICON_SAFE_MINIMUM_SCREEN_POSITION = new Vector2(-80, -64);
-        private static readonly Vector2 ICON_SAFE_MAXIMUM_SCREEN_POSITION = new Vector2(1280, 720);
+        private static readonly Vector2 ICON_SAFE_MAXIMUM_SCREEN_POSITION = new Vector2(GUIDimensions.WIDTH, GUIDimensions.HEIGHT);
         private static eDisplayBoxFadeStage _displayBoxFadeStage = eDisplayBoxFadeStage.FADING_IN;
         private static float _controlPadPulseAge;
         private static float _unitControlPadPulse;
@@ -211,15 +211,15 @@ namespace Belmerio
             // At the cycle midpoint the pulse reaches 1 minus 0.25, which is 0.75, and it rests at
             // 1.0 the rest of the time.
             float modulatedValue = _controlPadPulseAge / CONTROL_PAD_PULSE_INTERVAL;
-            float decimalPart = (int)modulatedValue;
-            float fractionalPart = modulatedValue - decimalPart;
+            float wholePart = (int)modulatedValue;
+            float fractionalPart = modulatedValue - wholePart;
             float unitValue = fractionalPart;
             if (unitValue > 0.5f)
             {
                 unitValue = 0.5f - (unitValue - 0.5f);
             }
             unitValue *= 2.0f;
-            unitValue = (float)Math.Pow((double)unitValue, POWER_CURVE_Y);
+            unitValue = (float)Math.Pow(unitValue, POWER_CURVE_Y);
             float contrast = 1.0f - UNIT_CONTROL_PAD_PULSE_MINIMUM;
             _unitControlPadPulse = 1.0f - (unitValue * contrast);
         }

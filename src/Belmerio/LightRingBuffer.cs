@@ -99,10 +99,10 @@ namespace Belmerio
                 var lifeGone = 1 - remainingLifePercentage;
                 // Eases out: e.g. with half the life gone, 1 - 0.5*0.5 = 0.75 of the full radius
                 // and power remain.
-                var lifeGoneSquared = 1 - lifeGone * lifeGone;
+                var remainingFactor = 1 - lifeGone * lifeGone;
 
-                _lights.SetRadius(i, _radius[i] * lifeGoneSquared);
-                _lights.SetPower(i, _power[i] * lifeGoneSquared);
+                _lights.SetRadius(i, _radius[i] * remainingFactor);
+                _lights.SetPower(i, _power[i] * remainingFactor);
             }
         }
 

@@ -400,8 +400,7 @@ namespace Belmerio
                 case eTextTag.LoadingCloudArchipelago: return _loadingCloudArchipelago;
                 case eTextTag.LoadingCloudCanyons: return _loadingCloudCanyons;
                 case eTextTag.LoadingCloudSergeantMuratov: return _loadingCloudSergeantMuratov;
-                // The tag name and the field name differ. This returns "Fetid spores".
-                case eTextTag.LoadingCloudFetidSpores: return _loadingCloudDustSpores;
+                case eTextTag.LoadingCloudFetidSpores: return _loadingCloudFetidSpores;
                 case eTextTag.LoadingCloudTheEstuary: return _loadingCloudTheEstuary;
                 case eTextTag.LoadingCloudTheCommunicationsArray: return _loadingCloudTheCommunicationsArray;
                 case eTextTag.LoadingCloudSelfPublishing: return _loadingCloudSelfPublishing;
@@ -885,7 +884,7 @@ namespace Belmerio
         private static readonly StringBuilder _loadingCloudArchipelago = new StringBuilder("Archipelago");
         private static readonly StringBuilder _loadingCloudCanyons = new StringBuilder("Canyons");
         private static readonly StringBuilder _loadingCloudSergeantMuratov = new StringBuilder("Sgt. Muratov");
-        private static readonly StringBuilder _loadingCloudDustSpores = new StringBuilder("Fetid spores");
+        private static readonly StringBuilder _loadingCloudFetidSpores = new StringBuilder("Fetid spores");
         private static readonly StringBuilder _loadingCloudTheEstuary = new StringBuilder("The Estuary");
         private static readonly StringBuilder _loadingCloudTheCommunicationsArray = new StringBuilder("The Communications Array");
         private static readonly StringBuilder _loadingCloudSelfPublishing = new StringBuilder("Self Publishing");

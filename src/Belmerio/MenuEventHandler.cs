@@ -1,4 +1,4 @@
 namespace Belmerio
 {
-    public delegate void MenuEventHandler(object sender, MenuEventArgs hudEventArgs);
+    public delegate void MenuEventHandler(object sender, MenuEventArgs menuEventArgs);
 }

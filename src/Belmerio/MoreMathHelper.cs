@@ -65,8 +65,8 @@ namespace Belmerio
 			// product with this vector puts the examined vector on that side; parallel or opposite
 			// vectors give false.
 			Vector3 vector = new Vector3(againstVector.Z, againstVector.Y, -againstVector.X);
-			float ds = Vector3.Dot(vector, examineVector);
-			if(ds > 0.0f)
+			float dot = Vector3.Dot(vector, examineVector);
+			if(dot > 0.0f)
 			{
 				return true;
 			}
@@ -301,7 +301,7 @@ namespace Belmerio
 			// to [0, 1] first.
 			ClampToUnitRange(ref unitValue);
 			float unitInverse = 1 - unitValue;
-			float powerResult = (float)Math.Pow((double)unitInverse, (double)power);
+			float powerResult = (float)Math.Pow(unitInverse, power);
 			return (float)(1.0 - powerResult);
 		}
 
@@ -515,60 +515,59 @@ namespace Belmerio
 			angle = MathHelper.Clamp(angle, 0.0f, MathHelper.TwoPi);
 			// An angle of exactly 2*Pi would give sector 8, so this relies on eDirection covering
 			// that value.
-			eDirection retval = (eDirection)(int)(angle / MathHelper.ToRadians(45.0f));
-			return retval;
+			return (eDirection)(int)(angle / MathHelper.ToRadians(45.0f));
 		}
 
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "double")]
-		public static void HSVtoRGB(float hue, float saturation, float velocity, ref Color color)
+		public static void HSVtoRGB(float hue, float saturation, float value, ref Color color)
 		{
 			float red, green, blue;
 
-			// Zero saturation gives a grey at brightness velocity. Hue is in degrees, and
-			// saturation and velocity are expected in 0..1.
+			// Zero saturation gives a grey at brightness value. Hue is in degrees, and
+			// saturation and value are expected in 0..1.
 			if (saturation == 0.0f)
 			{
-				red = velocity;
-				green = velocity;
-				blue = velocity;
+				red = value;
+				green = value;
+				blue = value;
 			}
 			else
 			{
 				// A hue of exactly 360 floors to 6 and reaches the default case, which is white.
 				hue = MathHelper.Clamp(hue, 0.0f, 360.0f) / 60.0f;
 				int h = (int)Math.Floor(hue);
-				float p = velocity * (1 - saturation);
-				float q = velocity * (1 - (saturation * (hue - h)));
-				float t = velocity * (1 - (saturation * (1 - (hue - h))));
+				float p = value * (1 - saturation);
+				float q = value * (1 - (saturation * (hue - h)));
+				float t = value * (1 - (saturation * (1 - (hue - h))));
 				switch (h)
 				{
 					case 0:
-						red = velocity;
+						red = value;
 						green = t;
 						blue = p;
 						break;
 					case 1:
 						red = q;
-						green = velocity;
+						green = value;
 						blue = p;
 						break;
 					case 2:
 						red = p;
-						green = velocity;
+						green = value;
 						blue = t;
 						break;
 					case 3:
 						red = p;
 						green = q;
-						blue = velocity;
+						blue = value;
 						break;
 					case 4:
 						red = t;
 						green = p;
-						blue = velocity;
+						blue = value;
 						break;
 					case 5:
-						red = velocity;
+						red = value;
 						green = p;
 						blue = q;
 						break;

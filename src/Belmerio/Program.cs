@@ -59,8 +59,8 @@ namespace Belmerio
                     var gameplayStatistics = GlobalAccess.TheStatisticsManager.Gameplay;
 
                     // append custom crash info               
-                    var material = GlobalAccess.TheEntityManager?.DeployedTeam?.CurrentOfficer;
-                    var position = null != material ? material.Position : Vector3.Zero;
+                    var currentOfficer = GlobalAccess.TheEntityManager?.DeployedTeam?.CurrentOfficer;
+                    var position = null != currentOfficer ? currentOfficer.Position : Vector3.Zero;
 
                     // Rounds to the nearest minute, e.g. 150 seconds gives 2.5 + 0.5 = 3 minutes.
                     var timeInMins = (int)(gameplayStatistics.TimeTakenInSeconds / 60.0f + 0.5f);

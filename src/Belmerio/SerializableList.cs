@@ -28,18 +28,17 @@ namespace Belmerio
             }
         }
 
-        private XmlSerializer keySerializer;
+        private XmlSerializer itemSerializer;
         /// <summary>
-        /// Serializes TItem just like ValueSerializer, and it is the one read and write actually
-        /// use.
+        /// Serializes each TItem, just like ValueSerializer; it is the one read and write use.
         /// </summary>
-        private XmlSerializer KeySerializer
+        private XmlSerializer ItemSerializer
         {
             get
             {
-                if (this.keySerializer == null)
-                    this.keySerializer = new XmlSerializer(typeof(TItem));
-                return this.keySerializer;
+                if (this.itemSerializer == null)
+                    this.itemSerializer = new XmlSerializer(typeof(TItem));
+                return this.itemSerializer;
             }
         }
         #endregion
@@ -48,8 +47,8 @@ namespace Belmerio
           : base()
         {
         }
-        public SerializableList(IEnumerable<TItem> comparer)
-          : base(comparer)
+        public SerializableList(IEnumerable<TItem> collection)
+          : base(collection)
         {
         }
         public SerializableList(int capacity)
@@ -67,7 +66,7 @@ namespace Belmerio
             foreach (TItem item in this)
             {
                 writer.WriteStartElement(_itemNodeName);
-                KeySerializer.Serialize(writer, item);
+                ItemSerializer.Serialize(writer, item);
                 writer.WriteEndElement();
             }
         }
@@ -89,9 +88,9 @@ namespace Belmerio
             while (reader.NodeType != XmlNodeType.EndElement)
             {
                 reader.ReadStartElement(_itemNodeName);
-                TItem key = (TItem)KeySerializer.Deserialize(reader);
+                TItem item = (TItem)ItemSerializer.Deserialize(reader);
                 reader.ReadEndElement();
-                Add(key);
+                Add(item);
                 reader.MoveToContent();
             }
             reader.ReadEndElement();

@@ -71,11 +71,11 @@ namespace Belmerio
         /// </summary>
         public static void InsertNewLineIfAppropriate(ref string dialogText)
         {
-            const string JAKESAYS = "] ";
+            const string CLOSING_BRACKET_AND_SPACE = "] ";
             
-            if (dialogText.Contains(JAKESAYS))
+            if (dialogText.Contains(CLOSING_BRACKET_AND_SPACE))
             {
-                dialogText = dialogText.Replace(JAKESAYS, "]\n");
+                dialogText = dialogText.Replace(CLOSING_BRACKET_AND_SPACE, "]\n");
             }
             else if (dialogText.Contains("]"))
             {
@@ -110,12 +110,11 @@ namespace Belmerio
         /// </summary>
         public static Vector2 GetAlignmentOffset(Vector2 size, eTextAlignment alignment)
         {
-            var alignmentOffset = new Vector2
+            return new Vector2
             {
                 X = GetHorizontalAlignment(alignment, size.X),
                 Y = GetVerticalAlignment(alignment, size.Y)
             };
-            return alignmentOffset;
         }
 
         private static float GetHorizontalAlignment(eTextAlignment alignment, float width)

@@ -68,10 +68,9 @@ namespace Belmerio
 
             // The point lies inside when all three weights fall in the range 0 to 1. A negative
             // weight puts it outside the edge opposite that vertex.
-            var result = MoreMathHelper.IsWithinRange(alpha, 0, 1)
+            return MoreMathHelper.IsWithinRange(alpha, 0, 1)
                         && MoreMathHelper.IsWithinRange(beta, 0, 1)
                         && MoreMathHelper.IsWithinRange(gamma, 0, 1);
-            return result;
         }
     }
 }

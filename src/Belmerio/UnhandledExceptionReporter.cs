@@ -52,8 +52,8 @@ namespace Belmerio
             // device to draw with.
             _graphicsDeviceManager = new GraphicsDeviceManager( this )
             {
-                PreferredBackBufferWidth = 1280,
-                PreferredBackBufferHeight = 720,
+                PreferredBackBufferWidth = GUIDimensions.WIDTH,
+                PreferredBackBufferHeight = GUIDimensions.HEIGHT,
             };
         }
 

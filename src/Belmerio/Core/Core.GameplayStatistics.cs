@@ -84,8 +84,7 @@ namespace Belmerio.Core
             // TotalAmmo keeps its current value.
             foreach (var pair in Weapons)
             {
-                var k = pair.Key;
-                pair.Value.Kills = GlobalAccess.TheGameSaveData.Weapons[k].Kills;
+                pair.Value.Kills = GlobalAccess.TheGameSaveData.Weapons[pair.Key].Kills;
             }
         }
 

@@ -6,18 +6,18 @@ namespace Belmerio.Core
     /// CountedArray is a class for mitigating the disadvantages of Arrays, where it keeps track of
     /// how many slots in the array are actually used. Originally for use with RenderBuffers.
     /// </summary>
-    /// <typeparam name="Type"></typeparam>
-    public class CountedArray<Type> where Type : new()
+    /// <typeparam name="T"></typeparam>
+    public class CountedArray<T> where T : new()
     {
         public int Count;
-        public Type[] Contents;
+        public T[] Contents;
         /// <summary>
         /// Construct a RenderBuffer
         /// </summary>
         /// <param name="size">Maximum size of array</param>
         public CountedArray(int size)
         {
-            Contents = new Type[size];
+            Contents = new T[size];
         }
         /// <summary>
         /// Fills every slot from index Count onwards, so it expects Count to be zero, otherwise it
@@ -25,12 +25,12 @@ namespace Belmerio.Core
         /// </summary>
         public void PopulateWithNewObjects()
         {
-            foreach (Type ignore in Contents)
+            foreach (T ignore in Contents)
             {
-                Contents[Count++] = new Type();
+                Contents[Count++] = new T();
             }
         }
-        public void PlaceAtEnd(Type value)
+        public void PlaceAtEnd(T value)
         {
             Contents[Count++] = value;
         }
@@ -38,13 +38,13 @@ namespace Belmerio.Core
         /// Copies only when all of values fit; if they don't, nothing is copied and no error is
         /// raised.
         /// </summary>
-        public void PlaceAtEnd(CountedArray<Type> values)
+        public void PlaceAtEnd(CountedArray<T> values)
         {
             int valuesCount = values.Count;
             int newTotalCount = Count + valuesCount;
             if (newTotalCount <= Contents.Length)
             {
-                Type[] v = values.Contents;
+                T[] v = values.Contents;
                 for (int i = 0; i < valuesCount; i++)
                 {
                     Contents[Count++] = v[i];

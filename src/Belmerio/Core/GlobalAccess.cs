@@ -202,19 +202,17 @@ namespace Belmerio.Core
 		/// </summary>
 		public static bool IsInsideBase(Vector3 position)
 		{
-			bool retval =
+			return
 				position.X <= BASE_INDOOR_X_THRESHOLD &&
 				position.Z <= BASE_INDOOR_Z_THRESHOLD;
-			return retval;
 		}
 
 		public static bool IsInsideDamArea(Vector3 position)
 		{
 			// The dam area is the opposite corner, where X ≥ 986.5 and Z ≥ 980.
-			bool retval =
+			return
 				position.X >= DAM_AREA_INDOOR_X_THRESHOLD &&
 				position.Z >= DAM_AREA_INDOOR_Z_THRESHOLD;
-			return retval;
 		}
 
 		/// <summary>
@@ -270,7 +268,7 @@ namespace Belmerio.Core
 
 		#region Private Members
 
-		private static readonly ModelInstanceProperties[] _instancedModelTypes = new ModelInstanceProperties[244];
+		private static readonly ModelInstanceProperties[] _instancedModelTypes = new ModelInstanceProperties[(int)eModelType.TOTAL];
 		
 		#endregion
 	}

@@ -66,7 +66,7 @@ namespace Belmerio.Core
 				AddMaterial("Metal\\", "Lead01", 4f, 25f, 0.08f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandom);
 				AddMaterial("Metal\\", "PaintScratch01", 3f, 25f, 0.024f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandom);
 				AddMaterial("Metal\\", "Panels01", 0.5f, 25f, 0.04f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandomOneMeterIncrements);
-				AddMaterial("Metal\\", "Rivets01", MINIMUM_OFFSET_METERS, 25f, 0.04f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandomOneMeterIncrements);
+				AddMaterial("Metal\\", "Rivets01", 0.25f, 25f, 0.04f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandomOneMeterIncrements);
 				AddMaterial("Metal\\", "Rust01", 8f, 25f, 0.08f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandom);
 				AddMaterial("Metal\\", "Rust02", 1f, 25f, 0.08f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandom);
 				AddMaterial("Metal\\", "Rust03", 6f, 25f, 0.08f, 0f, false, eTextureCoordinateAdjustmentType.PseudoRandom);

@@ -23,17 +23,17 @@ namespace Belmerio.Core
                     int vertexStride = part.VertexBuffer.VertexDeclaration.VertexStride;
 
                     // get the number of bytes in the vertex information
-                    int vertexSize = part.NumVertices * vertexStride;
+                    int vertexDataSizeInBytes = part.NumVertices * vertexStride;
 
                     // how many bytes does a float contain
                     int floatSize = sizeof(float);
 
                     // we create a floating point array to store our vertex information
-                    var vertexData = new float[vertexSize / floatSize];
+                    var vertexData = new float[vertexDataSizeInBytes / floatSize];
 
                     part.VertexBuffer.GetData<float>(part.VertexOffset * vertexStride, vertexData, 0, vertexData.Length, floatSize);
 
-                    int totalComponents = vertexSize / floatSize;
+                    int totalComponents = vertexDataSizeInBytes / floatSize;
                     // Assumes the position is the first three floats of each vertex and the stride
                     // is a multiple of four bytes; e.g. a 32-byte stride steps 8 floats per
                     // vertex.

@@ -50,9 +50,9 @@ namespace Belmerio.Core
         {
             set
             {
-                Vector3 temp = WorldTransform.Translation;
+                Vector3 translation = WorldTransform.Translation;
                 WorldTransform = Matrix.CreateFromYawPitchRoll(value.X, value.Y, value.Z);
-                WorldTransform.Translation = temp;
+                WorldTransform.Translation = translation;
             }
         }
 

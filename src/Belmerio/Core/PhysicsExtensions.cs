@@ -16,11 +16,11 @@ namespace Belmerio.Core
         /// keeping parked spheres apart.
         /// </summary>
         private const float VERTICAL_STACKING_OFFSET = -5f;
-        private static readonly Vector3 PICKUP_OUT_OF_WORLD_BASE_POSITION = new Vector3(0, -1000, 0);
+        private static readonly Vector3 PICKUP_OUT_OF_WORLD_BASE_POSITION = new Vector3(0, GlobalAccess.UNDERGROUND_POSITION_Y, 0);
         /// <summary>
         /// Projectiles use a different X than pickups so the two stacks never overlap.
         /// </summary>
-        private static readonly Vector3 PROJECTILE_OUT_OF_WORLD_BASE_POSITION = new Vector3(-10, -1000, 0);
+        private static readonly Vector3 PROJECTILE_OUT_OF_WORLD_BASE_POSITION = new Vector3(-10, GlobalAccess.UNDERGROUND_POSITION_Y, 0);
 
 
         public static void PlacePickupOutsideWorld(this ISpace space, Sphere collisionSphere, int index)
@@ -57,7 +57,7 @@ namespace Belmerio.Core
         {
             // Parked bodies sit at Y of -1000 or below, so -500 splits them from in-level
             // positions for levels above that height.
-            return entity.Position.Y > -500;
+            return entity.Position.Y > GlobalAccess.MINIMUM_IN_WORLD_POSITION_Y;
         }
 
         private static void SetPosition(Vector3 basePosition, int index, Entity entity)

@@ -110,9 +110,7 @@ namespace Belmerio.Core
             }
 
             var keyedAssetName = PathAndFilenameFromAssetName(assetName);
-            var asset = LoadFromCache<T>(keyedAssetName, assetName);
-
-            return asset;
+            return LoadFromCache<T>(keyedAssetName, assetName);
         }
 
         public Texture2D LoadTexture(string textureName)
@@ -121,32 +119,31 @@ namespace Belmerio.Core
 
             // True when the texture was already cached, so the statistics below are counted only
             // once per texture.
-            var isMetaData = CachedAssets.ContainsKey(keyedAssetName);
+            var wasAlreadyCached = CachedAssets.ContainsKey(keyedAssetName);
 
             var texture = LoadFromCache<Texture2D>(keyedAssetName, textureName);
 
-            if (!isMetaData)
+            if (!wasAlreadyCached)
             {
                 GlobalAccess.TheStatisticsManager.LoadedAssets.Textures.MetaDataTextures++;
 
-                int bitsPerPixel;
+                int textureBytes;
 
                 var pixels = texture.Width * texture.Height;
 
                 switch (texture.Format)
                 {
                     case SurfaceFormat.Dxt1:
-                        // Despite the name, these values are bytes for the top mip level only:
-                        // e.g. a 256x256 Dxt1 texture gives 65536/2 = 32768.
-                        bitsPerPixel = pixels/2; // 4 bits per texel.
+                        // Top mip level only: e.g. a 256x256 Dxt1 texture gives 65536/2 = 32768.
+                        textureBytes = pixels/2; // 4 bits per texel.
                         break;
 
                     case SurfaceFormat.Dxt5:
-                        bitsPerPixel = pixels; // 8 bits per texel first mip level.
+                        textureBytes = pixels; // 8 bits per texel first mip level.
                         break;
 
                     case SurfaceFormat.Color:
-                        bitsPerPixel = pixels*4; // 32 bits per texel first mip level.
+                        textureBytes = pixels*4; // 32 bits per texel first mip level.
                         break;
 
                     default:
@@ -155,7 +152,7 @@ namespace Belmerio.Core
                         throw new ContentLoadException("Unknown texture format - impossible to compute memory usage for it!");
                 }
 
-                GlobalAccess.TheStatisticsManager.LoadedAssets.Textures.MetaDataTextureMemory += bitsPerPixel;
+                GlobalAccess.TheStatisticsManager.LoadedAssets.Textures.MetaDataTextureMemory += textureBytes;
             }
 
             return texture;

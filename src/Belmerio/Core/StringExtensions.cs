@@ -47,14 +47,14 @@ namespace Belmerio.Core
         public static string ToFormattedAsMemory(this long bytes)
         {
             //get log of bytes, or 0 if less than 0
-            double length       = Math.Floor((bytes > 0 ? Math.Log(bytes) : 0) / Math.Log(1024));
+            double unitIndex    = Math.Floor((bytes > 0 ? Math.Log(bytes) : 0) / Math.Log(1024));
             // Sizes beyond the last unit stay in TeraBytes and show a value above 1024.
-            length              = Math.Min(length, _units.Count - 1);   //restrict index to sizes we have available
+            unitIndex           = Math.Min(unitIndex, _units.Count - 1);   //restrict index to sizes we have available
             // Example: 1536 gives a floored log of 1, so the value is 1536 / 1024 = 1.50 in the
             // second unit. Zero and negative inputs use index 0.
-            double result       = bytes / Math.Pow(1024, length);
+            double result       = bytes / Math.Pow(1024, unitIndex);
             
-            return string.Concat(result.ToString(0 == length ? "F0" : "F" + PRECISION), " ", _units[(int)length]);
+            return string.Concat(result.ToString(0 == unitIndex ? "F0" : "F" + PRECISION), " ", _units[(int)unitIndex]);
         }
 
         /// <summary>
@@ -84,15 +84,15 @@ namespace Belmerio.Core
         /// </summary>
         public static string GetTrimmedSubstring(this string input, int wordCount)
         {
-            int i = 0;
+            int wordsSeen = 0;
             // Example: "a b c" with a word count of 2 returns "a b ". The whitespace after the
             // kept words stays in the result.
             for (int index = 1; index < input.Length; index++)
                 if (char.IsWhiteSpace(input[index - 1]))
                 {
                     if (char.IsLetterOrDigit(input[index]) || char.IsPunctuation(input[index]))
-                        i++;
-                    if (i >= wordCount)                     //number of words
+                        wordsSeen++;
+                    if (wordsSeen >= wordCount)             //number of words
                         return input.Remove(index);
                 }
             return input;

@@ -74,11 +74,10 @@ namespace Belmerio.Core.Debugging
         {
             // "X2" gives two uppercase hex digits per channel, so red 255, green 0 and blue 128
             // become FF0080.
-            string s = string.Format("{0}{1}{2}",
-                                     color.R.ToString("X2"),    // Convert the number passed to base16 and pad with zeros
-                                     color.G.ToString("X2"),
-                                     color.B.ToString("X2"));
-            return s;
+            return string.Format("{0}{1}{2}",
+                                 color.R.ToString("X2"),    // Convert the number passed to base16 and pad with zeros
+                                 color.G.ToString("X2"),
+                                 color.B.ToString("X2"));
         }
         #endregion
     }

@@ -78,11 +78,11 @@ namespace Belmerio.Core.Debugging
 							long millisecondsNow = GetCurrentMilliseconds();
 							long millisecondsDifference = millisecondsNow - _millisecondsAtLastCollection;
 							_millisecondsAtLastCollection = millisecondsNow;
-							_secondsPassedSinceLastCollection = ((double)millisecondsDifference) / 1000d;
+							_secondsPassedSinceLastCollection = millisecondsDifference / 1000d;
 
 							_totalSecondsPassed += _secondsPassedSinceLastCollection;
 							_totalCollections++;
-							_meanAverageGarbageCollectionTime = _totalSecondsPassed / (double)_totalCollections;
+							_meanAverageGarbageCollectionTime = _totalSecondsPassed / _totalCollections;
 						}
 					}
 				}
@@ -167,7 +167,7 @@ namespace Belmerio.Core.Debugging
 			Begin(Garbage.GarbageTracerItself);
 			{
 				double memoryDifference = LastTotalMemory - TotalMemoryAtLastCollection;
-				float garbagePercentage = MathHelper.Clamp((float)(memoryDifference / (double)GC_HEAP_SIZE) * 100f, 0f, 99f);
+				float garbagePercentage = MathHelper.Clamp((float)(memoryDifference / GC_HEAP_SIZE) * 100f, 0f, 99f);
 
 				int tenthsDigitToShow = (int)((garbagePercentage / 10d) + 0.5);
 				stringBuilder.Append("Garbage estimate: ");

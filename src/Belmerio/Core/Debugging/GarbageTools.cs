@@ -180,18 +180,18 @@ namespace Belmerio.Core.Debugging
         {
             // Spacing of 27 tick marks drawn upward from graphStart; the growth bar is capped at
             // 605 pixels.
-            float amountOfLinesF = 21.153847f;
-            float graphLines = 27;
+            float tickSpacing = 21.153847f;
+            float tickCount = 27;
             Vector2 pos = new Vector2((graphStart.X - 6), graphStart.Y);
             Color c = Color.White;
             float lineLength = 14;
-            float lineThickness = 1.0f;
-            int c2 = 0;
-            while (c2 < (int)graphLines)
+            float thickness = 1.0f;
+            int tickIndex = 0;
+            while (tickIndex < (int)tickCount)
             {
-                spriteBatch.Draw(imagePixel, pos, null, c, 0, Vector2.Zero, new Vector2(lineLength, lineThickness), SpriteEffects.None, 0f);
-                pos.Y -= amountOfLinesF;
-                c2++;
+                spriteBatch.Draw(imagePixel, pos, null, c, 0, Vector2.Zero, new Vector2(lineLength, thickness), SpriteEffects.None, 0f);
+                pos.Y -= tickSpacing;
+                tickIndex++;
             }
             // The bar is rotated -90 degrees so it grows upward from graphStart.
             lineLength = (MemoryGrowth()) / maxMainValue * maxScale;
@@ -207,9 +207,9 @@ namespace Belmerio.Core.Debugging
                     lineLength = 605;
                 }
             }
-            lineThickness = 6;
+            thickness = 6;
             float lineAngle = MathHelper.ToRadians(-90);
-            spriteBatch.Draw(imagePixel, graphStart, null, c, lineAngle, Vector2.Zero, new Vector2(lineLength, lineThickness), SpriteEffects.None, 0f);
+            spriteBatch.Draw(imagePixel, graphStart, null, c, lineAngle, Vector2.Zero, new Vector2(lineLength, thickness), SpriteEffects.None, 0f);
         }
         void DrawSprite(SpriteBatch spriteBatch, Vector2 graphStart, Texture2D imagePixel, float lineLength, float lineThickness, float angle, Color colour)
         {
