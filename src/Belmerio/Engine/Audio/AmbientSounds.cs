@@ -29,10 +29,10 @@ namespace Belmerio.Engine.Audio
         private readonly Dictionary<int, SoundLocation> _locations = new Dictionary<int, SoundLocation>();
         public void Initialize(SoundBank soundBank)
         {
-            var locationOut = new RecurringSound(soundBank, 2f, 4f, eAmbientSound.IMC_BaseAmbienceHighFrequency.ToString());
-            // LocationOut has no medium layer, so it always plays the high-frequency base
+            var imcBaseHigh = new RecurringSound(soundBank, 2f, 4f, eAmbientSound.IMC_BaseAmbienceHighFrequency.ToString());
+            // IMC_Base has no medium layer, so imcBaseHigh always plays the high-frequency base
             // ambience.
-            _locations.Add((int)eLocation.IMC_Base, new SoundLocation(null, locationOut));
+            _locations.Add((int)eLocation.IMC_Base, new SoundLocation(null, imcBaseHigh));
             // Medium layer waits 8 to 13 seconds between plays; the high layer waits 2 to 6.
             var desertMedium = new RecurringSound(soundBank, 8f, 5f, eAmbientSound.DesertAmbienceMediumFrequency.ToString());
             var desertHigh = new RecurringSound(soundBank, 2f, 4f, eAmbientSound.DesertAmbienceHighFrequency.ToString());

@@ -237,7 +237,7 @@ namespace Belmerio.Engine.Audio
                     // This holds combat music at full volume while the player adjusts the music
                     // slider, so the change can be heard. It is re-applied every frame while
                     // adjusting.
-                    _combatMusicVolume = 0.7f;
+                    _combatMusicVolume = COMBAT_FULL_VOLUME;
                     _combatMusicVolumeDeltaPerSecond = 0;
                 }
                 else

@@ -16,7 +16,7 @@ namespace Belmerio.Engine.Audio
 
         private const float PLASMA_PISTOL_CHARGING_MINIMUM_VOLUME = -25.0f;
         private const float PLASMA_PISTOL_CHARGING_MAXIMUM_VOLUME = -11.0f;
-        private const string PLASMA_PISTOL_VOLUME = "Volume";
+        private const string PLASMA_PISTOL_VOLUME_VARIABLE = "Volume";
         private static Cue _plasmaPistolChargingCue;
         private static Remapper _plasmaPistolVolumeRemapper;
         private static bool _plasmaPistolIsCharging;
@@ -68,7 +68,7 @@ namespace Belmerio.Engine.Audio
             // The cue is played and then paused at once, leaving it ready for Resume. A cue that
             // was never played would not be resumed by the setter.
             _plasmaPistolChargingCue.Play();
-            _plasmaPistolChargingCue.SetVariable(PLASMA_PISTOL_VOLUME, PLASMA_PISTOL_CHARGING_MINIMUM_VOLUME);
+            _plasmaPistolChargingCue.SetVariable(PLASMA_PISTOL_VOLUME_VARIABLE, PLASMA_PISTOL_CHARGING_MINIMUM_VOLUME);
             _plasmaPistolChargingCue.Pause();
 
             // Populate runs after the charge cue exists because the PlasmaPistolCharge entry reads
@@ -85,7 +85,7 @@ namespace Belmerio.Engine.Audio
             if (PlasmaPistolIsCharging)
             {
                 var volume = _plasmaPistolVolumeRemapper.Map(UnitPlasmaPistolChargingVolume);
-                _plasmaPistolChargingCue.SetVariable(PLASMA_PISTOL_VOLUME, volume);
+                _plasmaPistolChargingCue.SetVariable(PLASMA_PISTOL_VOLUME_VARIABLE, volume);
             }
         }
 

@@ -11,7 +11,7 @@ namespace Belmerio.Engine.ForceFeedback
     /// </summary>
     public class GC_ForceFeedbackManager : GameComponent
     {
-        private readonly GUI_ForceFeedback _hudForceFeedback;
+        private readonly GUI_ForceFeedback _guiForceFeedback;
         private readonly InteractForceFeedback _interactForceFeedback;
         private readonly KineticEnergyForceFeedback _kineticEnergyForceFeedback;
         private readonly MenuForceFeedback _menuForceFeedback;
@@ -27,7 +27,7 @@ namespace Belmerio.Engine.ForceFeedback
         {
             // Handlers are created here and subscribed only in Initialize, so events raised before
             // then are not received.
-            _hudForceFeedback = new GUI_ForceFeedback(this);
+            _guiForceFeedback = new GUI_ForceFeedback(this);
             _interactForceFeedback = new InteractForceFeedback(this);
             _kineticEnergyForceFeedback = new KineticEnergyForceFeedback(this);
             _menuForceFeedback = new MenuForceFeedback(this);
@@ -74,7 +74,7 @@ namespace Belmerio.Engine.ForceFeedback
         /// </summary>
         private void AddEventHandlers()
         {
-            GUIEvents.Handlers += _hudForceFeedback.OnEvents;
+            GUIEvents.Handlers += _guiForceFeedback.OnEvents;
             InteractEvents.Handlers += _interactForceFeedback.OnEvents;
             KineticEnergyEvents.Handlers += _kineticEnergyForceFeedback.OnEvents;
             MenuEvents.Handlers += _menuForceFeedback.OnEvents;

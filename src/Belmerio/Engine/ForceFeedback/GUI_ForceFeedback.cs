@@ -21,9 +21,9 @@ namespace Belmerio.Engine.ForceFeedback
         /// <summary>
         /// Uses EventType rather than Type, casting GUIEventType to int to match the keys.
         /// </summary>
-        public void OnEvents(object sender, GUIEventArgs hudEventArgs)
+        public void OnEvents(object sender, GUIEventArgs guiEventArgs)
         {
-            PlayClipIfExists((int)hudEventArgs.EventType);
+            PlayClipIfExists((int)guiEventArgs.EventType);
         }
 
         /// <summary>

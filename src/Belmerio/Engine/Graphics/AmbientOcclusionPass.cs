@@ -109,9 +109,7 @@ namespace Belmerio.Engine.Graphics
 
       public bool ShouldUseSmallBuffer()
       {
-         EnvironmentalState environmentalState = GlobalAccess.TheCamera.GetData().EnvironmentalState;
-         
-         return environmentalState.WaterIsVisible;
+         return GlobalAccess.TheCamera.GetData().EnvironmentalState.WaterIsVisible;
       }
    }
 }

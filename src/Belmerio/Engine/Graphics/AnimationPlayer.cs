@@ -320,18 +320,18 @@ namespace Belmerio.Engine.Graphics
 
                 // Times are truncated to whole milliseconds; for example 0.0166 s at speed 1 gives
                 // 16 ms.
-                TimeSpan timeA = new TimeSpan(0, 0, 0, 0, (int)(timeElapsed * playerPlaybackSpeed * 1000));
-                TimeSpan timeB = new TimeSpan(0, 0, 0, 0, (int)(timeElapsed * playerPlaybackSpeed * speedScale * 1000));
+                TimeSpan playbackTime = new TimeSpan(0, 0, 0, 0, (int)(timeElapsed * playerPlaybackSpeed * 1000));
+                TimeSpan speedScaledPlaybackTime = new TimeSpan(0, 0, 0, 0, (int)(timeElapsed * playerPlaybackSpeed * speedScale * 1000));
 
                 // Only locomotion clips are scaled by speedScale, so movement animation follows
                 // physics speed while other clips keep their own playback speed.
                 if (player.Clip.IsLocomotion)
                 {
-                    hasUpdated = player.Update(ref timeB, relativeToCurrentTime) || hasUpdated;
+                    hasUpdated = player.Update(ref speedScaledPlaybackTime, relativeToCurrentTime) || hasUpdated;
                 }
                 else
                 {
-                    hasUpdated = player.Update(ref timeA, relativeToCurrentTime) || hasUpdated;
+                    hasUpdated = player.Update(ref playbackTime, relativeToCurrentTime) || hasUpdated;
                 }
 
                 // This player animation is no longer being used.

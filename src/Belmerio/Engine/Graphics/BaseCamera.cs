@@ -64,9 +64,9 @@ namespace Belmerio.Engine.Graphics
         {
             // The centre lies unitFocalDistance of the way to the far plane along Forward; for
             // example a far plane of 1000 and 0.25 give a point 250 units ahead, projected to XZ.
-            float num = this._data.FarPlane * unitFocalDistance;
-            Vector3 vector = this._data.Position + (this._data.Forward * num);
-            return new Vector2(vector.X, vector.Z);
+            float focalDistance = this._data.FarPlane * unitFocalDistance;
+            Vector3 focalPoint = this._data.Position + (this._data.Forward * focalDistance);
+            return new Vector2(focalPoint.X, focalPoint.Z);
         }
 
         public void DriftPitchTowards(float pitch, float timeElapsed)
@@ -74,17 +74,17 @@ namespace Belmerio.Engine.Graphics
             // Moves pitch toward the target by at most AutomaticPitchPerSecond * timeElapsed,
             // snapping once within one step so it never overshoots; at 0.5 per second and 0.1 s, a
             // gap of 0.2 shrinks to 0.15.
-            float num = this._data.Pitch - pitch;
-            float num2 = this._data.AutomaticPitchPerSecond * timeElapsed;
-            if (Math.Abs(num) > num2)
+            float pitchDifference = this._data.Pitch - pitch;
+            float maximumPitchStep = this._data.AutomaticPitchPerSecond * timeElapsed;
+            if (Math.Abs(pitchDifference) > maximumPitchStep)
             {
-                if (num > 0f)
+                if (pitchDifference > 0f)
                 {
-                    this._data.Pitch -= num2;
+                    this._data.Pitch -= maximumPitchStep;
                 }
                 else
                 {
-                    this._data.Pitch += num2;
+                    this._data.Pitch += maximumPitchStep;
                 }
             }
             else
@@ -117,7 +117,7 @@ namespace Belmerio.Engine.Graphics
         protected void UpdateAltitudeOffsetFromPitch()
         {
             // Height offset is -atan(Pitch) * PitchOrbitalRadius; a pitch of 0 gives no offset.
-            this._data.PositionOffset.Y = (float)(-Math.Atan((double)this._data.Pitch) * ((double)this._data.PitchOrbitalRadius));
+            this._data.PositionOffset.Y = (float)(-Math.Atan(this._data.Pitch) * this._data.PitchOrbitalRadius);
         }
 
         protected Vector3 ComputeLookAt()
@@ -163,13 +163,13 @@ namespace Belmerio.Engine.Graphics
 
         private void UpdatePitchFromControlPad(float timeElapsed)
         {
-            float num = (this._data.PitchPerSecond * timeElapsed) * GlobalAccess.TheInputManager.AimingThumbStick.Y;
+            float pitchChange = (this._data.PitchPerSecond * timeElapsed) * GlobalAccess.TheInputManager.AimingThumbStick.Y;
             if (SettingsSingleton.Instance.Gameplay.LookInversion)
             {
                 // Inversion flips the sign of the pitch change only.
-                num *= -1f;
+                pitchChange *= -1f;
             }
-            this._data.Pitch += num;
+            this._data.Pitch += pitchChange;
             // Pitch is clamped after each stick change to stay within MinimumPitch..MaximumPitch.
             this.ClampPitch();
         }

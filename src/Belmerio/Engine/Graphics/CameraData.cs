@@ -169,13 +169,13 @@ namespace Belmerio.Engine.Graphics
             const float oneRotationInRadians = MathHelper.TwoPi;//one rotation = 360 degrees = totally turned = 6.2831853 radians
             if (Yaw > oneRotationInRadians)
             {
-                var x = System.Math.Abs(Yaw - (Yaw % (oneRotationInRadians)));
-                Yaw -= x;
+                var wholeTurns = System.Math.Abs(Yaw - (Yaw % (oneRotationInRadians)));
+                Yaw -= wholeTurns;
             }
             else if (Yaw < -oneRotationInRadians)
             {
-                var x = System.Math.Abs(Yaw - (Yaw % (oneRotationInRadians)));
-                Yaw += x;
+                var wholeTurns = System.Math.Abs(Yaw - (Yaw % (oneRotationInRadians)));
+                Yaw += wholeTurns;
             }
         }
         #endregion

@@ -77,12 +77,12 @@ namespace Belmerio.Engine.Graphics {
 
 			_effect.Parameters.xHalfTexel.SetValue(DeferredRenderTargets.BUFFERS_HALF_TEXEL);
 
-			EnvironmentalState gammaState = GlobalAccess.TheCamera.GetData().EnvironmentalState;
-			_effect.Parameters.xFogColor.SetValue(gammaState.Effects.FogColor);
-			_effect.Parameters.xFogDensity.SetValue(gammaState.Effects.FogDensity);
-			_effect.Parameters.xFogPowerCurve.SetValue(gammaState.Effects.FogPowerCurve);
+			EnvironmentalState environmentalState = GlobalAccess.TheCamera.GetData().EnvironmentalState;
+			_effect.Parameters.xFogColor.SetValue(environmentalState.Effects.FogColor);
+			_effect.Parameters.xFogDensity.SetValue(environmentalState.Effects.FogDensity);
+			_effect.Parameters.xFogPowerCurve.SetValue(environmentalState.Effects.FogPowerCurve);
 
-			_effect.Parameters.xLightingMaximumInfluence.SetValue(gammaState.Lighting.MaximumInfluence);
+			_effect.Parameters.xLightingMaximumInfluence.SetValue(environmentalState.Lighting.MaximumInfluence);
 			// Gamma 2.2 and its reciprocal, about 0.4545, are passed separately so the shader does
 			// not have to divide.
 			_effect.Parameters.xGammaCurve.SetValue(2.2f);

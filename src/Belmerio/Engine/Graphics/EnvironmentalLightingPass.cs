@@ -48,8 +48,7 @@ namespace Belmerio.Engine.Graphics
          CameraData cameraData = GlobalAccess.TheCamera.GetData();
          // The shader uses the inverse projection to rebuild view-space positions from the depth
          // buffer.
-         Matrix invProj = Matrix.Invert(cameraData.ProjectionMatrix);
-         _effect.Parameters.xInverseProjectionMatrix.SetValue(invProj);
+         _effect.Parameters.xInverseProjectionMatrix.SetValue(Matrix.Invert(cameraData.ProjectionMatrix));
          _effect.Parameters.xCameraPosition.SetValue(cameraData.Position);
          _effect.Parameters.xCameraForward.SetValue(cameraData.Forward);
          _effect.Parameters.xFarClip.SetValue(cameraData.FarPlane);

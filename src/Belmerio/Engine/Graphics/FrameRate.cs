@@ -22,7 +22,7 @@ namespace Belmerio.Engine.Graphics
         {
             // Spike profiling starts once, after more than 5 seconds of gameplay, with the
             // threshold fixed at 80% of the rate measured then; for example 60 fps gives 48.
-            if ((SettingsSingleton.Instance.Dev.ProfileFrameRate && !this._profileSpikes) && (GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds > 5f))
+            if ((SettingsSingleton.Instance.Dev.ProfileFrameRate && !this._profileSpikes) && (GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds > DELAY_BEFORE_PROFILING_FRAME_RATE_SPIKES))
             {
                 this._profileSpikes = true;
                 this._frameRateSpikeThreshold = this._frameRate * 0.8f;
@@ -40,12 +40,12 @@ namespace Belmerio.Engine.Graphics
                 this._stopwatch.Reset();
                 this._stopwatch.Start();
                 // Before profiling starts the threshold is 0, so this is false.
-                bool flag = this._frameRate < this._frameRateSpikeThreshold;
-                if (this._profileSpikes && flag)
+                bool isBelowSpikeThreshold = this._frameRate < this._frameRateSpikeThreshold;
+                if (this._profileSpikes && isBelowSpikeThreshold)
                 {
                     this._frameRateSpikes++;
                     // Average gameplay seconds between spikes, recalculated at each new spike.
-                    SecondsPerSpike = GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds / ((float)this._frameRateSpikes);
+                    SecondsPerSpike = GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds / this._frameRateSpikes;
                 }
             }
         }
@@ -59,11 +59,11 @@ namespace Belmerio.Engine.Graphics
         {
             DevSettings dev = SettingsSingleton.Instance.dev;
             // With DrawFrameRate on, the rate is shown only when it is below 58.
-            bool flag = dev.DrawFrameRate && (this._frameRate < 58f);
+            bool shouldShowLowFrameRate = dev.DrawFrameRate && (this._frameRate < FRAME_DRAW_THRESHOLD);
             bool synchronizeWithVerticalRetrace = dev.SynchronizeWithVerticalRetrace;
             // The line is also shown whenever vertical sync is off, debug info is on, or profiling
             // is enabled.
-            if (((flag || !synchronizeWithVerticalRetrace) || dev.DrawDebugInfo) || dev.ProfileFrameRate)
+            if (((shouldShowLowFrameRate || !synchronizeWithVerticalRetrace) || dev.DrawDebugInfo) || dev.ProfileFrameRate)
             {
                 SOLLETRO_DebugText.RequestNewLine();
                 SOLLETRO_DebugText.LastLine.Append("      Frame rate: ");

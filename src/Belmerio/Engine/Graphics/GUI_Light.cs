@@ -31,7 +31,7 @@ namespace Belmerio.Engine.Graphics
 		/// <summary>
 		/// Returns the world position of the light source plus the orbital displacement. If set, sets the base position of the light source.
 		/// </summary>
-		public Vector4 PositionAndRange { get { Vector4 buffer = new Vector4(); buffer = positionAndRange; buffer += new Vector4(Offset, 0); return buffer; }
+		public Vector4 PositionAndRange { get { return positionAndRange + new Vector4(Offset, 0); }
 			set { this.positionAndRange = value; } }
 
 		public Vector4 ColorAndPower { get; set; }

@@ -137,7 +137,7 @@ namespace Belmerio.Engine.Graphics
                 FILL_LIGHT_ORBITAL_RADIUS);
             // Add throws on a duplicate key, so the shared dictionary is cleared first and
             // Initialize can be called again on any instance.
-            lights.Add(0, fillLight);
+            lights.Add((int)eGUI_Light.Fill, fillLight);
 
             // Rim Light
             GUI_Light rimLight = new GUI_Light(RIM_LIGHT_COLOR,
@@ -149,7 +149,7 @@ namespace Belmerio.Engine.Graphics
                 RIM_LIGHT_ORBITAL_SMOOTH_TIME,
                 RIM_LIGHT_DEGREES_PER_SECOND,
                 RIM_LIGHT_ORBITAL_RADIUS);
-            lights.Add(1, rimLight);
+            lights.Add((int)eGUI_Light.Rim, rimLight);
 
             // Dynamic Light
             GUI_Light dynamicLight = new GUI_Light(DYNAMIC_LIGHT_COLOR,
@@ -161,7 +161,7 @@ namespace Belmerio.Engine.Graphics
                 DYNAMIC_LIGHT_ORBITAL_SMOOTH_TIME,
                 DYNAMIC_LIGHT_DEGREES_PER_SECOND,
                 DYNAMIC_LIGHT_ORBITAL_RADIUS);
-            lights.Add(2, dynamicLight);
+            lights.Add((int)eGUI_Light.Dynamic, dynamicLight);
 
 
 
@@ -180,7 +180,7 @@ namespace Belmerio.Engine.Graphics
                 HUD_FILL_LIGHT_ORBITAL_SMOOTH_TIME,
                 HUD_FILL_LIGHT_DEGREES_PER_SECOND,
                 HUD_FILL_LIGHT_ORBITAL_RADIUS);
-            lights.Add(3, hudFillLight);
+            lights.Add((int)eGUI_Light.HUD_Fill, hudFillLight);
 
             // Rim Light
             GUI_Light hudRimLight = new GUI_Light(HUD_RIM_LIGHT_COLOR,
@@ -192,7 +192,7 @@ namespace Belmerio.Engine.Graphics
                 HUD_RIM_LIGHT_ORBITAL_SMOOTH_TIME,
                 HUD_RIM_LIGHT_DEGREES_PER_SECOND,
                 HUD_RIM_LIGHT_ORBITAL_RADIUS);
-            lights.Add(4, hudRimLight);
+            lights.Add((int)eGUI_Light.HUD_Rim, hudRimLight);
 
             // Dynamic Light
             GUI_Light hudDynamicLight = new GUI_Light(HUD_DYNAMIC_LIGHT_COLOR,
@@ -204,7 +204,7 @@ namespace Belmerio.Engine.Graphics
                 HUD_DYNAMIC_LIGHT_ORBITAL_SMOOTH_TIME,
                 HUD_DYNAMIC_LIGHT_DEGREES_PER_SECOND,
                 HUD_DYNAMIC_LIGHT_ORBITAL_RADIUS);
-            lights.Add(5, hudDynamicLight);
+            lights.Add((int)eGUI_Light.HUD_Dynamic, hudDynamicLight);
 
         }
 

@@ -381,10 +381,9 @@ namespace Belmerio.Engine.Graphics
         private void InitializeSpriteFont(eFont font, int texelVerticalOffset) {
             // If we've already done the operations, skip.
             SpriteFont spriteFont = _spriteFonts[(int)font];
-            Texture2D instanceTextureValue = spriteFont.Texture;
             // The font's texture is redirected to the sprite sheet below, so if it already
             // matches, the glyphs were already repacked and are not shifted a second time.
-            if (instanceTextureValue == _diffuseTexture)
+            if (spriteFont.Texture == _diffuseTexture)
                 return;
 
             // The glyph rectangles are read through SpriteFont's public glyph table.

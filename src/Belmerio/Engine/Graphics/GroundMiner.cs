@@ -100,10 +100,10 @@ namespace Belmerio.Engine.Graphics
 
             _viewportPass.Draw();
         }
-        public void DrawToSplatmapRenderTarget(GraphicsDevice graphicsDevice, Texture2D sourceHeightmap, RenderTarget2D renderTarget)
+        public void DrawToSplatmapRenderTarget(GraphicsDevice graphicsDevice, Texture2D sourceSplatmap, RenderTarget2D renderTarget)
         {
             _splatmapRenderEffect.Parameters.xHalfTexel.SetValue(DeferredRenderTargets.BUFFERS_HALF_TEXEL);
-            _splatmapRenderEffect.Parameters.xTextureMap.SetValue(sourceHeightmap);
+            _splatmapRenderEffect.Parameters.xTextureMap.SetValue(sourceSplatmap);
             graphicsDevice.BlendState = BlendState.Opaque;
             graphicsDevice.RasterizerState = RasterizerState.CullNone;
             graphicsDevice.DepthStencilState = DepthStencilState.None;

@@ -142,19 +142,19 @@ namespace Belmerio.Engine.Graphics {
 
 
 		/// <summary>
-		/// Returns the number of models drawn, not triangles, despite the name.
+		/// Returns the number of models drawn.
 		/// </summary>
 		public int DrawSingleSidedUberModels() {
-			int primitiveCount = 0;
+			int drawnModelCount = 0;
 			if (SingleSidedUberModels != null) {
 				PIXHelper.BeginEvent("Hectometer.DrawSingleSidedUberModels()");
 				for (int i = 0 ; i < SingleSidedUberModels.Count ; i++) {
 					DrawMeshes(SingleSidedUberModels[i], SingleSidedUberModels[i].Model);
-					primitiveCount++;
+					drawnModelCount++;
 				}
 				PIXHelper.EndEvent();
 			}
-			return primitiveCount;
+			return drawnModelCount;
 		}
 
 

@@ -155,14 +155,14 @@ namespace Belmerio.Engine.Graphics
         /// <param name="resolution">The resolution of the grid. Should be the same for the x and z axes.</param>
         private static bool QuadIntersectsInnerCircle(int x, int z, int resolution)
         {
-            float u = resolution * 0.5f;
-            Vector2 center = new Vector2(u);
+            float halfResolution = resolution * 0.5f;
+            Vector2 center = new Vector2(halfResolution);
             Vector2 pos = new Vector2(x, z);
             Vector2 delta = pos - center;
             // Compares the quad's top-left corner with the radius plus one cell, so edge quads
             // just outside the circle are still kept. Example: resolution 64 gives centre 32 and
             // keeps corners within 33.
-            return delta.Length() <= u + 1f;
+            return delta.Length() <= halfResolution + 1f;
         }
 
         #endregion

@@ -329,12 +329,12 @@ namespace Belmerio.Engine.Graphics
 		{
 			for (int activeBufferIndex = 0; activeBufferIndex < MODELS_VERTEX_BUFFER_COUNT; activeBufferIndex++)
 			{
-				// 1024 is the model instance capacity that ValidateVertexBuffer names in its
-				// message; changing it here means changing it there too.
+				// MAXIMUM_MODEL_INSTANCES is also the capacity that ValidateVertexBuffer names in its
+				// message.
 				_modelsVertexBuffer[activeBufferIndex] = new DynamicVertexBuffer(
 					game.GraphicsDevice,
 					typeof(ModelInstance),
-					1024,
+					ModelInstanceQueues.MAXIMUM_MODEL_INSTANCES,
 					BufferUsage.WriteOnly);
 			}
 	
@@ -364,15 +364,10 @@ namespace Belmerio.Engine.Graphics
 			// Get camera data per frame.
 			CameraData cameraData = GlobalAccess.TheCamera.GetData();
 
-			var viewMatrix = cameraData.ViewMatrix;
-			var projectionMatrix = cameraData.ProjectionMatrix;
-			var viewProjectionMatrix = cameraData.ViewProjectionMatrix;
-			var cameraPosition = cameraData.Position;
-
 			// Setup shared effect parameters.
-			effect.Parameters["xView"].SetValue(viewMatrix);
-			effect.Parameters["xViewProjection"].SetValue(viewProjectionMatrix);
-			effect.Parameters["xCameraPosition"].SetValue(cameraPosition);
+			effect.Parameters["xView"].SetValue(cameraData.ViewMatrix);
+			effect.Parameters["xViewProjection"].SetValue(cameraData.ViewProjectionMatrix);
+			effect.Parameters["xCameraPosition"].SetValue(cameraData.Position);
 			effect.Parameters["xTextureOffset"].SetValue(textureOffset);
 
 			// Only update the Tag the first frame it is loaded.
@@ -467,7 +462,7 @@ namespace Belmerio.Engine.Graphics
 			if (requiredCount > vertexBuffer.VertexCount)
 			{
 				string status = "Too many instances (" + requiredCount +
-					"), increase the size of MAXIMUM_MODEL_INSTANCES(" + 1024 + ").";
+					"), increase the size of MAXIMUM_MODEL_INSTANCES(" + ModelInstanceQueues.MAXIMUM_MODEL_INSTANCES + ").";
 						
 				throw new ArgumentOutOfRangeException("vertexBuffer", status);
 			}

@@ -301,7 +301,7 @@ namespace Belmerio.Engine.Graphics
                         float interpolationAmount = (float)((_currentTime.TotalSeconds - currentKeyframe.Time) / (nextTime - currentKeyframe.Time));
                         // Capped at 1 so a bone never passes its next keyframe. A wrapped next
                         // keyframe is shifted by the clip duration so the amount stays positive.
-                        interpolationAmount = (float)Math.Min(interpolationAmount, 1.0f);
+                        interpolationAmount = Math.Min(interpolationAmount, 1.0f);
                             Keyframe.ComputeTransform(ref currentKeyframe, ref nextKeyframe, interpolationAmount, out CurrentPose.Bones[i]);
                     }
                 }

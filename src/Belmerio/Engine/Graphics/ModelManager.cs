@@ -151,7 +151,7 @@ namespace Belmerio.Engine.Graphics
 				{
 					// Render models are loaded only for the instanced set, so component-model
 					// entries keep model and bones null.
-					LoadModel((eModelType) key);
+					LoadModel(key);
 
 					CountPrimitives(key);
 				}

@@ -19,7 +19,7 @@ namespace Belmerio.Engine.Graphics
 	{
 		#region Constants
 
-		const int CORNERS = 4;
+		protected const int CORNERS = 4;
 		const int INDICES = 6;
 
 		/// <summary>

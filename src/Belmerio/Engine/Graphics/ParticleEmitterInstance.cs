@@ -48,8 +48,8 @@ namespace Belmerio.Engine.Graphics
 			_effectTimeParameter = masterEmitter.TimeParameter;
 			// Each particle is a quad of four vertices, so the vertex total divided by 4 gives the
 			// particle count; for example 4000 vertices give 1000 particles.
-			int vertexCount = Math.Min(masterEmitter.TotalVertices, Math.Min(_instanceCapacity * 4, _particleVertices.Length - vertexBucketOffset));
-			_maximumParticles = vertexCount / 4;
+			int vertexCount = Math.Min(masterEmitter.TotalVertices, Math.Min(_instanceCapacity * CORNERS, _particleVertices.Length - vertexBucketOffset));
+			_maximumParticles = vertexCount / CORNERS;
 			// Resetting the ring indices and clock makes the instance start empty, whatever state
 			// it was in before.
 			_firstActiveParticle = 0;

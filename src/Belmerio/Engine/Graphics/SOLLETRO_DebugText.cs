@@ -15,7 +15,7 @@ namespace Belmerio.Engine.Graphics
         /// One reusable builder per line, 32 lines of up to 256 characters each, so per-frame text
         /// avoids allocating new strings.
         /// </summary>
-        private static readonly StringBuilder[] _stringBuilders = new StringBuilder[0x20];
+        private static readonly StringBuilder[] _stringBuilders = new StringBuilder[MAXIMUM_LINES];
         private readonly Vector2 POSITION = new Vector2(64f, 0x1c);
         private readonly Color IN_GAME_COLOR = new Color(1f, 0.8f, 0f, 0.7f);
         private readonly Color EDITOR_COLOR = new Color(1f, 0.8f, 0f, 0.7f);
@@ -25,11 +25,11 @@ namespace Belmerio.Engine.Graphics
 
         public SOLLETRO_DebugText(Game game) : base(game)
         {
-            for (int i = 0; i < 0x20; i++)
+            for (int i = 0; i < MAXIMUM_LINES; i++)
             {
                 // Capacity and maximum capacity are both 256, so appending past that length throws
                 // rather than growing.
-                _stringBuilders[i] = new StringBuilder(0x100, 0x100);
+                _stringBuilders[i] = new StringBuilder(DOUBLE_MAXIMUM_LENGTH, DOUBLE_MAXIMUM_LENGTH);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Belmerio.Engine.Graphics
         {
             // When all 32 lines are taken, every pending line is discarded and writing restarts at
             // the top, so earlier text that frame is lost.
-            if (_currentLine >= 0x20)
+            if (_currentLine >= MAXIMUM_LINES)
             {
                 FlushAll();
             }
@@ -76,7 +76,7 @@ namespace Belmerio.Engine.Graphics
 
         private static void FlushAll()
         {
-            for (int i = 0; i < 0x20; i++)
+            for (int i = 0; i < MAXIMUM_LINES; i++)
             {
                 _stringBuilders[i].Length = 0;
             }

@@ -117,7 +117,7 @@ namespace Belmerio.Engine.Graphics
             // scale of 1800.
             _worldMatrix = Matrix.CreateScale(cameraData.FarPlane * 2 * PERCENTAGE_OF_FAR_PLANE);
             Vector3 skyPosition = cameraData.Position;
-            float absoluteHeight = skyPosition.Y + System.Math.Abs(-10.02f); // -10.02f is the depth of the ground
+            float absoluteHeight = skyPosition.Y + System.Math.Abs(GroundMiner.MINIMUM_ALTITUDE);
             // The sky follows the camera but rises only 70% as fast; e.g. camera Y 0 gives
             // absolute height 10.02 and sky Y about -1.01.
             skyPosition.Y += _verticalOffset - absoluteHeight * _altitudeScale;

@@ -47,7 +47,7 @@ namespace Belmerio.Engine.Graphics {
 		public ViewportPass(Game game) {
 			_game = game;
 
-			InitializeTexture();
+			InitializeVertices();
 			InitializeVertexBuffer();
 		}
 
@@ -66,7 +66,7 @@ namespace Belmerio.Engine.Graphics {
 
 
 
-		private void InitializeTexture() {
+		private void InitializeVertices() {
 			// Corners at (-1,1), (3,1) and (-1,-3) form a triangle whose inside contains the whole
 			// clip-space square from -1 to 1.
 			_vertices = new ViewportVertex[] {

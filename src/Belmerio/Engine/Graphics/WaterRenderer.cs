@@ -53,7 +53,7 @@ namespace Belmerio.Engine.Graphics
 		/// Texel size uses all 161 texels, while the physical size divides by the 160 gaps between
 		/// them.
 		/// </summary>
-		private readonly Vector2 TEXEL_SIZE_IN_UVS = new Vector2(1.0f / 161.0f);
+		private readonly Vector2 TEXEL_SIZE_IN_UVS = new Vector2(1.0f / ORIGINAL_RESOLUTION);
 		private readonly Vector2 TEXEL_PHYSICAL_SIZE = Vector2.One / (new Vector2(ORIGINAL_RESOLUTION - 1));
 		private readonly Vector3 WATER_WAVE_COEFFICIENT = new Vector3(0.8f, 0.0f, -0.2f);
 		private const float PROCEDURAL_SCALE = 0.3f;
@@ -88,7 +88,7 @@ namespace Belmerio.Engine.Graphics
 		private readonly Vector2[] _simulationTexturePositions = new Vector2[] { Vector2.Zero, Vector2.Zero };
 
 		// For drawing disturbances
-		private SpriteBatch _disturbanceSprite;
+		private SpriteBatch _disturbanceSpriteBatch;
 		private Texture2D _disturbanceTexture;
 
 		// Specular for waves
@@ -188,7 +188,7 @@ namespace Belmerio.Engine.Graphics
 
 			// Used to disturb water
 			CreateDisturbanceTexture();
-			_disturbanceSprite = new SpriteBatch(GlobalAccess.TheGame.GraphicsDevice);
+			_disturbanceSpriteBatch = new SpriteBatch(GlobalAccess.TheGame.GraphicsDevice);
 		}
 
 		public override void LoadContent()
@@ -555,7 +555,7 @@ namespace Belmerio.Engine.Graphics
 			{
 				// Opaque blending overwrites the simulated texels under each 3x3 sprite instead of
 				// adding to them.
-				_disturbanceSprite.Begin(
+				_disturbanceSpriteBatch.Begin(
 					SpriteSortMode.Deferred,
 					BlendState.Opaque,
 					SamplerState.PointClamp,
@@ -582,10 +582,10 @@ namespace Belmerio.Engine.Graphics
 					// through unchanged, and Color clamps it to 0..1.
 					Color color = new Color(0.0f, MathHelper.Lerp(MINIMUM_DISTURBANCE, MAXIMUM_DISTURBANCE, _disturbances[i].Strength), 0.0f, 0.0f);
 
-					_disturbanceSprite.Draw(_disturbanceTexture, position, color);
+					_disturbanceSpriteBatch.Draw(_disturbanceTexture, position, color);
 				}
 
-				_disturbanceSprite.End();
+				_disturbanceSpriteBatch.End();
 			}
 
 			// Reset even when nothing was drawn, so the array is free for the next step.

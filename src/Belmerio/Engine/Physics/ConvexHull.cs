@@ -68,14 +68,14 @@ namespace Belmerio.Engine.Physics
             var firstHullPoint = allPoints.OrderBy(s => s.X).First();
 
             //Find the most extreme point in the opposite direction, from firstHullPoint. It is guaranteed to be on the hull.
-            var oppositeDirection = allPoints.OrderByDescending(s => s.X).First();
+            var oppositeHullPoint = allPoints.OrderByDescending(s => s.X).First();
 
-            Vertices = new List<Vector2> { firstHullPoint, oppositeDirection };
+            Vertices = new List<Vector2> { firstHullPoint, oppositeHullPoint };
 
-            ExpandEdge(firstHullPoint, oppositeDirection, Vertices, ref allPoints);
-            ExpandEdge(oppositeDirection, firstHullPoint, Vertices, ref allPoints);
+            ExpandEdge(firstHullPoint, oppositeHullPoint, Vertices, ref allPoints);
+            ExpandEdge(oppositeHullPoint, firstHullPoint, Vertices, ref allPoints);
 
-            var dir = oppositeDirection - firstHullPoint;
+            var dir = oppositeHullPoint - firstHullPoint;
             dir.Normalize();
         }
 
@@ -140,9 +140,7 @@ namespace Belmerio.Engine.Physics
 
         private static List<Vector2> FlattenVertices(List<Vector3> vertices)
         {
-            IEnumerable<Vector2> ptsOnTriangles = vertices.Select(v => new Vector2(v.X, v.Z));
-            var allPoints = ptsOnTriangles.ToList();
-            return allPoints;
+            return vertices.Select(v => new Vector2(v.X, v.Z)).ToList();
         }
 
         private void ComputeLowerAndUpperY(List<Vector3> vertices)

@@ -87,8 +87,7 @@ namespace Belmerio.Engine.Physics
             _tempRay.Position = fromPosition;
             _tempRay.Direction = direction;
 
-            var findTargetLineLength = LINE_OF_SIGHT_LENGTH;
-            if (GlobalAccess.ThePhysicsSpace.RayCast(_tempRay, findTargetLineLength, _targetedEntityRayCastFilterFunc, out _tempRayCastResult))
+            if (GlobalAccess.ThePhysicsSpace.RayCast(_tempRay, LINE_OF_SIGHT_LENGTH, _targetedEntityRayCastFilterFunc, out _tempRayCastResult))
             {
                 if (_tempRayCastResult.HitObject.Tag != null)
                 {
@@ -110,7 +109,7 @@ namespace Belmerio.Engine.Physics
         /// </summary>
         private static float InternalComputeAltitude(Vector3 position, Func<BroadPhaseEntry, bool> filter)
         {
-            var originalAltitude = position.Y;
+            var altitude = position.Y;
             var rayOrigin = new Vector3(position.X, ALTITUDE_RAY_FROM_OUTDOOR_ALTITUDE, position.Z);
             // Indoor rays start low, so ceilings above the player are not reported as ground.
             if (GlobalAccess.IsInsideBase(position)) rayOrigin.Y = ALTITUDE_RAY_FROM_INSIDE_BASE_ALTITUDE;
@@ -120,9 +119,9 @@ namespace Belmerio.Engine.Physics
             _tempRay.Direction = Vector3.Down;
             if (GlobalAccess.ThePhysicsSpace.RayCast(_tempRay, ALTITUDE_RAY_LENGTH, filter, out _tempRayCastResult))
             {
-                originalAltitude = _tempRayCastResult.HitData.Location.Y;
+                altitude = _tempRayCastResult.HitData.Location.Y;
             }
-            return originalAltitude;
+            return altitude;
         }
 
         private static bool AltitudeRayCastFilter(BroadPhaseEntry entry)
