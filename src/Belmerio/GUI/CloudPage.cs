@@ -111,13 +111,12 @@ namespace Belmerio.GUI
             for (int n = _items.Count; n > 1; )
             {
                 n--;
-                int a = n;
-                int b = MoreMathHelper.GetRandomInteger(n + 1);
-                if (a != b)
+                int randomIndex = MoreMathHelper.GetRandomInteger(n + 1);
+                if (n != randomIndex)
                 {
-                    Label temporaryValue = _items[b];
-                    _items[b] = _items[a];
-                    _items[a] = temporaryValue;
+                    Label temporaryValue = _items[randomIndex];
+                    _items[randomIndex] = _items[n];
+                    _items[n] = temporaryValue;
                 }
             }
         }

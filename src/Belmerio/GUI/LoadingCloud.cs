@@ -43,11 +43,7 @@ namespace Belmerio.GUI
         private readonly Vector2 GRENADE_TEXT_POSITION = new Vector2(440, 430);
         private readonly Vector2 PURGE_HOSTILE_TEXT_POSITION = new Vector2(128, 450);
         private readonly Vector2 ALERT_COMMAND_TEXT_POSITION = new Vector2(150, 500);
-        /// <summary>
-        /// This name lacks the _TEXT_POSITION suffix of its neighbours, but it is used the same
-        /// way, as the spot for the save-beacon text on page one.
-        /// </summary>
-        private readonly Vector2 SAVE_BEACON = new Vector2(590, 525);
+        private readonly Vector2 SAVE_BEACON_TEXT_POSITION = new Vector2(590, 525);
         private readonly Vector2 URCHIN_TEXT_POSITION = new Vector2(230, 550);
         private readonly Vector2 JUDGMENT_TEXT_POSITION = new Vector2(420, 575);
         private readonly Vector2 THANK_YOU_COMMISSAR_TEXT_POSITION = new Vector2(710, 590);
@@ -223,8 +219,7 @@ namespace Belmerio.GUI
             _pages[0].Add(eTextTag.LoadingCloudAlertCommand, ALERT_COMMAND_TEXT_POSITION, eFont.Intermission);
             _pages[0].Add(eTextTag.LoadingCloudTheRefinery, THE_REFINERY_TEXT_POSITION, eFont.Small);
             _pages[0].Add(eTextTag.LoadingCloudThankYouCommissarGoodLuck, THANK_YOU_COMMISSAR_TEXT_POSITION, eFont.Intermission);
-            // SAVE_BEACON is the position constant for the beacon text despite its shorter name.
-            _pages[0].Add(eTextTag.LoadingCloudSaveBeacon, SAVE_BEACON, eFont.Metallic);
+            _pages[0].Add(eTextTag.LoadingCloudSaveBeacon, SAVE_BEACON_TEXT_POSITION, eFont.Metallic);
            
             // Start the page
             _pages[0].Setup(20f);

@@ -16,7 +16,7 @@ namespace Belmerio.GUI {
     /// </summary>
     public class Tactics {
         readonly AlignedText _alignedText;
-        readonly Vector2 TACTIC_POSITION = new Vector2(640, 160);
+        readonly Vector2 TACTIC_POSITION = new Vector2(GUIDimensions.CENTER_X, 160);
         readonly List<eTextTag> _unused = new List<eTextTag>(64);
 
         public Tactics() {

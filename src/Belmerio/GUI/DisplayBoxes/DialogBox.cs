@@ -102,7 +102,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			_totalWords = tempstring.CountWords();
 			Text = new StringBuilder(tempstring);
 			_game = game;
-			_guiTexture = MaterialManager.MetaMaterials[7].DiffuseMap;
+			_guiTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUI_01].DiffuseMap;
 
 			SetupGUI_Sprites();
 			SetupFonts();
@@ -120,7 +120,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonNext);
 			_buttonType = eButtonType.BButton;
 			_buttonPosition.X = _rectangle.X + 24;
-			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - 52);
+			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - BUTTON_VERTICAL_OFFSET_FROM_BASE);
 			// The buy button is placed at the right edge only in the trial product; with
 			// buyButtonPosition left unset, DrawText also checks the product status before drawing
 			// it.
@@ -159,7 +159,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonEndConversation);
 			Vector2 buttonSize = ButtonLabelHelper.GetButtonAndLabelSize(_buttonType, _buttonLabel);
 			_buttonPosition.X = _rectangle.X + _rectangle.Width - (24 + (int)(buttonSize.X + 0.5f));
-			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - 52);
+			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - BUTTON_VERTICAL_OFFSET_FROM_BASE);
 		}
 		
 		public override void Update(float timeElapsed)
@@ -199,7 +199,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		protected virtual void SetupButtonPosition()
 		{
 			_buttonPosition.X = _rectangle.X + 24 + _faceFrameScreenRegion.Width;
-			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - 52);
+			_buttonPosition.Y = _rectangle.Y + (_rectangle.Height - BUTTON_VERTICAL_OFFSET_FROM_BASE);
 		}
 
 		protected virtual void SetupDialogText()
@@ -278,25 +278,25 @@ namespace Belmerio.GUI.DisplayBoxes
 			switch (Expression)
 			{
 			case eExpression.Anger:
-				_faceTexture = MaterialManager.MetaMaterials[0].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Anger].DiffuseMap;
 				break;
 			case eExpression.Disgust:
-				_faceTexture = MaterialManager.MetaMaterials[1].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Disgust].DiffuseMap;
 				break;
 			case eExpression.Fear:
-				_faceTexture = MaterialManager.MetaMaterials[2].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Fear].DiffuseMap;
 				break;
 			case eExpression.Joy:
-				_faceTexture = MaterialManager.MetaMaterials[3].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Joy].DiffuseMap;
 				break;
 			case eExpression.Sadness:
-				_faceTexture = MaterialManager.MetaMaterials[4].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Sadness].DiffuseMap;
 				break;
 			case eExpression.Surprise:
-				_faceTexture = MaterialManager.MetaMaterials[5].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Surprise].DiffuseMap;
 				break;
 			default:
-				_faceTexture = MaterialManager.MetaMaterials[4].DiffuseMap;
+				_faceTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUIFaces01Sadness].DiffuseMap;
 				break;
 			}
 		}

@@ -112,11 +112,11 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		protected void DrawShadowedText(StringBuilder text)
 		{
-			Color color = _textColor;
-			color.A = (byte)(_textColor.A * GUIHelper.UnitDisplayBoxOpacity);
-			Color color2 = _shadowColor;
-			color2.A = (byte)(_shadowColor.A * GUIHelper.UnitDisplayBoxOpacity);
-			FontManager.TheTextSpriteBatch.DrawShadowedText(text, _font, _textPosition, color, color2, TextHelper.SMALL_SHADOW_OFFSETS);
+			Color textColorWithOpacity = _textColor;
+			textColorWithOpacity.A = (byte)(_textColor.A * GUIHelper.UnitDisplayBoxOpacity);
+			Color shadowColorWithOpacity = _shadowColor;
+			shadowColorWithOpacity.A = (byte)(_shadowColor.A * GUIHelper.UnitDisplayBoxOpacity);
+			FontManager.TheTextSpriteBatch.DrawShadowedText(text, _font, _textPosition, textColorWithOpacity, shadowColorWithOpacity, TextHelper.SMALL_SHADOW_OFFSETS);
 		}
 
 		/// <summary>
@@ -125,20 +125,20 @@ namespace Belmerio.GUI.DisplayBoxes
 		/// </summary>
 		protected void DrawShadowedText(StringBuilder text, Vector2 position, Color textColor, Color shadowColor, Vector2[] shadowOffsets)
 		{
-			Color color = textColor;
-			color.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * (float)(int)textColor.A);
-			Color color2 = shadowColor;
-			color2.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * (float)(int)shadowColor.A);
-			FontManager.TheTextSpriteBatch.DrawShadowedText(text, eFont.Small, position, color, color2, shadowOffsets);
+			Color textColorWithOpacity = textColor;
+			textColorWithOpacity.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * textColor.A);
+			Color shadowColorWithOpacity = shadowColor;
+			shadowColorWithOpacity.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * shadowColor.A);
+			FontManager.TheTextSpriteBatch.DrawShadowedText(text, eFont.Small, position, textColorWithOpacity, shadowColorWithOpacity, shadowOffsets);
 		}
 
 		protected void DrawShadowedText(StringBuilder text, eFont font, Vector2 position, Color textColor, Color shadowColor, Vector2[] shadowOffsets)
 		{
-			Color color = textColor;
-			color.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * (float)(int)textColor.A);
-			Color color2 = shadowColor;
-			color2.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * (float)(int)shadowColor.A);
-			FontManager.TheTextSpriteBatch.DrawShadowedText(text, font, position, color, color2, shadowOffsets);
+			Color textColorWithOpacity = textColor;
+			textColorWithOpacity.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * textColor.A);
+			Color shadowColorWithOpacity = shadowColor;
+			shadowColorWithOpacity.A = (byte)(GUIHelper.UnitDisplayBoxOpacity * shadowColor.A);
+			FontManager.TheTextSpriteBatch.DrawShadowedText(text, font, position, textColorWithOpacity, shadowColorWithOpacity, shadowOffsets);
 		}
 	}
 }

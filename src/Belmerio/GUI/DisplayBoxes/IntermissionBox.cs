@@ -35,9 +35,9 @@ namespace Belmerio.GUI.DisplayBoxes
 
 		#region Static Fields
 		private static readonly Rectangle UPPER_BAR_TEXTURE_REGION = new Rectangle(984, 176, 0, 16);
-		private static readonly Rectangle UPPER_BAR_SCREEN_REGION = new Rectangle(0, 448, 1280, 128);
+		private static readonly Rectangle UPPER_BAR_SCREEN_REGION = new Rectangle(0, 448, GUIDimensions.WIDTH, 128);
 		private static readonly Rectangle LOWER_BAR_TEXTURE_REGION = new Rectangle(984, 192, 0, 0);
-		private static readonly Rectangle LOWER_BAR_SCREEN_REGION = new Rectangle(0, 576, 1280, 144);
+		private static readonly Rectangle LOWER_BAR_SCREEN_REGION = new Rectangle(0, 576, GUIDimensions.WIDTH, 144);
 		private static readonly Color BAR_COLOR = new Color(0, 0, 0, 1);
 		private const float FRAME_OPACITY = .5f;
 		private const float INTERMISSION_BOX_FADE_IN_DURATION = .5f;
@@ -139,8 +139,9 @@ namespace Belmerio.GUI.DisplayBoxes
 			int width = (int)(spriteFont.MeasureString(Text).X + 0.5f);
 
 			_textColor = GUIHelper.COMBAT_ADDITIVE_COLOR;
-			// Centred across a 1280-wide screen; e.g. a 400-pixel line starts at x = 440.
-			_textPosition = new Vector2((1280 - width) / 2, 
+			// Centred across a GUIDimensions.WIDTH-wide screen; e.g. a 400-pixel line starts at
+			// x = 440.
+			_textPosition = new Vector2((GUIDimensions.WIDTH - width) / 2, 
 				GUIDimensions.SAFE_FRAME.Bottom - 56);
 		}
 

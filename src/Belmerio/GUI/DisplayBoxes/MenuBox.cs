@@ -273,8 +273,7 @@ namespace Belmerio.GUI.DisplayBoxes
             const int LEFT_PADDING = 24;
             const int RIGHT_PADDING = 24;
 
-            var caretY = _textFrameScreenRegion.Y + TOP_PADDING;
-            var incrementalY = caretY;
+            var incrementalY = _textFrameScreenRegion.Y + TOP_PADDING;
             // The wrap width leaves room for the face frame, both paddings and the choice indent.
             var availableWidthForChoiceText = _rectangle.Width - (_faceFrameScreenRegion.Width + LEFT_PADDING + RIGHT_PADDING + CHOICES_OFFSET_X);
             var menuBoxChoiceFont = GlobalAccess.TheFontManager.Get(eFont.Labels);
@@ -317,21 +316,21 @@ namespace Belmerio.GUI.DisplayBoxes
 
             var continueLabelDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.AButton, _buttonLabel);
             _buttonPosition.X = _rectangle.X + 24;
-            _buttonPosition.Y = _rectangle.Y + _rectangle.Height - 52;
+            _buttonPosition.Y = _rectangle.Y + _rectangle.Height - BUTTON_VERTICAL_OFFSET_FROM_BASE;
 
             var endConversationLabelDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.BButton, _endConversationLabel);
             const int RIGHT_PADDING = 24;
             // The width is rounded to the nearest pixel so the label ends RIGHT_PADDING from the
             // box's right edge.
             _endConversationPosition.X = _rectangle.X + _rectangle.Width - (RIGHT_PADDING + (int)(endConversationLabelDimensions.X + 0.5f));
-            _endConversationPosition.Y = _rectangle.Y + _rectangle.Height - 52;
+            _endConversationPosition.Y = _rectangle.Y + _rectangle.Height - BUTTON_VERTICAL_OFFSET_FROM_BASE;
 
             var moreChoicesDimensions = ButtonLabelHelper.GetButtonAndLabelSize(eButtonType.YButton, _moreChoicesLabel);
             // The leftover width is split evenly on both sides of the "more choices" button, which
             // centers it between Continue and End Conversation.
             var moreChoicesWidthSpace = _textFrameScreenRegion.Width - (continueLabelDimensions.X + moreChoicesDimensions.X + endConversationLabelDimensions.X);
             _moreChoicesPosition.X = _buttonPosition.X + continueLabelDimensions.X + moreChoicesWidthSpace / 2;
-            _moreChoicesPosition.Y = _rectangle.Y + _rectangle.Height - 52;
+            _moreChoicesPosition.Y = _rectangle.Y + _rectangle.Height - BUTTON_VERTICAL_OFFSET_FROM_BASE;
         }
 
         #endregion
@@ -589,8 +588,7 @@ namespace Belmerio.GUI.DisplayBoxes
                 }
                 else if (RepeatsChoices && GlobalAccess.TheInputManager.WasReleasedThenPressedDown(eInput.EndConversation))
                 {
-                    const eMenuBoxNextStep MENU_BOX_NEXT_STEP = eMenuBoxNextStep.CLOSE_MENU_BOX;
-                    FadeAway(MENU_BOX_NEXT_STEP);
+                    FadeAway(eMenuBoxNextStep.CLOSE_MENU_BOX);
                 }
             }
         }

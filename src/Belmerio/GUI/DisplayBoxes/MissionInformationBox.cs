@@ -98,8 +98,7 @@ namespace Belmerio.GUI.DisplayBoxes
 			// Objective images are taken from the Root material's diffuse map, whatever material
 			// the frame uses.
 			Texture2D diffuseMap = MaterialManager.MetaMaterials[(int)eSpriteMaterial.Menu01].DiffuseMap;
-			var tempSprite = new RegionedSprite(textureRegion, imageRectangle, diffuseMap);
-			_objectiveItems.Add(new ObjectiveItem(textTag, tempSprite)); 
+			_objectiveItems.Add(new ObjectiveItem(textTag, new RegionedSprite(textureRegion, imageRectangle, diffuseMap))); 
 		}
 
 		public override void Update(float timeElapsed)
@@ -163,9 +162,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			if (ShowContinueButton)
 			{
-				const eButtonType CONTINUE_BUTTON = eButtonType.AButton;
-				StringBuilder stringBuilder = LocalizationHelper.GetStringBuilder(eTextTag.ButtonContinue);
-				ButtonLabelHelper.DrawButton(CONTINUE_BUTTON, stringBuilder, BUTTON_POSITION);
+				ButtonLabelHelper.DrawButton(eButtonType.AButton, LocalizationHelper.GetStringBuilder(eTextTag.ButtonContinue), BUTTON_POSITION);
 			}
 		}
 
@@ -178,8 +175,7 @@ namespace Belmerio.GUI.DisplayBoxes
 				bool weShouldDrawIt = ReadyToDrawItem(i);
 				if(!weShouldDrawIt) break;
 				
-				RegionedSprite tempRegionedSprite = _objectiveItems[i].RegionedSprite;
-				tempRegionedSprite.Draw(_imagesSpriteBatch, Color.White);
+				_objectiveItems[i].RegionedSprite.Draw(_imagesSpriteBatch, Color.White);
 			}
 			_imagesSpriteBatch.End();
 		}

@@ -38,7 +38,7 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			Text = new StringBuilder(narrativeBoxContent.Text);
 			_game = game;
-			_guiTexture = MaterialManager.MetaMaterials[7].DiffuseMap;
+			_guiTexture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.GUI_01].DiffuseMap;
 			_buttonLabel = LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack);
 			SetupDimensions();
 			SetupPosition();
@@ -65,32 +65,31 @@ namespace Belmerio.GUI.DisplayBoxes
 		{
 			// The strip is wider than the screen and starts at X -100, so its edges fall
 			// off-screen on both sides.
-			_rectangle.Width = 2000;
-			_rectangle.Height = 232;
+			_rectangle.Width = BOX_WIDTH;
+			_rectangle.Height = BOX_HEIGHT;
 		}
 
 		private void SetupPosition()
 		{
-			_rectangle.X = -100;
-			_rectangle.Y = 488;
+			_rectangle.X = BOX_X;
+			_rectangle.Y = BOX_Y;
 		}
 
 		private void SetupFrameAndText()
 		{
-			int width = _rectangle.Width;
-			_displayBoxFrame.Setup(eFrameType.NarrativeBoxBeam, _rectangle.X, _rectangle.Y, width, _rectangle.Height, FRAME_COLOR, _guiTexture);
+			_displayBoxFrame.Setup(eFrameType.NarrativeBoxBeam, _rectangle.X, _rectangle.Y, _rectangle.Width, _rectangle.Height, FRAME_COLOR, _guiTexture);
 			_font = eFont.Labels;
 			SpriteFont spriteFont = GlobalAccess.TheFontManager.Get(_font);
-			int width2 = GUIDimensions.SAFE_FRAME.Width;
+			int wrapWidth = GUIDimensions.SAFE_FRAME.Width;
 			// The text wraps to the safe-frame width before it is measured, so the centring below
 			// uses the wrapped size.
-			TextHelper.SLOW_WrapText(spriteFont, Text, width2);
-			Vector2 vector = spriteFont.MeasureString(Text);
-			int x = (int)(vector.X + 0.5f);
-			int y = (int)(vector.Y + 0.5f);
+			TextHelper.SLOW_WrapText(spriteFont, Text, wrapWidth);
+			Vector2 textSize = spriteFont.MeasureString(Text);
+			int textWidth = (int)(textSize.X + 0.5f);
+			int textHeight = (int)(textSize.Y + 0.5f);
 			// Centred on a 1280-wide screen. Example: text 400 wide and 100 high gives X 440 and Y
 			// 488 + 66 = 554.
-			_textPosition = new Vector2((1280 - x) / 2f, _rectangle.Y + (_rectangle.Height - y) / 2);
+			_textPosition = new Vector2((GUIDimensions.WIDTH - textWidth) / 2f, _rectangle.Y + (_rectangle.Height - textHeight) / 2);
 			_textColor = NARRATOR_TEXT_COLOR;
 		}
 

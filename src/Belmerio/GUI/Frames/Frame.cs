@@ -90,7 +90,7 @@ namespace Belmerio.GUI.Frames {
         /// </summary>
         private void SetupAppropriatelyToType() {
             textureOffset = Vector2.Zero;
-            cornerSizeOnTexture = new Vector2 (64.0f);
+            cornerSizeOnTexture = new Vector2 (FrameDimensions.CORNER_SIZE);
             cornerSizeOnScreen = new Vector2 (64.0f);
             hasBackground = true;
             

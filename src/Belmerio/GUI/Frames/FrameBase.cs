@@ -100,7 +100,7 @@ namespace Belmerio.GUI.Frames
         private void PreSetup()
             {
             textureOffset = Vector2.Zero;
-            cornerSizeOnTexture = new Vector2(64, 64);
+            cornerSizeOnTexture = new Vector2(FrameDimensions.CORNER_SIZE, FrameDimensions.CORNER_SIZE);
             cornerSizeOnScreen = new Vector2(64, 64);
             // Resetting hasBackground here stops a value set by an earlier Setup from carrying
             // over.

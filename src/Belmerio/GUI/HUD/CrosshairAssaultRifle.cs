@@ -2,7 +2,6 @@ using Core;
 using Belmerio.Engine.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using RES = Microsoft.Xna.Framework.Rectangle;
 
 namespace Belmerio.GUI.HUD
 {
@@ -14,14 +13,14 @@ namespace Belmerio.GUI.HUD
         private const float UNIT_PEAK_RECOIL = 0.2f;                                                                                    // Eyeballed.
         private const float POINT_SPRITE_UNIT_ANIMATION_AMOUNT = 0.2f;
 
-        private readonly RES CIRCLE_SPRITE_TEXTURE_REGION = new RES(224, 96, 96, 96);
+        private readonly Rectangle CIRCLE_SPRITE_TEXTURE_REGION = new Rectangle(224, 96, 96, 96);
         /// <summary>
         /// Centred on the origin; the screen centre is added when the sprite is positioned.
         /// </summary>
-        private readonly RES CIRCLE_SPRITE_SCREEN_REGION = new RES(-48, -48, 96, 96);
+        private readonly Rectangle CIRCLE_SPRITE_SCREEN_REGION = new Rectangle(-48, -48, 96, 96);
 
-        private readonly RES POINTS_SPRITE_TEXTURE_REGION = new RES(224, 0, 96, 96);
-        private readonly RES POINTS_SPRITE_SCREEN_REGION = new RES(-48, -48, 96, 96);
+        private readonly Rectangle POINTS_SPRITE_TEXTURE_REGION = new Rectangle(224, 0, 96, 96);
+        private readonly Rectangle POINTS_SPRITE_SCREEN_REGION = new Rectangle(-48, -48, 96, 96);
 
         private RegionedSprite _circleSprite;
         private RegionedSprite _pointsSprite;

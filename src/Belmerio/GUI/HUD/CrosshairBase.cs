@@ -5,7 +5,6 @@ using Belmerio.Settings;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
-using RES = Microsoft.Xna.Framework.Rectangle;
 
 namespace Belmerio.GUI.HUD
 {
@@ -21,17 +20,18 @@ namespace Belmerio.GUI.HUD
         protected static readonly int MINIMUM_SCREEN_Y;
         protected static int DEFAULT_SCREEN_Y;
 
-        protected readonly RES UNTARGETED_TEXTURE_REGION = new RES(320, 192, 64, 64);
+        protected readonly Rectangle UNTARGETED_TEXTURE_REGION = new Rectangle(320, 192, 64, 64);
         /// <summary>
-        /// A 72 by 72 square centred on (640, 360), which is 36 pixels each way.
+        /// A UNTARGETTED_SIZE (72) square centred on (DEFAULT_SCREEN_X, DEFAULT_SCREEN_Y), which is
+        /// 36 pixels each way.
         /// </summary>
-        protected readonly RES UNTARGETED_SCREEN_REGION = new RES(DEFAULT_SCREEN_X - 36, 360 - 36, 72, 72);
+        protected readonly Rectangle UNTARGETED_SCREEN_REGION = new Rectangle(DEFAULT_SCREEN_X - 36, DEFAULT_SCREEN_Y - 36, UNTARGETTED_SIZE, UNTARGETTED_SIZE);
 
         /// <summary>
         /// Field initializers run after the static constructor, so MINIMUM_SCREEN_Y is already set
         /// when this is worked out.
         /// </summary>
-        protected readonly int MAXIMUM_SCREEN_Y = 720 - MINIMUM_SCREEN_Y;
+        protected readonly int MAXIMUM_SCREEN_Y = GUIDimensions.HEIGHT - MINIMUM_SCREEN_Y;
 
         protected Dictionary<int, NodeAnimationClip<HudAnimationFrame>> _animations = new Dictionary<int, NodeAnimationClip<HudAnimationFrame>>();
         protected Color _color = Color.White;
@@ -46,10 +46,10 @@ namespace Belmerio.GUI.HUD
 
         static CrosshairBase()
         {
-            RES safeFrame = GUIDimensions.SAFE_FRAME;
+            Rectangle safeFrame = GUIDimensions.SAFE_FRAME;
             // Keeps the crosshair 32 pixels below the top of the safe frame.
             MINIMUM_SCREEN_Y = safeFrame.Top + 32;      // Arbitrary.
-            DEFAULT_SCREEN_Y = 180 * 2;
+            DEFAULT_SCREEN_Y = GUIDimensions.CENTER_Y;
 
             AIMED_OPACITY = 1.0f;
             // The crosshair is at half opacity when not aiming.
@@ -78,7 +78,7 @@ namespace Belmerio.GUI.HUD
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            float opacity = ComputePreMultipliedTranslucentColor();
+            float opacity = ComputeOpacity();
             // Colour is premultiplied by opacity, so an opacity of 0 makes it fully transparent.
             Color color = new Color(_color.ToVector4() * opacity);
             HudAnimationFrame current = _animations[(int)eCrosshairAnimation.Fire].GetCurrent();
@@ -134,7 +134,7 @@ namespace Belmerio.GUI.HUD
             _color = new Color(_colorDamper.CurrentValue);
         }
 
-        protected float ComputePreMultipliedTranslucentColor()
+        protected float ComputeOpacity()
         {
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             float opacity = officer.IsHoldingAim() ? AIMED_OPACITY : NON_AIMED_OPACITY;

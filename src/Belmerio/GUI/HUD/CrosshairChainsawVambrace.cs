@@ -78,15 +78,15 @@ namespace Belmerio.GUI.HUD
 
             // _circleSprite and _pointSprite have the same size
 
-            var SCREEN_W = POINT_SPRITE_SCREEN_REGION.Width;
+            var spriteWidth = POINT_SPRITE_SCREEN_REGION.Width;
             // The extra size from scaling is split to both sides to keep the circle centered. For
             // example, at 1.5x, 64 px grows by 32, so the top left moves 16 px up and left.
-            var gripW = (scale.X - 1) * SCREEN_W;
-            var gripDistanceLeftOfCenter = (int)(-gripW / 2);
+            var widthGrowth = (scale.X - 1) * spriteWidth;
+            var gripDistanceLeftOfCenter = (int)(-widthGrowth / 2);
 
-            var SCREEN_H = POINT_SPRITE_SCREEN_REGION.Height;
-            var gripH = (scale.Y - 1) * SCREEN_H;
-            var gripDistanceAboveCenter = (int)(-gripH / 2);
+            var spriteHeight = POINT_SPRITE_SCREEN_REGION.Height;
+            var heightGrowth = (scale.Y - 1) * spriteHeight;
+            var gripDistanceAboveCenter = (int)(-heightGrowth / 2);
 
             _circleSprite.screenRegion.Location = new Point(CIRCLE_SPRITE_SCREEN_REGION.Location.X + gripDistanceLeftOfCenter + CrosshairBase.DEFAULT_SCREEN_X,
                                                             CIRCLE_SPRITE_SCREEN_REGION.Location.Y + gripDistanceAboveCenter + CrosshairBase.DEFAULT_SCREEN_Y);

@@ -61,9 +61,9 @@ namespace Belmerio.GUI.HUD {
             positionAnimation.Add(new HudAnimationFrame(OVERLAP * firingInterval, new Vector3(0, 0, 0), Vector3.One, 1.00f));
             _animations.Add(0, positionAnimation);
 
-            _lowerLeftCornerSprite = new RegionedSprite(LEFT_SIDE_TEXTURE_REGION, LEFT_SIDE_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-            _lowerRightCornerSprite = new RegionedSprite(RIGHT_SIDE_TEXTURE_REGION, RIGHT_SIDE_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-            _sightsSprite = new RegionedSprite(SIGHTS_TEXTURE_REGION, SIGHTS_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+            _lowerLeftCornerSprite = new RegionedSprite(LEFT_SIDE_TEXTURE_REGION, LEFT_SIDE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _lowerRightCornerSprite = new RegionedSprite(RIGHT_SIDE_TEXTURE_REGION, RIGHT_SIDE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _sightsSprite = new RegionedSprite(SIGHTS_TEXTURE_REGION, SIGHTS_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
         }
         #endregion
 
@@ -100,11 +100,11 @@ namespace Belmerio.GUI.HUD {
 			Vector2 position = new Vector2(_positionDamper.CurrentValue.X, _positionDamper.CurrentValue.Y);
 
 			// Only X of the damped position spreads the brackets: left moves left and right moves
-			// right by the same amount. The 360 is a fixed vertical base; Y adds to it.
+			// right by the same amount. DEFAULT_SCREEN_Y is the vertical base; Y adds to it.
 			_lowerLeftCornerSprite.screenRegion.Location = new Point(LEFT_SIDE_SCREEN_REGION.Location.X - (int)position.X + DEFAULT_SCREEN_X,
-																		LEFT_SIDE_SCREEN_REGION.Location.Y + (int)position.Y + 360);
+																		LEFT_SIDE_SCREEN_REGION.Location.Y + (int)position.Y + DEFAULT_SCREEN_Y);
 			_lowerRightCornerSprite.screenRegion.Location = new Point(RIGHT_SIDE_SCREEN_REGION.Location.X + (int)position.X  + DEFAULT_SCREEN_X,
-																		RIGHT_SIDE_SCREEN_REGION.Location.Y + (int)position.Y + 360);
+																		RIGHT_SIDE_SCREEN_REGION.Location.Y + (int)position.Y + DEFAULT_SCREEN_Y);
         }
         #endregion
 	}

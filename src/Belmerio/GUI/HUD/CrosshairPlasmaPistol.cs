@@ -62,8 +62,8 @@ namespace Belmerio.GUI.HUD
       animationClip.Add(new HudAnimationFrame(firingInterval, Vector3.Zero, new Vector3(1f, 1f, 1f), 0.4f));
       _animations.Add(0, animationClip);
 
-      _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-      _pointsSprite = new RegionedSprite(POINTS_SPRITE_TEXTURE_REGION, POINTS_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+      _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+      _pointsSprite = new RegionedSprite(POINTS_SPRITE_TEXTURE_REGION, POINTS_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace Belmerio.GUI.HUD
     {
       AnimatePositionAndScale();
 
-      float translucentColorFactor = ComputePreMultipliedTranslucentColor();
+      float translucentColorFactor = ComputeOpacity();
       // The result is premultiplied, so every RGB channel is scaled by the same factor as alpha.
       Color crosshairColor = new Color(Color.White.ToVector4() * translucentColorFactor);
       _circleSprite.Draw(spriteBatch, crosshairColor);

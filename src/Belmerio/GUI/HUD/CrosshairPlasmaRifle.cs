@@ -14,8 +14,8 @@ namespace Belmerio.GUI.HUD
         #region Vars
 
         /// <summary>
-        /// Texture regions index into the diffuse map of meta material 9; screen regions are in
-        /// pixels.
+        /// Texture regions index into the diffuse map of meta material HUD_01; screen regions are
+        /// in pixels.
         /// </summary>
         private readonly Rectangle CIRCLE_SPRITE_TEXTURE_REGION = new Rectangle(320, 192, 64, 64);
         private readonly Rectangle CIRCLE_SPRITE_SCREEN_REGION = new Rectangle(608, 328, 64, 64);
@@ -91,12 +91,12 @@ namespace Belmerio.GUI.HUD
             _circleSprite = new RegionedSprite(
                 CIRCLE_SPRITE_TEXTURE_REGION,
                 CIRCLE_SPRITE_SCREEN_REGION,
-                MaterialManager.MetaMaterials[9].DiffuseMap);
+                MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 
             _brightSprite = new RegionedSprite(
                 BRIGHT_SPRITE_TEXTURE_REGION,
                 BRIGHT_SPRITE_SCREEN_REGION,
-                MaterialManager.MetaMaterials[9].DiffuseMap);
+                MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
         }
         #endregion
 
@@ -107,7 +107,7 @@ namespace Belmerio.GUI.HUD
             AnimatePositionAndScale();
 
             // Premultiplied alpha: every colour channel is scaled by translucency, not just alpha.
-            float translucency = ComputePreMultipliedTranslucentColor();
+            float translucency = ComputeOpacity();
             Color crossHairColor = new Color(Color.White.ToVector4() * translucency);
 
             _circleSprite.Draw(spriteBatch, crossHairColor);

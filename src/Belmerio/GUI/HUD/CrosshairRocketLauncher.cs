@@ -25,8 +25,8 @@ namespace Belmerio.GUI.HUD
 
         private readonly Rectangle UPPER_LEFT_CORNER_TEXTURE_REGION = new Rectangle(320, 128, 32, 32);
         /// <summary>
-        /// Corner screen regions are offsets from the anchor; X is shifted by DEFAULT_SCREEN_X, but
-        /// Y uses a fixed 360 when positioned.
+        /// Corner screen regions are offsets from the anchor; X is shifted by DEFAULT_SCREEN_X and
+        /// Y by DEFAULT_SCREEN_Y when positioned.
         /// </summary>
         private readonly Rectangle UPPER_LEFT_CORNER_SCREEN_REGION = new Rectangle(-40, -34, 32, 32);
         private readonly Rectangle UPPER_RIGHT_CORNER_TEXTURE_REGION = new Rectangle(352, 128, 32, 32);
@@ -66,11 +66,11 @@ namespace Belmerio.GUI.HUD
             animationClip.Add(new HudAnimationFrame(OVERLAP * firingInterval, new Vector3(0, 0, 0), Vector3.One, 1.0f));
             _animations.Add(0, animationClip);
 
-            _upperLeftCornerSprite = new RegionedSprite(UPPER_LEFT_CORNER_TEXTURE_REGION, UPPER_LEFT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _upperRightCornerSprite = new RegionedSprite(UPPER_RIGHT_CORNER_TEXTURE_REGION, UPPER_RIGHT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _lowerLeftCornerSprite = new RegionedSprite(LOWER_LEFT_CORNER_TEXTURE_REGION, LOWER_LEFT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _lowerRightCornerSprite = new RegionedSprite(LOWER_RIGHT_CORNER_TEXTURE_REGION, LOWER_RIGHT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _sightsSprite = new RegionedSprite(SIGHTS_TEXTURE_REGION, SIGHTS_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
+            _upperLeftCornerSprite = new RegionedSprite(UPPER_LEFT_CORNER_TEXTURE_REGION, UPPER_LEFT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _upperRightCornerSprite = new RegionedSprite(UPPER_RIGHT_CORNER_TEXTURE_REGION, UPPER_RIGHT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _lowerLeftCornerSprite = new RegionedSprite(LOWER_LEFT_CORNER_TEXTURE_REGION, LOWER_LEFT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _lowerRightCornerSprite = new RegionedSprite(LOWER_RIGHT_CORNER_TEXTURE_REGION, LOWER_RIGHT_CORNER_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _sightsSprite = new RegionedSprite(SIGHTS_TEXTURE_REGION, SIGHTS_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
         }
 
         public override void Update(float timeElapsed)
@@ -111,13 +111,13 @@ namespace Belmerio.GUI.HUD
             // Upper corners subtract Y and lower corners add it, so the top pair moves up and the
             // bottom pair moves down while the left and right pairs move apart.
             _upperLeftCornerSprite.screenRegion.Location = new Point(UPPER_LEFT_CORNER_SCREEN_REGION.Location.X - (int)position.X + DEFAULT_SCREEN_X,
-                UPPER_LEFT_CORNER_SCREEN_REGION.Location.Y - (int)position.Y + 360);
+                UPPER_LEFT_CORNER_SCREEN_REGION.Location.Y - (int)position.Y + DEFAULT_SCREEN_Y);
             _upperRightCornerSprite.screenRegion.Location = new Point(UPPER_RIGHT_CORNER_SCREEN_REGION.Location.X + (int)position.X + DEFAULT_SCREEN_X,
-                UPPER_RIGHT_CORNER_SCREEN_REGION.Location.Y - (int)position.Y + 360);
+                UPPER_RIGHT_CORNER_SCREEN_REGION.Location.Y - (int)position.Y + DEFAULT_SCREEN_Y);
             _lowerLeftCornerSprite.screenRegion.Location = new Point(LOWER_LEFT_CORNER_SCREEN_REGION.Location.X - (int)position.X + DEFAULT_SCREEN_X,
-                LOWER_LEFT_CORNER_SCREEN_REGION.Location.Y + (int)position.Y + 360);
+                LOWER_LEFT_CORNER_SCREEN_REGION.Location.Y + (int)position.Y + DEFAULT_SCREEN_Y);
             _lowerRightCornerSprite.screenRegion.Location = new Point(LOWER_RIGHT_CORNER_SCREEN_REGION.Location.X + (int)position.X + DEFAULT_SCREEN_X,
-                LOWER_RIGHT_CORNER_SCREEN_REGION.Location.Y + (int)position.Y + 360);
+                LOWER_RIGHT_CORNER_SCREEN_REGION.Location.Y + (int)position.Y + DEFAULT_SCREEN_Y);
         }
     }
 }

@@ -93,9 +93,9 @@ namespace Belmerio.GUI.HUD
       animationClip.Add(new HudAnimationFrame(OVERLAP * firingInterval, new Vector3(0f, 0f, 0f), Vector3.One, 1f));
       _animations.Add(0, animationClip);
 
-      _leftBracketSprite = new RegionedSprite(LEFT_BRACKET_TEXTURE_REGION, LEFT_BRACKET_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-      _rightBracketSprite = new RegionedSprite(RIGHT_BRACKET_TEXTURE_REGION, RIGHT_BRACKET_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-      _sightSprite = new RegionedSprite(VERTICAL_SIGHT_TEXTURE_REGION, VERTICAL_SIGHT_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+      _leftBracketSprite = new RegionedSprite(LEFT_BRACKET_TEXTURE_REGION, LEFT_BRACKET_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+      _rightBracketSprite = new RegionedSprite(RIGHT_BRACKET_TEXTURE_REGION, RIGHT_BRACKET_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+      _sightSprite = new RegionedSprite(VERTICAL_SIGHT_TEXTURE_REGION, VERTICAL_SIGHT_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ namespace Belmerio.GUI.HUD
 
       // The left bracket moves left and the right bracket moves right by the same X, so they
       // spread symmetrically. The sight moves down by Y.
-      _leftBracketSprite.screenRegion.Location = new Point(LEFT_BRACKET_SCREEN_REGION.Location.X - (int)position.X + DEFAULT_SCREEN_X, (int)LEFT_BRACKET_SCREEN_REGION.Location.Y + DEFAULT_SCREEN_Y);
+      _leftBracketSprite.screenRegion.Location = new Point(LEFT_BRACKET_SCREEN_REGION.Location.X - (int)position.X + DEFAULT_SCREEN_X, LEFT_BRACKET_SCREEN_REGION.Location.Y + DEFAULT_SCREEN_Y);
       _rightBracketSprite.screenRegion.Location = new Point(RIGHT_BRACKET_SCREEN_REGION.Location.X + (int)position.X + DEFAULT_SCREEN_X, RIGHT_BRACKET_SCREEN_REGION.Location.Y + DEFAULT_SCREEN_Y);
       _sightSprite.screenRegion.Location = new Point(VERTICAL_SIGHT_SCREEN_REGION.Location.X + DEFAULT_SCREEN_X, VERTICAL_SIGHT_SCREEN_REGION.Location.Y + (int)position.Y + DEFAULT_SCREEN_Y);
     }

@@ -79,10 +79,10 @@ namespace Belmerio.GUI.HUD
 
             // All sprites share the same diffuse map, so the texture regions are cut from one
             // atlas.
-            _verticalSprite = new RegionedSprite(VERTICAL_SPRITE_TEXTURE_REGION, VERTICAL_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _leftSprite = new RegionedSprite(LEFT_SPRITE_TEXTURE_REGION, LEFT_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _rightSprite = new RegionedSprite(RIGHT_SPRITE_TEXTURE_REGION, RIGHT_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
-            _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[9].DiffuseMap);
+            _verticalSprite = new RegionedSprite(VERTICAL_SPRITE_TEXTURE_REGION, VERTICAL_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _leftSprite = new RegionedSprite(LEFT_SPRITE_TEXTURE_REGION, LEFT_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _rightSprite = new RegionedSprite(RIGHT_SPRITE_TEXTURE_REGION, RIGHT_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _circleSprite = new RegionedSprite(CIRCLE_SPRITE_TEXTURE_REGION, CIRCLE_SPRITE_SCREEN_REGION, Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
         }
 
         public override void Update(float timeElapsed)

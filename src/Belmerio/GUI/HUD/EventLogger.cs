@@ -16,7 +16,7 @@ namespace Belmerio.GUI.HUD
 
         private static float OBJECTIVE_COMPLETE_MESSAGE_DURATION = 10;
 
-        private static readonly Vector2 OBJECTIVE_TEXT_POSITION = new Vector2(640, GUIDimensions.SAFE_FRAME.Top + 80);
+        private static readonly Vector2 OBJECTIVE_TEXT_POSITION = new Vector2(GUIDimensions.CENTER_X, GUIDimensions.SAFE_FRAME.Top + 80);
 
         private static readonly Vector2 OBJECTIVE_SUBTEXT_POSITION = new Vector2(OBJECTIVE_TEXT_POSITION.X, OBJECTIVE_TEXT_POSITION.Y + 36);
 
@@ -74,9 +74,9 @@ namespace Belmerio.GUI.HUD
 
         private static readonly Vector2 MAJOR_EVENT_TEXT_POSITION = OBJECTIVE_TEXT_POSITION;
 
-        private readonly StringBuilder _majorEventText1 = new StringBuilder(128);
+        private readonly StringBuilder _majorEventText = new StringBuilder(128);
 
-        private readonly StringBuilder _majorEventText2 = new StringBuilder(128);
+        private readonly StringBuilder _majorEventTextWithCursor = new StringBuilder(128);
 
         private Vector2 _majorEventTextPosition;
 
@@ -110,10 +110,10 @@ namespace Belmerio.GUI.HUD
         #region lifecycle
         public void Initialize(Game game)
             {
-            _objectiveBackgroundSprite = new RegionedSprite(OBJECTIVE_BACKGROUND_SPRITE_TEXTURE_REGION, OBJECTIVE_BACKGROUND_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[8].DiffuseMap);
-            _objectiveIconSprite = new RegionedSprite(OBJECTIVE_ICON_SPRITE_TEXTURE_REGION, OBJECTIVE_ICON_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[8].DiffuseMap);
-            _objectiveUpperSprite = new RegionedSprite(OBJECTIVE_UPPER_TEXTURE_REGION, OBJECTIVE_UPPER_SCREEN_REGION, MaterialManager.MetaMaterials[8].DiffuseMap);
-            _objectiveLowerSprite = new RegionedSprite(OBJECTIVE_LOWER_TEXTURE_REGION, OBJECTIVE_LOWER_SCREEN_REGION, MaterialManager.MetaMaterials[8].DiffuseMap);
+            _objectiveBackgroundSprite = new RegionedSprite(OBJECTIVE_BACKGROUND_SPRITE_TEXTURE_REGION, OBJECTIVE_BACKGROUND_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
+            _objectiveIconSprite = new RegionedSprite(OBJECTIVE_ICON_SPRITE_TEXTURE_REGION, OBJECTIVE_ICON_SPRITE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
+            _objectiveUpperSprite = new RegionedSprite(OBJECTIVE_UPPER_TEXTURE_REGION, OBJECTIVE_UPPER_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
+            _objectiveLowerSprite = new RegionedSprite(OBJECTIVE_LOWER_TEXTURE_REGION, OBJECTIVE_LOWER_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap);
 
             // The left queue holds scores and suggestions, the right queue pickups, weapons and
             // hints; the last argument differs between the two, and the right queue is anchored to
@@ -262,10 +262,10 @@ namespace Belmerio.GUI.HUD
             {
             // show "_" during half of each pulse interval
             var timeCheck = _majorEventRemainingLifetime % MAJOR_EVENT_PULSE_INTERVAL;
-            var textToShow = _majorEventText1;
+            var textToShow = _majorEventText;
             if (timeCheck > MAJOR_EVENT_PULSE_INTERVAL * 0.5f)
                 {
-                textToShow = _majorEventText2;
+                textToShow = _majorEventTextWithCursor;
                 }
             // fade out over the last second shown
             var fadeMultiple = MathHelper.Min(_majorEventRemainingLifetime, 1f);
@@ -281,12 +281,12 @@ namespace Belmerio.GUI.HUD
         /// </summary>
         private void LogEvent(StringBuilder text, float lifetime)
             {
-            _majorEventText1.Length = 0;
-            _majorEventText1.Append(text);
+            _majorEventText.Length = 0;
+            _majorEventText.Append(text);
             _majorEventRemainingLifetime = lifetime;
-            _majorEventText2.Length = 0;
-            _majorEventText2.Append(text);
-            _majorEventText2.Append("_");
+            _majorEventTextWithCursor.Length = 0;
+            _majorEventTextWithCursor.Append(text);
+            _majorEventTextWithCursor.Append("_");
             // Measures the text without the "_", so the text stays still while the cursor blinks.
             var measuredText = GlobalAccess.TheFontManager.Get(MAJOR_EVENT_FONT).MeasureString(text);
             _majorEventTextPosition = MAJOR_EVENT_TEXT_POSITION;

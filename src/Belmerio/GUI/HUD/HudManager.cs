@@ -459,7 +459,7 @@ namespace Belmerio.GUI.HUD
             IOfficerInterface player = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             // This assumes the current officer always carries an EC_Health component. The cast
             // runs every frame, so a missing component would fail here.
-            EC_Health playerHealth = (EC_Health)((IBaseEntityInterface)player).GetEntityComponent(typeof(EC_Health));
+            EC_Health playerHealth = (EC_Health)player.GetEntityComponent(typeof(EC_Health));
 
             // Health is raised to a configured power so the damage effects can ramp non-linearly.
             // If UnitCurrentHealth runs 0..1 and the power is 2, half health gives 0.25, so the

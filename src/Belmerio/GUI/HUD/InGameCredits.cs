@@ -113,14 +113,14 @@ namespace Belmerio.GUI.HUD
 		private float _timeTillNextCategory = DISPLAY_INTERVAL_LENGTH;
 		private int _textIndex = 0;
 		/// <summary>
-		/// Built with 1 as the smoothing time, matching TITLE_SMOOTH_TIME, so the title fades in
-		/// more slowly than the body text.
+		/// Built with TITLE_SMOOTH_TIME as the smoothing time, so the title fades in more slowly
+		/// than the body text.
 		/// </summary>
-		private readonly FloatCriticalDamper _unitTitleOpacityDamper = new FloatCriticalDamper(0, 1f);
+		private readonly FloatCriticalDamper _unitTitleOpacityDamper = new FloatCriticalDamper(0, TITLE_SMOOTH_TIME);
 		private readonly FloatCriticalDamper _unitTextOpacityDamper = new FloatCriticalDamper(0, TEXT_SMOOTH_TIME);
 		private readonly ViewCreditsPage _viewCreditsPage = new ViewCreditsPage();
 		
-		private readonly GUIEventArgs _tempNextCategoryEvent = new GUIEventArgs(eGUIEventType.IdleDeveloperDisplaySwitch);
+		private readonly GUIEventArgs _nextCategoryEventArgs = new GUIEventArgs(eGUIEventType.IdleDeveloperDisplaySwitch);
 
 
 		public void Initialize()
@@ -203,7 +203,7 @@ namespace Belmerio.GUI.HUD
 			if(_timeTillNextCategory <= 0)
 			{
 				// The event object is shared and posted again on every page change.
-				GUIEvents.Post(this, _tempNextCategoryEvent);
+				GUIEvents.Post(this, _nextCategoryEventArgs);
 				// Only the current values are reset; the targets stay at 1 so each new page fades
 				// in.
 				_unitTitleOpacityDamper.CurrentValue = 0;

@@ -132,7 +132,7 @@ namespace Belmerio.GUI.HUD {
         /// Must match SetupPosition: the map pokes MINIMAP_SAFE_FRAME_OVERLAP pixels past the
         /// top-right corner of the safe frame.
         /// </summary>
-        private static readonly Rectangle MAP_SCREEN_REGION = new Rectangle((int)GUIDimensions.SAFE_FRAME.Right - MAP_SIZE_IN_PIXELS + MINIMAP_SAFE_FRAME_OVERLAP, (int)GUIDimensions.SAFE_FRAME.Top - MINIMAP_SAFE_FRAME_OVERLAP, MAP_SIZE_IN_PIXELS, MAP_SIZE_IN_PIXELS);
+        private static readonly Rectangle MAP_SCREEN_REGION = new Rectangle(GUIDimensions.SAFE_FRAME.Right - MAP_SIZE_IN_PIXELS + MINIMAP_SAFE_FRAME_OVERLAP, GUIDimensions.SAFE_FRAME.Top - MINIMAP_SAFE_FRAME_OVERLAP, MAP_SIZE_IN_PIXELS, MAP_SIZE_IN_PIXELS);
 
         private readonly Rectangle OBJECTIVE_ICON_NEAR_TEXTURE_REGION = new Rectangle(256, 480, 16, 16);
         private readonly Rectangle OBJECTIVE_ICON_FAR_TEXTURE_REGION = new Rectangle(256, 496, 16, 16);
@@ -182,9 +182,9 @@ namespace Belmerio.GUI.HUD {
         private void SetupVertices() {
             Vector2 upperLeft, lowerRight;
 
-            // Turns pixels into clip space for a fixed 1280x720 target, ignoring the real
-            // back-buffer size.
-            upperLeft = new Vector2(_position.X / 1280.0f, _position.Y / 720.0f);
+            // Turns pixels into clip space for a fixed GUIDimensions (1280x720) target, ignoring
+            // the real back-buffer size.
+            upperLeft = new Vector2(_position.X / (float)GUIDimensions.WIDTH, _position.Y / (float)GUIDimensions.HEIGHT);
 
             // Maps [0,1] to [-1,1] and flips Y, because clip-space Y points up while screen Y
             // points down.
@@ -193,7 +193,7 @@ namespace Belmerio.GUI.HUD {
 
             // 0.25 equals 160/1280*2, so the width depends on the 1280 wide target; height uses
             // 160/720*2 in the same way.
-            lowerRight = new Vector2(upperLeft.X + 0.25f, upperLeft.Y - ((MAP_SIZE_IN_PIXELS / 720.0f) * 2.0f));
+            lowerRight = new Vector2(upperLeft.X + 0.25f, upperLeft.Y - ((MAP_SIZE_IN_PIXELS / (float)GUIDimensions.HEIGHT) * 2.0f));
 
             // Upper left
             _vertexArray[0] = new MinimapVertex(new Vector3(upperLeft.X, upperLeft.Y, 0), new Vector2(0.0f, 0.0f), new Vector2(SILHOUETTE_UVS.X, SILHOUETTE_UVS.Y));

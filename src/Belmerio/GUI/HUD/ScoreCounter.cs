@@ -66,8 +66,8 @@ namespace Belmerio.GUI.HUD {
 		float _timeSincePerksReady;
 
 		public void Initialize(Game game) {
-			_smallDpadSprite = new RegionedSprite(DPAD_SPRITE_TEXTURE_REGION, DPAD_SPRITE_SMALL_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-			_bigDpadSprite = new RegionedSprite(DPAD_SPRITE_TEXTURE_REGION, DPAD_SPRITE_BIG_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+			_smallDpadSprite = new RegionedSprite(DPAD_SPRITE_TEXTURE_REGION, DPAD_SPRITE_SMALL_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+			_bigDpadSprite = new RegionedSprite(DPAD_SPRITE_TEXTURE_REGION, DPAD_SPRITE_BIG_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 		}
 
 		#region Public Method Implementations
@@ -223,8 +223,9 @@ namespace Belmerio.GUI.HUD {
 			_lastScoreText.AppendNumber(_lastScore);
 
 			float lastScoreStringWidth = GlobalAccess.TheFontManager.Get(eFont.Labels).MeasureString(_lastScoreText).X;
-			// Centres the popup on x=640; a 60-pixel-wide string starts at 640-30-4=606.
-			_lastScorePosition.X = 640 - (lastScoreStringWidth / 2) + LAST_SCORE_HORIZONTAL_OFFSET;
+			// Centres the popup on GUIDimensions.CENTER_X; a 60-pixel-wide string starts at
+			// 640-30-4=606.
+			_lastScorePosition.X = GUIDimensions.CENTER_X - (lastScoreStringWidth / 2) + LAST_SCORE_HORIZONTAL_OFFSET;
 			_lastScoreAge = 0;
 
 			// Only gains count toward the beacon; score drops never lower it.

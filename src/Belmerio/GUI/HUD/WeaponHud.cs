@@ -88,7 +88,7 @@ namespace Belmerio.GUI.HUD
 			else
 			{
 				// Make an exception so that the large ammo counter will fade out soon after diving.
-				if(_timeSinceShown < TIME_UNTIL_FADE_OUT && ((IBaseEntityInterface)officer).IsInDeepWater()) 
+				if(_timeSinceShown < TIME_UNTIL_FADE_OUT && officer.IsInDeepWater()) 
 				{
 					// Jumping to the threshold starts the fade-out at once instead of after the
 					// usual second.

@@ -122,7 +122,7 @@ namespace Belmerio.GUI.HUD
         {
             // DrawImages uses the crosshair without a null check, so Initialize must run before
             // any drawing.
-            _chainsawVambrace = new RegionedSprite(CHAINSAW_VAMBRACE_TEXTURE_REGION, CHAINSAW_VAMBRACE_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+            _chainsawVambrace = new RegionedSprite(CHAINSAW_VAMBRACE_TEXTURE_REGION, CHAINSAW_VAMBRACE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 
             _crosshair = new CrosshairChainsawVambrace();
             _crosshair.Initialize(fireInterval);

@@ -13,31 +13,31 @@ namespace Belmerio.GUI.HUD
 	{
 		private RegionedSprite _heldLandMine;
 
-		private readonly Rectangle HELD_LANE_MINE_TEXTURE_REGION;
+		private readonly Rectangle HELD_LAND_MINE_TEXTURE_REGION;
 
 		private const int VERTICAL_OFFSET = 94;
 
-		private static readonly Rectangle HELD_LANE_MINE_SCREEN_REGION;
+		private static readonly Rectangle HELD_LAND_MINE_SCREEN_REGION;
 
-		private readonly Vector2 HELD_LANE_MINE_SPARE_AMMO_TEXT_POSITION;
+		private readonly Vector2 HELD_LAND_MINE_SPARE_AMMO_TEXT_POSITION;
 
 		public WeaponHudElementHeldLandMine()
 		{
-			HELD_LANE_MINE_TEXTURE_REGION = new Rectangle(256, 384, 64, 64);
+			HELD_LAND_MINE_TEXTURE_REGION = new Rectangle(256, 384, 64, 64);
 			// Text is anchored at the safe frame's right edge, 120 pixels above the bottom.
-			HELD_LANE_MINE_SPARE_AMMO_TEXT_POSITION = new Vector2(GUIDimensions.SAFE_FRAME.Right, GUIDimensions.SAFE_FRAME.Bottom - 120);
+			HELD_LAND_MINE_SPARE_AMMO_TEXT_POSITION = new Vector2(GUIDimensions.SAFE_FRAME.Right, GUIDimensions.SAFE_FRAME.Bottom - 120);
 		}
 
 		static WeaponHudElementHeldLandMine()
 		{
 			// The icon is 64x64, placed 80 pixels left of the safe frame's right edge and 136
 			// above its bottom.
-			HELD_LANE_MINE_SCREEN_REGION = new Rectangle(GUIDimensions.SAFE_FRAME.Right - 80, GUIDimensions.SAFE_FRAME.Bottom - 136, 64, 64);
+			HELD_LAND_MINE_SCREEN_REGION = new Rectangle(GUIDimensions.SAFE_FRAME.Right - 80, GUIDimensions.SAFE_FRAME.Bottom - 136, 64, 64);
 		}
 
 		public override void Initialize(Game game, float fireInterval)
 		{
-			_heldLandMine = new RegionedSprite(HELD_LANE_MINE_TEXTURE_REGION, HELD_LANE_MINE_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+			_heldLandMine = new RegionedSprite(HELD_LAND_MINE_TEXTURE_REGION, HELD_LAND_MINE_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
 		}
 
 		public override void DrawImages(SpriteBatch spriteBatch, Color color, bool ammoCounterIsVisible)
@@ -50,7 +50,7 @@ namespace Belmerio.GUI.HUD
 			// The cast throws unless the current officer's secondary weapon is a
 			// WeaponHeldLandMine.
 			WeaponHeldLandMine weaponHeldLandMine = (WeaponHeldLandMine)GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Weapons.Secondary;
-			DrawAmmoText(HELD_LANE_MINE_SPARE_AMMO_TEXT_POSITION, weaponHeldLandMine.TotalAmmo, unitOpacity);
+			DrawAmmoText(HELD_LAND_MINE_SPARE_AMMO_TEXT_POSITION, weaponHeldLandMine.TotalAmmo, unitOpacity);
 		}
 	}
 }

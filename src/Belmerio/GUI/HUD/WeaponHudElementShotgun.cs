@@ -17,7 +17,7 @@ namespace Belmerio.GUI.HUD
         /// row 29 pixels higher.
         /// </summary>
         private const int SHOTGUN_SHELL_VERTICAL_GAP = 29;
-        private const int SHOTGUN_RIFLE_BULLET_ROW_SIZE = 8;
+        private const int SHOTGUN_SHELL_ROW_SIZE = 8;
 
         private readonly Rectangle SHOTGUN_FIRST_TEXTURE_REGION;
         private readonly Rectangle SHOTGUN_FIRST_SCREEN_REGION;
@@ -68,8 +68,8 @@ namespace Belmerio.GUI.HUD
                         {
                             // Shell i goes to column i % 8 and row i / 8: shell 10 sits 2 columns
                             // left (34 pixels) and 1 row up (29 pixels) from the first shell.
-                            _shotgunShell.screenRegion.X = SHOTGUN_FIRST_SCREEN_REGION.X - (i % SHOTGUN_RIFLE_BULLET_ROW_SIZE) * SHOTGUN_SHELL_HORIZONTAL_GAP;
-                            int j = i / SHOTGUN_RIFLE_BULLET_ROW_SIZE;
+                            _shotgunShell.screenRegion.X = SHOTGUN_FIRST_SCREEN_REGION.X - (i % SHOTGUN_SHELL_ROW_SIZE) * SHOTGUN_SHELL_HORIZONTAL_GAP;
+                            int j = i / SHOTGUN_SHELL_ROW_SIZE;
                             // The one shell sprite is moved and drawn once per round, so its
                             // screen region ends at the last shell's position.
                             _shotgunShell.screenRegion.Y = SHOTGUN_FIRST_SCREEN_REGION.Y - j * SHOTGUN_SHELL_VERTICAL_GAP;

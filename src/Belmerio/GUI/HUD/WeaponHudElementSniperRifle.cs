@@ -30,20 +30,18 @@ namespace Belmerio.GUI.HUD {
 
         #region Public Method Implementations
         public override void Initialize(Game game, float fireInterval) {
-            // Bullet and icon share the texture of meta material 9; their texture regions must
-            // match that sheet.
-            _sniperBullet = new RegionedSprite(BULLET_TEXTURE_REGION, BULLET_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
-            _sniperIcon = new RegionedSprite(SNIPER_RIFLE_ICON_TEXTURE_REGION, SNIPER_RIFLE_ICON_SCREEN_REGION, MaterialManager.MetaMaterials[9].DiffuseMap);
+            // Bullet and icon share the texture of meta material HUD_01; their texture regions
+            // must match that sheet.
+            _sniperBullet = new RegionedSprite(BULLET_TEXTURE_REGION, BULLET_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
+            _sniperIcon = new RegionedSprite(SNIPER_RIFLE_ICON_TEXTURE_REGION, SNIPER_RIFLE_ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
             _crosshair = new CrosshairSniperRifle();
             _crosshair.Initialize(fireInterval);
         }
 
         public override void DrawImages(SpriteBatch spriteBatch, Color color, bool ammoCounterIsVisible) {
-            // Despite the name, this is the round count in the current clip, and each round draws
-            // one bullet.
-            int remainingClips = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Weapons.RemainingAmmoInCurrentClip();
+            int remainingRoundsInClip = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Weapons.RemainingAmmoInCurrentClip();
 
-            for (int i = 0; ammoCounterIsVisible && i < remainingClips; i++) {
+            for (int i = 0; ammoCounterIsVisible && i < remainingRoundsInClip; i++) {
                 // The shared sprite is moved before each draw, so bullet i sits i*48 pixels left
                 // of the first; 3 rounds put them at X, X-48 and X-96. Zero rounds draw none.
                 _sniperBullet.screenRegion.X = BULLET_SCREEN_REGION.X - (i * SNIPER_RIFLE_BULLET_HORIZONTAL_GAP);

@@ -89,7 +89,7 @@ namespace Belmerio.GUI.MenuLibrary
 		private static readonly string[] OK_MESSAGE_BOX_BUTTON = { "Ok" };
 
 		/// <summary>
-		/// Static and never read in the shown code.
+		/// Unused.
 		/// </summary>
 		private static MenuEventArgs _restartMenuEventArgs = new MenuEventArgs(eMenuEventType.RestartMenu); 
 		//=====================================================================================
@@ -181,8 +181,8 @@ namespace Belmerio.GUI.MenuLibrary
 
 			// Only the item selected at the deepest level picks the description page; items with
 			// no registered page draw nothing extra.
-			StringBuilder selectedMenuItem = _rootMenu.GetSelectedMenuItem(true).Text;
-			int key = selectedMenuItem.GetPlatformSafeHashCode();
+			StringBuilder selectedMenuItemText = _rootMenu.GetSelectedMenuItem(true).Text;
+			int key = selectedMenuItemText.GetPlatformSafeHashCode();
 
 			if (_pages.ContainsKey(key))
 			{
@@ -393,18 +393,18 @@ namespace Belmerio.GUI.MenuLibrary
 		//=====================================================================================
 		private static void OnSliderEvents(MenuSlider slider)
 		{
-			int t = slider.Text.GetPlatformSafeHashCode();
+			int textHashCode = slider.Text.GetPlatformSafeHashCode();
 
-			if (t == SLIDER_MUSIC.GetPlatformSafeHashCode())
+			if (textHashCode == SLIDER_MUSIC.GetPlatformSafeHashCode())
 			{
 				// Slider selection is stored as is; its range is whatever the slider defines.
 				SettingsSingleton.Instance.gameplay.MusicVolume = slider.Selection;
 			}
-			else if (t == SLIDER_BRIGHTNESS.GetPlatformSafeHashCode())
+			else if (textHashCode == SLIDER_BRIGHTNESS.GetPlatformSafeHashCode())
 			{
 				SettingsSingleton.Instance.graphics.Brightness = slider.Selection;
 			}
-			else if (t == SLIDER_LOOK_SENSITIVITY.GetPlatformSafeHashCode())
+			else if (textHashCode == SLIDER_LOOK_SENSITIVITY.GetPlatformSafeHashCode())
 			{
 				SettingsSingleton.Instance.gameplay.LookSensitivity = slider.Selection;
 			}

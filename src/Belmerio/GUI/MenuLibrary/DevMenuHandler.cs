@@ -179,10 +179,10 @@ namespace Belmerio.GUI.MenuLibrary
                     {
                         // Only MenuSpinner senders are acted on; the cast below relies on this
                         // check.
-                        bool isType = sender.GetType() == typeof(MenuSpinner);
-                        bool isFakeEvent = menuEventArgs.Type == eMenuEventType.Spin;
+                        bool senderIsSpinner = sender.GetType() == typeof(MenuSpinner);
+                        bool isSpinEvent = menuEventArgs.Type == eMenuEventType.Spin;
 
-                        if (isType && isFakeEvent)
+                        if (senderIsSpinner && isSpinEvent)
                         {
                             MenuSpinner spinner = ((MenuSpinner)sender);
                             OnSpinnerEvents(spinner);
@@ -248,14 +248,14 @@ namespace Belmerio.GUI.MenuLibrary
 
             if (subMenu != null)
             {
-                subMenu.SetSpinner(FRAME_RATE_SPINNER, (bool)SettingsSingleton.Instance.Dev.DrawFrameRate);
+                subMenu.SetSpinner(FRAME_RATE_SPINNER, SettingsSingleton.Instance.Dev.DrawFrameRate);
                 // The Channels spinner holds an index into eDrawBuffer, not an on/off value;
                 // OnSpinChannels casts Selection back.
                 subMenu.SetSpinner(RENDER_BUFFER_SPINNER, (int)SettingsSingleton.Instance.Dev.DrawBuffer);
-                subMenu.SetSpinner(VERTICAL_SYNC_SPINNER, (bool)SettingsSingleton.Instance.Dev.SynchronizeWithVerticalRetrace);
-                subMenu.SetSpinner(TIME_RULER_SPINNER, (bool)SettingsSingleton.Instance.Dev.DrawTimeRuler);
-                subMenu.SetSpinner(DEBUG_INFO_SPINNER, (bool)SettingsSingleton.Instance.Dev.DrawDebugInfo);
-                subMenu.SetSpinner(DRAW_PHYSICS_SPINNER, (bool)SettingsSingleton.Instance.Dev.DrawPhysics);
+                subMenu.SetSpinner(VERTICAL_SYNC_SPINNER, SettingsSingleton.Instance.Dev.SynchronizeWithVerticalRetrace);
+                subMenu.SetSpinner(TIME_RULER_SPINNER, SettingsSingleton.Instance.Dev.DrawTimeRuler);
+                subMenu.SetSpinner(DEBUG_INFO_SPINNER, SettingsSingleton.Instance.Dev.DrawDebugInfo);
+                subMenu.SetSpinner(DRAW_PHYSICS_SPINNER, SettingsSingleton.Instance.Dev.DrawPhysics);
             }
         }
 
@@ -388,12 +388,12 @@ namespace Belmerio.GUI.MenuLibrary
         // Vizualize
         private static void OnSpinFrameRate(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawFrameRate = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawFrameRate = spinner.IsSetToOn();
         }
 
         private static void OnSpinVerticalSync(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.SynchronizeWithVerticalRetrace = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.SynchronizeWithVerticalRetrace = spinner.IsSetToOn();
         }
         
         /// <summary>
@@ -402,7 +402,7 @@ namespace Belmerio.GUI.MenuLibrary
         /// </summary>
         private void OnSpinTimeRuler(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawTimeRuler = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawTimeRuler = spinner.IsSetToOn();
 
             SOLLETRO_TimeRuler timeRuler = (SOLLETRO_TimeRuler)_game.Services.GetService(typeof(SOLLETRO_TimeRuler));
 
@@ -412,12 +412,12 @@ namespace Belmerio.GUI.MenuLibrary
 
         private static void OnSpinDebugInfo(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawDebugInfo = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawDebugInfo = spinner.IsSetToOn();
         }
 
         private static void OnSpinDrawPhysics(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawPhysics = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawPhysics = spinner.IsSetToOn();
         }
 
         private static void OnSpinChannels(MenuSpinner spinner)
@@ -428,79 +428,79 @@ namespace Belmerio.GUI.MenuLibrary
         // 3D Performance
         private static void OnSpinUberModels(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawUberModels = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawUberModels = spinner.IsSetToOn();
         }
 
         private static void OnSpinLighting(MenuSpinner spinner)
         {
             // One spinner drives both additive and negative lighting, so they are always switched
             // together.
-            SettingsSingleton.Instance.Dev.DrawAdditiveLighting = (bool)spinner.IsSetToOn();
-            SettingsSingleton.Instance.Dev.DrawNegativeLighting = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawAdditiveLighting = spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawNegativeLighting = spinner.IsSetToOn();
         }
 
         private static void OnSpinVisualEffects(MenuSpinner spinner)
         {
             // Turning effects off also stops their updates, not only their drawing.
-            SettingsSingleton.Instance.Dev.UpdateVisualEffects = (bool)spinner.IsSetToOn();
-            SettingsSingleton.Instance.Dev.DrawVisualEffects = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.UpdateVisualEffects = spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawVisualEffects = spinner.IsSetToOn();
         }
         
         private static void OnSpinWater(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawWater = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawWater = spinner.IsSetToOn();
         }
 
         private static void OnSpinEntities(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawEntities = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawEntities = spinner.IsSetToOn();
         }
 
         private static void OnSpinInstancing(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawModelInstances = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawModelInstances = spinner.IsSetToOn();
         }
 
         // 2D Performance
         private static void OnSpinSSAO(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawSSAO = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawSSAO = spinner.IsSetToOn();
         }
 
         private static void OnSpinPostProcessing(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.PostProcessing = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.PostProcessing = spinner.IsSetToOn();
         }
 
         private static void OnSpinMinimap(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawMinimap = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawMinimap = spinner.IsSetToOn();
         }
 
         private static void OnSpinSprites(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawSprites = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawSprites = spinner.IsSetToOn();
         }
 
         private static void OnSpinGUI_Sprites(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DrawHUD_GUI_Sprites = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DrawHUD_GUI_Sprites = spinner.IsSetToOn();
         }
 
         // Cheats
         private static void OnSpinGodMode(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.GodMode = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.GodMode = spinner.IsSetToOn();
         }
 
         private static void OnSpinInfiniteAmmo(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.InfiniteAmmo = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.InfiniteAmmo = spinner.IsSetToOn();
         }
 
         private static void OnSpinDumbAI(MenuSpinner spinner)
         {
-            SettingsSingleton.Instance.Dev.DumbAI = (bool)spinner.IsSetToOn();
+            SettingsSingleton.Instance.Dev.DumbAI = spinner.IsSetToOn();
         }
         #endregion
 

@@ -159,8 +159,8 @@ namespace Belmerio.GUI.MenuLibrary
 		private void AttemptToEnterPauseMenu()
 		{
 			// The pause menu never opens over the dev menu.
-			bool menuIsClosed = !SettingsSingleton.Instance.Gameplay.IsInMainDevMenu;
-			if(menuIsClosed)
+			bool devMenuIsClosed = !SettingsSingleton.Instance.Gameplay.IsInMainDevMenu;
+			if(devMenuIsClosed)
 			{
 				SettingsSingleton.Instance.Gameplay.IsInPauseMenu = true;
 				SettingsSingleton.Instance.Gameplay.IsPaused = true;

@@ -460,10 +460,10 @@ namespace Belmerio.GUI.MenuLibrary
 
         private static void PositionDynmicLight(IGUI_LightInterface dynamicLight, Vector2 position)
         {
-            // Converts 1280x720 screen pixels to the -1..1 range. For example, x 960 gives 0.5; y
-            // is negated after conversion.
-            float x = 2f * ((position.X / 1280f) - 0.5f);
-            float y = 2f * ((position.Y / 720f) - 0.5f);
+            // Converts GUIDimensions (1280x720) screen pixels to the -1..1 range. For example, x 960
+            // gives 0.5; y is negated after conversion.
+            float x = 2f * ((position.X / (float)GUIDimensions.WIDTH) - 0.5f);
+            float y = 2f * ((position.Y / (float)GUIDimensions.HEIGHT) - 0.5f);
             dynamicLight.PositionAndRange = new Vector4(x, -y, 0.5f, TEXT_OUTLINE_COLOR_SMOOTH_TIME);
         }
 

@@ -10,9 +10,9 @@ namespace Belmerio.GUI.MenuLibrary
 	{
 		private RootMenu _rootMenu;
 
-		public TractorBeamMenu(RootMenu _rootMenu)
+		public TractorBeamMenu(RootMenu rootMenu)
 		{
-			this._rootMenu = _rootMenu;
+			_rootMenu = rootMenu;
 			this._rootMenu._receivesLeftStickInput = false;
 			this._rootMenu.SubMenuIndent = 0f;
 			this._rootMenu.SubMenuPush = 0f;

@@ -26,15 +26,15 @@ namespace Belmerio.GUI.ModelViewController
         protected readonly Color SECONDARY_COLOR = GUIHelper.PARAGRAPH_COLOR;
         /// <summary>
         /// Zero width in the texture means the bar draws a single column of texels stretched across
-        /// the full 1280 pixel bar.
+        /// the full GUIDimensions.WIDTH pixel bar.
         /// </summary>
         static readonly Rectangle BAR_TEXTURE_REGION = new Rectangle(320, 448, 0, 64);
         /// <summary>
         /// The bar reaches from 46 pixels above the safe frame bottom to 2 below it, so the prompts
         /// anchored at the bottom sit inside it.
         /// </summary>
-        static readonly Rectangle BAR_SCREEN_REGION = new Rectangle(0, GUIDimensions.SAFE_FRAME.Bottom - 46, 1280, 48);
-        protected readonly Vector2 WEBSITE_POSITION = new Vector2(640, GUIDimensions.SAFE_FRAME.Bottom - 3);
+        static readonly Rectangle BAR_SCREEN_REGION = new Rectangle(0, GUIDimensions.SAFE_FRAME.Bottom - 46, GUIDimensions.WIDTH, 48);
+        protected readonly Vector2 WEBSITE_POSITION = new Vector2(GUIDimensions.CENTER_X, GUIDimensions.SAFE_FRAME.Bottom - 3);
         /// <summary>
         /// The A prompt is right-aligned 128 pixels left of the safe frame edge, leaving room for
         /// the B prompt centred 92 pixels in.

@@ -7,7 +7,7 @@ namespace Belmerio.GUI.ModelViewController
 {
 	public class ViewDeathPage : ViewBasePage
 	{
-		private static readonly Rectangle DEATH_BACKGROUND_SCREEN_REGION = new Rectangle(0, 48, 1280, 272);
+		private static readonly Rectangle DEATH_BACKGROUND_SCREEN_REGION = new Rectangle(0, 48, GUIDimensions.WIDTH, 272);
 		private readonly Vector2 DEATH_MESSAGE_TEXT_POSITION;
 		private readonly Vector2 START_BUTTON_POSITION;
 		

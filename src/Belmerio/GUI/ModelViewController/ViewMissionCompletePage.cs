@@ -256,21 +256,21 @@ namespace Belmerio.GUI.ModelViewController
 		{
 			// Kills are divided by total hostiles as floats, so zero hostiles gives infinity or
 			// NaN instead of an exception.
-			float num = (float)GlobalAccess.TheStatisticsManager.Gameplay.TotalKills / (float)GlobalAccess.TheEntityManager.TotalHostiles;
+			float killRatio = (float)GlobalAccess.TheStatisticsManager.Gameplay.TotalKills / (float)GlobalAccess.TheEntityManager.TotalHostiles;
 			// NaN fails every comparison, so 0/0 gives one star.
-			if (num >= EXTERMINATION_5_STAR_PERCENTAGE)
+			if (killRatio >= EXTERMINATION_5_STAR_PERCENTAGE)
 			{
 				return 5;
 			}
-			if (num >= EXTERMINATION_4_STAR_PERCENTAGE)
+			if (killRatio >= EXTERMINATION_4_STAR_PERCENTAGE)
 			{
 				return 4;
 			}
-			if (num >= EXTERMINATION_3_STAR_PERCENTAGE)
+			if (killRatio >= EXTERMINATION_3_STAR_PERCENTAGE)
 			{
 				return 3;
 			}
-			if (num >= EXTERMINATION_2_STAR_PERCENTAGE)
+			if (killRatio >= EXTERMINATION_2_STAR_PERCENTAGE)
 			{
 				return 2;
 			}
@@ -302,19 +302,19 @@ namespace Belmerio.GUI.ModelViewController
 		private int GetSpeedStars()
 		{
 			float timeTakenInSeconds = GlobalAccess.TheStatisticsManager.Gameplay.TimeTakenInSeconds;
-			if (timeTakenInSeconds <= (float)SPEED_5_STAR_MAXIMUM_TIME_TAKEN)
+			if (timeTakenInSeconds <= SPEED_5_STAR_MAXIMUM_TIME_TAKEN)
 			{
 				return 5;
 			}
-			if (timeTakenInSeconds <= (float)SPEED_4_STAR_MAXIMUM_TIME_TAKEN)
+			if (timeTakenInSeconds <= SPEED_4_STAR_MAXIMUM_TIME_TAKEN)
 			{
 				return 4;
 			}
-			if (timeTakenInSeconds <= (float)SPEED_3_STAR_MAXIMUM_TIME_TAKEN)
+			if (timeTakenInSeconds <= SPEED_3_STAR_MAXIMUM_TIME_TAKEN)
 			{
 				return 3;
 			}
-			if (timeTakenInSeconds <= (float)SPEED_2_STAR_MAXIMUM_TIME_TAKEN)
+			if (timeTakenInSeconds <= SPEED_2_STAR_MAXIMUM_TIME_TAKEN)
 			{
 				return 2;
 			}
@@ -323,20 +323,20 @@ namespace Belmerio.GUI.ModelViewController
 
 		private static void SetupMinorStatistic(MinorStatistic minorStatistic, eTextTag statisticNameTag, eTextTag statisticValueTag, Vector2 position, float delay)
 		{
-			StringBuilder stringBuilder = LocalizationHelper.GetStringBuilder(statisticNameTag);
-			StringBuilder stringBuilder2 = LocalizationHelper.GetStringBuilder(statisticValueTag);
-			minorStatistic.Setup(stringBuilder, stringBuilder2, position, delay);
+			StringBuilder nameText = LocalizationHelper.GetStringBuilder(statisticNameTag);
+			StringBuilder valueText = LocalizationHelper.GetStringBuilder(statisticValueTag);
+			minorStatistic.Setup(nameText, valueText, position, delay);
 		}
 
 		private static void SetupMinorStatistic(MinorStatistic minorStatistic, eTextTag statisticNameTag, int statisticValue, Vector2 position, float delay)
 		{
-			StringBuilder stringBuilder = LocalizationHelper.GetStringBuilder(statisticNameTag);
+			StringBuilder nameText = LocalizationHelper.GetStringBuilder(statisticNameTag);
 			// A new builder is made on each call, because the statistic may keep a reference to
 			// it.
-			StringBuilder stringBuilder2 = new StringBuilder(128);
-			stringBuilder2.Length = 0;
-			stringBuilder2.AppendNumber(statisticValue);
-			minorStatistic.Setup(stringBuilder, stringBuilder2, position, delay);
+			StringBuilder valueText = new StringBuilder(128);
+			valueText.Length = 0;
+			valueText.AppendNumber(statisticValue);
+			minorStatistic.Setup(nameText, valueText, position, delay);
 		}
 	}
 }

@@ -44,23 +44,23 @@ namespace Belmerio.GUI.ModelViewController
                 GlobalAccess.TheStewContentManager,
                 eSpriteMaterial.Menu01);
 
-            // The text is measured so it can be centred on the 1280 by 720 layout; 640 and 360 are
-            // the screen's horizontal and vertical centre.
-            var size = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(
+            // The text is measured so it can be centred on the screen; GUIDimensions.CENTER_X and
+            // GUIDimensions.CENTER_Y are the screen's horizontal and vertical centre.
+            var byTextSize = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(
                 LocalizationHelper.GetStringBuilder(eTextTag.PageVelrotoGamesBy));
 
             // With the offset at -32 this places the "by" line above centre: for text
             // 20 high, y = 360 - (20 - 4 + 32) = 312.
-            this._velrotoGamesByPosition = new Vector2(640 - (size.X / 2), 360 - (size.Y - 4 - ViewVelrotoGamesPresentsPage.VELROTO_PRESENTS_VERTICAL_OFFSET));
+            this._velrotoGamesByPosition = new Vector2(GUIDimensions.CENTER_X - (byTextSize.X / 2), GUIDimensions.CENTER_Y - (byTextSize.Y - 4 - ViewVelrotoGamesPresentsPage.VELROTO_PRESENTS_VERTICAL_OFFSET));
 
             // The "Velroto Games" line is measured separately because its localized width differs from
             // the first line.
-            var size2 = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(
+            var velrotoGamesTextSize = GlobalAccess.TheFontManager.Get(eFont.Intermission).MeasureString(
                 LocalizationHelper.GetStringBuilder(eTextTag.PageVelrotoGames));
 
             // With the offset at -32 this line sits at y = 328, so it is still drawn below the
             // first line but shares the same negative offset.
-            this._velrotoGamesPosition = new Vector2(640 - (size2.X / 2), 360 + ViewVelrotoGamesPresentsPage.VELROTO_PRESENTS_VERTICAL_OFFSET);
+            this._velrotoGamesPosition = new Vector2(GUIDimensions.CENTER_X - (velrotoGamesTextSize.X / 2), GUIDimensions.CENTER_Y + ViewVelrotoGamesPresentsPage.VELROTO_PRESENTS_VERTICAL_OFFSET);
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Belmerio.GUI.WorldIcons
 		{
 			var textureRegion = new Rectangle(SEARCHABLE_TEXTURE_X, SEARCHABLE_TEXTURE_Y, SEARCHABLE_TEXTURE_WIDTH, SEARCHABLE_TEXTURE_HEIGHT);
 			var screenRegion = new Rectangle(0, 0, SEARCHABLE_SCREEN_WIDTH, SEARCHABLE_SCREEN_HEIGHT);
-			Texture2D texture = MaterialManager.MetaMaterials[9].DiffuseMap;
+			Texture2D texture = MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap;
 			_searchable = new RegionedSprite(textureRegion, screenRegion, texture);
 		}
 		

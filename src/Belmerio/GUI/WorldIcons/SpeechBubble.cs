@@ -64,7 +64,7 @@ namespace Belmerio.GUI.WorldIcons
                 _bubble.screenRegion.Y = (int)(_screenPosition.Y + 0.5f + OFFSET_Y);
 
                 // Centres the icon in the bubble: (80 - 32) / 2 = 24 pixels in.
-                int horizontalOffset = (int)((float)(BUBBLE_SCREEN_WIDTH - ICON_SCREEN_BREADTH) / 2.0f);
+                int horizontalOffset = (int)((BUBBLE_SCREEN_WIDTH - ICON_SCREEN_BREADTH) / 2.0f);
                 _icon.screenRegion.X = _bubble.screenRegion.X + horizontalOffset;
                 _icon.screenRegion.Y = _bubble.screenRegion.Y + ICON_SCREEN_OFFSET_Y;
             }
@@ -96,18 +96,18 @@ namespace Belmerio.GUI.WorldIcons
         {
             Rectangle textureRegion = new Rectangle(BUBBLE_TEXTURE_X, BUBBLE_TEXTURE_Y, BUBBLE_TEXTURE_WIDTH, BUBBLE_TEXTURE_HEIGHT);
             Rectangle screenRegion = new Rectangle(0, 0, BUBBLE_SCREEN_WIDTH, BUBBLE_SCREEN_HEIGHT);
-            Texture2D lowRenderTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap;
+            Texture2D fontsTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap;
 
-            _bubble = new RegionedSprite(textureRegion, screenRegion, lowRenderTexture);
+            _bubble = new RegionedSprite(textureRegion, screenRegion, fontsTexture);
         }
 
         private void SetupIcon()
         {
             Rectangle textureRegion = getIconTextureRegion();
             Rectangle screenRegion = new Rectangle(0, 0, ICON_SCREEN_BREADTH, ICON_SCREEN_BREADTH);
-            Texture2D lowRenderTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap;
+            Texture2D fontsTexture = Belmerio.Engine.Graphics.MaterialManager.MetaMaterials[(int)eSpriteMaterial.Fonts01].DiffuseMap;
 
-            _icon = new RegionedSprite(textureRegion, screenRegion, lowRenderTexture);
+            _icon = new RegionedSprite(textureRegion, screenRegion, fontsTexture);
         }
 
         private Rectangle getIconTextureRegion()
