@@ -4,7 +4,7 @@ namespace ContentGen;
 static partial class Data
 {
 	abstract record Item(string Text);
-	/// <summary>Args: the event names the button may post, first declared one wins (names are being reconciled).</summary>
+	/// <summary>Args: the event names the button may post, first declared one wins.</summary>
 	record Button(string Text, params string[] Args) : Item(Text);
 	record Sub(string Text, params Item[] Items) : Item(Text);
 	record Root(string Text) : Item(Text);

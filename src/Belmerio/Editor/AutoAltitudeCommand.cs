@@ -32,11 +32,11 @@ namespace Belmerio.Editor
 
 			int restoreHectometerColumn = EditorContext.CurrentHectometerColumn;
 			int restoreHectometerRow = EditorContext.CurrentHectometerRow;
-			// Walks a fixed 10 by 20 grid of sections, 200 load-and-save passes in all.
-			for ( int hectometerColumn = 0; hectometerColumn < 10; hectometerColumn ++ )
+			// Walks the whole 10 by 20 world grid, 200 load-and-save passes in all.
+			for ( int hectometerColumn = 0; hectometerColumn < World.COLUMNS; hectometerColumn ++ )
 			{
 				EditorContext.CurrentHectometerColumn = hectometerColumn;
-				for ( int hectometerRow = 0; hectometerRow < 20; hectometerRow ++ )
+				for ( int hectometerRow = 0; hectometerRow < World.ROWS; hectometerRow ++ )
 				{
 					EditorContext.CurrentHectometerRow = hectometerRow;
 					new LoadHectometerCommand( _editorContext.GetCurrentHectometerPathAndFilename(), _worldModels, _lights, _editorContext ).Execute();

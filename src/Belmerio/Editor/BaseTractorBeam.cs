@@ -124,8 +124,8 @@ namespace Belmerio.Editor
             // Height is dropped, so a model directly below or above the paste point counts as
             // distance zero.
             Vector2 position2D = new Vector2(this.PastePosition.X, this.PastePosition.Z);
-            Vector2 temp = new Vector2(position.X, position.Z);
-            float distanceTo2D = (position2D - temp).Length();
+            Vector2 otherPosition2D = new Vector2(position.X, position.Z);
+            float distanceTo2D = (position2D - otherPosition2D).Length();
             return distanceTo2D;
         }
 
@@ -215,10 +215,10 @@ namespace Belmerio.Editor
 
             // Make sure that the tractor beam isn't too far below the
             // ground (at the current X/Z position).
-            float lowestGroundAltitude = HitRayHelper.ComputeTerrainAltitude(_theBeamTransform.PastePosition);
+            float groundAltitude = HitRayHelper.ComputeTerrainAltitude(_theBeamTransform.PastePosition);
             // Terrain height is sampled at the paste point, so the band follows the ground under
             // the beam as it moves.
-            float minimumPermittedAltitude = lowestGroundAltitude + MINIMUM_ALTITUDE_BELOW_GROUND;
+            float minimumPermittedAltitude = groundAltitude + MINIMUM_ALTITUDE_BELOW_GROUND;
             if (_theBeamTransform.PastePosition.Y < minimumPermittedAltitude)
             {
                 // When the beam is too low a Raise event is posted, and when too high a Lower
@@ -229,10 +229,10 @@ namespace Belmerio.Editor
 
             // Make sure the tractor beam is not above the maximum permitted
             // distance above the ground (at the current X/Z position).
-            float highestGroundAltitude = lowestGroundAltitude + MAXIMUM_ALTITUDE_ABOVE_GROUND;
+            float maximumPermittedAltitude = groundAltitude + MAXIMUM_ALTITUDE_ABOVE_GROUND;
             // Both checks run every frame, so an out-of-band beam keeps posting one event per
             // frame until it is back inside.
-            if (_theBeamTransform.PastePosition.Y > highestGroundAltitude)
+            if (_theBeamTransform.PastePosition.Y > maximumPermittedAltitude)
             {
                 _tractorBeamEventArgs.Setup(eTractorBeamEventType.Lower, PastePosition);
                 TractorBeamEvents.Post(this, _tractorBeamEventArgs);
@@ -268,16 +268,13 @@ namespace Belmerio.Editor
 
         public virtual void Lower()
         {
-            // Matches ALTITUDE_STEP; both should be changed together.
-            const float STEP_SIZE = 0.5f;
-
             float currentFloatingObjectAltitude = _theBeamTransform.FloatingObjectAltitude;
 
             // Adjust desired altitude.
             const float MINIMUM_ALTITUDE_BELOW_GROUND = -25.0f;
-            float desiredFloatingObjectAltitude = currentFloatingObjectAltitude - STEP_SIZE;
-            float lowestGroundAltitude = HitRayHelper.ComputeTerrainAltitude(_theBeamTransform.PastePosition);
-            float minimumPermittedAltitude = lowestGroundAltitude + MINIMUM_ALTITUDE_BELOW_GROUND;
+            float desiredFloatingObjectAltitude = currentFloatingObjectAltitude - ALTITUDE_STEP;
+            float groundAltitude = HitRayHelper.ComputeTerrainAltitude(_theBeamTransform.PastePosition);
+            float minimumPermittedAltitude = groundAltitude + MINIMUM_ALTITUDE_BELOW_GROUND;
             // A step that would cross the limit is refused outright, not clamped, so the altitude
             // can stop up to 0.5 short of the floor.
             if (desiredFloatingObjectAltitude >= minimumPermittedAltitude)
@@ -288,15 +285,13 @@ namespace Belmerio.Editor
 
         public virtual void Raise()
         {
-            const float STEP_SIZE = 0.5f;   // How much altitude is added.
-
             float currentFloatingObjectAltitude = _theBeamTransform.FloatingObjectAltitude;
 
             // Adjust desired altitude.
             const float MAXIMUM_ALTITUDE_ABOVE_GROUND = 25.01f;
-            float desiredFloatingObjectAltitude = currentFloatingObjectAltitude + STEP_SIZE;
-            float lowestGroundAltitude = HitRayHelper.ComputeTerrainAltitude(_theBeamTransform.PastePosition);
-            float maximumPermittedAltitude = lowestGroundAltitude + MAXIMUM_ALTITUDE_ABOVE_GROUND;
+            float desiredFloatingObjectAltitude = currentFloatingObjectAltitude + ALTITUDE_STEP;
+            float groundAltitude = HitRayHelper.ComputeTerrainAltitude(_theBeamTransform.PastePosition);
+            float maximumPermittedAltitude = groundAltitude + MAXIMUM_ALTITUDE_ABOVE_GROUND;
             // As with Lower, a step past the ceiling is rejected, not clamped; with ground 0 and
             // altitude 25.0 the next step to 25.5 is refused.
             if (desiredFloatingObjectAltitude <= maximumPermittedAltitude)

@@ -138,17 +138,17 @@ namespace Belmerio.Editor
 		/// World drawing is delegated to whichever submode is current, so each submode must also
 		/// implement IDrawWorldInterface.
 		/// </summary>
-		public void DrawSingleSidedUberModels() { ((IDrawWorldInterface)_submodes[CurrentMode]).DrawSingleSidedUberModels(); }
-		public void QueueModelInstances() { ((IDrawWorldInterface)_submodes[CurrentMode]).QueueModelInstances(); }
-		public void DrawModels() { ((IDrawWorldInterface)_submodes[CurrentMode]).DrawModels(); }
+		public void DrawSingleSidedUberModels() { _submodes[CurrentMode].DrawSingleSidedUberModels(); }
+		public void QueueModelInstances() { _submodes[CurrentMode].QueueModelInstances(); }
+		public void DrawModels() { _submodes[CurrentMode].DrawModels(); }
 		public void QueueAdditiveLighting() { _pointLightBatch.Queue(); }
 		public void QueueNegativeLighting() { }
-		public void DrawParticles() { ((IDrawWorldInterface)_submodes[CurrentMode]).DrawParticles(); }
+		public void DrawParticles() { _submodes[CurrentMode].DrawParticles(); }
 		public void QueueAlphaBlendedModelInstances() { }
 
 		public void QueueAdditiveModelInstances()
 		{
-			((IDrawWorldInterface)GlobalAccess.TheScene).QueueAdditiveModelInstances();
+			GlobalAccess.TheScene.QueueAdditiveModelInstances();
 			// The active beam's models are drawn in the additive pass, after the scene's own
 			// additive instances.
 			_currentBeam.DrawModels(_game.GraphicsDevice);
@@ -162,7 +162,7 @@ namespace Belmerio.Editor
 				SOLLETRO_DebugText.LastLine.Append("         Submode: ");
 				SOLLETRO_DebugText.LastLine.Append(CurrentMode.ToString());
 
-				((IDrawSpritesInterface)_submodes[CurrentMode]).DrawSprites(spriteBatch);
+				_submodes[CurrentMode].DrawSprites(spriteBatch);
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				((IDrawSpritesInterface)_submodes[CurrentMode]).DrawGUI(guiLightManager);
+				_submodes[CurrentMode].DrawGUI(guiLightManager);
 				_currentBeam.DrawGUI(guiLightManager);
 			}
 		}
@@ -341,10 +341,10 @@ namespace Belmerio.Editor
 		public string GetCurrentHectometerPathAndFilename()
 		{
 			// This builds the tile file name from the column and the folder from the row.
-			string filenameWithoutExtension = FileNames.GetHectometerFilenameWithoutExtension(CurrentHectometerColumn) + ".xml";
-			string linuxPathAndFilename = "MetadataContent\\Content\\" + FileNames.GetHectometerPath(CurrentHectometerRow) + filenameWithoutExtension;
+			string filename = FileNames.GetHectometerFilenameWithoutExtension(CurrentHectometerColumn) + ".xml";
+			string relativePathAndFilename = "MetadataContent\\Content\\" + FileNames.GetHectometerPath(CurrentHectometerRow) + filename;
 			// The tiles are kept in the game's own folder, where the editor may write them.
-			return System.IO.Path.Combine(AppContext.BaseDirectory, linuxPathAndFilename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+			return System.IO.Path.Combine(AppContext.BaseDirectory, relativePathAndFilename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
 		}
 
 		private void OnTractorBeamEvents(object sender, TractorBeamEventArgs tractorBeamEventArgs)
@@ -531,8 +531,8 @@ namespace Belmerio.Editor
 			// A hectometer tile is 100 world units per side, and the grid is clamped to columns
 			// 0–9 and rows 0–19. For example, a paste position of X=537.2, Z=1350 gives column 5,
 			// row 13, and X=-40 clamps to column 0.
-			CurrentHectometerColumn = (int)MathHelper.Clamp(_currentBeam.PastePosition.X / 100.0f, MINIMUM_COLUMN, MAXIMUM_COLUMN);
-			CurrentHectometerRow = (int)MathHelper.Clamp(_currentBeam.PastePosition.Z / 100.0f, MINIMUM_ROW, MAXIMUM_ROW);
+			CurrentHectometerColumn = (int)MathHelper.Clamp(_currentBeam.PastePosition.X / Hectometer.BREADTH, MINIMUM_COLUMN, MAXIMUM_COLUMN);
+			CurrentHectometerRow = (int)MathHelper.Clamp(_currentBeam.PastePosition.Z / Hectometer.BREADTH, MINIMUM_ROW, MAXIMUM_ROW);
 
 			var command = new LoadHectometerCommand(GetCurrentHectometerPathAndFilename(), _worldModels, _lights, this);
 			// This runs the load directly instead of going through _historyList, so tile loads
@@ -575,8 +575,8 @@ namespace Belmerio.Editor
 		/// </summary>
 		private static bool HaveMovedToBeyond(int hectometerUnit, float worldUnit)
 		{
-			float minimum = hectometerUnit * 100; 
-			float maximum = (hectometerUnit + 1) * 100;
+			float minimum = hectometerUnit * Hectometer.BREADTH; 
+			float maximum = (hectometerUnit + 1) * Hectometer.BREADTH;
 			if (worldUnit < minimum || worldUnit > maximum)
 			{
 				return true;

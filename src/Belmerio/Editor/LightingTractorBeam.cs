@@ -231,7 +231,7 @@ namespace Belmerio.Editor
 				positionAndRadius.Y,
 				positionAndRadius.Z );
 
-			Color tantaPasteLightColor = new Color( theBeamGraphics.BeamColor.Outer.ToVector4() );
+			Color pasteLightColor = new Color( theBeamGraphics.BeamColor.Outer.ToVector4() );
 
 			// Selecting keeps the beam's outer colour; placing shows the chosen hue and saturation
 			// at full value.
@@ -241,20 +241,20 @@ namespace Belmerio.Editor
 				float lightValueUnit = 1.0f;
 				// The hue is wrapped into 0 to 360 before conversion, as a spinner at its last
 				// item could give a value close to 360.
-				MoreMathHelper.HSVtoRGB( _lightHueInDegrees % 360.0f, lightSaturationUnit, lightValueUnit, ref tantaPasteLightColor );
+				MoreMathHelper.HSVtoRGB( _lightHueInDegrees % 360.0f, lightSaturationUnit, lightValueUnit, ref pasteLightColor );
 			}
 
 			_originSphere.Draw( lightTransform, Color.White );
 
 			_innerBoundingSphere.SetScale( new Vector3( lightDiameter ) );
-			_innerBoundingSphere.Draw( lightTransform, tantaPasteLightColor );
+			_innerBoundingSphere.Draw( lightTransform, pasteLightColor );
 
 			// The outer shell is 0.15 wider than the inner sphere, so it stays visible around it.
 			_outerBoundingSphere.SetScale( new Vector3( lightDiameter + OUTER_BOUNDING_SPHERE_OFFSET ) );
-			_outerBoundingSphere.Draw( lightTransform, tantaPasteLightColor );
+			_outerBoundingSphere.Draw( lightTransform, pasteLightColor );
 			// Drawing is where the placement colour is captured: LightColorAndPower only takes the
 			// new hue and saturation after a draw, with power kept.
-			_lightColorAndPower = new Vector4( tantaPasteLightColor.ToVector3(), _lightColorAndPower.W );
+			_lightColorAndPower = new Vector4( pasteLightColor.ToVector3(), _lightColorAndPower.W );
 		}
 
 		protected override void UpdateColors()
@@ -266,14 +266,14 @@ namespace Belmerio.Editor
 			}
 			else
 			{
-				Color tantaPasteLightColor = new Color( OUTER_PASTE_LIGHT_COLOR.ToVector4() );
+				Color pasteLightColor = new Color( OUTER_PASTE_LIGHT_COLOR.ToVector4() );
 
 				// Beam colour uses a fixed 0.5 saturation, whatever the Saturation spinner says,
 				// so the beam shows only the hue.
-				MoreMathHelper.HSVtoRGB( _lightHueInDegrees, 0.5f, 1.0f, ref tantaPasteLightColor );
+				MoreMathHelper.HSVtoRGB( _lightHueInDegrees, 0.5f, 1.0f, ref pasteLightColor );
 
-				theBeamGraphics.BeamColor.innerColor.TargetValue = tantaPasteLightColor.ToVector4();
-				theBeamGraphics.BeamColor.outerColor.TargetValue = tantaPasteLightColor.ToVector4();
+				theBeamGraphics.BeamColor.innerColor.TargetValue = pasteLightColor.ToVector4();
+				theBeamGraphics.BeamColor.outerColor.TargetValue = pasteLightColor.ToVector4();
 			}
 		}
 
@@ -330,7 +330,7 @@ namespace Belmerio.Editor
 				Vector2 position =
 					new Vector2(
 						640.0f,
-						(float)GUIDimensions.SAFE_FRAME.Bottom );
+						GUIDimensions.SAFE_FRAME.Bottom );
 
 				ButtonLabelHelper.DrawButton( eButtonType.BButton, text, position, eTextAlignment.Right );
 			}
@@ -402,8 +402,8 @@ namespace Belmerio.Editor
 		{
 			int valueCount = spinner.SpinnerItems.Count;
 
-			int right = spinner.Selection;
-			float amount = right / ( float ) valueCount;
+			int selection = spinner.Selection;
+			float amount = selection / ( float ) valueCount;
 
 			return amount;
 		}

@@ -314,11 +314,11 @@ namespace Belmerio.Editor
         private static Color GetPrimitiveCountColor()
         {
             // Set up colour values.
-            float hue = (float)EditorContext.PrimitiveCount / (float)GameConstants.MAX_TRIS_PER_LEVEL;
-            MoreMathHelper.ClampToUnitRange(ref hue);
+            float unitTriangleBudgetUsed = (float)EditorContext.PrimitiveCount / (float)GameConstants.MAX_TRIS_PER_LEVEL;
+            MoreMathHelper.ClampToUnitRange(ref unitTriangleBudgetUsed);
             // The clamped ratio is mapped from 240 degrees (blue) at zero tris down to 0 (red) at
             // the budget; half the budget gives 120 (green).
-            float degrees = (1 - hue) * 240.0f;
+            float degrees = (1 - unitTriangleBudgetUsed) * 240.0f;
             Color countColor = Color.Green;
             MoreMathHelper.HSVtoRGB(degrees, 1.0f, 1.0f, ref countColor);
 

@@ -210,7 +210,7 @@ namespace Belmerio.Editor
             {
                 // Up moves toward the root level and wraps from the root to the models level; Down
                 // moves the other way.
-                if (Selection == 0)
+                if (Selection == eModelsModeSelection.RootCategory)
                 {
                     Selection = eModelsModeSelection.Models;
                 }
@@ -339,8 +339,7 @@ namespace Belmerio.Editor
         {
             Color color = BaseTractorBeam.INACTIVE_TEXT_COLOR;
             string text = "Root:   " + Rootcategory + "  ";
-            // Selection 0 is the RootCategory level.
-            if (Selection == 0)
+            if (Selection == eModelsModeSelection.RootCategory)
             {
                 color = BaseTractorBeam.ACTIVE_TEXT_COLOR;
                 color.A = GUIHelper.SelectionPulser;
@@ -355,11 +354,9 @@ namespace Belmerio.Editor
 
         private string GetHighlightedModelDetails(eModelType modelType)
         {
-            string details = modelType.ToString();
             // "n0" adds group separators and drops decimals, so 12345 triangles shows as "12,345".
             string numTris = string.Format("{0:n0}", ModelManager.theMetaModels[(int)modelType].PrimitiveCount);
-            details = "'" + modelType + " - " + numTris + " tris'";
-            return details;
+            return "'" + modelType + " - " + numTris + " tris'";
         }
 
         private bool IsValidModel(Dictionary<eModelSubcategory, SmartList<eModelType>> modelDictionary)

@@ -60,13 +60,13 @@ namespace Belmerio.Editor
 
 		private Vector3 CalculatePosition()
 		{
-			Vector3 alignedAugered = _position / GRID_INTERVAL;
+			Vector3 gridSteps = _position / GRID_INTERVAL;
 			// Snaps X and Z to 0.5 steps; adding 0.1 keeps values like 1.999 from dropping a step,
 			// and the int cast truncates toward zero, so negative positions snap upward. Y is left
 			// unsnapped.
-			alignedAugered.X = ( int ) ( alignedAugered.X + 0.1f );
-			alignedAugered.Z = ( int ) ( alignedAugered.Z + 0.1f );
-			Vector3 position = ( alignedAugered * GRID_INTERVAL ) + RandomModelPosition();
+			gridSteps.X = ( int ) ( gridSteps.X + 0.1f );
+			gridSteps.Z = ( int ) ( gridSteps.Z + 0.1f );
+			Vector3 position = ( gridSteps * GRID_INTERVAL ) + RandomModelPosition();
 			return position;
 		}
 

@@ -47,11 +47,11 @@ namespace Belmerio.Editor
 
         private void CreateBeamPrimitives(GraphicsDevice graphicsDevice)
         {
-            centreCylinder = new CylinderPrimitive(graphicsDevice, 100f, CENTRE_DIAMETER, CYLINDER_TESSELLATION, CENTRE_UNIT_ALPHA);
+            centreCylinder = new CylinderPrimitive(graphicsDevice, BaseTractorBeam.HEIGHT, CENTRE_DIAMETER, CYLINDER_TESSELLATION, CENTRE_UNIT_ALPHA);
             // The inner cylinder's alpha is read from BeamColor once, at creation; later changes
             // to BeamColor do not change it.
-            innerCylinder = new CylinderPrimitive(graphicsDevice, 100f, INNER_DIAMETER, CYLINDER_TESSELLATION, BeamColor.UnitAdditiveAlpha);
-            outerCylinder = new CylinderPrimitive(graphicsDevice, 100f, OUTER_DIAMETER, CYLINDER_TESSELLATION, 0f);
+            innerCylinder = new CylinderPrimitive(graphicsDevice, BaseTractorBeam.HEIGHT, INNER_DIAMETER, CYLINDER_TESSELLATION, BeamColor.UnitAdditiveAlpha);
+            outerCylinder = new CylinderPrimitive(graphicsDevice, BaseTractorBeam.HEIGHT, OUTER_DIAMETER, CYLINDER_TESSELLATION, 0f);
         }
 
         private void DrawBeam(Matrix beamMatrix, GraphicsDevice graphicsDevice)

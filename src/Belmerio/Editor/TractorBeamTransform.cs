@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using Belmerio.Core;
+using Belmerio.Engine.Graphics;
 
 namespace Belmerio.Editor
 {
@@ -84,7 +85,7 @@ namespace Belmerio.Editor
             _floater = new Floater( FLOAT_VARIANCE, FLOAT_SMOOTH_TIME, FLOAT_ORIENTATION_INTERVAL, FLOAT_ORIENTATION_INTERVAL_VARIANCE );
             // Each map section spans 100 units on X and Z, so column 2, row 3 starts at (200, 50,
             // 300); the offset then puts the beam at the section's centre, (250, 50, 350).
-            var tractorBeamPosition = new  Vector3( EditorContext.CurrentHectometerColumn * 100f, Y_POSITION, EditorContext.CurrentHectometerRow * 100f );
+            var tractorBeamPosition = new  Vector3( EditorContext.CurrentHectometerColumn * (float)Hectometer.BREADTH, Y_POSITION, EditorContext.CurrentHectometerRow * (float)Hectometer.BREADTH );
             tractorBeamPosition += INITIAL_POSITION_OFFSET;
             _translationDamper.CurrentValue = tractorBeamPosition;
             _translationDamper.TargetValue = tractorBeamPosition;
@@ -93,7 +94,7 @@ namespace Belmerio.Editor
         /// Input is read before the dampers update so a step taken this frame starts easing in at
         /// once; both matrices are built last from the updated values.
         /// </summary>
-        public void Update( BaseTractorBeam tractorBeam, float timeElapsed, Vector3 boundingBox )
+        public void Update( BaseTractorBeam tractorBeam, float timeElapsed, Vector3 boundingBoxSize )
         {
             ProcessThumbstick( timeElapsed );
             
@@ -101,10 +102,10 @@ namespace Belmerio.Editor
             _translationDamper.Update( timeElapsed );
             _floater.Update( timeElapsed );
 
-            UpdateBeamMatrix( tractorBeam, boundingBox );
+            UpdateBeamMatrix( tractorBeam, boundingBoxSize );
             UpdateFloatingObjectMatrix( tractorBeam );
         }
-        public void ResetToSky( Vector3 boundingBox )
+        public void ResetToSky( Vector3 boundingBoxSize )
         {
             PlaceInSky();
             SnapToGrid();
@@ -161,12 +162,12 @@ namespace Belmerio.Editor
         {
             // The max is the next section's edge, so the beam can stand exactly on the shared
             // border.
-            float horizontalMin = EditorContext.CurrentHectometerColumn * 100;
-            float horizontalMax = ( EditorContext.CurrentHectometerColumn + 1 ) * 100;
+            float horizontalMin = EditorContext.CurrentHectometerColumn * Hectometer.BREADTH;
+            float horizontalMax = ( EditorContext.CurrentHectometerColumn + 1 ) * Hectometer.BREADTH;
             _translationDamper.TargetValue.X = MathHelper.Clamp( _translationDamper.TargetValue.X, horizontalMin, horizontalMax );
 
-            float verticalMin = EditorContext.CurrentHectometerRow * 100;
-            float verticalMax = ( EditorContext.CurrentHectometerRow + 1 ) * 100;
+            float verticalMin = EditorContext.CurrentHectometerRow * Hectometer.BREADTH;
+            float verticalMax = ( EditorContext.CurrentHectometerRow + 1 ) * Hectometer.BREADTH;
             _translationDamper.TargetValue.Z = MathHelper.Clamp( _translationDamper.TargetValue.Z, verticalMin, verticalMax );
         }
         private Vector3 GetMovementOffset( Vector2 input )
@@ -243,7 +244,7 @@ namespace Belmerio.Editor
             _translationDamper.TargetValue.X = (int)_translationDamper.TargetValue.X;
             _translationDamper.TargetValue.Z = (int)_translationDamper.TargetValue.Z;
         }
-        private void UpdateBeamMatrix( BaseTractorBeam tractorBeam, Vector3 boundingBox )
+        private void UpdateBeamMatrix( BaseTractorBeam tractorBeam, Vector3 boundingBoxSize )
         {
             Vector3 position = _translationDamper.CurrentValue;
             position.Y += FloatingObjectAltitude;
@@ -255,7 +256,7 @@ namespace Belmerio.Editor
             }
             else
             {
-                position.Y += _floater.AdditionalAltitude + boundingBox.Y;
+                position.Y += _floater.AdditionalAltitude + boundingBoxSize.Y;
             }
 
             _beamMatrix = Matrix.CreateRotationY( _yaw.CurrentValue );

@@ -43,7 +43,7 @@ namespace Belmerio.Editor
             position.X = (int)position.X + 0.5f;
             // Rounds Y to the nearest 0.5 for non-negative values: 1.3 becomes (int)(1.55 / 0.5) *
             // 0.5 = 1.5.
-            position.Y = (int)((position.Y + HALF_ALTITUDE_STEP) / 0.5f) * 0.5f;
+            position.Y = (int)((position.Y + HALF_ALTITUDE_STEP) / BaseTractorBeam.ALTITUDE_STEP) * BaseTractorBeam.ALTITUDE_STEP;
             position.Z = (int)position.Z + 0.5f;
 
             return position;

@@ -54,7 +54,7 @@ namespace Belmerio.Entities
         public void Update(float timeElapsed, bool controlsAreEnabled)
         {
             var weapons = (OfficerWeapons)_officer.Weapons;
-            var actionQueue = (OfficerActionQueue)_officer.ActionQueue;
+            var actionQueue = _officer.ActionQueue;
             bool isBusy = !actionQueue.HasCompleted();
             bool canUseActive = controlsAreEnabled && !isBusy && !_officer.IsSprinting();
             weapons.Update(canUseActive, timeElapsed);

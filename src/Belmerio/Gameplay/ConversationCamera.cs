@@ -81,8 +81,8 @@ namespace Belmerio.Gameplay
 
         private void UpdateAltitude(IBaseEntityInterface target)
         {
-            float relativeAltitude = target.GetDrawPosition().Y + SettingsSingleton.Instance.ConversationCamera.RelativeAltitude;
-            _data.AltitudeDamper.TargetValue = relativeAltitude;
+            float targetAltitude = target.GetDrawPosition().Y + SettingsSingleton.Instance.ConversationCamera.RelativeAltitude;
+            _data.AltitudeDamper.TargetValue = targetAltitude;
         }
     }
 }

@@ -302,16 +302,16 @@ namespace Belmerio.Gameplay
                 // Eliminate the state that is too extreme.
                 const int START_INDEX = (int)eEnvironmentalStateType.OutdoorsBrightSky;
                 const int RANGE = (int)eEnvironmentalStateType.TOTAL - START_INDEX;
-                eEnvironmentalStateType tempState;
+                eEnvironmentalStateType newStateType;
 
                 // Don't choose the same state twice in a row.
                 do
                 {
-                    tempState = (eEnvironmentalStateType)(START_INDEX + MoreMathHelper.GetRandomInteger(RANGE));
+                    newStateType = (eEnvironmentalStateType)(START_INDEX + MoreMathHelper.GetRandomInteger(RANGE));
                 } 
-                while(tempState == CurrentStateType);
+                while(newStateType == CurrentStateType);
 
-                CurrentStateType = tempState;
+                CurrentStateType = newStateType;
             }
 
             if(SettingsSingleton.Instance.Dev.ProfileFrameRate)
@@ -376,10 +376,10 @@ namespace Belmerio.Gameplay
             result.AmbientBelowColor = Vector3.Lerp(first.AmbientBelowColor, second.AmbientBelowColor, unitAmount);
             result.DirectionalLightColor = Vector3.Lerp(first.DirectionalLightColor, second.DirectionalLightColor, unitAmount);
 
-            Vector3 tempDirection = Vector3.Lerp(OUTDOORS_LIGHT_DIRECTION, INDOORS_LIGHT_DIRECTION, _indoorsAmount);
-            tempDirection.Normalize();
+            Vector3 lightDirection = Vector3.Lerp(OUTDOORS_LIGHT_DIRECTION, INDOORS_LIGHT_DIRECTION, _indoorsAmount);
+            lightDirection.Normalize();
 
-            result.DirectionalLightDirection = tempDirection;
+            result.DirectionalLightDirection = lightDirection;
 
             result.DirectionalLightSpecularity = MathHelper.Lerp(first.DirectionalLightSpecularity, second.DirectionalLightSpecularity, unitAmount);
             result.GroundSpecularity = MathHelper.Lerp(first.GroundSpecularity, second.GroundSpecularity, unitAmount);

@@ -24,9 +24,8 @@ public class ObjectiveManager : IObjectiveManagerInterface
     public void Initialize()
     {
         CinematicEvents.Handlers += OnCinematicEvents;
-        // Eleven slots, one per objective; the count must match the loops in ResetMobsCounts and
-        // the casts of RelatedObjective to int.
-        for(int i = 0; i < 11; i++)
+        // One slot per objective, keyed by RelatedObjective cast to int.
+        for(int i = 0; i < (int)eObjective.TOTAL; i++)
         {
             _remainingMobsPerObjective.Add(i, 0);
         }
@@ -144,8 +143,8 @@ public class ObjectiveManager : IObjectiveManagerInterface
     /// <summary>
     /// Keyed by the objective enum cast to int, 0 through 10.
     /// </summary>
-    private readonly Dictionary<int, int> _totalMobsPerObjective = new Dictionary<int, int>(11);
-    private readonly Dictionary<int, int> _remainingMobsPerObjective = new Dictionary<int, int>(11);
+    private readonly Dictionary<int, int> _totalMobsPerObjective = new Dictionary<int, int>((int)eObjective.TOTAL);
+    private readonly Dictionary<int, int> _remainingMobsPerObjective = new Dictionary<int, int>((int)eObjective.TOTAL);
     private readonly CinematicEventArgs _cinematicEventArgs = new CinematicEventArgs();
     private const float TIME_UNTIL_DISPLAY_MISSION_COMPLETE_SCREEN = 6.0f;
     private const float TIME_UNTIL_WARP_TO_TARKOWSKI = 6.0f;
@@ -219,7 +218,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
 
     private void ResetMobsCounts()
     {
-        for(int i = 0; i < 11; i++)
+        for(int i = 0; i < (int)eObjective.TOTAL; i++)
         {
             _totalMobsPerObjective[i] = 0;
             _remainingMobsPerObjective[i] = 0;
@@ -232,7 +231,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
         {
             // Once complete, the marker follows Tarkowski, who is kept below the world until
             // RevealTarkowski runs.
-            CharacterEntity pilotTarkowski = (CharacterEntity) GlobalAccess.TheEntityManager.TalkativeEntities[_tarkowskiID];
+            IBaseEntityInterface pilotTarkowski = GlobalAccess.TheEntityManager.TalkativeEntities[_tarkowskiID];
             Minimap.ObjectivePosition = MoreMathHelper.GetGroundPlanePosition(pilotTarkowski.Position);
         }
         else
@@ -243,7 +242,7 @@ public class ObjectiveManager : IObjectiveManagerInterface
 
     private void PlacePilotTarkowskiUnderground()
     {
-        CharacterEntity pilotTarkowski = (CharacterEntity) GlobalAccess.TheEntityManager.TalkativeEntities[_tarkowskiID];
+        IBaseEntityInterface pilotTarkowski = GlobalAccess.TheEntityManager.TalkativeEntities[_tarkowskiID];
         pilotTarkowski.PlaceBelowWorld();
     }
 

@@ -74,15 +74,15 @@ namespace Belmerio.Gameplay {
 
 			// The random angle is drawn even when randomVelocity is false, so each spawn consumes
 			// one random number either way.
-			float randomUnit = MoreMathHelper.GetRandomUnitFloat() * MathHelper.TwoPi;
+			float randomAngle = MoreMathHelper.GetRandomUnitFloat() * MathHelper.TwoPi;
 
 			if( randomVelocity ) {
 				// Horizontal speed is 7 in a random direction and vertical speed is 7 upward, e.g.
 				// an angle of 0 gives (7, 7, 0).
 				CollisionSphere.LinearVelocity = new Vector3(
-					(float)Math.Cos( randomUnit ) * SPAWN_HORIZONTAL_LINEAR_VELOCITY,
+					(float)Math.Cos( randomAngle ) * SPAWN_HORIZONTAL_LINEAR_VELOCITY,
 					SPAWN_VERTICAL_LINEAR_VELOCITY,
-					(float)Math.Sin( randomUnit ) * SPAWN_HORIZONTAL_LINEAR_VELOCITY );
+					(float)Math.Sin( randomAngle ) * SPAWN_HORIZONTAL_LINEAR_VELOCITY );
 			}
 		}
 

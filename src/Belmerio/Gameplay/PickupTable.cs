@@ -45,15 +45,13 @@ namespace Belmerio.Gameplay
             int randomResult = MoreMathHelper.GetRandomInteger(_totalWeight);
 
             int weight;
-            int result;
             foreach (KeyValuePair<int, int> kv in _resultsAndWeights)
             {
                 weight = kv.Value;
                 // Each weight in turn is subtracted until the draw falls within one of them.
                 if (randomResult <= weight)
                 {
-                    result = kv.Key;
-                    return result;
+                    return kv.Key;
                 }
                 else
                 {

@@ -196,9 +196,9 @@ namespace Belmerio.Gameplay
         private void UpdateYawAndPitchSpeeds(float timeElapsed)
         {
             // The remapper returns degrees, which are converted below.
-            float radiansPerSecond = _lookSenstivityRemapper.Map((float)SettingsSingleton.Instance.Gameplay.LookSensitivity);
-            _yawSpeedDamper.TargetValue = MathHelper.ToRadians(radiansPerSecond);
-            _pitchSpeedDamper.TargetValue = MathHelper.ToRadians(radiansPerSecond);
+            float degreesPerSecond = _lookSenstivityRemapper.Map(SettingsSingleton.Instance.Gameplay.LookSensitivity);
+            _yawSpeedDamper.TargetValue = MathHelper.ToRadians(degreesPerSecond);
+            _pitchSpeedDamper.TargetValue = MathHelper.ToRadians(degreesPerSecond);
 
             IOfficerInterface officer = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer;
             // This cast assumes the active weapon is a GunBase.
@@ -284,17 +284,17 @@ namespace Belmerio.Gameplay
         {
             // Scaling time by the amount slows the pulse as well as shrinking it. At zero, the
             // pulser stops advancing.
-            float clampedTimeElapsed = timeElapsed * unitAmount;
+            float scaledTimeElapsed = timeElapsed * unitAmount;
             float powerCurveForTranslation = (float)System.Math.Pow(unitAmount, BOB_POWER_CURVE_FOR_TRANSLATION);
 
             // X
-            _cameraBobX.Update(clampedTimeElapsed);
+            _cameraBobX.Update(scaledTimeElapsed);
             _cameraBobDamperX.TargetValue = _cameraBobX.Value * powerCurveForTranslation;
             _cameraBobDamperX.Update(timeElapsed);
             _data.PositionOffset.X = _cameraBobDamperX.CurrentValue;
 
             // Y
-            _cameraBobY.Update(clampedTimeElapsed);
+            _cameraBobY.Update(scaledTimeElapsed);
             _cameraBobDamperY.TargetValue = _cameraBobY.Value * powerCurveForTranslation;
             _cameraBobDamperY.Update(timeElapsed);
             // Y is added to the existing offset, while X replaces it.
@@ -311,17 +311,17 @@ namespace Belmerio.Gameplay
                 unitAmount = 0;
             }
 
-            float clampedTimeElapsed = timeElapsed * unitAmount;
+            float scaledTimeElapsed = timeElapsed * unitAmount;
             float powerCurveForRotation = (float)System.Math.Pow(unitAmount, BOB_POWER_CURVE_FOR_ROTATION);
 
             // Yaw.
-            _cameraBobYaw.Update(clampedTimeElapsed);
+            _cameraBobYaw.Update(scaledTimeElapsed);
             _yawOffsetDamper.TargetValue = _cameraBobYaw.Value * powerCurveForRotation * MathHelper.ToRadians(YAW_BOB_IN_DEGREES);
             _yawOffsetDamper.Update(timeElapsed);
             _data.YawOffset = _yawOffsetDamper.CurrentValue;
 
             // Pitch.
-            _cameraBobPitch.Update(clampedTimeElapsed);
+            _cameraBobPitch.Update(scaledTimeElapsed);
             _pitchOffsetDamper.TargetValue = _cameraBobPitch.Value * powerCurveForRotation * MathHelper.ToRadians(PITCH_BOB_IN_DEGREES);
             _pitchOffsetDamper.Update(timeElapsed);
             _data.PitchOffset = _pitchOffsetDamper.CurrentValue;

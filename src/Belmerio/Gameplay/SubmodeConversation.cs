@@ -63,7 +63,7 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
 
     public void Load(string filename)
     {
-        _cutscene = ((ContentManager) GlobalAccess.TheStewContentManager).Load<CutScene>("Metadata\\Chapter01\\CutScenes\\" + filename);
+        _cutscene = GlobalAccess.TheStewContentManager.Load<CutScene>("Metadata\\Chapter01\\CutScenes\\" + filename);
         // The content manager may return a cached instance, so it is populated only the first
         // time.
         if(!_cutscene.HasBeenInitialized)
@@ -165,8 +165,8 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
             int muratovID = GC_EntityManager.SGT_MURATOV.GetID();
             // Compares the ID from the participant's Name with a character's ID; a match means
             // this character was the participant.
-            int participantTextTag = _participant.Name.GetID();
-            if(muratovID == participantTextTag)
+            int participantID = _participant.Name.GetID();
+            if(muratovID == participantID)
             {
                 GlobalAccess.TheObjectiveManager.HaveSpokenWithMuratov = true;
                 // The two suggestions are logged once per life, since the flag resets on restart
@@ -182,8 +182,8 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
         if(!GlobalAccess.TheObjectiveManager.HaveSpokenWithTarkowski)
         {
             int tarkowskiID = GC_EntityManager.PILOT_TARKOWSKI.GetID();
-            int participantTextTag = _participant.Name.GetID();
-            if(tarkowskiID == participantTextTag)
+            int participantID = _participant.Name.GetID();
+            if(tarkowskiID == participantID)
             {
                 // Setting this flag starts the mission-complete countdown in
                 // ObjectiveManager.Update.
@@ -217,10 +217,10 @@ public class SubmodeConversation : ISubmodeInterface, IBehaviourInterface, IDraw
     {
         int muratovID = GC_EntityManager.SGT_MURATOV.GetID();
         int rostovID = GC_EntityManager.ROSTOV.GetID();
-        int participantTextTag = _participant.Name.GetID();
+        int participantID = _participant.Name.GetID();
         // Both Muratov and Rostov grant the reconnaissance reward.
-        if(   (participantTextTag == muratovID)
-           || (participantTextTag == rostovID))
+        if(   (participantID == muratovID)
+           || (participantID == rostovID))
         {
             return true;
         }

@@ -12,10 +12,9 @@ namespace Belmerio.Gameplay
     public class SubmodeIdle : ISubmodeInterface, IBehaviourInterface, IDrawSpritesInterface
     {
         /// <summary>
-        /// The value is already in radians, about 0.105 per second, which is one full circle in 60
-        /// seconds.
+        /// About 0.105 radians per second, which is one full circle in 60 seconds.
         /// </summary>
-        public static float CAMERA_YAW_DEGREES_PER_SECOND = MathHelper.ToRadians(6f);
+        public static float CAMERA_YAW_RADIANS_PER_SECOND = MathHelper.ToRadians(6f);
 
         private InGameCredits _inGameCredits;
 
@@ -62,7 +61,7 @@ namespace Belmerio.Gameplay
         private static void RotateCamera(float timeElapsed)
         {
             Belmerio.Engine.Graphics.CameraData data = GlobalAccess.TheCamera.GetData();
-            data.Yaw -= CAMERA_YAW_DEGREES_PER_SECOND * timeElapsed;
+            data.Yaw -= CAMERA_YAW_RADIANS_PER_SECOND * timeElapsed;
         }
 
         private static void CheckForLeavingIdleSubmode()

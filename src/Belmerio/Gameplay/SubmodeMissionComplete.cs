@@ -13,17 +13,14 @@ namespace Belmerio.Gameplay
 	/// </summary>
 	public class SubmodeMissionComplete : ISubmodeInterface
 	{
-		/// <summary>
-		/// Despite the name, this holds radians per second, about 0.105, converted from 6 degrees.
-		/// </summary>
-		public static float CAMERA_YAW_DEGREES_PER_SECOND = MathHelper.ToRadians(6.0f);
+		public static float CAMERA_YAW_RADIANS_PER_SECOND = MathHelper.ToRadians(6.0f);
 		private static float PITCH = MathHelper.ToRadians(17.0f);
 
 		private readonly Vector3 MISSION_COMPLETE_POSITION = new Vector3(540.0f, 5.0f, 389.0f);
 		private readonly float MISSION_COMPLETE_CAMERA_YAW = MathHelper.ToRadians(0.0f);
 		private readonly float MISSION_COMPLETE_OFFICER_YAW = MathHelper.ToRadians(180.0f);
 
-		private float _nonIdleYaw;
+		private float _yawBeforeMissionComplete;
 
 		private ViewMissionCompletePage _missionCompletePage;
 
@@ -64,7 +61,7 @@ namespace Belmerio.Gameplay
 		public void Start()
 		{
 			// The camera yaw from before the summary is saved so that Stop can restore it.
-			_nonIdleYaw = GlobalAccess.TheCamera.GetData().Yaw;
+			_yawBeforeMissionComplete = GlobalAccess.TheCamera.GetData().Yaw;
 			GlobalAccess.TheInputManager.FlushAll();
 			_missionCompletePage.Setup();
 			TeleportOfficerToMissionCompleteScene();
@@ -78,7 +75,7 @@ namespace Belmerio.Gameplay
 		public void Stop()
 		{
 			CameraData cameraData = GlobalAccess.TheCamera.GetData();
-			cameraData.Yaw = _nonIdleYaw;
+			cameraData.Yaw = _yawBeforeMissionComplete;
 			_cinematicEventArgs.Setup(eCinematicEventType.StopMissionComplete, GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position);
 			CinematicEvents.Post(this, _cinematicEventArgs);
 
@@ -124,7 +121,7 @@ namespace Belmerio.Gameplay
 			CameraData cameraData = GlobalAccess.TheCamera.GetData();
 			// At 6 degrees per second, one full orbit takes 60 seconds. Pitch is reapplied every
 			// frame.
-			cameraData.Yaw -= CAMERA_YAW_DEGREES_PER_SECOND * timeElapsed;
+			cameraData.Yaw -= CAMERA_YAW_RADIANS_PER_SECOND * timeElapsed;
 			cameraData.Pitch = PITCH;
 		}
 	}

@@ -97,7 +97,7 @@ namespace Belmerio.Gameplay {
 
 		private void UpdateOrientation( float timeElapsed )
 		{
-			_data.Yaw -= SubmodeIdle.CAMERA_YAW_DEGREES_PER_SECOND * timeElapsed;
+			_data.Yaw -= SubmodeIdle.CAMERA_YAW_RADIANS_PER_SECOND * timeElapsed;
 			_data.WrapCameraYawSafely();
 
 			// Pitch drifts toward the current point's pitch, given in degrees and converted here.

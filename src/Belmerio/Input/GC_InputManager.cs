@@ -336,7 +336,7 @@ namespace Belmerio.Input
             if (!SettingsSingleton.Instance.Gameplay.IsInMenu)
             {
                 // Assumes a deployed team with a current officer whenever no menu is open.
-                bool isInWater = ((IBaseEntityInterface)GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer).IsInDeepWater();
+                bool isInWater = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.IsInDeepWater();
 
                 if (isInWater)
                 {

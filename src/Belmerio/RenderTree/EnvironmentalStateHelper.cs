@@ -18,12 +18,10 @@ namespace Belmerio.RenderTree
 			// look-at point.
 			SpatialHelper.ComputeUpperLeftHectomerIndices(out xIndex, out zIndex);
 
-			int xUL = xIndex;
-			int zUL = zIndex;
-			bool ul = world.HasWaterAt(xUL, zUL);
-			bool ur = world.HasWaterAt(xUL + 1, zUL);
-			bool lr = world.HasWaterAt(xUL + 1, zUL + 1);
-			bool ll = world.HasWaterAt(xUL, zUL + 1);
+			bool ul = world.HasWaterAt(xIndex, zIndex);
+			bool ur = world.HasWaterAt(xIndex + 1, zIndex);
+			bool lr = world.HasWaterAt(xIndex + 1, zIndex + 1);
+			bool ll = world.HasWaterAt(xIndex, zIndex + 1);
 
 			bool isWaterVisible = (ul || ur || lr || ll);
 
@@ -43,8 +41,8 @@ namespace Belmerio.RenderTree
 			Vector3 lookAt  = cameraData.LookAtPosition;
 			// Fraction across the 2x2 block measured from the centre of the upper-left tile.
 			// Example: X = 175 gives (125 % 100) / 100 = 0.25.
-			float dx = (lookAt.X - 50) % 100 / 100;
-			float dz = (lookAt.Z - 50) % 100 / 100;
+			float dx = (lookAt.X - Hectometer.BREADTH / 2) % Hectometer.BREADTH / Hectometer.BREADTH;
+			float dz = (lookAt.Z - Hectometer.BREADTH / 2) % Hectometer.BREADTH / Hectometer.BREADTH;
 
 			// y(x,z) = (1-dx) * (1-dz) * H(ul)  + dx * (1-dz) * H(ur)  + dx * dz * H(lr)  + (1-dx) * dz * H(ll)
 
@@ -58,8 +56,7 @@ namespace Belmerio.RenderTree
 			float H_lr = (lr == true) ? 1f : 0f;
 			float lower = H_lr * dx + H_ll * (1 - dx);
 
-			float value = lower * dz + upper * (1 - dz);
-			state.UnitWaterVolume = value;
+			state.UnitWaterVolume = lower * dz + upper * (1 - dz);
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace Belmerio.RenderTree
             Belmerio.Core.FlashSettings flashSettings;
             // A copy of the event position, so the explosion offset below moves only the flash,
             // not the queued effect.
-            Vector3 visualEffectPosition = kineticEnergyEventArgs.Position;
+            Vector3 flashPosition = kineticEnergyEventArgs.Position;
 
             switch (kineticEnergyEventArgs.Type)
             {
@@ -93,12 +93,12 @@ namespace Belmerio.RenderTree
                     flashSettings = SettingsSingleton.Instance.Weapon.grenadeLauncher.explosionFlash;
                     // Raises the flash light above the explosion point by 0.6 units; the effect
                     // keeps the event's own position.
-                    visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
+                    flashPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
                 case eKineticEnergyEventType.RocketLauncherRoundExplosion:
                     visualEffectType = eVisualEffect.ExplosionIMC_RocketLauncherRound01;
                     flashSettings = SettingsSingleton.Instance.Weapon.rocketLauncher.explosionFlash;
-                    visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
+                    flashPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
                 // Handled elsewhere or needs no visual, so neither effect nor flash.
                 case eKineticEnergyEventType.HandGrenadeBounce:
@@ -109,7 +109,7 @@ namespace Belmerio.RenderTree
                     kineticEnergyEventArgs.BaseEntityAttachedTo = null;       // The grenade entity is about to get destroyed
                     visualEffectType = eVisualEffect.ExplosionIMC_HandGrenade01;
                     flashSettings = SettingsSingleton.Instance.Weapon.heldGrenade.explosionFlash;
-                    visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
+                    flashPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
                 case eKineticEnergyEventType.LandMineBounce:
                 case eKineticEnergyEventType.ReturnToSender:
@@ -122,7 +122,7 @@ namespace Belmerio.RenderTree
                 case eKineticEnergyEventType.LandMineExplosion:
                     visualEffectType = eVisualEffect.ExplosionIMC_LandMine01;
                     flashSettings = SettingsSingleton.Instance.Weapon.heldLandMine.explosionFlash;
-                    visualEffectPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
+                    flashPosition.Y += EXPLOSION_FLASH_VERTICAL_OFFSET;
                     break;
                 case eKineticEnergyEventType.Footstep:
                     // Footsteps share the per-entity cooldown with impacts, so a recent hit can
@@ -158,7 +158,7 @@ namespace Belmerio.RenderTree
 
             // If here, then flashSettings has been selected
 
-            _visualEffectsManager.InstantiateTemporaryLight(visualEffectPosition, flashSettings);
+            _visualEffectsManager.InstantiateTemporaryLight(flashPosition, flashSettings);
         }
 
 

@@ -331,11 +331,11 @@ namespace Belmerio.RenderTree
         {
             // The vertical component is zeroed so range ignores height: only the horizontal
             // distance is compared.
-            var heightVariation = position - _targetPosition;
-            heightVariation.Y = 0f;
-            var result = heightVariation.LengthSquared();
+            var horizontalOffset = position - _targetPosition;
+            horizontalOffset.Y = 0f;
+            var distanceSquared = horizontalOffset.LengthSquared();
 
-            return (result <= RANGE_SQUARED);
+            return (distanceSquared <= RANGE_SQUARED);
         }
 
         private void AddEntityToRelevantLists(CharacterEntity characterEntity)
@@ -679,9 +679,9 @@ namespace Belmerio.RenderTree
         {
             // Range here is full 3D distance from the officer, unlike the horizontal-only check
             // used when building the lists.
-            var distance = (position - GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position).LengthSquared();
+            var distanceSquared = (position - GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Position).LengthSquared();
 
-            if (distance > RANGE_SQUARED)
+            if (distanceSquared > RANGE_SQUARED)
                 return false;
             return true;
         }

@@ -56,14 +56,14 @@ namespace Belmerio.RenderTree
 				AddClosestHectometer(visibleHectometers, allHectometers, x, z);
 
 				//add hectometer that is in the quadrant we are looking at
-				int secondClosestOffsetX = AddSecondClosestHectometerOnXAxis(visibleHectometers, allHectometers, ref cullFromPosition, x, z);
+				int secondClosestX = AddSecondClosestHectometerOnXAxis(visibleHectometers, allHectometers, ref cullFromPosition, x, z);
 				// The returned neighbour indices are reused to pick the diagonal tile, even when
 				// the neighbour itself was out of bounds.
-				int secondClosestOffsetZ = AddSecondClosestHectometerOnZAxis(visibleHectometers, allHectometers, ref cullFromPosition, x, z);
+				int secondClosestZ = AddSecondClosestHectometerOnZAxis(visibleHectometers, allHectometers, ref cullFromPosition, x, z);
 
 				//add hectometer that is adjacent on the horizontal and vertical plane to the second closest hectometers
 				AddFurthestVisibleHectometer(visibleHectometers, allHectometers,
-					secondClosestOffsetX , secondClosestOffsetZ );
+					secondClosestX , secondClosestZ );
 			}
 		}
 
@@ -74,30 +74,30 @@ namespace Belmerio.RenderTree
 		public static void ComputeUpperLeftHectomerIndices(out int xIndex, out int zIndex)
 		{
 			int xOffset = 0;
-			int yOffset = 0;
+			int zOffset = 0;
 			switch(GetCurrentQuadrant())
 			{
 				case Quadrant.UpperLeft:
 					xOffset = -1;
-					yOffset = -1;
+					zOffset = -1;
 					break;
 				case Quadrant.UpperRight:
 					xOffset = 0;
-					yOffset = -1;
+					zOffset = -1;
 					break;
 				case Quadrant.LowerRight:
 					xOffset = 0;
-					yOffset = 0;
+					zOffset = 0;
 					break;
 				case Quadrant.LowerLeft:
 					xOffset = -1;
-					yOffset = 0;
+					zOffset = 0;
 					break;
 			}
 
 			Vector3 lookAt = GlobalAccess.TheCamera.GetData().LookAtPosition;
 			xIndex = (int)(lookAt.X / HECTOMETER_WIDTH) + xOffset;
-			zIndex = (int)(lookAt.Z / HECTOMETER_WIDTH) + yOffset;
+			zIndex = (int)(lookAt.Z / HECTOMETER_WIDTH) + zOffset;
 		}
 
 		/// <summary>
@@ -184,12 +184,12 @@ namespace Belmerio.RenderTree
 			return secondClosestZ;
 		}
 
-		private static void AddFurthestVisibleHectometer(Hectometer[] visibleHectometers, Hectometer[,] allHectometers, int offsetX, int offsetZ)
+		private static void AddFurthestVisibleHectometer(Hectometer[] visibleHectometers, Hectometer[,] allHectometers, int hectometerX, int hectometerZ)
 		{
-			if(IsValidHectometer(offsetX, offsetZ))
+			if(IsValidHectometer(hectometerX, hectometerZ))
 			{
 				// Slot 3 is the diagonal tile formed from both neighbour indices.
-				visibleHectometers[3] = allHectometers[offsetX, offsetZ];
+				visibleHectometers[3] = allHectometers[hectometerX, hectometerZ];
 			}
 		}
 
