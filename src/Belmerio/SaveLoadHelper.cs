@@ -101,10 +101,7 @@ namespace Belmerio
         public void SaveHighScoreToStorageDevice()
         {
             var score = GlobalAccess.TheEntityManager.DeployedTeam.CurrentOfficer.Score;
-            if (score.Points != GlobalAccess.TheGameSaveData.Score)
-            {
-                GlobalAccess.TheGameSaveData.AttemptToAddHighScore(score.Points);
-            }
+            GlobalAccess.TheGameSaveData.AttemptToAddHighScore(score.Points);
 
             Save();
         }

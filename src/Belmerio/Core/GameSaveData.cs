@@ -107,12 +107,7 @@ namespace Belmerio.Core
             this.TotalKills = GlobalAccess.TheStatisticsManager.Gameplay.TotalKills;
             this.Judgments = GlobalAccess.TheStatisticsManager.Gameplay.Judgments;
             this.MobIndex = GlobalAccess.TheObjectiveManager.MobIndex;
-            // The current score is offered to the high-score table only when it differs from the
-            // score already held in this record, so saving again with the same score adds nothing.
-            if (officer.Score.Points != this.Score)
-            {
-                this.AttemptToAddHighScore(officer.Score.Points);
-            }
+            this.AttemptToAddHighScore(officer.Score.Points);
             this.Score = officer.Score.Points;
 
             // This assigns the statistics manager's dictionary itself, not a copy of its entries.
@@ -120,12 +115,13 @@ namespace Belmerio.Core
         }
         /// <summary>
         /// Inserts the score above the first entry it ties or beats, then drops the last row so the
-        /// count stays the same. Zero and negative scores are ignored. For example, with scores
-        /// 900, 500, 300, 0, 0, a score of 500 goes in at index 1 and the last 0 is removed.
+        /// count stays the same. Zero and negative scores, and the score this record already
+        /// holds, are ignored, so saving again with the same score adds nothing. For example, with
+        /// scores 900, 500, 300, 0, 0, a score of 500 goes in at index 1 and the last 0 is removed.
         /// </summary>
         public void AttemptToAddHighScore(int score)
         {
-            if (score <= 0)
+            if (score <= 0 || score == this.Score)
             {
                 return;
             }
