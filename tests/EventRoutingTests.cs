@@ -4,6 +4,7 @@ using System.Reflection;
 using BEPUphysics;
 using Belmerio.Core;
 using Belmerio.Engine.ForceFeedback;
+using Belmerio.Entities;
 using Belmerio.Engine.Graphics;
 using Belmerio.Gameplay;
 using Belmerio.RenderTree;
@@ -85,6 +86,15 @@ namespace Belmerio.Tests
 			Assert.Equal(eVisualEffect.ExplosionMacropusEchinodDeath01, queue[0].VisualEffect);
 			Assert.Equal(new Vector3(1, 2, 3), queue[0].Position);
 			Assert.Equal(eVisualEffect.ImpactMacropusEchinodAcid01, queue[1].VisualEffect);
+
+			// The rocket launcher's shot lights its muzzle flash.
+			GlobalAccess.TheCamera = new Belmerio.Editor.EditorCamera(null);
+			var weaponArgs = new WeaponEventArgs();
+			weaponArgs.Setup(eWeaponEventType.RocketLauncherFire, Vector3.Zero);
+			new WeaponVisualEffects(manager).OnEvents(this, weaponArgs);
+			GlobalAccess.TheCamera = null;
+			object lights = typeof(VisualEffectsManager).GetField("_temporaryLightsRingBuffer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+			Assert.Equal(1, typeof(LightRingBuffer).GetField("_nextIndex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lights));
 		}
 	
 		[Fact]
@@ -115,9 +125,28 @@ namespace Belmerio.Tests
 				stop.Setup(eCinematicEventType.StopCutscene, new Vector3(20, 1, 20), eDropType.WeaponShotgun);
 				CinematicEvents.Post(this, stop);
 				Assert.Equal(3, spawned);
+
+				// With an empty secondary, the officer takes a mine or grenade pickup he walks over once.
+				var entities = new GC_EntityManager(null);
+				GlobalAccess.TheEntityManager = entities;
+				GlobalAccess.TheEventLogger = StubbedLibraryTests.Fake.Of<IEventLoggerInterface>();
+				entities.Populate(new HumanoidsMetadata { OfficerStartingPosition = new Vector3(40, 1, 40) }, new CreaturesMetadata(), new ObjectsMetadata());
+				IOfficerWeaponsInterface weapons = entities.DeployedTeam.CurrentOfficer.Weapons;
+				foreach (eDropType drop in new[] { eDropType.HeldLandMines, eDropType.HeldGrenades })
+				{
+					weapons.Secondary.TotalAmmo = 0;
+					stop.Setup(eCinematicEventType.StopCutscene, entities.DeployedTeam.CurrentOfficer.Position, drop);
+					CinematicEvents.Post(this, stop);
+					pickups.Update(0.1f);
+					pickups.Update(0.1f);
+					Assert.Equal(drop == eDropType.HeldGrenades ? eWeaponType.IMC_HeldGrenade : eWeaponType.IMC_HeldLandMine, weapons.Secondary.WeaponType);
+					Assert.Equal(1, weapons.Secondary.TotalAmmo);
+				}
 			}
 			finally
 			{
+				GlobalAccess.TheEntityManager = null;
+				GlobalAccess.TheEventLogger = null;
 				InteractEvents.Handlers -= counter;
 				HealthEvents.Handlers -= (HealthEventHandler)Delegate.CreateDelegate(typeof(HealthEventHandler), pickups, "OnHealthEvents");
 				InteractEvents.Handlers -= (InteractEventHandler)Delegate.CreateDelegate(typeof(InteractEventHandler), pickups, "OnInteractEvents");

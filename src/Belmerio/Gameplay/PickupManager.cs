@@ -292,9 +292,8 @@ namespace Belmerio.Gameplay
 			else if (0 == secondary.TotalAmmo)
 			{
 				Pickup pickup = _pickups.Contents[index];
-                // The pickup slot is not deallocated here, so it stays in the world after being
-                // taken.
                 officer.Weapons.PickupSecondary(officer, eWeaponType.IMC_HeldGrenade, pickup.Amount);
+                DeallocatePickup(index);
 			}
 			else
 			{
@@ -316,6 +315,7 @@ namespace Belmerio.Gameplay
 			{
 				Pickup pickup = _pickups.Contents[index];
                 officer.Weapons.PickupSecondary(officer, eWeaponType.IMC_HeldLandMine, pickup.Amount);
+                DeallocatePickup(index);
 			}
 			else
 			{

@@ -46,6 +46,9 @@ namespace Belmerio.RenderTree
                 case eWeaponEventType.PlasmaRifleFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.plasmaRifle.muzzleFlash;
                     break;
+                case eWeaponEventType.RocketLauncherFire:
+                    flashSettings = SettingsSingleton.Instance.Weapon.rocketLauncher.muzzleFlash;
+                    break;
                 case eWeaponEventType.ShotgunFire:
                     flashSettings = SettingsSingleton.Instance.Weapon.shotgun.muzzleFlash;
                     break;

@@ -582,7 +582,7 @@ namespace Belmerio.GUI.DisplayBoxes
                     SetupArrow();
 
                     _displayBoxEventArgs.EventType = eDisplayBoxEventType.MenuBoxNavigate;
-                    // This posts a new args object, unlike the Down branch, which reuses
+                    // This posts a new args object, unlike the Up branch, which reuses
                     // _displayBoxEventArgs.
                     DisplayBoxEvents.Post(this, new DisplayBoxEventArgs(eDisplayBoxEventType.MenuBoxNavigate));
                 }

@@ -64,8 +64,8 @@ namespace Belmerio.GUI.DisplayBoxes
 		
 		public bool ShowContinueButton;
 		
-		public eTextTag Title;
-		public eTextTag Description;
+		public eTextTag Title = eTextTag.MissionStartTitle;
+		public eTextTag Description = eTextTag.MissionStartDescription;
 
 		public List<ObjectiveItem> _objectiveItems = new List<ObjectiveItem>(4);
 
@@ -135,8 +135,8 @@ namespace Belmerio.GUI.DisplayBoxes
 		private void DrawText()
 		{
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.Begin();
-			GlobalAccess.TheFontManager.DrawString(eFont.Intermission, LocalizationHelper.GetStringBuilder(eTextTag.MissionStartTitle), TITLE_POSITION, GUIHelper.PAGE_COLOR);
-			GlobalAccess.TheFontManager.DrawString(eFont.Small, LocalizationHelper.GetStringBuilder(eTextTag.MissionStartDescription), DESCRIPTION_POSITION, GUIHelper.PAGE_COLOR);
+			GlobalAccess.TheFontManager.DrawString(eFont.Intermission, LocalizationHelper.GetStringBuilder(Title), TITLE_POSITION, GUIHelper.PAGE_COLOR);
+			GlobalAccess.TheFontManager.DrawString(eFont.Small, LocalizationHelper.GetStringBuilder(Description), DESCRIPTION_POSITION, GUIHelper.PAGE_COLOR);
 			DrawObjectivesText();
 			DrawContinueButton();
 			GlobalAccess.TheFontManager.TheFastTextSpriteBatch.End();

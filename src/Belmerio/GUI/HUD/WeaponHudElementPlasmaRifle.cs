@@ -26,8 +26,8 @@ namespace Belmerio.GUI.HUD
 
         public override void Initialize(Microsoft.Xna.Framework.Game game, float fireInterval)
         {
-            // The icon and the texture share the in-game meta material, so the texture region must
-            // match that atlas layout.
+            // The icon samples the HUD meta material, so the texture region must match that atlas
+            // layout.
             _plasmaRifleIcon = new RegionedSprite(ICON_TEXTURE_REGION, ICON_SCREEN_REGION, MaterialManager.MetaMaterials[(int)eSpriteMaterial.HUD_01].DiffuseMap);
               _crosshair = new CrosshairPlasmaRifle();
             _crosshair.Initialize(fireInterval);

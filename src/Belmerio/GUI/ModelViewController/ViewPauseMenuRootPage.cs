@@ -42,8 +42,8 @@ namespace Belmerio.GUI.ModelViewController
         /// </summary>
         public void Initialize()
         {
-            // The base page gets no title here, only the short description; the background is then
-            // narrowed to the pause menu's own region.
+            // The base page gets no A button text here, only the B button's Back label; the
+            // background is then narrowed to the pause menu's own region.
             base.Initialize(null, LocalizationHelper.GetStringBuilder(eTextTag.ButtonBack));
             _backgroundSprite.screenRegion = BACKGROUND_SCREEN_REGION;
             _progress.Setup(eTextTag.PagePauseMenuProgress, PROGRESS_POSITION, eFont.Labels, MAIN_COLOR);
